@@ -1,0 +1,28 @@
+using App.Descriptors;
+using Converters;
+using SimpleServiceProvider;
+
+namespace App.Bindings
+{
+    /// <summary>
+    /// Registers the Java Spring naming, type mapping and rendering services with the container.
+    /// </summary>
+    internal class ServiceRegistrar
+    {
+        public static void RegisterServices(ServiceProvider service)
+        {
+            service.Add<IOperationNamer, OperationNamer>();
+            service.Add<IHttpMethodMapper, HttpMethodMapper>();
+            service.Add<IdentifierDeduplicator>();
+            service.Add<UniqueNameRegistry>();
+            service.Add<OperationNameResolver>();
+            service.Add<PathSanitizer>();
+            // JavaTypeRenderer serves as EmitOptions, which SchemaTypeWriter queries for
+            // replacement templates.
+            service.Add<EmitOptions, JavaTypeRenderer>();
+            service.Add<ITypeMapper, JavaTypeMapper>();
+            service.Add<IAnnotationWriter, JavaValidationAnnotator>();
+            service.Add<IGeneratorOptions, JavaTypeRegistrar>();
+        }
+    }
+}

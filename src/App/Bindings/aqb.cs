@@ -1,0 +1,44 @@
+using App.Metadata;
+using d;
+using EvteNia.Java.OpenApi.Spring;
+
+namespace App.Bindings
+{
+	/// <summary>
+	/// Generation happens only when Execute is called, not during Setup.
+	/// </summary>
+	internal class SpringGenerator : IOpenApiJavaSpringGenerator
+	{
+		private readonly GenerationTask generator;
+
+		public SpringGenerator(GenerationTask dep)
+		{
+			generator = dep;
+		}
+
+		public void Execute()
+		{
+			generator.Generate();
+		}
+	}
+
+	/// <summary>
+	/// Forwards to the wrapped builder unchanged.
+	/// </summary>
+	internal class GeneratorWrapper : GeneratorBuilder
+	{
+		private readonly GeneratorBuilder inner;
+
+		public GeneratorWrapper(GeneratorBuilder dep)
+		{
+			inner = dep;
+		}
+
+		public void Generate(out GenerationOutput output)
+		{
+			inner.Generate(
+				out output
+			);
+		}
+	}
+}

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using App.Schemas;
+using Builders;
+using CodeGen;
+using Facades;
+using SchemaGeneration;
+
+namespace App.Descriptors
+{
+    /// <summary>
+    /// Shared state for one generation run: caches of resolved schemas, reference lookups and name
+    /// sets that the converters read and fill in.
+    /// </summary>
+    internal class ConversionContext
+    {
+        public FileOutput PrimaryOutput { get; set; }
+        public FileOutput SecondaryOutput { get; set; }
+        public FileOutput TertiaryOutput { get; set; }
+        public bool IsResolved { get; set; }
+
+        /// <summary>
+        /// Returns one MemberResolution per schema node, creating it on first request, so repeated
+        /// lookups for the same node share the same object.
+        /// </summary>
+        public MemberResolution GetSchemaInfo(SchemaNode schema)
+        {
+            if (SchemaInfos.TryGetValue(schema, out var tc)) return tc;
+            tc = new MemberResolution { Schema = schema };
+            SchemaInfos[schema] = tc;
+            return tc;
+        }
+        /// <summary>
+        /// Caches array types by the item binding's hash code, so two bindings with equal hash
+        /// codes share one cached array type.
+        /// </summary>
+        public ArrayItemReference GetArrayType(IGenerationContext conv, BindingInfo itemDotNetType)
+        {
+            // The id holds only the hash code, so an item binding whose hash differs on each call
+            // never hits the cache.
+            string id = $"array_{itemDotNetType.GetHashCode()}";
+            if (namedArrayTypes.TryGetValue(id, out var value)) return value;
+            conv.GetArrayType(itemDotNetType, out var newType);
+            namedArrayTypes[id] = newType;
+            return newType;
+        }
+        /// <summary>
+        /// Same caching as GetArrayType, keyed on both the key and the item hash, so swapping key
+        /// and item gives a different id.
+        /// </summary>
+        public DictionaryItemReference GetDictionaryType(IGenerationContext conv, BindingInfo keyDotNetType, BindingInfo itemDotNetType)
+        {
+            string id = $"dict_{keyDotNetType.GetHashCode()}_{itemDotNetType.GetHashCode()}";
+            if (namedDictTypes.TryGetValue(id, out var value)) return value;
+            conv.GetDictType(keyDotNetType, itemDotNetType, out var newType);
+            namedDictTypes[id] = newType;
+            return newType;
+        }
+
+        public readonly Dictionary<SchemaNode, MemberResolution> SchemaInfos = new Dictionary<SchemaNode, MemberResolution>();
+        public readonly Dictionary<string, BindingInfo> SchemaValues = new Dictionary<string, BindingInfo>();
+        public readonly Dictionary<string, EnumDefinition> TypeDefinitions = new Dictionary<string, EnumDefinition>();
+        public readonly Dictionary<string, SchemaNode> SchemaDefinitions = new Dictionary<string, SchemaNode>();
+
+        public readonly Dictionary<string, (string, FileOutput)> PrimitiveTypes = new Dictionary<string, (string, FileOutput)>();
+
+        public readonly Dictionary<string, (string, FileOutput)> ExtensionTypes = new Dictionary<string, (string, FileOutput)>();
+
+        public readonly Dictionary<string, (string, FileOutput)> NamedTypes = new Dictionary<string, (string, FileOutput)>();
+
+        private readonly Dictionary<string, ArrayItemReference> namedArrayTypes = new Dictionary<string, ArrayItemReference>();
+
+        private readonly Dictionary<string, DictionaryItemReference> namedDictTypes = new Dictionary<string, DictionaryItemReference>();
+
+        public readonly OpenApiDocument2 TypeGraph = new OpenApiDocument2();
+        public readonly List<OpenApiDocument2.ComponentDefinition> TypeNodes = new List<OpenApiDocument2.ComponentDefinition>();
+        public readonly Dictionary<string, ComponentReference> ResolvedReferences = new Dictionary<string, ComponentReference>();
+        public readonly List<SchemaNode> Schemas = new List<SchemaNode>();
+        public readonly HashSet<string> VisitedNames = new HashSet<string>();
+        public readonly HashSet<string> ResolvedNames = new HashSet<string>();
+        public readonly HashSet<string> ReservedNames = new HashSet<string>();
+        public readonly HashSet<string> EmittedNames = new HashSet<string>();
+    }
+}

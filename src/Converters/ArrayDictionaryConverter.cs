@@ -1,0 +1,189 @@
+#nullable enable
+using System;
+using System.Collections.Generic;
+using App.Descriptors;
+using Builders;
+using Facades;
+using SchemaGeneration;
+
+namespace Converters
+{
+    /// <summary>
+    /// Handles arrays of dictionaries and dictionaries whose values are arrays, references, named
+    /// schemas or primitives; anything else returns null.
+    /// </summary>
+    internal class ArrayDictionaryConverter : IArrayDictionaryConverter
+    {
+        private readonly ConversionContext _setting;
+        private readonly IGenerationContext _objectGraph;
+        private readonly IMemberResolver _typeConversion;
+
+        public ArrayDictionaryConverter(ConversionContext setting, IGenerationContext objectGraph, IMemberResolver typeConversion)
+        {
+            _setting = setting;
+            _objectGraph = objectGraph;
+            _typeConversion = typeConversion;
+        }
+
+        public ConversionResult? Convert(SchemaNode node, ResponseDef response)
+        {
+            // An array is only handled when its items are dictionaries; other arrays fall through
+            // and end with null unless they are also a dictionary.
+            if (node.Kind == SchemaKind.Array)
+            {
+                if (node.Array?.Items?.Kind == SchemaKind.Dictionary && node.Array.Items.Map != null)
+                {
+                    return ConvertArrayOfDictionaries(node, response);
+                }
+            }
+
+            if (node.Kind == SchemaKind.Dictionary && node.Map != null)
+            {
+                return ConvertDictionary(node, response);
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Builds array-of-dictionary-of-array types inside out, e.g. items of Ref give Ref[], then
+        /// Dictionary&lt;string, Ref[]&gt;, then an array of that.
+        /// </summary>
+        private ConversionResult? ConvertArrayOfDictionaries(SchemaNode node, ResponseDef response)
+        {
+            var valueSchema = node.Array.Items.Map.ValueSchema;
+            // A Collection kind counts as an array only when it has array info.
+            if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Collection && valueSchema.Array != null)))
+            {
+                var itemSchema = valueSchema.Array?.Items;
+                if (itemSchema != null && !string.IsNullOrEmpty(itemSchema.Reference) && _setting.SchemaValues.ContainsKey(itemSchema.Reference))
+                {
+                    var arrayInfo = _setting.SchemaValues[itemSchema.Reference];
+                    // The build order matters: each call takes the previous result as its element
+                    // type.
+                    _objectGraph.GetArrayType(arrayInfo, out var innerArray);
+                    _objectGraph.GetDictType(typeof(string), (BindingInfo)innerArray, out var dictionary);
+                    _objectGraph.GetArrayType((BindingInfo)dictionary, out var items);
+                    _objectGraph.CreateDelegate(builder => builder.Add("$array", writer => writer.Write("$array", (BindingInfo)items)), out var value);
+                    return CreateResult(value, response);
+                }
+
+                // When the items are dictionaries themselves rather than a known reference,
+                // conversion goes one level deeper.
+                if (itemSchema != null && itemSchema.Kind == SchemaKind.Dictionary && itemSchema.Map != null)
+                {
+                    return ConvertNestedDictionary(itemSchema, response);
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Covers a dictionary of arrays of primitives nested inside an array of dictionaries. Five
+        /// layers are built, e.g. int gives int[], then Dictionary&lt;string, int[]&gt;, then an
+        /// array, then a dictionary of that, then an outer array.
+        /// </summary>
+        private ConversionResult? ConvertNestedDictionary(SchemaNode node, ResponseDef response)
+        {
+            var valueSchema = node.Map.ValueSchema;
+            if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Collection && valueSchema.Array != null)))
+            {
+                var itemSchema = valueSchema.Array?.Items;
+                if (itemSchema != null && itemSchema.Kind == SchemaKind.Primitive)
+                {
+                    Type arrayInfo = _typeConversion.ResolveType(itemSchema);
+                    if (arrayInfo != null)
+                    {
+                        _objectGraph.GetArrayType(arrayInfo, out var innerArray);
+                        _objectGraph.GetDictType(typeof(string), (BindingInfo)innerArray, out var innerDictionary);
+                        _objectGraph.GetArrayType((BindingInfo)innerDictionary, out var middleArray);
+                        _objectGraph.GetDictType(typeof(string), (BindingInfo)middleArray, out var outerDictionary);
+                        _objectGraph.GetArrayType((BindingInfo)outerDictionary, out var items);
+                        _objectGraph.CreateDelegate(builder => builder.Add("$array", writer => writer.Write("$array", (BindingInfo)items)), out var value);
+                        return CreateResult(value, response);
+                    }
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Tries, in order: array values with a known item reference, a known value reference, a
+        /// named value looked up by full path then by bare name, and then a primitive value. Keys
+        /// are always string.
+        /// </summary>
+        private ConversionResult? ConvertDictionary(SchemaNode node, ResponseDef response)
+        {
+            var valueSchema = node.Map.ValueSchema;
+            if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Collection && valueSchema.Array != null)))
+            {
+                var itemSchema = valueSchema.Array?.Items;
+                // Array values whose items are not a known reference give null here; the later
+                // value checks are never reached for them.
+                if (itemSchema == null || string.IsNullOrEmpty(itemSchema.Reference) || !_setting.SchemaValues.ContainsKey(itemSchema.Reference))
+                {
+                    return null;
+                }
+
+                var arrayInfo = _setting.SchemaValues[itemSchema.Reference];
+                _objectGraph.GetArrayType(arrayInfo, out var array);
+                _objectGraph.GetDictType(typeof(string), (BindingInfo)array, out var dictionary);
+                _objectGraph.CreateDelegate(builder => builder.Add("$dict", writer => writer.Write("$dict", (BindingInfo)dictionary)), out var value);
+                return CreateResult(value, response);
+            }
+
+            if (valueSchema != null && !string.IsNullOrEmpty(valueSchema.Reference) && _setting.SchemaValues.ContainsKey(valueSchema.Reference))
+            {
+                var valueType = _setting.SchemaValues[valueSchema.Reference];
+                _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
+                _objectGraph.CreateDelegate(builder => builder.Add("$dict", writer => writer.Write("$dict", (BindingInfo)dictionary)), out var value);
+                return CreateResult(value, response);
+            }
+
+            // When the name matches neither key, the primitive branch is skipped because it is an
+            // else, so the method returns null.
+            if (valueSchema != null && !string.IsNullOrEmpty(valueSchema.Name))
+            {
+                foreach (string key in new[] { "#/components/schemas/" + valueSchema.Name, valueSchema.Name })
+                {
+                    if (_setting.SchemaValues.ContainsKey(key))
+                    {
+                        var valueType = _setting.SchemaValues[key];
+                        _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
+                        _objectGraph.CreateDelegate(builder => builder.Add("$dict", writer => writer.Write("$dict", (BindingInfo)dictionary)), out var value);
+                        return CreateResult(value, response);
+                    }
+                }
+            }
+            else if (valueSchema != null && valueSchema.Kind == SchemaKind.Primitive)
+            {
+                Type valueType = _typeConversion.ResolveType(valueSchema);
+                if (valueType != null)
+                {
+                    _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
+                    _objectGraph.CreateDelegate(builder => builder.Add("$dict", writer => writer.Write("$dict", (BindingInfo)dictionary)), out var value);
+                    return CreateResult(value, response);
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// All results share the response's media type. A missing description becomes an empty
+        /// string.
+        /// </summary>
+        private static ConversionResult CreateResult(ConvertedValue value, ResponseDef response)
+        {
+            return new ConversionResult
+            {
+                Value = value,
+                MediaType = response.Content.MediaType,
+                IsConverted = true,
+                Description = response.Content.Description ?? string.Empty
+            };
+        }
+    }
+}

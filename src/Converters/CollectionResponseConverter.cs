@@ -1,0 +1,104 @@
+#nullable enable
+using System;
+using System.Linq;
+using App.Descriptors;
+using Builders;
+using Facades;
+using SchemaGeneration;
+
+namespace Converters
+{
+    /// <summary>
+    /// Turns a response whose schema name ends in "CollectionResponse" into a generic collection
+    /// type bound to its item type, or returns null so other converters can try.
+    /// </summary>
+    internal class CollectionResponseConverter : IResponseConverter
+    {
+        private readonly ConversionContext _setting;
+        private readonly IMemberResolver _typeConversion;
+        private readonly IGenerationContext _objectGraph;
+
+        public CollectionResponseConverter(ConversionContext setting, IMemberResolver typeConversion, IGenerationContext objectGraph)
+        {
+            _setting = setting;
+            _typeConversion = typeConversion;
+            _objectGraph = objectGraph;
+        }
+
+        public ConversionResult? Convert(ResponseDef response)
+        {
+            // Rejects schemas whose object entries exist but are empty; when Entries is null the
+            // count test is not true, so the check passes.
+            if (response == null || response.Content?.Schema?.Name?.EndsWith("CollectionResponse") != true || response.Content.Schema.Object?.Entries?.Count == 0)
+            {
+                return null;
+            }
+
+            var schema = response.Content.Schema;
+            var component = _setting.TypeGraph.FindComponent(schema, _setting.TypeNodes);
+            // Only components whose paged property is "value" are handled; any other shape falls
+            // through with null.
+            if (component == null || component.PropertyName != "value")
+            {
+                return null;
+            }
+
+            // ResolvedReferences is keyed by full component reference paths, so the bare component
+            // name gets the schemas prefix.
+            string reference = "#/components/schemas/" + component.ComponentName;
+            if (!_setting.ResolvedReferences.TryGetValue(reference, out var collectionType))
+            {
+                return null;
+            }
+
+            var valueProperty = schema.Object?.Properties?.FirstOrDefault(p => p.Key == "value");
+            if (!valueProperty.HasValue || valueProperty.Value.Value?.IsArray != true)
+            {
+                return null;
+            }
+
+            var property = valueProperty.Value.Value;
+            SchemaNode? itemSchema = null;
+            if (property.ItemSchema != null)
+            {
+                itemSchema = property.ItemSchema;
+            }
+            else if (!string.IsNullOrEmpty(property.ItemTypeName))
+            {
+                string itemReference = "#/components/schemas/" + property.ItemTypeName;
+                foreach (var candidate in _setting.Schemas)
+                {
+                    if (candidate.Reference == itemReference || candidate.Name == property.ItemTypeName)
+                    {
+                        itemSchema = candidate;
+                        break;
+                    }
+                }
+            }
+
+            if (itemSchema == null)
+            {
+                return null;
+            }
+
+            var resolution = _typeConversion.Resolve(itemSchema);
+            if (resolution?.Binding == null)
+            {
+                return null;
+            }
+
+            // Closes the collection type over the single resolved item binding.
+            _objectGraph.Write(collectionType, new BindingInfo[] { resolution.Binding }, out var resolved);
+
+            return new ConversionResult
+            {
+                MediaType = response.Content.MediaType,
+                IsConverted = true,
+                Description = response.Content.Description ?? string.Empty,
+                DefaultType = null,
+                Binding = (BindingInfo)resolved,
+                ClrType = null
+            };
+        }
+    }
+}

@@ -1,0 +1,133 @@
+using Builders;
+using Facades;
+using App.Setup;
+using App.Descriptors;
+using App.Bindings;
+using App.Schemas;
+using CodeGen;
+using SchemaGeneration;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Converters
+{
+    /// <summary>
+    /// Processor for referenced type schemas
+    /// </summary>
+    internal class ComponentSchemaResolver : IComponentProcessor
+    {
+        private readonly ConversionContext conversionContext;
+        private readonly IGeneratorOptions generatorOptions;
+        private readonly ClientOptionsBase clientOptions;
+        private readonly IDiagnostics namingConvention;
+
+        /// <summary>
+        /// Initializes a new instance of the ComponentSchemaResolver class
+        /// </summary>
+        /// <param name="schemaTypeManager">Schema type manager</param>
+        /// <param name="schemaGenerationContext">Schema generation context</param>
+        /// <param name="modelSchemaGenerator">Model schema generator</param>
+        /// <param name="namingConvention">Naming convention</param>
+        public ComponentSchemaResolver(ConversionContext schemaTypeManager, IGeneratorOptions schemaGenerationContext, ClientOptionsBase modelSchemaGenerator, IDiagnostics namingConvention)
+        {
+            conversionContext = schemaTypeManager;
+            generatorOptions = schemaGenerationContext;
+            clientOptions = modelSchemaGenerator;
+            this.namingConvention = namingConvention;
+        }
+
+        /// <summary>
+        /// Initializes referenced type schemas
+        /// </summary>
+        /// <param name="definition">Generation context</param>
+        public void ResolveComponents(IGenerationContext definition)
+        {
+            // Primitive references are gathered first and given models only after every reference
+            // has been processed.
+            var nullableReferences = new List<(SchemaNode Property, OpenApiDocument2.ComponentDefinition RefInfo)>();
+
+            // Process reference types
+            foreach (var refInfo in conversionContext.TypeNodes)
+            {
+                // The component name is looked up under the "#/components/schemas/" prefix, so
+                // only component schemas are matched.
+                if (conversionContext.ResolvedReferences.TryGetValue("#/components/schemas/" + refInfo.ftd(), out var referencedSchema))
+                {                        
+                    // Process individual references
+                    foreach (var subRef in refInfo.fte())
+                    {
+                        // Sub references with an empty reference name are skipped.
+                        if (!string.IsNullOrEmpty(subRef.ftl()))
+                        {
+                            BindingInfo schema = null;
+                            
+                            if (conversionContext.SchemaValues.TryGetValue(subRef.ftl(), out var refSchema))
+                            {
+                                schema = refSchema;
+                            }
+                            else if (ReferenceNameHelper.ete(subRef.ftl()))
+                            {
+                                // Primitive references get a model of their own
+                                nullableReferences.Add((subRef.ftm(), refInfo));
+                                // The reference goes on the deferred list and no wrapper binding
+                                // is built for it.
+                                continue;
+                            }
+                            else
+                            {
+                                // References that are neither known nor primitive are skipped
+                                // silently.
+                                continue;
+                            }
+
+                            ((IArrayWriter<IGenerationContext>)definition).__nabfbd10daf8965c8860b3582(referencedSchema, new BindingInfo[] { schema }, out ResolvedReference resolved);
+                            // The wrapped binding replaces any earlier value stored under the sub
+                            // reference's key.
+                            conversionContext.SchemaValues[subRef.ftm().ggv] = (BindingInfo)resolved;
+                        }
+                    }
+                }
+            }
+
+            // Generate models for primitive references
+            if (nullableReferences.Any())
+            {
+                var writingContext = clientOptions;
+                foreach (var (subRef, refInfo) in nullableReferences)
+                {
+                    var property = subRef;
+                    var refInfoItem = refInfo;
+                    
+                    ResolvePrimitiveReference(definition, property, refInfoItem, writingContext);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Generates a model definition for a primitive reference
+        /// </summary>
+        /// <param name="definition">Generation context</param>
+        /// <param name="property">Schema of the property</param>
+        /// <param name="refInfo">Reference information</param>
+        /// <param name="modelSchemaGenerator">Model schema generator</param>
+        private void ResolvePrimitiveReference(IGenerationContext definition, SchemaNode property, 
+            OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase modelSchemaGenerator)
+        {
+            var name = namingConvention.__n5b09f1760f9afd982528ff0e(property.ggu);
+            
+            generatorOptions.__nabfbd10daf8965c8860b3582(definition, name, modelSchemaGenerator, 
+                (EnumDefinition typeDefinition) => 
+                {
+                    // The enum definition is stored only when the generator calls back; otherwise
+                    // none is recorded for this key.
+                    conversionContext.TypeDefinitions[property.ggv] = typeDefinition;
+                },
+                out ModelDefinition nullableSchema);
+            
+            // Stored after generation, so later lookups find the model and do not create it again.
+            conversionContext.SchemaValues[property.ggv] = (BindingInfo)nullableSchema;
+            conversionContext.SchemaDefinitions[property.ggv] = property;
+        }
+
+    }
+}

@@ -1,0 +1,301 @@
+#pragma warning disable CS1591
+#pragma warning disable CS0219
+#pragma warning disable CS8618
+#pragma warning disable CS8601
+#pragma warning disable CS8602
+#pragma warning disable CS8603
+#pragma warning disable CS8604
+#pragma warning disable CS8625
+
+
+namespace Converters
+{
+	using System.Collections.Generic;
+	using App.Bindings;
+	using App.Descriptors;
+	using Facades;
+
+	/// <summary>
+	/// Builds type descriptors for schemas and schema references
+	/// </summary>
+	internal class DescriptorBuilder : IDescriptorBuilder
+	{
+		private readonly IMemberResolver memberResolver;
+		private readonly ConversionContext context;
+		private readonly IDiagnostics diagnostics;
+		private readonly INameProvider nameProvider;
+
+		public DescriptorBuilder(IMemberResolver memberResolver, ConversionContext context, IDiagnostics diagnostics, INameProvider nameProvider)
+		{
+			this.memberResolver = memberResolver;
+			this.context = context;
+			this.diagnostics = diagnostics;
+			this.nameProvider = nameProvider;
+		}
+
+		/// <summary>
+		/// Builds a descriptor for a schema, following nested items, values and inline properties;
+		/// returns null for a null schema.
+		/// </summary>
+		public TypeDescriptor Build(SchemaNode schema)
+		{
+			return Build(schema, new HashSet<string>());
+		}
+
+		private TypeDescriptor Build(SchemaNode schema, HashSet<string> visited)
+		{
+			// Guard
+			if (schema == null)
+			{
+				return null;
+			}
+
+			// A name already seen in this build is a repeat reached through nesting; it becomes
+			// object so recursion stops. Unnamed schemas are never tracked here.
+			if(!string.IsNullOrEmpty(schema.Name) && !visited.Add(schema.Name))
+			{
+				var repeated = new TypeDescriptor();
+				repeated.SetTargetType(typeof(object));
+				repeated.SetKind(DescriptorKind.Type);
+				return repeated;
+			}
+
+			var descriptor = new TypeDescriptor();
+			// Inline schemas start read-only; later branches may overwrite only by returning a new
+			// setting on the same descriptor.
+			descriptor.SetIsReadOnly(schema.IsInline());
+
+            // Inline objects are described by a literal shape, e.g. properties id (required,
+            // schema "Long") and note (no schema) give "{ id: long; note?: object }".
+            if (schema.IsInline() && schema.GetKind() == SchemaKind.Object && schema.GetObjectInfo() != null)
+            {
+                var members = new List<string>();
+                
+                foreach (var property in schema.GetObjectInfo().Properties)
+                {
+                    var propertyName = property.Key;
+                    var definition = property.Value;
+                    // A property missing from Required is marked optional with "?".
+                    string optionalMark = schema.GetObjectInfo().Required.Contains(propertyName) ? "" : "?";
+                    
+                    if (definition.GetSchema() != null)
+                    {
+                        // The result is dropped; the call only walks nested schemas, sharing the
+                        // visited set.
+                        Build(definition.GetSchema(), visited);
+
+                        string typeName = definition.GetSchema().Name?.ToLower();
+                        if (string.IsNullOrEmpty(typeName))
+                        {
+                            typeName = typeof(object).Name.ToLower();
+                        }
+                        members.Add(propertyName + optionalMark + ": " + typeName);
+                    }
+                    else
+                    {
+                        members.Add(propertyName + optionalMark + ": " + typeof(object).Name.ToLower());
+                    }
+                }
+                descriptor.SetLabel("{ " + string.Join("; ", members) + " }");
+                descriptor.SetKind(DescriptorKind.Named);
+                return descriptor;
+            }
+
+			if (schema.GetKind() == SchemaKind.Any)
+			{
+				descriptor.SetTargetType(typeof(object));
+				descriptor.SetKind(DescriptorKind.Type);
+				return descriptor;
+			}
+
+			// Array checks come before member resolution, so arrays never reach the resolver;
+			// missing items fall back to an object item.
+			if (schema.GetKind() == SchemaKind.Array && schema.GetArrayInfo() != null)
+			{
+				if (schema.GetArrayInfo().GetItems() != null)
+				{
+					descriptor.SetIsOptional(true);
+					descriptor.SetParent(Build(schema.GetArrayInfo().GetItems(), visited));
+					descriptor.SetKind(DescriptorKind.Array);
+					return descriptor;
+				}
+				else
+				{
+					descriptor.SetIsOptional(true);
+					var itemDescriptor = new TypeDescriptor();
+					itemDescriptor.SetTargetType(typeof(object));
+					itemDescriptor.SetKind(DescriptorKind.Type);
+					descriptor.SetParent(itemDescriptor);
+					descriptor.SetKind(DescriptorKind.Array);
+					return descriptor;
+				}
+			}
+			else if (schema.GetKind() == SchemaKind.Dictionary && schema.GetMapInfo() != null)
+			{
+				// A map with a registered named type is referred to by that name instead of being
+				// built as a map.
+				if (!string.IsNullOrEmpty(schema.Id) && context.NamedTypes.ContainsKey(schema.Id))
+				{
+					var namedType = context.NamedTypes[schema.Id];
+					descriptor.SetLabel(namedType.Item1);
+					descriptor.SetKind(DescriptorKind.Named);
+					descriptor.SetIsRequired(true);
+					return descriptor;
+				}
+				else if (schema.GetMapInfo().GetValues() != null)
+				{
+					descriptor.SetIsCollection(true);
+					descriptor.SetElement(Build(schema.GetMapInfo().GetValues(), visited));
+					descriptor.SetKind(DescriptorKind.Map);
+					return descriptor;
+				}
+				else
+				{
+					descriptor.SetIsCollection(true);
+					var valueDescriptor = new TypeDescriptor();
+					valueDescriptor.SetTargetType(typeof(object));
+					valueDescriptor.SetKind(DescriptorKind.Type);
+					descriptor.SetElement(valueDescriptor);
+					descriptor.SetKind(DescriptorKind.Map);
+					return descriptor;
+				}
+			}
+
+			// Resolution order matters: binding, then label, then scope, then target type; the
+			// first set field wins.
+			var resolution = memberResolver.Resolve(schema);
+
+			// A resolution with none of the four fields set is treated like no resolution and
+			// falls back to object.
+			if (resolution == null || (resolution.GetBinding() == null
+				&& resolution.GetScope() == null
+				&& resolution.GetTargetType() == null
+				&& string.IsNullOrEmpty(resolution.GetLabel())))
+			{
+				descriptor.SetTargetType(typeof(object));
+				descriptor.SetKind(DescriptorKind.Type);
+
+				return descriptor;
+			}
+			else
+			{
+				if (resolution != null)
+				{
+					if (resolution.GetBinding() != null)
+					{
+						descriptor.SetBinding(resolution.GetBinding());
+						descriptor.SetIsCollection(resolution.IsCollection);
+						descriptor.SetKind(DescriptorKind.Bound);
+						descriptor.SetIsRequired(!(schema.GetKind() == SchemaKind.Object));
+						if (schema.GetKind() == SchemaKind.Object)
+						{
+							// A bound object not listed in TypeDefinitions is read-only.
+							if (!string.IsNullOrEmpty(schema.Id) && !context.TypeDefinitions.ContainsKey(schema.Id))
+							{
+								descriptor.SetIsReadOnly(true);
+							}
+						}
+						return descriptor;
+					}
+					else if (!string.IsNullOrEmpty(resolution.GetLabel()))
+					{
+						descriptor.SetLabel(resolution.GetLabel());
+						descriptor.SetKind(DescriptorKind.Named);
+						descriptor.SetIsRequired(!(schema.GetKind() == SchemaKind.Object));
+						if (schema.GetKind() == SchemaKind.Object)
+						{
+							descriptor.SetIsReadOnly(true);
+						}
+						return descriptor;
+					}
+					else if (resolution.GetScope() != null)
+					{
+						descriptor.SetScope(resolution.GetScope());
+						descriptor.SetKind(DescriptorKind.Converted);
+                        return descriptor;
+					}
+					else if (resolution.GetTargetType() != null)
+					{
+						descriptor.SetTargetType(resolution.GetTargetType());
+						descriptor.SetKind(DescriptorKind.Type);
+						return descriptor;
+					}
+				}
+			}
+
+			// Reached only when the resolver result was non-empty yet none of the checked branches
+			// returned.
+			if (schema.GetKind() == SchemaKind.Primitive)
+			{
+				var primitiveType = ReferenceNameHelper.ResolveType(schema.Name);
+				descriptor.SetTargetType(primitiveType);
+				descriptor.SetKind(DescriptorKind.Type);
+				return descriptor;
+			} 
+
+			return ResolveFromContext(schema);
+		}
+
+		/// <summary>
+		/// A resolved target is built in full with a fresh visited set; otherwise only the
+		/// reference name is used. Returns null when neither exists.
+		/// </summary>
+		public TypeDescriptor BuildFromReference(ReferenceNode reference)
+		{
+			if (reference?.GetTarget() != null)
+			{
+				return Build(reference.GetTarget());
+			}
+			else if(!string.IsNullOrEmpty(reference?.GetName()))
+			{
+				var descriptor = new TypeDescriptor();
+				descriptor.SetLabel(reference.GetName());
+				descriptor.SetKind(DescriptorKind.Named);
+				return descriptor;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Looks up the Id in SchemaValues, PrimitiveTypes, then ExtensionTypes, and falls back to
+		/// the schema name; returns null if none match.
+		/// </summary>
+		private TypeDescriptor ResolveFromContext(SchemaNode schema)
+		{
+
+			var descriptor = new TypeDescriptor();
+
+			if (!string.IsNullOrEmpty(schema.Id) && context.SchemaValues.ContainsKey(schema.Id))
+			{
+				descriptor.SetBinding(context.SchemaValues[schema.Id]);
+				descriptor.SetKind(DescriptorKind.Bound);
+				descriptor.SetIsRequired(!(schema.GetKind() == SchemaKind.Object));
+				return descriptor;
+			}
+			else if (!string.IsNullOrEmpty(schema.Id) && context.PrimitiveTypes.ContainsKey(schema.Id))
+			{
+				var primitiveName = context.PrimitiveTypes[schema.Id].Item1;
+				descriptor.SetLabel(primitiveName);
+				descriptor.SetKind(DescriptorKind.Named);
+				descriptor.SetIsRequired(true);
+				return descriptor;
+			}
+			else if (!string.IsNullOrEmpty(schema.Id) && context.ExtensionTypes.ContainsKey(schema.Id))
+			{
+				var extensionName = context.ExtensionTypes[schema.Id].Item1;
+				descriptor.SetLabel(extensionName);
+				descriptor.SetKind(DescriptorKind.Named);
+				descriptor.SetIsRequired(true);
+				return descriptor;
+			}
+			else if (!string.IsNullOrEmpty(schema.Name))
+			{
+				descriptor.SetLabel(schema.Name);
+				descriptor.SetKind(DescriptorKind.Named);
+				descriptor.SetIsRequired(!(schema.GetKind() == SchemaKind.Object));
+				return descriptor;
+			}
+			return null;
+		}
+	}
+}

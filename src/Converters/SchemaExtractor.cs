@@ -1,0 +1,143 @@
+using Builders;
+using Facades;
+using App.Setup;
+using App.Descriptors;
+using App.Bindings;
+using CodeGen;
+using SchemaGeneration;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Converters
+{
+    /// <summary>
+    /// Processor for extracted service types
+    /// </summary>
+    internal class SchemaExtractor : ISchemaExtractor
+    {
+        private readonly IDiagnostics namingConvention;
+        private readonly ConversionContext conversionContext;
+        private readonly ClientOptionsBase clientOptions;
+        private readonly OpenApiSettings settings;
+        private readonly OpenApiDocument2 document;
+        private readonly IGeneratorOptions generatorOptions;
+        private readonly IComponentProcessor componentProcessor;
+        private readonly IPropertyProcessor propertyProcessor;
+
+        /// <summary>
+        /// Initializes a new instance of the SchemaExtractor class
+        /// </summary>
+        /// <param name="namingConvention">Naming convention information</param>
+        /// <param name="schemaTypeManager">Schema type manager</param>
+        /// <param name="schemaGenerator">Schema generator</param>
+        /// <param name="modelRenderer">Model renderer</param>
+        /// <param name="topLevelDefinitionFinder">Top level definition finder</param>
+        /// <param name="referenceClassifier">Reference classifier</param>
+        /// <param name="schemaGenerationContext">Schema generation context</param>
+        /// <param name="directlySerializedSchemaProcessor">Directly serialized schema processor</param>
+        public SchemaExtractor(
+            IDiagnostics namingConvention,
+            ConversionContext schemaTypeManager,
+            ClientOptionsBase schemaGenerator,
+            OpenApiSettings modelRenderer,
+            OpenApiDocument2 topLevelDefinitionFinder,
+            IGeneratorOptions referenceClassifier,
+            IComponentProcessor schemaGenerationContext,
+            IPropertyProcessor directlySerializedSchemaProcessor)
+        {
+            this.namingConvention = namingConvention;
+            conversionContext = schemaTypeManager;
+            clientOptions = schemaGenerator;
+            settings = modelRenderer;
+            document = topLevelDefinitionFinder;
+            generatorOptions = referenceClassifier;
+            componentProcessor = schemaGenerationContext;
+            propertyProcessor = directlySerializedSchemaProcessor;
+        }
+
+        /// <summary>
+        /// Processes extracted schemas
+        /// </summary>
+        /// <param name="definition">Generation context</param>
+        /// <param name="extractedTypes">List of extracted types</param>
+        /// <exception cref="ArgumentNullException">Thrown when a parameter is null</exception>
+        public void Extract(IGenerationContext definition, System.Collections.Generic.List<SchemaNode> extractedTypes)
+        {
+            if (definition is null)
+                throw new ArgumentNullException(nameof(definition));
+                
+            if (extractedTypes is null)
+                throw new ArgumentNullException(nameof(extractedTypes));
+                
+            // Filter to only include object schemas
+            var modelTypes = extractedTypes.Where(x => x.cvq() == SchemaKind.Object && !x.cwf())
+                .ToDictionary(x => x.ggv, x => x);
+                
+            // Type nodes are collected only when the setting is on; otherwise the resolver later
+            // gets an empty list.
+            if (settings.fzh())
+            {
+                conversionContext.TypeNodes.AddRange(document.fsy(modelTypes));
+            }
+
+            // The same filter runs again here so every model is processed before component
+            // references are resolved.
+            foreach (var dto in extractedTypes.Where(x => x.cvq() == SchemaKind.Object && !x.cwf()).ToList())
+            {
+                ProcessSchema(definition, dto, clientOptions);
+            }
+
+            // Must run last: the resolver reads SchemaValues entries filled in by ProcessSchema.
+            componentProcessor.ResolveComponents(definition);
+        }
+
+        private void ProcessSchema(IGenerationContext definition, SchemaNode item, ClientOptionsBase apiDocumentGenerator)
+        {
+            // A schema processed once already is skipped, so each model is built at most once.
+            if (conversionContext.SchemaValues.ContainsKey(item.ggv))
+                return;
+
+            var reference = document.fsy(item, conversionContext.TypeNodes);
+            // A schema named as the component itself gets a generic wrapper rather than a plain
+            // model.
+            if (reference is object && item.ggu == reference.ftd())
+            {
+                propertyProcessor.ResolveProperty(definition, item, reference, apiDocumentGenerator);
+            }
+            else if (reference is object && reference.fte().Any(x => x.ftk() == item.ggu))
+            {
+                // A schema used only as a sub reference is recorded but not generated; the
+                // component resolver binds it later.
+                conversionContext.SchemaDefinitions[item.ggv] = item;
+            }
+            else
+            {
+                ExtractModel(definition, item, apiDocumentGenerator);
+            }
+        }
+
+        private void ExtractModel(IGenerationContext definition, SchemaNode item, ClientOptionsBase apiDocumentGenerator)
+        {
+            var name = namingConvention.__n5b09f1760f9afd982528ff0e(item.ggu);
+            
+            // Stays null unless the generator calls back, and then the null is passed to evs
+            // below.
+            EnumDefinition typeDefinition = null;
+            generatorOptions.__nabfbd10daf8965c8860b3582(definition, name, apiDocumentGenerator, (EnumDefinition documentMetadata) =>
+            {
+                typeDefinition = documentMetadata;
+                conversionContext.TypeDefinitions[item.ggv] = documentMetadata;
+            }, out ModelDefinition schema);
+            
+            conversionContext.SchemaValues[item.ggv] = (BindingInfo)schema;
+            conversionContext.SchemaDefinitions[item.ggv] = item;
+
+            // Both the binding and the definition are attached to the schema info once the model
+            // exists.
+            var element = conversionContext.GetSchemaInfo(item);
+            element.evs((BindingInfo)schema);
+            element.evs(typeDefinition);
+        }
+    }
+}

@@ -1,0 +1,231 @@
+using App.Bindings;
+using App.Descriptors;
+using Builders;
+using CodeGen;
+using SchemaGeneration;
+using System;
+
+namespace Converters
+{
+    /// <summary>
+    /// Writes annotations for type references, letting the emit options swap a type for a
+    /// placeholder-driven template when replacement is allowed.
+    /// </summary>
+    internal class SchemaTypeWriter : ITypeWriter
+    {
+        private readonly IGenerationContext _definition;
+        private readonly EmitOptions _renderer;
+
+        public SchemaTypeWriter(IGenerationContext definition, EmitOptions renderer)
+        {
+            _definition = definition ?? throw new ArgumentNullException(nameof(definition));
+            _renderer = renderer ?? throw new ArgumentNullException(nameof(renderer));
+        }
+
+        /// <summary>
+        /// Null or empty input is returned unchanged; a value holding " | " or " &amp; " is passed
+        /// to the renderer flagged as a compound type expression.
+        /// </summary>
+        public string RenderTypeExpression(string value, bool isAllowReplacement)
+        {
+            if (string.IsNullOrEmpty(value)) return value;
+
+            bool containsOperator = value.Contains(" | ") || value.Contains(" & ");
+
+            return _renderer.RenderValue(value, isAllowReplacement, containsOperator);
+        }
+
+        /// <summary>
+        /// The string is rendered first, so the sink receives the possibly replaced expression
+        /// rather than the raw value.
+        /// </summary>
+        public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, string value, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
+        {
+            var rendered = RenderTypeExpression(value, isAllowReplacement);
+            writer.AddImportsAndAnnotation(rendered, @namespace, default, appendNewLine, configureComment);
+        }
+
+        public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, BindingInfo value, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
+        {
+            // Copied into a local so the lambda below captures this exact value.
+            var capturedValue = value;
+
+            // Without replacement the type is written directly and the renderer is never
+            // consulted.
+            if (!isAllowReplacement)
+            {
+                writer.AddImportsAndAnnotation(capturedValue, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            // Asking the renderer for "$type" finds whether a replacement template is configured;
+            // an unchanged result means none is.
+            var discriminator = _renderer.RenderValue("$type", true, false);
+
+            // No template configured, so this falls back to the same direct write as the
+            // non-replacement path.
+            if (discriminator == "$type")
+            {
+                writer.AddImportsAndAnnotation(capturedValue, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            // The returned template becomes the annotation, with the original type supplied as its
+            // "$type" parameter.
+            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            {
+                parameters.AddValue("$type", capturedValue);
+            }, default, appendNewLine, configureComment);
+        }
+
+        /// <summary>
+        /// Same flow as the BindingInfo overload, but for a runtime Type.
+        /// </summary>
+        public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, Type value, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
+        {
+            var capturedValue = value;
+
+            if (!isAllowReplacement)
+            {
+                writer.AddImportsAndAnnotation(capturedValue, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            var discriminator = _renderer.RenderValue("$type", true, false);
+
+            if (discriminator == "$type")
+            {
+                writer.AddImportsAndAnnotation(capturedValue, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            {
+                parameters.AddValue("$type", capturedValue);
+            }, default, appendNewLine, configureComment);
+        }
+
+        /// <summary>
+        /// Caller-supplied parameters go to the sink alongside the rendered expression; no "$type"
+        /// parameter is added here.
+        /// </summary>
+        public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, string value, bool isAllowReplacement, Action<IJsonObjectWriter> parameters, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
+        {
+            var rendered = RenderTypeExpression(value, isAllowReplacement);
+            writer.AddImportsAndAnnotation(@namespace, rendered, parameters, default, appendNewLine, configureComment);
+        }
+
+        /// <summary>
+        /// The item binding is first mapped to a Java array type; the Try result is ignored, so the
+        /// mapped reference is used whether or not mapping succeeded.
+        /// </summary>
+        public void AddArrayImportsAndAnnotation(IAnnotationSink writer, string @namespace, BindingInfo value, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
+        {
+            ((IArrayFactory<IGenerationContext>)_definition).TryGetJavaArrayTypeMappingFrom(value, out ArrayItemReference capturedValue);
+
+            if (!isAllowReplacement)
+            {
+                writer.AddImportsAndAnnotation((BindingInfo)capturedValue, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            // Arrays use their own "$arrayType" placeholder, so array templates can be configured
+            // apart from plain types.
+            var discriminator = _renderer.RenderValue("$arrayType", true, false);
+
+            if (discriminator == "$arrayType")
+            {
+                writer.AddImportsAndAnnotation((BindingInfo)capturedValue, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            {
+                parameters.AddValue("$arrayType", (BindingInfo)capturedValue);
+            }, default, appendNewLine, configureComment);
+        }
+
+        /// <summary>
+        /// Same flow as the BindingInfo array overload, starting from a runtime Type.
+        /// </summary>
+        public void AddArrayImportsAndAnnotation(IAnnotationSink writer, string @namespace, Type value, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
+        {
+            ((IArrayFactory<IGenerationContext>)_definition).TryGetJavaArrayTypeMappingFrom(value, out ArrayItemReference mapped);
+
+            if (!isAllowReplacement)
+            {
+                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            var discriminator = _renderer.RenderValue("$arrayType", true, false);
+
+            if (discriminator == "$arrayType")
+            {
+                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            {
+                parameters.AddValue("$arrayType", (BindingInfo)mapped);
+            }, default, appendNewLine, configureComment);
+        }
+
+        /// <summary>
+        /// Key type and value binding are mapped to a Java map type; as with arrays, the Try result
+        /// is not checked.
+        /// </summary>
+        public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, Type value, BindingInfo valueType, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
+        {
+            ((IDictionaryFactory<IGenerationContext>)_definition).TryGetJavaDictionaryTypeMappingFrom(value, valueType, out DictionaryItemReference mapped);
+
+            if (!isAllowReplacement)
+            {
+                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            // Maps use the "$dictionaryType" placeholder, distinct from "$type" and "$arrayType".
+            var discriminator = _renderer.RenderValue("$dictionaryType", true, false);
+
+            if (discriminator == "$dictionaryType")
+            {
+                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            {
+                parameters.AddValue("$dictionaryType", (BindingInfo)mapped);
+            }, default, appendNewLine, configureComment);
+        }
+
+        /// <summary>
+        /// Same flow as the previous overload, with the value given as a runtime Type.
+        /// </summary>
+        public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, Type value, Type valueType, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
+        {
+            ((IDictionaryFactory<IGenerationContext>)_definition).TryGetJavaDictionaryTypeMappingFrom(value, valueType, out DictionaryItemReference mapped);
+
+            if (!isAllowReplacement)
+            {
+                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            var discriminator = _renderer.RenderValue("$dictionaryType", true, false);
+
+            if (discriminator == "$dictionaryType")
+            {
+                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                return;
+            }
+
+            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            {
+                parameters.AddValue("$dictionaryType", (BindingInfo)mapped);
+            }, default, appendNewLine, configureComment);
+        }
+    }
+}

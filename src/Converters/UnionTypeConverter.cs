@@ -1,0 +1,129 @@
+#nullable enable
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using App.Descriptors;
+using Builders;
+using Facades;
+using SchemaGeneration;
+
+namespace Converters
+{
+    /// <summary>
+    /// Converts a union response into one entry per member plus a readable fallback type name built
+    /// from the member names, such as "A | B".
+    /// </summary>
+    internal class UnionTypeConverter : IUnionConverter
+    {
+        private readonly ConversionContext _setting;
+        private readonly IUnionMemberConverter _typeConversion;
+        private readonly IGenerationContext _objectGraph;
+        private readonly INameSanitizer _nameSanitizer;
+
+        public UnionTypeConverter(ConversionContext setting, IUnionMemberConverter typeConversion, IGenerationContext objectGraph, INameSanitizer nameSanitizer)
+        {
+            _setting = setting;
+            _typeConversion = typeConversion;
+            _objectGraph = objectGraph;
+            _nameSanitizer = nameSanitizer;
+        }
+
+        public ConversionResult? Convert(ResponseDef node, HashSet<FileOutput> compositTypes, HashSet<string> typeNames, HashSet<string> genSourceCses)
+        {
+            if (node == null) return null;
+            if (node.Content?.Schema?.Kind != SchemaKind.Union || node.Content.Schema.Union?.Members == null) return null;
+            List<UnionMember> memberConvert = new List<UnionMember>();
+            foreach (var unionMember in node.Content.Schema.Union.Members)
+            {
+                if (unionMember.Schema != null)
+                {
+                    // Array and dictionary members are converted to a string hierarchy and skip
+                    // the reference lookup below. A failure is rethrown with the member's kind for
+                    // context.
+                    if (unionMember.Schema.Kind == SchemaKind.Array || unionMember.Schema.Kind == SchemaKind.Dictionary || unionMember.Schema.Array != null)
+                    {
+                        try
+                        {
+                            var arrayInfo = _typeConversion.ConvertToStringHierarchy(_objectGraph, unionMember.Schema);
+                            memberConvert.Add(new UnionMember { ConvertedType = arrayInfo });
+                            continue;
+                        }
+                        catch (Exception ex)
+                        {
+                            throw new InvalidOperationException($"Failed to convert union member '{unionMember.Schema.Name}' (array/dictionary) to type string. " +
+                                $"Kind: {unionMember.Schema.Kind}, Has ArrayInfo: {unionMember.Schema.Array != null}", ex);
+                        }
+                    }
+                }
+
+                BindingInfo? dotnetType = null;
+                string? typeName = null;
+
+                //check for an existing type/component
+                if (!string.IsNullOrEmpty(unionMember.ReferenceId) && _setting.PrimitiveTypes.TryGetValue(unionMember.ReferenceId, out var vc))
+                {
+                    compositTypes!.Add(vc.Item2);
+                    typeName = vc.Item1;
+                    typeNames.Add(vc.Item1);
+                }
+                else if (!string.IsNullOrEmpty(unionMember.ReferenceId) && _setting.ExtensionTypes.TryGetValue(unionMember.ReferenceId, out var ivc))
+                {
+                    compositTypes!.Add(ivc.Item2);
+                    typeName = ivc.Item1;
+                    genSourceCses!.Add(ivc.Item1);
+                }
+
+                else if (!string.IsNullOrEmpty(unionMember.ReferenceId) && _setting.SchemaValues.TryGetValue(unionMember.ReferenceId, out var value))
+                {
+                    dotnetType = value;
+                    if (_setting.SchemaDefinitions.TryGetValue(unionMember.ReferenceId, out var value3))
+                    {
+                        typeName = value3.Name;
+                    }
+
+                }
+
+                // The member's own type name is used only when no lookup found anything. Generated
+                // UnionMember names for objects or arrays become "unknown".
+                if (string.IsNullOrEmpty(typeName) && dotnetType == null && !string.IsNullOrEmpty(unionMember.TypeName))
+                {
+                    typeName = unionMember.TypeName;
+                    if (typeName!.Contains("UnionMember"))
+                    {
+                        if (typeName!.Contains("Object") || typeName!.Contains("Array"))
+                        {
+                            typeName = "unknown";
+                        }
+                    }
+                    typeName = _nameSanitizer.NodeModelName(typeName);
+                }
+                var item = new UnionMember
+                {
+                    DotNetType = dotnetType,
+                    MemberType = null,
+                    TypeName = typeName
+                };
+                memberConvert.Add(item);
+            }
+
+            // Generate union type name from the member type names
+            var memberNames = memberConvert
+                .Where(m => !string.IsNullOrWhiteSpace(m.TypeName))
+                .Select(m => m.TypeName)
+                .Distinct()
+                .ToList();
+
+            // With no usable names, the fallback is "unknown".
+            string defaultType = memberNames.Any() ? string.Join(" | ", memberNames) : "unknown";
+
+            return new ConversionResult
+            {
+                TargetType = memberConvert,
+                DefaultType = defaultType,
+                MediaType = node.Content.MediaType,
+                IsConverted = true,
+                Description = node.Content.Description ?? string.Empty
+            };
+        }
+    }
+}

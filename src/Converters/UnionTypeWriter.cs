@@ -1,0 +1,368 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using App.Bindings;
+using App.Descriptors;
+using Builders;
+using CodeGen;
+using Facades;
+using SchemaGeneration;
+
+namespace Converters
+{
+    /// <summary>
+    /// Writes the member types of union types into type and template arguments.
+    /// Resolves registered references, primitive types and inline arrays.
+    /// </summary>
+    internal class UnionTypeWriter : IGenerationSink
+    {
+        private ConversionContext modelResolver;
+        private IDiagnostics conventionsEngine;
+        private IGenerationContext definitionResolver;
+
+        public UnionTypeWriter(ConversionContext modelResolver, IDiagnostics conventionsEngine)
+        {
+            this.modelResolver = modelResolver;
+            this.conventionsEngine = conventionsEngine;
+        }
+
+        /// <summary>
+        /// Set the builder to use for array generation (for arrays in circular-safe unions)
+        /// </summary>
+        public void SetArrayTypeBuilder(IGenerationContext definitionResolver)
+        {
+            // This must be called before any array member is resolved, or GetArrayFactory throws.
+            this.definitionResolver = definitionResolver;
+        }
+
+        /// <summary>
+        /// Add the members of a union schema to the type and template arguments.
+        /// </summary>
+        public void AppendUnionMembers(
+            SchemaNode schema, List<string> typeArguments, Dictionary<string, object> templateArguments)
+        {
+            // Inline members take precedence. References are used only when the member list is
+            // null or empty, never both together.
+            if (schema.GetComposition()?.GetMembers() != null && schema.GetComposition().GetMembers().Any())
+            {
+                foreach (var member in schema.GetComposition().GetMembers())
+                {
+                    if (member != null)
+                    {
+                        AddUnionMember(member, typeArguments, templateArguments);
+                    }
+                }
+            }
+            else if (schema.GetComposition()?.GetReferences() != null)
+            {
+                foreach (var reference in schema.GetComposition().GetReferences())
+                {
+                    if (!string.IsNullOrEmpty(reference.GetTypeName()))
+                    {
+                        AddReferenceMember(reference, typeArguments, templateArguments);
+                    }
+                }
+            }
+        }
+
+        private void AddUnionMember(
+            SchemaNode member, List<string> typeArguments, Dictionary<string, object> templateArguments)
+        {
+            // The checks below run in order and the first match wins. Kind is tested before the
+            // reference lookups, so a primitive or array member is never resolved by its
+            // reference.
+            if (member.GetKind() == SchemaKind.Primitive)
+            {
+                // This is a primitive type - map it properly
+                AddReference(typeArguments, templateArguments, MapPrimitiveType(member.TypeName) ?? typeof(object));
+            }
+            else if (member.GetKind() == SchemaKind.Array && member.GetArrayInfo() != null)
+            {
+                // Handle array type inline
+                AddArrayMember(member, typeArguments, templateArguments);
+            }
+            else if (!string.IsNullOrEmpty(member.Reference) && modelResolver.SchemaValues.ContainsKey(member.Reference))
+            {
+                // This is a referenced type
+                AddReference(typeArguments, templateArguments, modelResolver.SchemaValues[member.Reference]);
+            }
+            else if (modelResolver.SchemaInfos.TryGetValue(member, out var resolution) && resolution.GetTarget() != null)
+            {
+                AddReference(typeArguments, templateArguments, resolution.GetTarget());
+            }
+            else if (!string.IsNullOrEmpty(member.TypeName) || !string.IsNullOrEmpty(member.Reference))
+            {
+                AddNamedMember(member, typeArguments, templateArguments);
+            }
+            else
+            {
+                // Fallback for unknown types
+                AddReference(typeArguments, templateArguments, typeof(object));
+            }
+        }
+
+        private void AddArrayMember(
+            SchemaNode member, List<string> typeArguments, Dictionary<string, object> templateArguments)
+        {
+            var itemSchema = member.GetArrayInfo().GetItems();
+            if (itemSchema == null)
+            {
+                // An array with no item schema becomes an array of object, not an error.
+                GetArrayFactory().CreateArrayItem(typeof(object), out var untypedItem);
+                AddArrayItem(typeArguments, templateArguments, untypedItem);
+                return;
+            }
+
+            BindingInfo itemBinding = null;
+            if (!string.IsNullOrEmpty(itemSchema.Reference) && modelResolver.SchemaValues.ContainsKey(itemSchema.Reference))
+            {
+                itemBinding = modelResolver.SchemaValues[itemSchema.Reference];
+            }
+            else
+            {
+                if (itemSchema.GetKind() == SchemaKind.Primitive)
+                {
+                    var primitiveType = MapPrimitiveType(itemSchema.TypeName) ?? typeof(object);
+                    GetArrayFactory().CreateArrayItem(primitiveType, out var primitiveItem);
+                    AddArrayItem(typeArguments, templateArguments, primitiveItem);
+                    return;
+                }
+
+                if (!string.IsNullOrEmpty(itemSchema.TypeName))
+                {
+                    // The full component path is tried before the bare name. Only the exact
+                    // TypeName is tried, with no case variants.
+                    foreach (var candidate in new[] { "#/components/schemas/" + itemSchema.TypeName, itemSchema.TypeName })
+                    {
+                        if (modelResolver.SchemaValues.ContainsKey(candidate))
+                        {
+                            itemBinding = modelResolver.SchemaValues[candidate];
+                            break;
+                        }
+                    }
+                }
+            }
+
+            ArrayItemReference arrayItem;
+            if (itemBinding != null)
+            {
+                GetArrayFactory().CreateArrayItem(itemBinding, out arrayItem);
+            }
+            else if (itemSchema.GetArrayInfo() != null && itemSchema.GetArrayInfo().GetItems() != null)
+            {
+                // Nested arrays are generated as arrays of objects
+                GetArrayFactory().CreateArrayItem(typeof(object), out arrayItem);
+            }
+            else if (!string.IsNullOrEmpty(itemSchema.TypeName) && itemSchema.TypeName != "InlineMemberArray" &&
+                     itemSchema.TypeName.ToLowerInvariant() != "object")
+            {
+                GetArrayFactory().CreateArrayItem(itemSchema.TypeName, out arrayItem);
+            }
+            else
+            {
+                GetArrayFactory().CreateArrayItem(typeof(object), out arrayItem);
+            }
+
+            AddArrayItem(typeArguments, templateArguments, arrayItem);
+        }
+
+        private void AddNamedMember(
+            SchemaNode member, List<string> typeArguments, Dictionary<string, object> templateArguments)
+        {
+            string registeredName = null;
+            // A reference registered as a primitive type is written by its registered name
+            // directly, with no template argument and no import entry.
+            if (!string.IsNullOrEmpty(member.Reference) && modelResolver.PrimitiveTypes.ContainsKey(member.Reference))
+            {
+                registeredName = modelResolver.PrimitiveTypes[member.Reference].Item1;
+            }
+
+            if (registeredName != null)
+            {
+                typeArguments.Add(registeredName);
+                return;
+            }
+
+            var typeName = !string.IsNullOrEmpty(member.TypeName) ? conventionsEngine.ToTypeName(member.TypeName) : null;
+
+            BindingInfo definition = null;
+            if (!string.IsNullOrEmpty(member.Reference) && modelResolver.SchemaValues.ContainsKey(member.Reference))
+            {
+                definition = modelResolver.SchemaValues[member.Reference];
+            }
+
+            // Try to find the type by reference path or name
+            if (definition == null && !string.IsNullOrEmpty(member.TypeName))
+            {
+                // The converted type name is tried last, after the raw path and the raw name. The
+                // Where filter drops a null converted name.
+                var candidates = new[] { "#/components/schemas/" + member.TypeName, member.TypeName, typeName }
+                    .Where(c => !string.IsNullOrEmpty(c));
+                foreach (var candidate in candidates)
+                {
+                    if (modelResolver.SchemaValues.ContainsKey(candidate))
+                    {
+                        definition = modelResolver.SchemaValues[candidate];
+                        break;
+                    }
+                }
+            }
+
+            // Try other spellings of the name at the end of the reference paths
+            if (definition == null && !string.IsNullOrEmpty(member.TypeName))
+            {
+                var variants = new[]
+                {
+                    member.TypeName,
+                    member.TypeName.ToLowerInvariant(),
+                    conventionsEngine.ToKebabCase(member.TypeName),
+                    conventionsEngine.ToSnakeCase(member.TypeName)
+                };
+                foreach (var variant in variants)
+                {
+                    // FirstOrDefault follows dictionary key order, so if several paths end in the
+                    // same variant, which one wins is not fixed. The first clause already covers
+                    // the other two.
+                    var key = modelResolver.SchemaValues.Keys.FirstOrDefault(k =>
+                        k.EndsWith("/" + variant) ||
+                        k.EndsWith("/schemas/" + variant) ||
+                        k == "#/components/schemas/" + variant);
+                    if (key != null)
+                    {
+                        definition = modelResolver.SchemaValues[key];
+                        break;
+                    }
+                }
+            }
+
+            if (definition != null)
+            {
+                AddReference(typeArguments, templateArguments, definition);
+                return;
+            }
+
+            var isBuiltInType = member.TypeName == "File" || member.TypeName == "Blob" ||
+                                member.TypeName == "ArrayBuffer" || member.TypeName == "FormData" ||
+                                member.TypeName == "object";
+            if (isBuiltInType)
+            {
+                // "object" is listed as built-in, so lower-case "object" ends here. The later
+                // "object" branch catches only other casings such as "Object".
+                if (member.TypeName?.ToLowerInvariant() == "object")
+                {
+                    AddReference(typeArguments, templateArguments, typeof(object));
+                }
+                else
+                {
+                    typeArguments.Add(member.TypeName);
+                }
+            }
+            else if (member.GetKind() == SchemaKind.Union)
+            {
+                // Nested unions are referenced by their union type name
+                var unionName = member.TypeName;
+                if (!string.IsNullOrEmpty(unionName) && !unionName.EndsWith("Union"))
+                {
+                    // For example "pet_or_dog" gives "PetOrDogUnion". A name already ending in
+                    // "Union" is kept as it is. A null name is added as null.
+                    unionName = conventionsEngine.ToPascalCase(unionName) + "Union";
+                }
+                typeArguments.Add(unionName);
+            }
+            else if (member.TypeName?.ToLowerInvariant() == "object")
+            {
+                AddReference(typeArguments, templateArguments, typeof(object));
+            }
+            else
+            {
+                typeArguments.Add(member.TypeName);
+            }
+        }
+
+        private void AddReferenceMember(
+            ReferenceNode reference, List<string> typeArguments, Dictionary<string, object> templateArguments)
+        {
+            BindingInfo definition = null;
+            if (!string.IsNullOrEmpty(reference.GetFullReference()) &&
+                modelResolver.SchemaValues.ContainsKey(reference.GetFullReference()))
+            {
+                definition = modelResolver.SchemaValues[reference.GetFullReference()];
+            }
+            else if (modelResolver.SchemaValues.ContainsKey("#/components/schemas/" + reference.GetTypeName()))
+            {
+                definition = modelResolver.SchemaValues["#/components/schemas/" + reference.GetTypeName()];
+            }
+
+            if (definition != null)
+            {
+                AddReference(typeArguments, templateArguments, definition);
+                return;
+            }
+
+            var primitiveType = MapPrimitiveType(reference.GetTypeName());
+            if (primitiveType != null)
+            {
+                AddReference(typeArguments, templateArguments, primitiveType);
+            }
+            else if (new[] { "File", "Blob", "ArrayBuffer", "FormData" }.Contains(reference.GetTypeName()))
+            {
+                typeArguments.Add(reference.GetTypeName());
+            }
+            else
+            {
+                // An unregistered, non-primitive, non-built-in reference stops generation here
+                // instead of writing a bare name that would have no import.
+                throw new InvalidOperationException(
+                    $"Type '{reference.GetTypeName()}' (FullReference: '{reference.GetFullReference()}') is not registered. This will cause missing imports. Ensure all types are properly registered before generating union types.");
+            }
+        }
+
+        private IArrayFactory<IGenerationContext> GetArrayFactory()
+        {
+            if (definitionResolver == null)
+                throw new InvalidOperationException("Definition must be set to generate arrays in circular-safe union types");
+
+            // This cast throws InvalidCastException if the context passed in does not also
+            // implement IArrayFactory.
+            return (IArrayFactory<IGenerationContext>)definitionResolver;
+        }
+
+        private static void AddReference(
+            List<string> typeArguments, Dictionary<string, object> templateArguments, object value)
+        {
+            // The placeholder index is the current count of template arguments. It is shared with
+            // the $array names, so the keys stay unique as long as only these two helpers add
+            // entries, for example "$ref0", "$array1", "$ref2".
+            var referenceName = $"$ref{templateArguments.Count}";
+            typeArguments.Add(referenceName);
+            templateArguments[referenceName] = value;
+        }
+
+        private static void AddArrayItem(
+            List<string> typeArguments, Dictionary<string, object> templateArguments, ArrayItemReference arrayItem)
+        {
+            var arrayName = $"$array{templateArguments.Count}";
+            typeArguments.Add(arrayName);
+            templateArguments[arrayName] = arrayItem;
+        }
+
+        private static Type MapPrimitiveType(string typeName)
+        {
+            switch (typeName?.ToLowerInvariant())
+            {
+                case "string":
+                    return typeof(string);
+                case "number":
+                case "integer":
+                    // Both "number" and "integer" map to int, so fractional numbers become int.
+                    // Any other name returns null, and callers fall back to object or other
+                    // lookups.
+                    return typeof(int);
+                case "boolean":
+                    return typeof(bool);
+                default:
+                    return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using EvteNia.Http.Shared;
+using App.Setup;
+
+namespace SchemaGeneration
+{
+    /// <summary>
+    /// Naming context for a single operation. The list of sibling operations is always empty here.
+    /// </summary>
+    internal class MethodNameContext : IMethodNameContext
+    {
+        private readonly IOperationInfo _operationInfo;
+        private readonly IHttpClientClass _serviceClass;
+        private readonly IReadOnlyList<IOperationInfo> _allServiceOperations;
+        private readonly string _defaultMethodName;
+
+        public IOperationInfo CurrentOperation => _operationInfo;
+        public IHttpClientClass ServiceClass => _serviceClass;
+        public IReadOnlyList<IOperationInfo> AllServiceOperations => _allServiceOperations;
+        public string DefaultMethodName => _defaultMethodName;
+
+        public MethodNameContext(
+            ApiOperation pathItem,
+            string defaultMethodName)
+        {
+            _operationInfo = new OperationInfo(pathItem);
+            // Operations without a tag are grouped under "Default".
+            _serviceClass = new HttpClientClassInfo(pathItem.GetTag() ?? "Default");
+            _allServiceOperations = Array.Empty<IOperationInfo>();
+            _defaultMethodName = defaultMethodName;
+        }
+
+        private class OperationInfo : EvteNia.Http.Shared.IOperationInfo
+        {
+            private readonly string _operationId;
+            private readonly string _httpMethod;
+            private readonly string _summary;
+            private readonly string _description;
+
+            public string OperationId => _operationId;
+            public string HttpMethod => _httpMethod;
+            public string Summary => _summary;
+            public string Description => _description;
+
+            public OperationInfo(ApiOperation pathItem)
+            {
+                _operationId = pathItem.GetOperationId() ?? string.Empty;
+                // The method is upper-cased, and a missing method is treated as "GET". This
+                // contrasts with the lowercase form used by the call generator.
+                _httpMethod = pathItem.GetHttpMethod()?.ToUpperInvariant() ?? "GET";
+                _summary = pathItem.Summary ?? string.Empty;
+                _description = pathItem.Description ?? string.Empty;
+            }
+        }
+
+        private class HttpClientClassInfo : EvteNia.Http.Shared.IHttpClientClass
+        {
+            private readonly string _name;
+
+            public string Name => _name;
+
+            public HttpClientClassInfo(string name)
+            {
+                _name = name;
+            }
+        }
+    }
+}

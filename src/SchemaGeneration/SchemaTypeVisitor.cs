@@ -1,0 +1,1027 @@
+using App.Setup;
+using Facades;
+using Microsoft.OpenApi.Any;
+using Microsoft.OpenApi.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.InteropServices;
+
+namespace SchemaGeneration
+{
+	/// <summary>
+	/// Visitor that turns object-kind schemas into registered object type descriptions, keyed by
+	/// schema path; array, dictionary and union shapes met inside properties are registered as they
+	/// are reached.
+	/// </summary>
+	internal class SchemaTypeVisitor : ISchemaVisitor
+	{
+		private readonly TypeRegistry typeRegistry;
+		private readonly ISchemaKindResolver typeKindDetermination;
+		private readonly ITypeNameResolver schemaUtility;
+
+		public SchemaTypeVisitor(TypeRegistry typeRegistry,
+										 ISchemaKindResolver typeKindDetermination,
+										 ITypeNameResolver schemaUtility)
+		{
+			this.typeRegistry = typeRegistry ?? throw new ArgumentNullException(nameof(typeRegistry));
+			this.typeKindDetermination = typeKindDetermination ?? throw new ArgumentNullException(nameof(typeKindDetermination));
+			this.schemaUtility = schemaUtility ?? throw new ArgumentNullException(nameof(schemaUtility));
+		}
+
+		public void Visit(string schemaPath, OpenApiSchema schema)
+		{
+			// Schemas with oneOf or anyOf are left to other visitors; they reach this one only
+			// after those lists have been cleared by UnionSchemaVisitor.
+			if (schema.OneOf?.Count > 0 || schema.AnyOf?.Count > 0)
+				return;
+
+			var schemaKind = this.typeKindDetermination.DetermineSchemaKind(schema);
+
+			if (schemaKind != SchemaKind.Object)
+				return;
+
+			// A schema with allOf is still an object here, but its referenced allOf members become
+			// base types and its inline allOf members add properties.
+			if (IsCompositionType(schema))
+				this.ProcessAsAlias(schemaPath, schema);
+			else
+				this.ProcessAsComplexType(schemaPath, schema);
+		}
+
+		/// <summary>
+		/// Component schemas keep their path as the name source; other schemas take their title, so
+		/// two inline schemas with the same title get the same type name.
+		/// </summary>
+		private string DetermineTypeName(string schemaPath, OpenApiSchema schema)
+		{
+			if (schemaPath.StartsWith("#/components/schemas/webhooks_"))
+				return NameFormatter.PrepareTypeName(schemaPath);
+
+			if (schemaPath.StartsWith("#/components/schemas/"))
+				return NameFormatter.PrepareTypeName(schemaPath);
+
+			if (string.IsNullOrEmpty(schema.Title))
+				return NameFormatter.PrepareTypeName(schemaPath);
+
+			return NameFormatter.PrepareTypeName("#/components/schemas/" + schema.Title);
+		}
+
+		private void ProcessAsComplexType(string schemaPath, OpenApiSchema schema)
+		{
+			var typeName = DetermineTypeName(schemaPath, schema);
+			var expandableFields = ExtractExpandableFields(schema);
+			var properties = ExtractProperties(schema, typeName, expandableFields);
+
+			var objectSchema = new ObjectDefinition
+			{
+				Properties = properties,
+				Required = schema.Required?.ToList() ?? new List<string>(),
+				AdditionalProperties = ExtractAdditionalProperties(schema),
+				AdditionalPropertiesTypeName = ExtractAdditionalPropertiesTypeName(schema),
+				MinProperties = schema.MinProperties,
+				MaxProperties = schema.MaxProperties,
+				Default = ExtractDefaultValue(schema.Default),
+				Nullable = schema.Nullable,
+				Discriminator = ExtractDiscriminator(schema)
+			};
+
+			var typeDefinition = new SchemaNode
+			{
+				TypeName = typeName,
+				SourcePath = schemaPath
+			};
+			
+			typeDefinition.AddTypeSchema(SchemaKind.Object);
+			typeDefinition.AddTypeSchema(objectSchema);
+
+			this.typeRegistry.RegisterType(schemaPath, typeDefinition, schema);
+		}
+
+		private void ProcessAsAlias(string schemaPath, OpenApiSchema schema)
+		{
+			// The returned reference list is not used here.
+			this.ExtractReferencesFromComposition(schema);
+
+			var typeName = DetermineTypeName(schemaPath, schema);
+			var expandableFields = ExtractExpandableFields(schema);
+			var properties = ExtractProperties(schema, typeName, expandableFields);
+			var allOfBaseTypes = new List<string>();
+
+			if (schema.AllOf != null)
+			{
+				foreach (var component in schema.AllOf)
+				{
+					if (component.Reference != null)
+					{
+						// A reference component is recorded as a base type, not merged, so its
+						// properties stay on the base type and are not copied into this one.
+						var refTypeName = component.Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(component.Reference.Type, component.Reference.Id);
+						allOfBaseTypes.Add(refTypeName);
+					}
+					else if (component.Properties != null)
+					{
+						var componentProps = ExtractProperties(component, typeName, expandableFields);
+						foreach (var prop in componentProps)
+						{
+							// Properties declared directly on the schema win over same-named ones
+							// from inline allOf members, and an earlier allOf member wins over a
+							// later one.
+							if (!properties.ContainsKey(prop.Key))
+								properties[prop.Key] = prop.Value;
+						}
+					}
+				}
+			}
+
+			var objectSchema = new ObjectDefinition
+			{
+				Properties = properties,
+				Required = schema.Required?.ToList() ?? new List<string>(),
+				AdditionalProperties = ExtractAdditionalProperties(schema),
+				AdditionalPropertiesTypeName = ExtractAdditionalPropertiesTypeName(schema),
+				MinProperties = schema.MinProperties,
+				MaxProperties = schema.MaxProperties,
+				Default = ExtractDefaultValue(schema.Default),
+				Nullable = schema.Nullable,
+				Discriminator = ExtractDiscriminator(schema),
+				AllOfBaseTypes = allOfBaseTypes
+			};
+
+			var typeDefinition = new SchemaNode
+			{
+				TypeName = typeName,
+				SourcePath = schemaPath
+			};
+			
+			typeDefinition.AddTypeSchema(SchemaKind.Object);
+			typeDefinition.AddTypeSchema(objectSchema);
+
+			this.typeRegistry.RegisterType(schemaPath, typeDefinition, schema);
+		}
+
+		/// <summary>
+		/// OneOf and anyOf never reach this check from Visit, so in practice only allOf decides it.
+		/// </summary>
+		private bool IsCompositionType(OpenApiSchema schema)
+		{
+			return schema.AllOf?.Count > 0 ||
+				   schema.OneOf?.Count > 0 ||
+				   schema.AnyOf?.Count > 0;
+		}
+
+		/// <summary>
+		/// Builds, but does not register, an array node for name; nested arrays are registered
+		/// under name + "_Inner", so [[[int]]] under "A" gives "A_Inner" and "A_Inner_Inner".
+		/// </summary>
+		private SchemaNode ProcessArrayType(string name, OpenApiSchema schema)
+		{
+			string itemType;
+
+			if (schema.Items?.Type == "array")
+			{
+				var innerArrayName = name + "_Inner";
+				var innerArraySchema = this.ProcessArrayType(innerArrayName, schema.Items);
+				
+				// The registry signals an unknown path only by throwing KeyNotFoundException, so
+				// lookup and register are done as try and catch; the first registration of a path
+				// wins.
+				try
+				{
+					this.typeRegistry.ReadTypeForPath(innerArrayName);
+				}
+				catch (KeyNotFoundException)
+				{
+					this.typeRegistry.RegisterType(innerArrayName, innerArraySchema, schema.Items);
+				}
+				
+				itemType = innerArrayName;
+			}
+			else if (schema.Items?.Type == "object" && schema.Items.AdditionalProperties != null)
+			{
+				// An object item with additionalProperties and no own properties is a map, marked
+				// by the "dictionary" sentinel, with its value type kept in
+				// DictionaryValueTypeName.
+				if (schema.Items.Properties == null || schema.Items.Properties.Count == 0)
+				{
+					itemType = "dictionary";
+				}
+				else
+				{
+					itemType = ExtractPropertyTypeName(schema.Items, name + "Item", name);
+				}
+			}
+			else
+			{
+				itemType = ExtractPropertyTypeName(schema.Items, name + "Item", name);
+			}
+
+			var arrayType = new SchemaNode
+			{
+				TypeName = NameFormatter.PrepareTypeName(name),
+				SourcePath = name
+			};
+			
+			arrayType.AddTypeSchema(SchemaKind.Array);
+
+			var arrayDetails = new ArrayDetails
+			{
+				ItemTypeName = itemType,
+				Nullable = schema.Nullable,
+				MinItems = schema.MinItems,
+				MaxItems = schema.MaxItems,
+				UniqueItems = schema.UniqueItems,
+				DictionaryValueTypeName = itemType == "dictionary" && schema.Items?.AdditionalProperties != null
+					? ExtractPropertyTypeName(schema.Items.AdditionalProperties, name + "DictValue", name)
+					: null
+			};
+
+			arrayType.AddTypeSchema(arrayDetails);
+			return arrayType;
+		}
+
+		/// <summary>
+		/// Maps each property to a definition; the result is keyed by property name, in the
+		/// schema's property order, and is empty when the schema has no properties.
+		/// </summary>
+		private Dictionary<string, PropertyDefinition> ExtractProperties(OpenApiSchema schema, [Optional] string parentTypeName, [Optional] HashSet<string> expandableFields)
+		{
+			var propertyDefinitions = new Dictionary<string, PropertyDefinition>();
+
+			if (schema.Properties == null)
+				return propertyDefinitions;
+
+			foreach (var prop in schema.Properties)
+			{
+				var definition = new PropertyDefinition();
+				var propertyName = prop.Key;
+				var propertySchema = prop.Value;
+				var isRequired = schema.Required?.Contains(propertyName) ?? false;
+				var isExpandable = expandableFields?.Contains(propertyName) ?? false;
+
+				definition.Required = isRequired;
+				definition.Nullable = propertySchema.Nullable;
+				definition.Expandable = isExpandable;
+				definition.Default = ExtractDefaultValue(propertySchema.Default);
+				definition.Description = propertySchema.Description;
+				definition.Format = propertySchema.Format;
+
+				// Only inline arrays take this branch; a referenced array keeps the reference name
+				// as TypeName and is flagged IsArray further down.
+				if (propertySchema.Type == "array" && propertySchema.Reference == null)
+				{
+					definition.IsArray = true;
+					definition.TypeName = null;
+
+					if (propertySchema.Items != null)
+					{
+						// Always computed, though for array-of-array items the nested-array name
+						// below replaces it; the call may still register types as a side effect.
+						var itemTypeName = ExtractPropertyTypeName(propertySchema.Items, propertyName + "Item", parentTypeName);
+
+						if (propertySchema.Items != null && propertySchema.Items.Type == "array")
+						{
+							// Nested array types are named parent_property_NestedArray, for
+							// example "Order_lines_NestedArray".
+							var arrayName = parentTypeName + "_" + propertyName + "_NestedArray";
+							var innerArraySchema = this.ProcessArrayType(arrayName, propertySchema.Items);
+							
+							try
+							{
+								this.typeRegistry.ReadTypeForPath(arrayName);
+							}
+							catch (KeyNotFoundException)
+							{
+								this.typeRegistry.RegisterType(arrayName, innerArraySchema, propertySchema.Items);
+							}
+							
+							definition.ItemTypeName = arrayName;
+						}
+						else if (itemTypeName == "array")
+						{
+							// An item type named "array" would be no usable element type, so it
+							// falls back to "object".
+							definition.ItemTypeName = "object";
+						}
+						else if (string.IsNullOrEmpty(itemTypeName))
+						{
+							definition.ItemTypeName = "object";
+						}
+						else if (itemTypeName == "dictionary" && propertySchema.Items != null && propertySchema.Items.Type == "object" && propertySchema.Items.AdditionalProperties != null)
+						{
+							definition.DictionaryValueTypeName = ExtractPropertyTypeName(propertySchema.Items.AdditionalProperties, propertyName + "Value", parentTypeName);
+							definition.ItemTypeName = "dictionary";
+						}
+						else
+						{
+							definition.ItemTypeName = itemTypeName;
+						}
+					}
+					else
+					{
+						definition.ItemTypeName = "object";
+					}
+
+					// Guard so an array property never leaves this branch without an item type.
+					if (string.IsNullOrEmpty(definition.ItemTypeName))
+						definition.ItemTypeName = "object";
+				}
+				else
+				{
+					var propertyTypeName = ExtractPropertyTypeName(propertySchema, propertyName, parentTypeName);
+					definition.TypeName = propertyTypeName;
+					
+					// Non-array properties must resolve to a name; failing loudly here stops an
+					// unnamed field reaching code generation.
+					if (string.IsNullOrEmpty(definition.TypeName))
+						throw new InvalidOperationException($"Property '{propertyName}' in '{parentTypeName}' has null/empty TypeName. Could not determine property type from schema.");
+					
+					definition.IsArray = false;
+					definition.ItemTypeName = null;
+
+					if (propertySchema.Reference != null && propertySchema.Type == "array")
+						definition.IsArray = true;
+				}
+
+				// A pure map property with no own properties and no reference becomes a dictionary
+				// with no TypeName; the value type comes from additionalProperties.
+				if (propertySchema.Type == "object" && 
+					propertySchema.AdditionalProperties != null &&
+					propertySchema.Properties == null &&
+					propertySchema.Reference == null)
+				{
+					definition.IsDictionary = true;
+					definition.TypeName = null;
+					definition.DictionaryValueTypeName = ExtractPropertyTypeName(propertySchema.AdditionalProperties, propertyName + "Value", parentTypeName);
+				}
+				else if (definition.TypeName == "dictionary")
+				{
+					definition.IsDictionary = true;
+
+					if (propertySchema.AdditionalProperties != null)
+					{
+						definition.DictionaryValueTypeName = ExtractPropertyTypeName(propertySchema.AdditionalProperties, propertyName + "Value", parentTypeName);
+					}
+					else if (propertySchema.AllOf?.Count > 0)
+					{
+						foreach (var allOfSchema in propertySchema.AllOf)
+						{
+							if (allOfSchema.AdditionalProperties != null)
+							{
+								definition.DictionaryValueTypeName = ExtractPropertyTypeName(allOfSchema.AdditionalProperties, propertyName + "Value", parentTypeName);
+								break;
+							}
+						}
+						
+						if (string.IsNullOrEmpty(definition.DictionaryValueTypeName))
+							definition.DictionaryValueTypeName = "object";
+					}
+					else
+					{
+						definition.DictionaryValueTypeName = "object";
+					}
+				}
+				else
+				{
+					definition.IsDictionary = false;
+					definition.DictionaryValueTypeName = null;
+				}
+
+				propertyDefinitions[propertyName] = definition;
+			}
+
+			return propertyDefinitions;
+		}
+
+		/// <summary>
+		/// Returns a type name for a schema, registering any inline array, object or union types it
+		/// needs on the way. Order matters: reference, then union, then allOf, then array, object
+		/// and primitive.
+		/// </summary>
+		private string ExtractPropertyTypeName(OpenApiSchema propertySchema, [Optional] string propertyName, [Optional] string parentTypeName)
+		{
+			if (propertySchema == null)
+				throw new ArgumentException("Property schema cannot be null when extracting property type name");
+
+			if (propertySchema.Reference != null)
+			{
+				return propertySchema.Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(propertySchema.Reference.Type, propertySchema.Reference.Id);
+			}
+
+			if (propertySchema.OneOf?.Count > 0 || propertySchema.AnyOf?.Count > 0)
+			{
+				return PrepareTypeNameFromUnionSchema(propertySchema, propertyName, parentTypeName);
+			}
+
+			if (propertySchema.AllOf?.Count > 0)
+			{
+				// An allOf wrapping a single reference is a common way to attach extra keywords to
+				// a reference, so it resolves to the referenced type.
+				if (propertySchema.AllOf.Count == 1 && propertySchema.AllOf[0].Reference != null)
+				{
+					return propertySchema.AllOf[0].Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(propertySchema.AllOf[0].Reference.Type, propertySchema.AllOf[0].Reference.Id);
+				}
+
+				var compositionKind = this.typeKindDetermination.DetermineSchemaKind(propertySchema);
+				if (compositionKind == SchemaKind.Union)
+				{
+					return PrepareTypeNameFromUnionSchema(propertySchema, propertyName, parentTypeName);
+				}
+
+				string bestTypeName = null;
+
+				// Prefers the first member naming a concrete type; "object" and "dictionary" are
+				// kept only as a fallback when nothing better appears.
+				foreach (var component in propertySchema.AllOf)
+				{
+					var componentType = ExtractPropertyTypeName(component, propertyName, parentTypeName);
+					if (!string.IsNullOrEmpty(componentType) && bestTypeName == null)
+						bestTypeName = componentType;
+
+					if (!string.IsNullOrEmpty(componentType) && componentType != "dictionary" && componentType != "object")
+					{
+						return componentType;
+					}
+				}
+
+				if (!string.IsNullOrEmpty(bestTypeName))
+					return bestTypeName;
+
+				throw new InvalidOperationException($"No type found for allOf property '{propertyName}' in '{parentTypeName}'. AllOf composition did not produce a valid type.");
+			}
+
+			if (propertySchema.Type == "array")
+			{
+				// Missing names fall back, so a nameless array under no parent becomes
+				// "inline_array_ArrayType".
+				var arrayName = (parentTypeName ?? "inline") + "_" + (propertyName ?? "array") + "_ArrayType";
+
+				try
+				{
+					this.typeRegistry.ReadTypeForPath(arrayName);
+					return arrayName;
+				}
+				catch (KeyNotFoundException)
+				{
+					var arrayNode = ProcessArrayType(arrayName, propertySchema);
+					this.typeRegistry.RegisterType(arrayName, arrayNode, propertySchema);
+					return arrayName;
+				}
+			}
+
+			if (propertySchema.Type == "object" || propertySchema.Properties?.Count > 0)
+			{
+				if (propertySchema.AdditionalProperties != null &&
+					(propertySchema.Properties == null || propertySchema.Properties.Count == 0))
+				{
+					return "dictionary";
+				}
+
+				// Item schemas ending in "Item" are typed as plain "object" and not registered,
+				// which keeps inline array items from creating their own types.
+				if (propertyName != null && propertyName.EndsWith("Item"))
+				{
+					return "object";
+				}
+
+				var objectTypeName = PrepareInlineObjectName(propertySchema, propertyName);
+
+				ProcessInlineObjectType(objectTypeName, propertySchema);
+				return objectTypeName;
+			}
+
+			if (!string.IsNullOrEmpty(propertySchema.Type))
+			{
+				return propertySchema.Type;
+			}
+
+			// A schema with no type and no structure, such as {}, accepts any value and maps to
+			// "object"; anything else left over is an unknown shape and throws.
+			if (propertySchema.Type == null &&
+				propertySchema.Reference == null &&
+				(propertySchema.Properties == null || propertySchema.Properties.Count == 0) &&
+				(propertySchema.OneOf == null || propertySchema.OneOf.Count == 0) &&
+				(propertySchema.AnyOf == null || propertySchema.AnyOf.Count == 0) &&
+				(propertySchema.AllOf == null || propertySchema.AllOf.Count == 0) &&
+				propertySchema.Items == null &&
+				propertySchema.AdditionalProperties == null)
+			{
+				return "object";
+			}
+
+			throw new InvalidOperationException($"Cannot extract property type for '{propertyName}' in '{parentTypeName}'. Unexpected schema structure that doesn't match any known patterns.");
+		}
+
+		/// <summary>
+		/// Registers a union type for oneOf, anyOf or allOf and returns its registry path, which is
+		/// also its name.
+		/// </summary>
+		private string PrepareTypeNameFromUnionSchema(OpenApiSchema schema,
+													[Optional] string propertyContext,
+													[Optional] string parentTypeName)
+		{
+			UnionKind kind;
+			IList<OpenApiSchema> components;
+
+			if (schema.OneOf?.Count > 0)
+			{
+				kind = UnionKind.OneOf;
+				components = schema.OneOf;
+			}
+			else if (schema.AnyOf?.Count > 0)
+			{
+				kind = UnionKind.AnyOf;
+				components = schema.AnyOf;
+			}
+			else if (schema.AllOf?.Count > 0)
+			{
+				kind = UnionKind.AllOf;
+				components = schema.AllOf;
+			}
+			else
+			{
+				throw new NotSupportedException("Union schema must have OneOf, AnyOf, or AllOf composition");
+			}
+
+			// A one-member union is just that member.
+			if ((kind == UnionKind.OneOf || kind == UnionKind.AnyOf) && components.Count == 1)
+			{
+				var singleComponent = components[0];
+
+				return PrepareTypeNameFromSchema(singleComponent);
+			}
+
+			// A reference paired with an empty object, such as oneOf [Ref, {}], collapses to the
+			// referenced type.
+			if ((kind == UnionKind.AnyOf || kind == UnionKind.OneOf) && components.Count == 2)
+			{
+				OpenApiSchema referenceComponent = null;
+				var hasEmptyObject = false;
+
+				foreach (var component in components)
+				{
+					if (component.Reference != null)
+						referenceComponent = component;
+					else if (component.Type == "object")
+					{
+						if ((component.Properties == null || component.Properties.Count == 0) &&
+							component.AdditionalProperties == null)
+						{
+							hasEmptyObject = true;
+						}
+					}
+				}
+
+				if (referenceComponent != null && hasEmptyObject)
+				{
+					return referenceComponent.Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(referenceComponent.Reference.Type, referenceComponent.Reference.Id);
+				}
+			}
+
+			// The path depends on the property context or member names; unions that produce the
+			// same path share one registered type.
+			var kindSpecificPath = SchemaKind_BuildPath(schema, propertyContext, parentTypeName);
+
+			try
+			{
+				this.typeRegistry.ReadTypeForPath(kindSpecificPath);
+				return kindSpecificPath;
+			}
+			catch (KeyNotFoundException)
+			{
+			}
+
+			var componentTypeNames = new List<string>();
+
+			foreach (var component in components)
+			{
+				var componentTypeName = PrepareTypeNameFromSchema(component);
+
+				if (!string.IsNullOrEmpty(componentTypeName))
+					componentTypeNames.Add(componentTypeName);
+			}
+
+			var unionSchema = new ElementBody
+			{
+				ComponentTypeNames = componentTypeNames,
+				ComponentTypes = new List<SchemaNode>(),
+				Kind = kind,
+				Nullable = schema.Nullable,
+				Description = schema.Description,
+				Default = schema.Default?.ToString()
+			};
+
+			var unionType = new SchemaNode
+			{
+				TypeName = NameFormatter.PrepareTypeName(kindSpecificPath),
+				SourcePath = kindSpecificPath
+			};
+
+			unionType.AddTypeSchema(SchemaKind.Union);
+			unionType.AddTypeSchema(unionSchema);
+			unionType.ParentTypeName = parentTypeName;
+
+			this.typeRegistry.RegisterType(kindSpecificPath, unionType, schema);
+			return kindSpecificPath;
+		}
+
+		/// <summary>
+		/// Names a union: the property context plus kind when given, for example "statusOneOf";
+		/// otherwise "AOrB" for two members, the kind plus the first member for more, or the kind
+		/// plus "Type".
+		/// </summary>
+		private string SchemaKind_BuildPath(OpenApiSchema schema,
+											[Optional] string propertyContext,
+											[Optional] string parentTypeName)
+		{
+			var componentTypeNames = new List<string>();
+			IList<OpenApiSchema> components = null;
+			var kindName = "";
+
+			if (schema.OneOf?.Count > 0)
+			{
+				components = schema.OneOf;
+				kindName = "OneOf";
+			}
+			else if (schema.AnyOf?.Count > 0)
+			{
+				components = schema.AnyOf;
+				kindName = "AnyOf";
+			}
+			else if (schema.AllOf?.Count > 0)
+			{
+				components = schema.AllOf;
+				kindName = "AllOf";
+			}
+
+			if (components != null)
+			{
+				foreach (var component in components)
+				{
+					// Calling this may register inline member types even though only the name is
+					// used.
+					var componentTypeName = PrepareTypeNameFromSchema(component);
+
+					if (!string.IsNullOrEmpty(componentTypeName))
+					{
+						var cleanedTypeName = this.schemaUtility.CleanCSharpKeyword(componentTypeName);
+						componentTypeNames.Add(cleanedTypeName);
+					}
+				}
+			}
+
+			if (!string.IsNullOrEmpty(propertyContext))
+				return this.schemaUtility.CleanCSharpKeyword(propertyContext) + kindName;
+
+			if (componentTypeNames.Count == 2)
+				return componentTypeNames[0] + "Or" + componentTypeNames[1];
+
+			if (componentTypeNames.Count > 2)
+				return kindName + componentTypeNames[0];
+
+			return kindName + "Type";
+		}
+
+		/// <summary>
+		/// Member names: references become component paths, primitives keep their JSON type, and
+		/// inline arrays, objects and unions are registered under fixed context names.
+		/// </summary>
+		private string PrepareTypeNameFromSchema(OpenApiSchema schema)
+		{
+			if (schema.Reference != null)
+			{
+				var refId = schema.Reference.Id;
+				if (!string.IsNullOrEmpty(refId))
+					return $"#/components/schemas/{refId}";
+			}
+				
+			if (!string.IsNullOrEmpty(schema.Type) && IsPrimitiveType(schema.Type))
+				return schema.Type;
+
+			if (schema.Type == "array" && schema.Items != null)
+			{
+				// Every inline array member is named "InlineMemberArray", so later ones of a
+				// different shape are registered under the same name.
+				var arrayTypeName = PrepareTypeName(schema, "InlineMember");
+
+				ProcessArraySchemaFromTypeRef(arrayTypeName, schema);
+				return arrayTypeName;
+			}
+
+			if (schema.Type == "object" || schema.Properties?.Count > 0)
+			{
+				var objectTypeName = PrepareInlineObjectName(schema, "UnionMember");
+
+				ProcessInlineObjectType(objectTypeName, schema);
+				return objectTypeName;
+			}
+
+			if (schema.OneOf?.Count > 0 || schema.AnyOf?.Count > 0 || schema.AllOf?.Count > 0)
+			{
+				return PrepareTypeNameFromUnionSchema(schema, "NestedMember");
+			}
+
+			if (schema != null && schema.Type == null &&
+				schema.Reference == null &&
+				schema.Properties == null &&
+				schema.OneOf == null &&
+				schema.AnyOf == null &&
+				schema.AllOf == null)
+			{
+				return "object";
+			}
+
+			// Left-over shapes fall through to the "any" name.
+			return "any";
+		}
+
+		private bool IsPrimitiveType(string type)
+		{
+			return type == "string" || type == "number" || type == "integer" || type == "boolean";
+		}
+
+		private List<string> ExtractReferencesFromComposition(OpenApiSchema schema)
+		{
+			var references = new List<string>();
+
+			if (schema.AllOf?.Count > 0)
+			{
+				foreach (var component in schema.AllOf)
+				{
+					var refId = ExtractReferenceId(component);
+
+					if (!string.IsNullOrEmpty(refId))
+						references.Add(refId);
+				}
+			}
+
+			if (schema.OneOf?.Count > 0)
+			{
+				foreach (var component in schema.OneOf)
+				{
+					var refId = ExtractReferenceId(component);
+
+					if (!string.IsNullOrEmpty(refId))
+						references.Add(refId);
+				}
+			}
+
+			if (schema.AnyOf?.Count > 0)
+			{
+				foreach (var component in schema.AnyOf)
+				{
+					var refId = ExtractReferenceId(component);
+
+					if (!string.IsNullOrEmpty(refId))
+						references.Add(refId);
+				}
+			}
+
+			return references;
+		}
+
+		/// <summary>
+		/// Returns the reference id, else the type, with empty objects and untyped schemas shown as
+		/// "object".
+		/// </summary>
+		private string ExtractReferenceId(OpenApiSchema schema)
+		{
+			if (schema == null)
+				return null;
+				
+			if (schema.Reference != null)
+				return schema.Reference.Id;
+				
+			if (!string.IsNullOrEmpty(schema.Type))
+			{
+				if (schema.Type == "object" && 
+					(schema.Properties == null || schema.Properties.Count == 0) && 
+					schema.AdditionalProperties == null)
+				{
+					return "object";
+				}
+				return schema.Type;
+			}
+
+			if (schema != null && schema.Type == null &&
+				schema.Reference == null &&
+				schema.Properties == null &&
+				schema.OneOf == null && schema.AnyOf == null &&
+				schema.AllOf == null)
+			{
+				return "object";
+			}
+			
+			return "any";
+		}
+
+		/// <summary>
+		/// An explicit additionalProperties schema always means true; otherwise the flag from the
+		/// document is returned as is.
+		/// </summary>
+		private bool? ExtractAdditionalProperties(OpenApiSchema schema)
+		{
+			if (schema.AdditionalProperties == null)
+				return schema.AdditionalPropertiesAllowed;
+
+			return true;
+		}
+
+		private string ExtractAdditionalPropertiesTypeName(OpenApiSchema schema)
+		{
+			if (!schema.AdditionalPropertiesAllowed)
+				return null;
+
+			if (schema.AdditionalProperties == null && schema.AdditionalPropertiesAllowed)
+				return "object";
+
+			if (schema.AdditionalProperties != null)
+				return ExtractPropertyTypeName(schema.AdditionalProperties);
+
+			return null;
+		}
+
+		/// <summary>
+		/// Object defaults are kept as the parsed object so their structure survives; other values
+		/// become their string form.
+		/// </summary>
+		private object ExtractDefaultValue(IOpenApiAny defaultValue)
+		{
+			if (defaultValue == null)
+				return null;
+
+			if (defaultValue is OpenApiObject)
+				return defaultValue;
+
+			return defaultValue.ToString();
+		}
+
+		/// <summary>
+		/// The schema argument is not used; the name comes only from the context, such as
+		/// "InlineMemberArray".
+		/// </summary>
+		private string PrepareTypeName(OpenApiSchema schema, [Optional] string propertyContext)
+		{
+			if (string.IsNullOrEmpty(propertyContext))
+				return "InlineArray";
+
+			return this.schemaUtility.CleanCSharpKeyword(propertyContext) + "Array";
+		}
+
+		/// <summary>
+		/// Unlike ProcessArrayType, this registers without checking first, so a second array with
+		/// the same name goes to RegisterType again.
+		/// </summary>
+		private void ProcessArraySchemaFromTypeRef(string arrayTypeName, OpenApiSchema schema)
+		{
+			string itemType;
+
+			if (schema.Items != null)
+				itemType = ExtractPropertyTypeName(schema.Items);
+			else
+				throw new InvalidOperationException($"Array type '{arrayTypeName}' has no items schema. Cannot determine array element type.");
+
+			var arraySchema = new ArrayDetails
+			{
+				ItemTypeName = itemType,
+				Nullable = schema.Nullable,
+				MinItems = schema.MinItems,
+				MaxItems = schema.MaxItems,
+				UniqueItems = schema.UniqueItems,
+				Default = ExtractDefaultValue(schema.Default)
+			};
+
+			var arrayType = new SchemaNode
+			{
+				TypeName = NameFormatter.PrepareTypeName(arrayTypeName),
+				SourcePath = arrayTypeName
+			};
+				
+			arrayType.AddTypeSchema(SchemaKind.Array);
+			arrayType.AddTypeSchema(arraySchema);
+
+			this.typeRegistry.RegisterType(arrayTypeName, arrayType, schema);
+		}
+
+		private DiscriminatorDefinition ExtractDiscriminator(OpenApiSchema schema)
+		{
+			if (schema.Discriminator == null)
+				return null;
+
+			var discriminator = new DiscriminatorDefinition
+			{
+				PropertyName = schema.Discriminator.PropertyName,
+				Mapping = new Dictionary<string, string>()
+			};
+
+			if (schema.Discriminator.Mapping != null)
+			{
+				foreach (var mapping in schema.Discriminator.Mapping)
+				{
+					discriminator.Mapping[mapping.Key] = mapping.Value;
+				}
+			}
+
+			return discriminator;
+		}
+
+		private HashSet<string> ExtractExpandableFields(OpenApiSchema schema)
+		{
+			var expandableFields = new HashSet<string>();
+
+			// The "x-expandableFields" extension must be an array; entries other than strings are
+			// skipped.
+			if (schema.Extensions?.ContainsKey("x-expandableFields") == true)
+			{
+				if (schema.Extensions["x-expandableFields"] is OpenApiArray expandableFieldsArray)
+				{
+					foreach (IOpenApiAny item in expandableFieldsArray)
+					{
+						if (item is OpenApiString stringItem)
+						{
+							expandableFields.Add(stringItem.Value);
+						}
+					}
+				}
+			}
+
+			return expandableFields;
+		}
+
+		/// <summary>
+		/// Heuristic names: title, then dictionary, entity, error or "With" plus the first
+		/// property; two distinct inline objects can share a name, and the first registered shape
+		/// is kept.
+		/// </summary>
+		private string PrepareInlineObjectName(OpenApiSchema schema, [Optional] string context)
+		{
+			if (!string.IsNullOrEmpty(schema.Title))
+				return NameFormatter.PrepareTypeName("#/components/schemas/" + schema.Title);
+
+			if (schema.AdditionalPropertiesAllowed || schema.AdditionalProperties != null)
+			{
+				if (schema.AdditionalProperties != null)
+				{
+					// The returned name is not used; the call is for the types it may register.
+					ExtractPropertyTypeName(schema.AdditionalProperties);
+				}
+				return (context ?? "Inline") + "Dictionary";
+			}
+
+			if (schema.Properties?.Count > 0)
+			{
+				if (schema.Properties.ContainsKey("id") && schema.Properties.ContainsKey("name"))
+					return (context ?? "Inline") + "Entity";
+
+				if (schema.Properties.ContainsKey("error") || schema.Properties.ContainsKey("message"))
+					return (context ?? "Inline") + "Error";
+
+				var firstProperty = schema.Properties.First();
+				var propertyName = this.schemaUtility.CleanCSharpKeyword(firstProperty.Key);
+				return (context ?? "Inline") + "With" + propertyName;
+			}
+
+			return (context ?? "Inline") + "Object";
+		}
+
+		/// <summary>
+		/// Registers an inline object once; if the name is already present, the existing definition
+		/// is kept even when this schema differs.
+		/// </summary>
+		private void ProcessInlineObjectType(string typeName, OpenApiSchema schema)
+		{
+			try
+			{
+				this.typeRegistry.ReadTypeForPath(typeName);
+				return;
+			}
+			catch (KeyNotFoundException)
+			{
+			}
+
+			var objectSchema = new ObjectDefinition
+			{
+				Properties = ExtractProperties(schema, typeName),
+				Required = schema.Required?.ToList() ?? new List<string>(),
+				AdditionalProperties = ExtractAdditionalProperties(schema),
+				AdditionalPropertiesTypeName = ExtractAdditionalPropertiesTypeName(schema),
+				MinProperties = schema.MinProperties,
+				MaxProperties = schema.MaxProperties,
+				Default = ExtractDefaultValue(schema.Default),
+				Nullable = schema.Nullable,
+				Discriminator = ExtractDiscriminator(schema)
+			};
+
+			var typeDefinition = new SchemaNode
+			{
+				TypeName = NameFormatter.PrepareTypeName(typeName),
+				SourcePath = typeName
+			};
+
+			typeDefinition.AddTypeSchema(SchemaKind.Object);
+			typeDefinition.AddTypeSchema(objectSchema);
+
+			this.typeRegistry.RegisterType(typeName, typeDefinition, schema);
+		}
+	}
+}
