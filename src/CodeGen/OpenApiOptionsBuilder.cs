@@ -36,7 +36,7 @@ internal class OpenApiOptionsBuilder : IOpenApiOptionsBuilder
     /// <param name="filter">Function that receives OperationContext and returns true to generate the operation.</param>
     public IOpenApiOptionsBuilder WithOperationFilter(Func<EvteNia.OpenApi.Models.IOperationContext, bool> filter)
     {
-        _options.SetHeaderFilter(filter);
+        _options.SetOperationFilter(filter);
         return this;
     }
 

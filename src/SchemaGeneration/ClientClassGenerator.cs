@@ -158,8 +158,8 @@ internal class ClientClassGenerator : IClientGenerator
             constructor.AppendLine($"        SimpleClientHttpRequestFactory requestFactory = new SimpleClientHttpRequestFactory();");
             // A specific timeout wins over the shared timeout, which wins over 30 seconds; for
             // example connect unset, timeout 10 gives Duration.ofSeconds(10).
-            var timeoutConnection = (options.GetOperationSettings()!.GetTimeoutConnection() ?? options.GetOperationSettings()!.GetTimeout() ?? 30);
-            var timeoutRead = options.GetOperationSettings()!.GetTimeoutRead() ?? options.GetOperationSettings()!.GetTimeout() ?? 30;
+            var timeoutConnection = (options.GetOperationSettings()!.Connect ?? options.GetOperationSettings()!.Seconds ?? 30);
+            var timeoutRead = options.GetOperationSettings()!.Read ?? options.GetOperationSettings()!.Seconds ?? 30;
             constructor.AppendLine($"        requestFactory.setConnectTimeout(Duration.ofSeconds({(int)timeoutConnection}));");
             constructor.AppendLine($"        requestFactory.setReadTimeout(Duration.ofSeconds({(int)timeoutRead}));");
             constructor.AppendLine("        this.restClient = restClientBuilder.baseUrl(baseUrl).requestFactory(requestFactory).build();");

@@ -19,7 +19,7 @@ internal class MethodNameResolver : ada
         var methodName = GetOperationName(operation, serviceClientClassName, options);
 
         // Call context converter if specified
-        if (options.ghp != null)
+        if (options.MethodNamesRule != null)
         {
             var endpoint = new act(operation);
             var service = new acu(serviceClientClassName);
@@ -28,7 +28,7 @@ internal class MethodNameResolver : ada
             var allEndpoints = allOperations.Select(op => new act(op)).ToList();
             var context = new acs(endpoint, service, allEndpoints, methodName);
 
-            var customName = options.ghp(context);
+            var customName = options.MethodNamesRule(context);
             if (!string.IsNullOrWhiteSpace(customName))
             {
                 return MakeUnique(customName, usedNames);

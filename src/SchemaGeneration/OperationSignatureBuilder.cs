@@ -42,7 +42,7 @@ internal class OperationSignatureBuilder : adf
         var allParams = operation.ejq().ToList();
 
         // Check if we should pack parameters into options
-        if ((options.ebq() > 0 && allParams.Count >= options.ebq()))
+        if ((options.GetOptionsObjectThreshold() > 0 && allParams.Count >= options.GetOptionsObjectThreshold()))
         {
             // Pack all parameters into options
             var optionsClassName = BuildOptionsType(operation.ejm(), allParams, templateTypes);

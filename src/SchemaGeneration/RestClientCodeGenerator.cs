@@ -48,7 +48,7 @@ namespace SchemaGeneration
 
             // The retry wrapper is emitted only when a policy exists and is enabled. The body is
             // then indented four more spaces to sit inside try.
-            bool hasRetryPolicy = springvOptions?.GetRetryPolicy()?.GetEnabled() == true;
+            bool hasRetryPolicy = springvOptions?.GetRetryPolicy()?.IsEnabled() == true;
             if (hasRetryPolicy)
             {
                 AppendRetryLoopStart(sb, currentIndent, springvOptions!.GetRetryPolicy()!);
@@ -211,24 +211,24 @@ namespace SchemaGeneration
         /// </summary>
         private static void AppendRetryLoopStart(StringBuilder sb, string indent, RetryOptions retryPolicy)
         {
-            sb.AppendLine($"{indent}for (int attempt = 0; attempt < {retryPolicy.GetMaxAttempts()}; attempt++) {{");
+            sb.AppendLine($"{indent}for (int attempt = 0; attempt < {retryPolicy.MaxAttempts}; attempt++) {{");
             sb.AppendLine($"{indent}    try {{");
         }
 
         private static void AppendRetryLoopEnd(StringBuilder sb, string indent, RetryOptions retryPolicy, bool isVoidReturn)
         {
             var statusConditions = string.Join(" || ",
-                retryPolicy.GetRetryableStatuses().Select(code => $"e.getStatusCode().value() == {code}"));
+                retryPolicy.RetryStatusCodes.Select(code => $"e.getStatusCode().value() == {code}"));
 
             sb.AppendLine($"{indent}    }} catch (org.springframework.web.client.HttpStatusCodeException e) {{");
             // The last attempt is never retried. Example: with MaxAttempts 3, the bound is 2, so
             // only attempts 0 and 1 retry.
-            sb.AppendLine($"{indent}        if (({statusConditions}) && attempt < {retryPolicy.GetMaxAttempts() - 1}) {{");
+            sb.AppendLine($"{indent}        if (({statusConditions}) && attempt < {retryPolicy.MaxAttempts - 1}) {{");
 
             sb.AppendLine($"{indent}            try {{");
             // Backoff is base × 2^attempt seconds. Example: a base of 1 gives waits of 1s, 2s and
             // 4s.
-            sb.AppendLine($"{indent}                Thread.sleep((long)({retryPolicy.GetBaseDelaySeconds()} * Math.pow(2, attempt) * 1000));");
+            sb.AppendLine($"{indent}                Thread.sleep((long)({retryPolicy.BaseDelaySeconds} * Math.pow(2, attempt) * 1000));");
             sb.AppendLine($"{indent}            }} catch (InterruptedException ie) {{");
             // The interrupt flag is restored before the exception is rethrown.
             sb.AppendLine($"{indent}                Thread.currentThread().interrupt();");

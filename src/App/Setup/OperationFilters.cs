@@ -27,10 +27,7 @@ namespace App.Setup
             return _operationFilter;
         }
 
-        /// <summary>
-        /// This overload takes an operation predicate and stores it as the operation filter.
-        /// </summary>
-        public void SetHeaderFilter(Func<IOperationContext, bool>? value)
+        public void SetOperationFilter(Func<IOperationContext, bool>? value)
         {
             _operationFilter = value;
         }

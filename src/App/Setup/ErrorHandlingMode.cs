@@ -1,0 +1,8 @@
+namespace App.Setup
+{
+    internal enum ErrorHandlingMode
+    {
+        Standard,
+        Custom
+    }
+}
