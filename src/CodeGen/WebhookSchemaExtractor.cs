@@ -110,7 +110,7 @@ internal class WebhookSchemaExtractor : IEnumSchemaRegistrar
                                 // Lookup throwing KeyNotFoundException is the only signal that the
                                 // name is free; when it returns, the existing type is kept and
                                 // this schema is dropped.
-                                typeRegistry.Lookup(schemaName);
+                                typeRegistry.Get(schemaName);
                             }
                             catch (KeyNotFoundException)
                             {

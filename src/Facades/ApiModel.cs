@@ -9,4 +9,9 @@ internal class ApiModel
 {
     public List<SchemaNode> Schemas                { get; set; } = new();
     public List<OperationContext> Operations       { get; set; } = new();
+
+    public void SetOperations(List<OperationContext> operations)
+    {
+        Operations = operations;
+    }
 }

@@ -45,6 +45,18 @@ internal static class OpenApiLoader
 
     public static ApiModel LoadFromSource(string source, bool strictValidation)
     {
+        var filters = new OperationFilters();
+        filters.SetEnabled(strictValidation);
+        return LoadFromSource(source, filters);
+    }
+
+    /// <summary>
+    /// Resolves a web address, file path or raw text to content and converts it with the given
+    /// filters, which both control strict parsing and are registered in the provider used for
+    /// conversion.
+    /// </summary>
+    internal static ApiModel LoadFromSource(string source, OperationFilters options)
+    {
         if (string.IsNullOrEmpty(source))
             throw new ArgumentException("OpenAPI source cannot be null or empty", nameof(source));
 
@@ -55,7 +67,7 @@ internal static class OpenApiLoader
             {
                 // Download content from URL
                 var content = CreateOpenApiProvider().Get<IDocumentFetcher>().FetchContentAsync(uri.ToString()).GetAwaiter().GetResult();
-                return LoadFromContent(content, strictValidation);
+                return LoadFromContent(content, options);
             }
         }
 
@@ -73,7 +85,7 @@ internal static class OpenApiLoader
             {
                 // Read file content and process it like any other content
                 var fileContent = File.ReadAllText(source);
-                return LoadFromContent(fileContent, strictValidation);
+                return LoadFromContent(fileContent, options);
             }
             else if (looksLikeFile || Path.IsPathRooted(source))
             {
@@ -90,12 +102,12 @@ internal static class OpenApiLoader
             {
                 // Read file content and process it like any other content
                 var fileContent = File.ReadAllText(source);
-                return LoadFromContent(fileContent, strictValidation);
+                return LoadFromContent(fileContent, options);
             }
         }
 
         // Otherwise treat it as OpenAPI content
-        return LoadFromContent(source, strictValidation);
+        return LoadFromContent(source, options);
     }
 
     public static ApiModel LoadFromContent(string openApiContent)
@@ -154,11 +166,7 @@ internal static class OpenApiLoader
         }
     }
 
-    /// <summary>
-    /// The given filters both control strict parsing and are registered in the provider used for
-    /// conversion.
-    /// </summary>
-    internal static ApiModel LoadFromSource(string openApiContent, OperationFilters options)
+    private static ApiModel LoadFromContent(string openApiContent, OperationFilters options)
     {
         if (string.IsNullOrEmpty(openApiContent))
             throw new ArgumentException("OpenAPI content cannot be null or empty", nameof(openApiContent));

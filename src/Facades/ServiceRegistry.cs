@@ -49,7 +49,7 @@ internal static class ServiceRegistry
         services.Add<IPathNormalizer, PathNormalizer>();
         services.Add<IParameterNameResolver, ParameterNameResolver>();
         services.Add<IMediaTypeSelector, MediaTypeSelector>();
-        services.Add<IOperationNameResolver, OperationNameResolver>();
+        services.Add<IOperationNameResolver, App.Bindings.OperationNameResolver>();
         services.Add<IHttpMethodResolver, HttpMethodResolver>();
         services.Add<IDocumentPreprocessor, DocumentPreprocessor>();
         services.Add<IParameterExtractor>(provider =>

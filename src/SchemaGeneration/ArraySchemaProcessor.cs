@@ -35,7 +35,7 @@ namespace SchemaGeneration
 		public void Process(string schemaReference, OpenApiSchema schema)
 		{
 			// Non-array schemas are ignored, so callers may pass any schema.
-			if (_schemaKindResolver.Resolve(schema) != SchemaKind.Array)
+			if (_schemaKindResolver.DetermineSchemaKind(schema) != SchemaKind.Array)
 			{
 				return;
 			}
@@ -60,15 +60,15 @@ namespace SchemaGeneration
 				MinItems = schema.MinItems,
 				MaxItems = schema.MaxItems,
 				UniqueItems = schema.UniqueItems,
-				Default = AsObject(schema.Default)
+				DefaultValue = AsObject(schema.Default)
 			};
 
 			SchemaNode valueObject = new SchemaNode
 			{
-				Name = NameFormatter.ExtractClassNameFromRefOrPath(schemaReference),
-				Namespace = schemaReference,
-				Type = SchemaKind.Array,
-				Items = arrayDetails
+				Name = NameFormatter.ExtractTypeNameFromReference(schemaReference),
+				Key = schemaReference,
+				Kind = SchemaKind.Array,
+				Array = arrayDetails
 			};
 
 			_typeRegistry.Register(schemaReference, valueObject, schema);
@@ -76,15 +76,15 @@ namespace SchemaGeneration
 		private void RegisterUnionArray(string schemaReference, OpenApiSchema schema)
 		{
 			// E.g. a reference ending in "Pets" gives the union type "PetsItemUnion".
-			string unionType = NameFormatter.ExtractClassNameFromRefOrPath(schemaReference) + "ItemUnion";
+			string unionType = NameFormatter.ExtractTypeNameFromReference(schemaReference) + "ItemUnion";
 			_itemUnionRegistrar.Register(unionType, schema.Items);
 
 			string baseType = unionType;
 
 			ArrayDetails arrayDetails = new
-			ArrayDetails{ ItemTypeName = baseType, Nullable = schema.Nullable, MinItems = schema.MinItems, MaxItems = schema.MaxItems, UniqueItems = schema.UniqueItems, Default = AsObject(schema.Default) };
+			ArrayDetails{ ItemTypeName = baseType, Nullable = schema.Nullable, MinItems = schema.MinItems, MaxItems = schema.MaxItems, UniqueItems = schema.UniqueItems, DefaultValue = AsObject(schema.Default) };
 			SchemaNode valueObject = new
-			SchemaNode{ Name = NameFormatter.ExtractClassNameFromRefOrPath(schemaReference), Namespace = schemaReference, Type = SchemaKind.Array, Items = arrayDetails };
+			SchemaNode{ Name = NameFormatter.ExtractTypeNameFromReference(schemaReference), Key = schemaReference, Kind = SchemaKind.Array, Array = arrayDetails };
 			_typeRegistry.Register(schemaReference, valueObject, schema);
 		}
 
@@ -112,7 +112,7 @@ namespace SchemaGeneration
 			{
 				// A reference is named by its "#/components/..." string; when that is null the
 				// primitive mapping is used instead.
-				return items.Reference.ReferenceV3 ?? _typeNameResolver.MapPrimitiveType(items.Reference.Type, items.Reference.Id);
+				return items.Reference.ReferenceV3 ?? _typeNameResolver.ExtractTypeNameFromReference(items.Reference.Type, items.Reference.Id);
 			}
 			else if (items.Type == "array")
 			{
@@ -149,18 +149,18 @@ namespace SchemaGeneration
 
 					var complexRepresentation = new SchemaNode
 				{
-					Name = NameFormatter.ExtractClassNameFromRefOrPath(objectItemName),
-					Namespace = objectItemName,
-					Type = SchemaKind.Object,
+					Name = NameFormatter.ExtractTypeNameFromReference(objectItemName),
+					Key = objectItemName,
+					Kind = SchemaKind.Object,
 				};
 				// The object item type is registered with an empty property inventory and no extra
 				// properties allowed; the properties of items are not copied here.
-				complexRepresentation.Attributes = new ObjectDefinition
+				complexRepresentation.Object = new ObjectDefinition
 				{ 
-					Inventory = new System.Collections.Generic.Dictionary<string, PropertyDefinition>(), 
+					Properties = new System.Collections.Generic.Dictionary<string, PropertyDefinition>(), 
 					Required = new List<string>(),
 				};
-				complexRepresentation.Attributes.AdditionalPropertiesAllowed = false;
+				complexRepresentation.Object.AdditionalPropertiesAllowed = false;
 
 				_typeRegistry.Register(objectItemName, complexRepresentation, items);
 
@@ -187,9 +187,9 @@ namespace SchemaGeneration
 					
 				SchemaNode anySchema = new SchemaNode
 				{
-					Name = NameFormatter.ExtractClassNameFromRefOrPath(anyItem),
-					Namespace = anyItem,
-					Type = SchemaKind.Complex,
+					Name = NameFormatter.ExtractTypeNameFromReference(anyItem),
+					Key = anyItem,
+					Kind = SchemaKind.Complex,
 				};
 
 				anySchema.Metadata = new SchemaMetadata();
@@ -227,7 +227,7 @@ namespace SchemaGeneration
         /// </summary>
         private string BuildArrayItemClassName(string schemaReference, OpenApiSchema items)
 		{
-			string baseName = NameFormatter.ExtractClassNameFromRefOrPath(schemaReference);
+			string baseName = NameFormatter.ExtractTypeNameFromReference(schemaReference);
 
 			string itemTypeName;
 			if (baseName.EndsWith("Lines", StringComparison.OrdinalIgnoreCase))

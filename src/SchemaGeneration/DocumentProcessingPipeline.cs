@@ -63,7 +63,7 @@ namespace SchemaGeneration
             _schemaReferenceWalker.Walk(document);
             _documentTagRegistrar.Register(document);
             // Enums are registered last.
-            _enumSchemaRegistrar.Register(document);
+            _enumSchemaRegistrar.CollectWebhooks(document);
         }
     }
 }

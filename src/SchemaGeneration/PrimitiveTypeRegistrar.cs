@@ -41,8 +41,8 @@ namespace SchemaGeneration
             SchemaNode primitiveType = new SchemaNode
             {
                 Name = primitiveName,
-                Namespace = primitiveName,
-                Type = SchemaKind.Primitive,
+                Key = primitiveName,
+                Kind = SchemaKind.Primitive,
                 Descriptor = new SchemaTypeDescriptor
                 {
                     Default = GetDefaultValue(primitiveName),
@@ -66,8 +66,8 @@ namespace SchemaGeneration
             SchemaNode objectType = new SchemaNode
             {
                 Name = "object",
-                Namespace = "object",
-                Type = SchemaKind.Complex,
+                Key = "object",
+                Kind = SchemaKind.Complex,
 
             };
             objectType.Metadata = new SchemaMetadata();
@@ -92,8 +92,8 @@ namespace SchemaGeneration
             SchemaNode dictType = new SchemaNode
             {
                 Name = "dictionary",
-                Namespace = "dictionary",
-                Type = SchemaKind.Complex,
+                Key = "dictionary",
+                Kind = SchemaKind.Complex,
                 Metadata = new SchemaMetadata
                 {
                     Kind = MetadataKind.Default,

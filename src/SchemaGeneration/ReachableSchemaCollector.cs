@@ -74,9 +74,9 @@ namespace SchemaGeneration
 
             foreach (var action in actions)
             {
-                if (action.Response?.ExplicitSchema?.Reference != null)
+                if (action.Response?.ExplicitSchema?.TypeSchema != null)
                 {
-                    var responseType = action.Response.ExplicitSchema.Reference;
+                    var responseType = action.Response.ExplicitSchema.TypeSchema;
                     if (!visited.Contains(responseType))
                     {
                         queue.Enqueue(responseType);
@@ -84,9 +84,9 @@ namespace SchemaGeneration
                     }
                 }
 
-                if (action.Response?.ExplicitSchema?.SchemaReference != null)
+                if (action.Response?.ExplicitSchema?.ItemSchema != null)
                 {
-                    var responseType = action.Response.ExplicitSchema.SchemaReference;
+                    var responseType = action.Response.ExplicitSchema.ItemSchema;
                     if (!visited.Contains(responseType))
                     {
                         queue.Enqueue(responseType);
@@ -96,9 +96,9 @@ namespace SchemaGeneration
 
                 foreach (var parameter in action.Parameters)
                 {
-                    if (parameter.ExplicitSchema?.Reference != null)
+                    if (parameter.ExplicitSchema?.TypeSchema != null)
                     {
-                        var parameterType = parameter.ExplicitSchema.Reference;
+                        var parameterType = parameter.ExplicitSchema.TypeSchema;
                         if (!visited.Contains(parameterType))
                         {
                             queue.Enqueue(parameterType);
@@ -106,9 +106,9 @@ namespace SchemaGeneration
                         }
                     }
 
-                    if (parameter.ExplicitSchema?.SchemaReference != null)
+                    if (parameter.ExplicitSchema?.ItemSchema != null)
                     {
-                        var parameterType = parameter.ExplicitSchema.SchemaReference;
+                        var parameterType = parameter.ExplicitSchema.ItemSchema;
                         if (!visited.Contains(parameterType))
                         {
                             queue.Enqueue(parameterType);
@@ -124,49 +124,49 @@ namespace SchemaGeneration
 
                 // Follows property references, schema references and inline complex elements of
                 // objects.
-                if (currentClass.Type == SchemaKind.Object)
+                if (currentClass.Kind == SchemaKind.Object)
                 {
-                    if (currentClass.Attributes?.Inventory != null)
+                    if (currentClass.Object?.Properties != null)
                     {
-                        foreach (var property in currentClass.Attributes.Inventory.Values)
+                        foreach (var property in currentClass.Object.Properties.Values)
                         {
-                            if (property.Reference != null && !visited.Contains(property.Reference))
+                            if (property.TypeSchema != null && !visited.Contains(property.TypeSchema))
                             {
-                                queue.Enqueue(property.Reference);
-                                visited.Add(property.Reference);
+                                queue.Enqueue(property.TypeSchema);
+                                visited.Add(property.TypeSchema);
                             }
-                            if (property.SchemaReference != null && !visited.Contains(property.SchemaReference))
+                            if (property.ItemSchema != null && !visited.Contains(property.ItemSchema))
                             {
-                                queue.Enqueue(property.SchemaReference);
-                                visited.Add(property.SchemaReference);
+                                queue.Enqueue(property.ItemSchema);
+                                visited.Add(property.ItemSchema);
                             }
-                            if (property.ComplexElement != null && !visited.Contains(property.ComplexElement))
+                            if (property.ValueSchema != null && !visited.Contains(property.ValueSchema))
                             {
-                                queue.Enqueue(property.ComplexElement);
-                                visited.Add(property.ComplexElement);
+                                queue.Enqueue(property.ValueSchema);
+                                visited.Add(property.ValueSchema);
                             }
                         }
                     }
                 }
 
-                if (currentClass.Type == SchemaKind.Array)
+                if (currentClass.Kind == SchemaKind.Array)
                 {
 
                     // Follows the array item type.
-                    if (currentClass.Items?.Type != null && !visited.Contains(currentClass.Items.Type))
+                    if (currentClass.Array?.ItemSchema != null && !visited.Contains(currentClass.Array.ItemSchema))
                     {
-                        queue.Enqueue(currentClass.Items.Type);
-                        visited.Add(currentClass.Items.Type);
+                        queue.Enqueue(currentClass.Array.ItemSchema);
+                        visited.Add(currentClass.Array.ItemSchema);
                     }
                 }
 
-                if (currentClass.Type == SchemaKind.OneOf)
+                if (currentClass.Kind == SchemaKind.Union)
                 {
 
 
-                    if (currentClass.OneOf?.Types is not null)
+                    if (currentClass.Union?.Members is not null)
                     {
-                        foreach (var type in currentClass.OneOf.Types)
+                        foreach (var type in currentClass.Union.Members)
                         {
                             if (type != null && !visited.Contains(type))
                             {
@@ -178,7 +178,7 @@ namespace SchemaGeneration
                 }
 
 
-                if (currentClass.Type == SchemaKind.Composed)
+                if (currentClass.Kind == SchemaKind.Object)
                 {
                     // Only the extended base of a composition is followed.
                     if (currentClass.Composition?.Extended != null && !visited.Contains(currentClass.Composition.Extended))
@@ -188,7 +188,7 @@ namespace SchemaGeneration
                     }
                 }
 
-                if (currentClass.Type == SchemaKind.Enum)
+                if (currentClass.Kind == SchemaKind.Enum)
                 {
                     if (currentClass.EnumDetails?.BaseClass != null && !visited.Contains(currentClass.EnumDetails.BaseClass))
                     {
@@ -202,7 +202,7 @@ namespace SchemaGeneration
         }
 
         /// <summary>
-        /// Same walk as ExpandReferences, but first seeded with every schema whose namespace starts
+        /// Same walk as ExpandReferences, but first seeded with every schema whose key starts
         /// with "#/components/schemas/", so all component schemas are kept even if unused.
         /// </summary>
         private List<SchemaNode> ExpandOnlyUsedClasses(List<OperationContext> actions, Dictionary<string, SchemaNode> classRegistry)
@@ -212,7 +212,7 @@ namespace SchemaGeneration
 
             foreach (var key in classRegistry.Keys)
             {
-                if (classRegistry[key].Namespace != null && classRegistry[key].Namespace.StartsWith("#/components/schemas/"))
+                if (classRegistry[key].Key.StartsWith("#/components/schemas/"))
                 {
                     if (!visited.Contains(classRegistry[key]))
                     {
@@ -224,9 +224,9 @@ namespace SchemaGeneration
 
             foreach (var action in actions)
             {
-                if (action.Response?.ExplicitSchema?.Reference != null)
+                if (action.Response?.ExplicitSchema?.TypeSchema != null)
                 {
-                    var responseType = action.Response.ExplicitSchema.Reference;
+                    var responseType = action.Response.ExplicitSchema.TypeSchema;
                     if (!visited.Contains(responseType))
                     {
                         queue.Enqueue(responseType);
@@ -234,9 +234,9 @@ namespace SchemaGeneration
                     }
                 }
 
-                if (action.Response?.ExplicitSchema?.SchemaReference != null)
+                if (action.Response?.ExplicitSchema?.ItemSchema != null)
                 {
-                    var responseType = action.Response.ExplicitSchema.SchemaReference;
+                    var responseType = action.Response.ExplicitSchema.ItemSchema;
                     if (!visited.Contains(responseType))
                     {
                         queue.Enqueue(responseType);
@@ -246,9 +246,9 @@ namespace SchemaGeneration
 
                 foreach (var parameter in action.Parameters)
                 {
-                    if (parameter.ExplicitSchema?.Reference != null)
+                    if (parameter.ExplicitSchema?.TypeSchema != null)
                     {
-                        var parameterType = parameter.ExplicitSchema.Reference;
+                        var parameterType = parameter.ExplicitSchema.TypeSchema;
                         if (!visited.Contains(parameterType))
                         {
                             queue.Enqueue(parameterType);
@@ -256,9 +256,9 @@ namespace SchemaGeneration
                         }
                     }
 
-                    if (parameter.ExplicitSchema?.SchemaReference != null)
+                    if (parameter.ExplicitSchema?.ItemSchema != null)
                     {
-                        var parameterType = parameter.ExplicitSchema.SchemaReference;
+                        var parameterType = parameter.ExplicitSchema.ItemSchema;
                         if (!visited.Contains(parameterType))
                         {
                             queue.Enqueue(parameterType);
@@ -272,49 +272,49 @@ namespace SchemaGeneration
             {
                 var currentClass = queue.Dequeue();
 
-                if (currentClass.Type == SchemaKind.Object)
+                if (currentClass.Kind == SchemaKind.Object)
                 {
-                    if (currentClass.Attributes?.Inventory != null)
+                    if (currentClass.Object?.Properties != null)
                     {
-                        foreach (var property in currentClass.Attributes.Inventory.Values)
+                        foreach (var property in currentClass.Object.Properties.Values)
                         {
-                            if (property.Reference != null && !visited.Contains(property.Reference))
+                            if (property.TypeSchema != null && !visited.Contains(property.TypeSchema))
                             {
-                                queue.Enqueue(property.Reference);
-                                visited.Add(property.Reference);
+                                queue.Enqueue(property.TypeSchema);
+                                visited.Add(property.TypeSchema);
                             }
-                            if (property.SchemaReference != null && !visited.Contains(property.SchemaReference))
+                            if (property.ItemSchema != null && !visited.Contains(property.ItemSchema))
                             {
-                                queue.Enqueue(property.SchemaReference);
-                                visited.Add(property.SchemaReference);
+                                queue.Enqueue(property.ItemSchema);
+                                visited.Add(property.ItemSchema);
                             }
-                            if (property.ComplexElement != null && !visited.Contains(property.ComplexElement))
+                            if (property.ValueSchema != null && !visited.Contains(property.ValueSchema))
                             {
-                                queue.Enqueue(property.ComplexElement);
-                                visited.Add(property.ComplexElement);
+                                queue.Enqueue(property.ValueSchema);
+                                visited.Add(property.ValueSchema);
                             }
                         }
                     }
                 }
 
-                if (currentClass.Type == SchemaKind.Array)
+                if (currentClass.Kind == SchemaKind.Array)
                 {
 
-                    if (currentClass.Items?.Type != null && !visited.Contains(currentClass.Items.Type))
+                    if (currentClass.Array?.ItemSchema != null && !visited.Contains(currentClass.Array.ItemSchema))
                     {
-                        queue.Enqueue(currentClass.Items.Type);
-                        visited.Add(currentClass.Items.Type);
+                        queue.Enqueue(currentClass.Array.ItemSchema);
+                        visited.Add(currentClass.Array.ItemSchema);
                     }
                 }
 
 
-                if (currentClass.Type == SchemaKind.OneOf)
+                if (currentClass.Kind == SchemaKind.Union)
                 {
 
-                    if (currentClass.OneOf?.Types is not null)
+                    if (currentClass.Union?.Members is not null)
                     {
 
-                        foreach (var type in currentClass.OneOf.Types)
+                        foreach (var type in currentClass.Union.Members)
                         {
                             if (type != null && !visited.Contains(type))
                             {
@@ -326,7 +326,7 @@ namespace SchemaGeneration
                     }
                 }
 
-                if (currentClass.Type == SchemaKind.Composed)
+                if (currentClass.Kind == SchemaKind.Object)
                 {
                     if (currentClass.Composition?.Extended != null && !visited.Contains(currentClass.Composition.Extended))
                     {
@@ -335,7 +335,7 @@ namespace SchemaGeneration
                     }
                 }
 
-                if (currentClass.Type == SchemaKind.Enum)
+                if (currentClass.Kind == SchemaKind.Enum)
                 {
                     if (currentClass.EnumDetails?.BaseClass != null && !visited.Contains(currentClass.EnumDetails.BaseClass))
                     {

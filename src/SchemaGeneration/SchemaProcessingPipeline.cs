@@ -97,7 +97,7 @@ namespace SchemaGeneration
 			// fallback.
 			if (!document.HasEmittedSchema())
 			{
-				this.typeRegistry.RegisterType(document.GetSchemaPath(), document.GetSchemaType());
+				this.typeRegistry.Register(document.GetSchemaPath(), document.GetSchemaType());
 				document.SetSchemaWasEmited(true);
 			}
 		}

@@ -149,11 +149,11 @@ namespace SchemaGeneration
                             // Register the inner array type if not already exists
                             try 
                             {
-                                typeRegistry.GetType(innerArrayTypeName);
+                                typeRegistry.Get(innerArrayTypeName);
                             }
                             catch (KeyNotFoundException)
                             {
-                                typeRegistry.RegisterType(innerArrayTypeName, innerArrayType, propertySchema.Items);
+                                typeRegistry.Register(innerArrayTypeName, innerArrayType, propertySchema.Items);
                             }
                             
                             enhancedProperty.ArrayItemType(innerArrayTypeName);
@@ -402,13 +402,13 @@ namespace SchemaGeneration
                 
                 try
                 {
-                    typeRegistry.GetType(arrayTypeName);
+                    typeRegistry.Get(arrayTypeName);
                     return arrayTypeName;
                 }
                 catch (KeyNotFoundException)
                 {
                     var arrayType = BuildArrayTypeDefinition(arrayTypeName, propertySchema);
-                    typeRegistry.RegisterType(arrayTypeName, arrayType, propertySchema);
+                    typeRegistry.Register(arrayTypeName, arrayType, propertySchema);
                     return arrayTypeName;
                 }
             }
@@ -559,7 +559,7 @@ namespace SchemaGeneration
             {
                 // GetType signals absence by throwing KeyNotFoundException. That exception is the
                 // "not yet registered" path here and at the other registry lookups.
-                typeRegistry.GetType(unionTypeName);
+                typeRegistry.Get(unionTypeName);
                 return unionTypeName; // Reuse existing union type
             }
             catch (KeyNotFoundException)
@@ -580,27 +580,28 @@ namespace SchemaGeneration
                 }
             }
             
-            var unionProperty = new ElementBody();
-            unionProperty.MemberTypes(memberTypes);
-            unionProperty.References(new List<SchemaNode>());
-            unionProperty.UnionType(unionType);
-            unionProperty.IsNullable(unionSchema.Nullable);
-            unionProperty.Description = unionSchema.Description;
-            unionProperty.DefaultValue = unionSchema.Default?.ToString();
+            var unionProperty = new ElementBody
+            {
+                MemberTypes = memberTypes,
+                Kind = unionType,
+                Nullable = unionSchema.Nullable,
+                Description = unionSchema.Description,
+                DefaultValue = unionSchema.Default?.ToString()
+            };
             
             // Store the union type as its own type element
             var unionTypeElement = new SchemaNode
             {
                 Name = NameFormatter.ExtractTypeNameFromReference(unionTypeName),
-                TypeName = unionTypeName
+                Key = unionTypeName,
+                Kind = SchemaKind.Union,
+                Union = unionProperty
             };
-            unionTypeElement.TypeElementType(SchemaKind.Union);
-            unionTypeElement.TypeElement(unionProperty);
             // The parent name may be null when the union comes from a nested member.
             unionTypeElement.ParentTypeName(parentTypeName);
             
             // Register the union type directly so it can be resolved later
-            typeRegistry.RegisterType(unionTypeName, unionTypeElement, unionSchema);
+            typeRegistry.Register(unionTypeName, unionTypeElement, unionSchema);
             
             return unionTypeName;
         }
@@ -774,23 +775,25 @@ namespace SchemaGeneration
                 throw new InvalidOperationException("Array type '" + typeName + "' has no items schema. Cannot determine array element type.");
             }
             
-            var arrayDetails = new ArrayDetails();
-            arrayDetails.ItemType(itemTypeName);
-            arrayDetails.IsNullable(arraySchema.Nullable);
-            arrayDetails.MinItems(arraySchema.MinItems);
-            arrayDetails.MaxItems(arraySchema.MaxItems);
-            arrayDetails.UniqueItems(arraySchema.UniqueItems);
-            arrayDetails.DefaultValue(ConvertExampleValue(arraySchema.Default));
+            var arrayDetails = new ArrayDetails
+            {
+                ItemTypeName = itemTypeName,
+                Nullable = arraySchema.Nullable,
+                MinItems = arraySchema.MinItems,
+                MaxItems = arraySchema.MaxItems,
+                UniqueItems = arraySchema.UniqueItems,
+                DefaultValue = ConvertExampleValue(arraySchema.Default)
+            };
             
             var arrayProperty = new SchemaNode
             {
                 Name = NameFormatter.ExtractTypeNameFromReference(typeName),
-                TypeName = typeName
+                Key = typeName,
+                Kind = SchemaKind.Array,
+                Array = arrayDetails
             };
-            arrayProperty.TypeElementType(SchemaKind.Array);
-            arrayProperty.TypeElement(arrayDetails);
             
-            typeRegistry.RegisterType(typeName, arrayProperty, arraySchema);
+            typeRegistry.Register(typeName, arrayProperty, arraySchema);
         }
 
         /// <summary>
@@ -846,7 +849,7 @@ namespace SchemaGeneration
             // Check if type already exists
             try
             {
-                typeRegistry.GetType(typeName);
+                typeRegistry.Get(typeName);
                 return;
             }
             catch (KeyNotFoundException)
@@ -855,30 +858,41 @@ namespace SchemaGeneration
 
             // The properties are built before the type is registered. A self-referencing inline
             // object can therefore recurse back here before registration.
-            var objectDefinition = new ObjectDefinition
-            {
-                Properties = BuildEnhancedProperties(objectSchema, typeName, null),
-                RequiredProperties = objectSchema.Required?.ToList() ?? new List<string>()
-            };
-            objectDefinition.AdditionalPropertiesAllowed(GetAdditionalPropertiesAllowed(objectSchema));
-            objectDefinition.AdditionalPropertiesType(GetAdditionalPropertiesTypeName(objectSchema));
-            objectDefinition.MinProperties(objectSchema.MinProperties);
-            objectDefinition.MaxProperties(objectSchema.MaxProperties);
-            objectDefinition.DefaultValue(ConvertExampleValue(objectSchema.Default));
-            objectDefinition.IsNullable(objectSchema.Nullable);
-            objectDefinition.Discriminator(BuildDiscriminator(objectSchema));
+            var objectDefinition = BuildObjectDefinition(objectSchema,
+                BuildEnhancedProperties(objectSchema, typeName, null),
+                objectSchema.Required?.ToList() ?? new List<string>());
 
             var nestedObject = new SchemaNode
             {
                 Name = NameFormatter.ExtractTypeNameFromReference(typeName),
-                TypeName = typeName
+                Key = typeName,
+                Kind = SchemaKind.Object,
+                Object = objectDefinition
             };
-            nestedObject.TypeElementType(SchemaKind.Object);
-            nestedObject.TypeElement(objectDefinition);
 
             // Registration happens after every nested property type has been resolved and
             // registered.
-            typeRegistry.RegisterType(typeName, nestedObject, objectSchema);
+            typeRegistry.Register(typeName, nestedObject, objectSchema);
+        }
+
+        /// <summary>
+        /// The object-level part of an object type: the given properties and required names, and
+        /// the schema's additional-properties, size, default, nullable and discriminator settings.
+        /// </summary>
+        protected ObjectDefinition BuildObjectDefinition(OpenApiSchema schema, Dictionary<string, PropertyDefinition> properties, List<string> required)
+        {
+            return new ObjectDefinition
+            {
+                Properties = properties,
+                Required = required,
+                AdditionalPropertiesAllowed = GetAdditionalPropertiesAllowed(schema),
+                AdditionalPropertiesType = GetAdditionalPropertiesTypeName(schema),
+                MinProperties = schema.MinProperties,
+                MaxProperties = schema.MaxProperties,
+                DefaultValue = ConvertExampleValue(schema.Default),
+                Nullable = schema.Nullable,
+                Discriminator = BuildDiscriminator(schema)
+            };
         }
 
         /// <summary>
@@ -935,11 +949,11 @@ namespace SchemaGeneration
                 
                 try 
                 {
-                    typeRegistry.GetType(innerCanonicalName);
+                    typeRegistry.Get(innerCanonicalName);
                 }
                 catch (KeyNotFoundException)
                 {
-                    typeRegistry.RegisterType(innerCanonicalName, innerArrayType, arrayItemSchema.Items);
+                    typeRegistry.Register(innerCanonicalName, innerArrayType, arrayItemSchema.Items);
                 }
                 
                 innerTypeName = innerCanonicalName;
@@ -967,18 +981,20 @@ namespace SchemaGeneration
             var arrayType = new SchemaNode
             {
                 Name = NameFormatter.ExtractTypeNameFromReference(typeName),
-                TypeName = typeName
+                Key = typeName,
+                Kind = SchemaKind.Array
             };
-            arrayType.TypeElementType(SchemaKind.Array);
             
-            var arrayDetails = new ArrayDetails();
-            arrayDetails.ItemType(innerTypeName);
-            arrayDetails.DictionaryValueType(dictionaryValueType);
-            arrayDetails.IsNullable(arrayItemSchema.Nullable);
-            arrayDetails.MinItems(arrayItemSchema.MinItems);
-            arrayDetails.MaxItems(arrayItemSchema.MaxItems);
-            arrayDetails.UniqueItems(arrayItemSchema.UniqueItems);
-            arrayType.TypeElement(arrayDetails);
+            var arrayDetails = new ArrayDetails
+            {
+                ItemTypeName = innerTypeName,
+                DictionaryValueTypeName = dictionaryValueType,
+                Nullable = arrayItemSchema.Nullable,
+                MinItems = arrayItemSchema.MinItems,
+                MaxItems = arrayItemSchema.MaxItems,
+                UniqueItems = arrayItemSchema.UniqueItems
+            };
+            arrayType.Array = arrayDetails;
             
             return arrayType;
         }
@@ -1088,7 +1104,7 @@ namespace SchemaGeneration
         private void CreateInlineEnumType(string typeName, OpenApiSchema enumSchema)
         {
             // Check if type already exists
-            if (typeRegistry.GetAllTypes().ContainsKey(typeName))
+            if (typeRegistry.GetAll().ContainsKey(typeName))
                 return;
 
             var enumType = DetermineEnumType(enumSchema);
@@ -1096,20 +1112,18 @@ namespace SchemaGeneration
             var inlineEnum = new SchemaNode
             {
                 Name = NameFormatter.ExtractTypeNameFromReference(typeName),
-                TypeName = typeName
+                Key = typeName,
+                Kind = SchemaKind.Enum,
+                EnumDetails = new EnumDetails { Kind = enumType, Values = enumValues, Nullable = enumSchema.Nullable }
             };
-            inlineEnum.TypeElementType(SchemaKind.Enum);
-            inlineEnum.EnumType(enumType);
-            inlineEnum.EnumValues = enumValues;
-            inlineEnum.IsNullable(enumSchema.Nullable);
             // Unlike the other types, enums are registered with no source schema.
-            typeRegistry.RegisterType(typeName, inlineEnum, null);
+            typeRegistry.Register(typeName, inlineEnum, null);
         }
 
         /// <summary>
         /// Determine enum type from OpenAPI enum values
         /// </summary>
-        private EnumKind DetermineEnumType(OpenApiSchema enumSchema)
+        internal static EnumKind DetermineEnumType(OpenApiSchema enumSchema)
         {
             // A declared type is checked before the values are inspected. A "string" enum stays
             // String even if it holds numbers, and integer and number enums both map to Number.
@@ -1127,7 +1141,7 @@ namespace SchemaGeneration
         /// <summary>
         /// Extract enum values from OpenAPI enum with type conversion
         /// </summary>
-        private List<string> ExtractEnumValues(OpenApiSchema enumSchema, EnumKind enumType)
+        internal static List<string> ExtractEnumValues(OpenApiSchema enumSchema, EnumKind enumType)
         {
             var values = new List<string>();
 
@@ -1173,7 +1187,7 @@ namespace SchemaGeneration
             return values;
         }
 
-        private bool IsStringEnum(OpenApiSchema schema)
+        private static bool IsStringEnum(OpenApiSchema schema)
         {
             // An empty or missing enum list matches no kind, so DetermineEnumType falls through to
             // the declared type or to Mixed.
@@ -1185,7 +1199,7 @@ namespace SchemaGeneration
             return true;
         }
 
-        private bool IsIntegerEnum(OpenApiSchema schema)
+        private static bool IsIntegerEnum(OpenApiSchema schema)
         {
             if (schema.Enum == null || schema.Enum.Count == 0) return false;
             foreach (var enumValue in schema.Enum)
@@ -1195,7 +1209,7 @@ namespace SchemaGeneration
             return true;
         }
 
-        private bool IsNumberEnum(OpenApiSchema schema)
+        private static bool IsNumberEnum(OpenApiSchema schema)
         {
             if (schema.Enum == null || schema.Enum.Count == 0) return false;
             foreach (var enumValue in schema.Enum)
@@ -1210,7 +1224,7 @@ namespace SchemaGeneration
             return true;
         }
 
-        private bool IsBooleanEnum(OpenApiSchema schema)
+        private static bool IsBooleanEnum(OpenApiSchema schema)
         {
             if (schema.Enum == null || schema.Enum.Count == 0) return false;
             foreach (var enumValue in schema.Enum)

@@ -7,7 +7,7 @@ namespace App.Bindings
     /// <summary>
     /// Derives camel-cased Java method names from operation ids, or from HTTP method plus path.
     /// </summary>
-    internal class OperationNameResolver
+    internal class OperationNameResolver : SchemaGeneration.IOperationNameResolver
     {
         private static readonly Regex s_apiSuffixRegex = new("^v\\d+$", RegexOptions.Compiled | RegexOptions.IgnoreCase);
         private static readonly Regex s_upperCaseRegex = new("([A-Z]{2,})(?=[A-Z][a-z]|$|\\d)", RegexOptions.Compiled);

@@ -1,0 +1,45 @@
+using SchemaGeneration;
+
+namespace Facades;
+
+/// <summary>
+/// One registered type: its registry key, class name, kind and the details of that kind. Nodes
+/// are compared by reference.
+/// </summary>
+internal class SchemaNode
+{
+    private string? _parentTypeName;
+
+    /// <summary>The registry key, e.g. "#/components/schemas/Pet" or "string".</summary>
+    public string Key { get; set; } = "";
+
+    public string Name { get; set; } = "";
+
+    public SchemaKind Kind { get; set; }
+
+    public ObjectDefinition? Object { get; set; }
+
+    public ArrayDetails? Array { get; set; }
+
+    /// <summary>The oneOf/anyOf members of a union node.</summary>
+    public ElementBody? Union { get; set; }
+
+    /// <summary>The allOf bases of an object node.</summary>
+    public ElementBody? Composition { get; set; }
+
+    public EnumDetails? EnumDetails { get; set; }
+
+    public SchemaMetadata? Metadata { get; set; }
+
+    public SchemaTypeDescriptor? Descriptor { get; set; }
+
+    public void ParentTypeName(string? value)
+    {
+        _parentTypeName = value;
+    }
+
+    public string? ParentTypeName()
+    {
+        return _parentTypeName;
+    }
+}

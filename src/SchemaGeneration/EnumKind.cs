@@ -1,0 +1,10 @@
+namespace SchemaGeneration
+{
+    internal enum EnumKind
+    {
+        String,
+        Number,
+        Boolean,
+        Mixed
+    }
+}

@@ -1,0 +1,14 @@
+namespace SchemaGeneration
+{
+    internal enum HttpMethodKind
+    {
+        GET,
+        POST,
+        PUT,
+        DELETE,
+        PATCH,
+        HEAD,
+        OPTIONS,
+        TRACE
+    }
+}

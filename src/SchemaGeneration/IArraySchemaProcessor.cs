@@ -1,0 +1,9 @@
+using Microsoft.OpenApi.Models;
+
+namespace SchemaGeneration
+{
+    internal interface IArraySchemaProcessor
+    {
+        void Process(string schemaReference, OpenApiSchema schema);
+    }
+}

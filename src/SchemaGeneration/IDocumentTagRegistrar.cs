@@ -1,0 +1,9 @@
+using Microsoft.OpenApi.Models;
+
+namespace SchemaGeneration
+{
+    internal interface IDocumentTagRegistrar
+    {
+        void Register(OpenApiDocument document);
+    }
+}

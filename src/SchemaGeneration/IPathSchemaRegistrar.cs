@@ -1,0 +1,9 @@
+using Microsoft.OpenApi.Models;
+
+namespace SchemaGeneration
+{
+    internal interface IPathSchemaRegistrar
+    {
+        void Register(OpenApiDocument document);
+    }
+}

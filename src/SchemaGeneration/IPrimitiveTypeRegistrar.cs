@@ -1,0 +1,7 @@
+namespace SchemaGeneration
+{
+    internal interface IPrimitiveTypeRegistrar
+    {
+        void RegisterAll();
+    }
+}

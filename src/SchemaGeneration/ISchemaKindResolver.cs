@@ -1,0 +1,10 @@
+using Facades;
+using Microsoft.OpenApi.Models;
+
+namespace SchemaGeneration
+{
+    internal interface ISchemaKindResolver
+    {
+        SchemaKind DetermineSchemaKind(OpenApiSchema schema);
+    }
+}

@@ -1,0 +1,15 @@
+using Microsoft.OpenApi.Models;
+
+namespace SchemaGeneration
+{
+    internal interface ITypeNameResolver
+    {
+        string CapitalizeFirstLetter(string text);
+
+        string ToPascalCase(string text);
+
+        string ExtractTypeNameFromReference(ReferenceType? referenceType, string id);
+
+        string MapPrimitiveType(string type, string format);
+    }
+}

@@ -1,0 +1,7 @@
+namespace SchemaGeneration
+{
+    internal enum MetadataKind
+    {
+        Default
+    }
+}

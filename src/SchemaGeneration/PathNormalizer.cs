@@ -1,0 +1,6 @@
+namespace SchemaGeneration
+{
+    internal class PathNormalizer : IPathNormalizer
+    {
+    }
+}

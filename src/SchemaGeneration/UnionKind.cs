@@ -1,0 +1,9 @@
+namespace SchemaGeneration
+{
+    internal enum UnionKind
+    {
+        OneOf,
+        AnyOf,
+        AllOf
+    }
+}
