@@ -56,15 +56,15 @@ namespace SchemaGeneration
 		private string DetermineTypeName(string schemaPath, OpenApiSchema schema)
 		{
 			if (schemaPath.StartsWith("#/components/schemas/webhooks_"))
-				return NameFormatter.PrepareTypeName(schemaPath);
+				return NameFormatter.ExtractTypeNameFromReference(schemaPath);
 
 			if (schemaPath.StartsWith("#/components/schemas/"))
-				return NameFormatter.PrepareTypeName(schemaPath);
+				return NameFormatter.ExtractTypeNameFromReference(schemaPath);
 
 			if (string.IsNullOrEmpty(schema.Title))
-				return NameFormatter.PrepareTypeName(schemaPath);
+				return NameFormatter.ExtractTypeNameFromReference(schemaPath);
 
-			return NameFormatter.PrepareTypeName("#/components/schemas/" + schema.Title);
+			return NameFormatter.ExtractTypeNameFromReference("#/components/schemas/" + schema.Title);
 		}
 
 		private void ProcessAsComplexType(string schemaPath, OpenApiSchema schema)
@@ -77,25 +77,25 @@ namespace SchemaGeneration
 			{
 				Properties = properties,
 				Required = schema.Required?.ToList() ?? new List<string>(),
-				AdditionalProperties = ExtractAdditionalProperties(schema),
-				AdditionalPropertiesTypeName = ExtractAdditionalPropertiesTypeName(schema),
+				AdditionalPropertiesAllowed = ExtractAdditionalProperties(schema),
+				AdditionalPropertiesType = ExtractAdditionalPropertiesTypeName(schema),
 				MinProperties = schema.MinProperties,
 				MaxProperties = schema.MaxProperties,
-				Default = ExtractDefaultValue(schema.Default),
+				DefaultValue = ExtractDefaultValue(schema.Default),
 				Nullable = schema.Nullable,
 				Discriminator = ExtractDiscriminator(schema)
 			};
 
 			var typeDefinition = new SchemaNode
 			{
-				TypeName = typeName,
-				SourcePath = schemaPath
+				Name = typeName,
+				Key = schemaPath
 			};
 			
-			typeDefinition.AddTypeSchema(SchemaKind.Object);
-			typeDefinition.AddTypeSchema(objectSchema);
+			typeDefinition.Kind = SchemaKind.Object;
+			typeDefinition.Object = objectSchema;
 
-			this.typeRegistry.RegisterType(schemaPath, typeDefinition, schema);
+			this.typeRegistry.Register(schemaPath, typeDefinition, schema);
 		}
 
 		private void ProcessAsAlias(string schemaPath, OpenApiSchema schema)
@@ -116,7 +116,7 @@ namespace SchemaGeneration
 					{
 						// A reference component is recorded as a base type, not merged, so its
 						// properties stay on the base type and are not copied into this one.
-						var refTypeName = component.Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(component.Reference.Type, component.Reference.Id);
+						var refTypeName = component.Reference.ReferenceV3 ?? this.schemaUtility.ExtractTypeNameFromReference(component.Reference.Type, component.Reference.Id);
 						allOfBaseTypes.Add(refTypeName);
 					}
 					else if (component.Properties != null)
@@ -138,26 +138,26 @@ namespace SchemaGeneration
 			{
 				Properties = properties,
 				Required = schema.Required?.ToList() ?? new List<string>(),
-				AdditionalProperties = ExtractAdditionalProperties(schema),
-				AdditionalPropertiesTypeName = ExtractAdditionalPropertiesTypeName(schema),
+				AdditionalPropertiesAllowed = ExtractAdditionalProperties(schema),
+				AdditionalPropertiesType = ExtractAdditionalPropertiesTypeName(schema),
 				MinProperties = schema.MinProperties,
 				MaxProperties = schema.MaxProperties,
-				Default = ExtractDefaultValue(schema.Default),
+				DefaultValue = ExtractDefaultValue(schema.Default),
 				Nullable = schema.Nullable,
-				Discriminator = ExtractDiscriminator(schema),
-				AllOfBaseTypes = allOfBaseTypes
+				Discriminator = ExtractDiscriminator(schema)
 			};
 
 			var typeDefinition = new SchemaNode
 			{
-				TypeName = typeName,
-				SourcePath = schemaPath
+				Name = typeName,
+				Key = schemaPath
 			};
 			
-			typeDefinition.AddTypeSchema(SchemaKind.Object);
-			typeDefinition.AddTypeSchema(objectSchema);
+			typeDefinition.Kind = SchemaKind.Object;
+			typeDefinition.Object = objectSchema;
+			typeDefinition.Composition = new ElementBody { Kind = UnionKind.AllOf, MemberTypes = allOfBaseTypes };
 
-			this.typeRegistry.RegisterType(schemaPath, typeDefinition, schema);
+			this.typeRegistry.Register(schemaPath, typeDefinition, schema);
 		}
 
 		/// <summary>
@@ -188,11 +188,11 @@ namespace SchemaGeneration
 				// wins.
 				try
 				{
-					this.typeRegistry.ReadTypeForPath(innerArrayName);
+					this.typeRegistry.Get(innerArrayName);
 				}
 				catch (KeyNotFoundException)
 				{
-					this.typeRegistry.RegisterType(innerArrayName, innerArraySchema, schema.Items);
+					this.typeRegistry.Register(innerArrayName, innerArraySchema, schema.Items);
 				}
 				
 				itemType = innerArrayName;
@@ -218,11 +218,11 @@ namespace SchemaGeneration
 
 			var arrayType = new SchemaNode
 			{
-				TypeName = NameFormatter.PrepareTypeName(name),
-				SourcePath = name
+				Name = NameFormatter.ExtractTypeNameFromReference(name),
+				Key = name
 			};
 			
-			arrayType.AddTypeSchema(SchemaKind.Array);
+			arrayType.Kind = SchemaKind.Array;
 
 			var arrayDetails = new ArrayDetails
 			{
@@ -236,7 +236,7 @@ namespace SchemaGeneration
 					: null
 			};
 
-			arrayType.AddTypeSchema(arrayDetails);
+			arrayType.Array = arrayDetails;
 			return arrayType;
 		}
 
@@ -259,19 +259,19 @@ namespace SchemaGeneration
 				var isRequired = schema.Required?.Contains(propertyName) ?? false;
 				var isExpandable = expandableFields?.Contains(propertyName) ?? false;
 
-				definition.Required = isRequired;
-				definition.Nullable = propertySchema.Nullable;
-				definition.Expandable = isExpandable;
-				definition.Default = ExtractDefaultValue(propertySchema.Default);
-				definition.Description = propertySchema.Description;
-				definition.Format = propertySchema.Format;
+				definition.IsRequired(isRequired);
+				definition.IsNullable(propertySchema.Nullable);
+				definition.IsExpandable(isExpandable);
+				definition.DefaultValue(ExtractDefaultValue(propertySchema.Default));
+				definition.Description(propertySchema.Description);
+				definition.Format(propertySchema.Format);
 
 				// Only inline arrays take this branch; a referenced array keeps the reference name
 				// as TypeName and is flagged IsArray further down.
 				if (propertySchema.Type == "array" && propertySchema.Reference == null)
 				{
-					definition.IsArray = true;
-					definition.TypeName = null;
+					definition.IsArray(true);
+					definition.TypeName((string?)null);
 
 					if (propertySchema.Items != null)
 					{
@@ -288,59 +288,59 @@ namespace SchemaGeneration
 							
 							try
 							{
-								this.typeRegistry.ReadTypeForPath(arrayName);
+								this.typeRegistry.Get(arrayName);
 							}
 							catch (KeyNotFoundException)
 							{
-								this.typeRegistry.RegisterType(arrayName, innerArraySchema, propertySchema.Items);
+								this.typeRegistry.Register(arrayName, innerArraySchema, propertySchema.Items);
 							}
 							
-							definition.ItemTypeName = arrayName;
+							definition.ArrayItemType(arrayName);
 						}
 						else if (itemTypeName == "array")
 						{
 							// An item type named "array" would be no usable element type, so it
 							// falls back to "object".
-							definition.ItemTypeName = "object";
+							definition.ArrayItemType("object");
 						}
 						else if (string.IsNullOrEmpty(itemTypeName))
 						{
-							definition.ItemTypeName = "object";
+							definition.ArrayItemType("object");
 						}
 						else if (itemTypeName == "dictionary" && propertySchema.Items != null && propertySchema.Items.Type == "object" && propertySchema.Items.AdditionalProperties != null)
 						{
-							definition.DictionaryValueTypeName = ExtractPropertyTypeName(propertySchema.Items.AdditionalProperties, propertyName + "Value", parentTypeName);
-							definition.ItemTypeName = "dictionary";
+							definition.ValueType(ExtractPropertyTypeName(propertySchema.Items.AdditionalProperties, propertyName + "Value", parentTypeName));
+							definition.ArrayItemType("dictionary");
 						}
 						else
 						{
-							definition.ItemTypeName = itemTypeName;
+							definition.ArrayItemType(itemTypeName);
 						}
 					}
 					else
 					{
-						definition.ItemTypeName = "object";
+						definition.ArrayItemType("object");
 					}
 
 					// Guard so an array property never leaves this branch without an item type.
-					if (string.IsNullOrEmpty(definition.ItemTypeName))
-						definition.ItemTypeName = "object";
+					if (string.IsNullOrEmpty(definition.ArrayItemType()))
+						definition.ArrayItemType("object");
 				}
 				else
 				{
 					var propertyTypeName = ExtractPropertyTypeName(propertySchema, propertyName, parentTypeName);
-					definition.TypeName = propertyTypeName;
+					definition.TypeName(propertyTypeName);
 					
 					// Non-array properties must resolve to a name; failing loudly here stops an
 					// unnamed field reaching code generation.
-					if (string.IsNullOrEmpty(definition.TypeName))
+					if (string.IsNullOrEmpty(definition.TypeName()))
 						throw new InvalidOperationException($"Property '{propertyName}' in '{parentTypeName}' has null/empty TypeName. Could not determine property type from schema.");
 					
-					definition.IsArray = false;
-					definition.ItemTypeName = null;
+					definition.IsArray(false);
+					definition.ArrayItemType((string?)null);
 
 					if (propertySchema.Reference != null && propertySchema.Type == "array")
-						definition.IsArray = true;
+						definition.IsArray(true);
 				}
 
 				// A pure map property with no own properties and no reference becomes a dictionary
@@ -350,17 +350,17 @@ namespace SchemaGeneration
 					propertySchema.Properties == null &&
 					propertySchema.Reference == null)
 				{
-					definition.IsDictionary = true;
-					definition.TypeName = null;
-					definition.DictionaryValueTypeName = ExtractPropertyTypeName(propertySchema.AdditionalProperties, propertyName + "Value", parentTypeName);
+					definition.IsDictionary(true);
+					definition.TypeName((string?)null);
+					definition.ValueType(ExtractPropertyTypeName(propertySchema.AdditionalProperties, propertyName + "Value", parentTypeName));
 				}
-				else if (definition.TypeName == "dictionary")
+				else if (definition.TypeName() == "dictionary")
 				{
-					definition.IsDictionary = true;
+					definition.IsDictionary(true);
 
 					if (propertySchema.AdditionalProperties != null)
 					{
-						definition.DictionaryValueTypeName = ExtractPropertyTypeName(propertySchema.AdditionalProperties, propertyName + "Value", parentTypeName);
+						definition.ValueType(ExtractPropertyTypeName(propertySchema.AdditionalProperties, propertyName + "Value", parentTypeName));
 					}
 					else if (propertySchema.AllOf?.Count > 0)
 					{
@@ -368,23 +368,23 @@ namespace SchemaGeneration
 						{
 							if (allOfSchema.AdditionalProperties != null)
 							{
-								definition.DictionaryValueTypeName = ExtractPropertyTypeName(allOfSchema.AdditionalProperties, propertyName + "Value", parentTypeName);
+								definition.ValueType(ExtractPropertyTypeName(allOfSchema.AdditionalProperties, propertyName + "Value", parentTypeName));
 								break;
 							}
 						}
 						
-						if (string.IsNullOrEmpty(definition.DictionaryValueTypeName))
-							definition.DictionaryValueTypeName = "object";
+						if (string.IsNullOrEmpty(definition.ValueType()))
+							definition.ValueType("object");
 					}
 					else
 					{
-						definition.DictionaryValueTypeName = "object";
+						definition.ValueType("object");
 					}
 				}
 				else
 				{
-					definition.IsDictionary = false;
-					definition.DictionaryValueTypeName = null;
+					definition.IsDictionary(false);
+					definition.ValueType((string?)null);
 				}
 
 				propertyDefinitions[propertyName] = definition;
@@ -405,7 +405,7 @@ namespace SchemaGeneration
 
 			if (propertySchema.Reference != null)
 			{
-				return propertySchema.Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(propertySchema.Reference.Type, propertySchema.Reference.Id);
+				return propertySchema.Reference.ReferenceV3 ?? this.schemaUtility.ExtractTypeNameFromReference(propertySchema.Reference.Type, propertySchema.Reference.Id);
 			}
 
 			if (propertySchema.OneOf?.Count > 0 || propertySchema.AnyOf?.Count > 0)
@@ -419,7 +419,7 @@ namespace SchemaGeneration
 				// a reference, so it resolves to the referenced type.
 				if (propertySchema.AllOf.Count == 1 && propertySchema.AllOf[0].Reference != null)
 				{
-					return propertySchema.AllOf[0].Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(propertySchema.AllOf[0].Reference.Type, propertySchema.AllOf[0].Reference.Id);
+					return propertySchema.AllOf[0].Reference.ReferenceV3 ?? this.schemaUtility.ExtractTypeNameFromReference(propertySchema.AllOf[0].Reference.Type, propertySchema.AllOf[0].Reference.Id);
 				}
 
 				var compositionKind = this.typeKindDetermination.DetermineSchemaKind(propertySchema);
@@ -458,13 +458,13 @@ namespace SchemaGeneration
 
 				try
 				{
-					this.typeRegistry.ReadTypeForPath(arrayName);
+					this.typeRegistry.Get(arrayName);
 					return arrayName;
 				}
 				catch (KeyNotFoundException)
 				{
 					var arrayNode = ProcessArrayType(arrayName, propertySchema);
-					this.typeRegistry.RegisterType(arrayName, arrayNode, propertySchema);
+					this.typeRegistry.Register(arrayName, arrayNode, propertySchema);
 					return arrayName;
 				}
 			}
@@ -574,7 +574,7 @@ namespace SchemaGeneration
 
 				if (referenceComponent != null && hasEmptyObject)
 				{
-					return referenceComponent.Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(referenceComponent.Reference.Type, referenceComponent.Reference.Id);
+					return referenceComponent.Reference.ReferenceV3 ?? this.schemaUtility.ExtractTypeNameFromReference(referenceComponent.Reference.Type, referenceComponent.Reference.Id);
 				}
 			}
 
@@ -584,7 +584,7 @@ namespace SchemaGeneration
 
 			try
 			{
-				this.typeRegistry.ReadTypeForPath(kindSpecificPath);
+				this.typeRegistry.Get(kindSpecificPath);
 				return kindSpecificPath;
 			}
 			catch (KeyNotFoundException)
@@ -603,25 +603,24 @@ namespace SchemaGeneration
 
 			var unionSchema = new ElementBody
 			{
-				ComponentTypeNames = componentTypeNames,
-				ComponentTypes = new List<SchemaNode>(),
+				MemberTypes = componentTypeNames,
 				Kind = kind,
 				Nullable = schema.Nullable,
 				Description = schema.Description,
-				Default = schema.Default?.ToString()
+				DefaultValue = schema.Default?.ToString()
 			};
 
 			var unionType = new SchemaNode
 			{
-				TypeName = NameFormatter.PrepareTypeName(kindSpecificPath),
-				SourcePath = kindSpecificPath
+				Name = NameFormatter.ExtractTypeNameFromReference(kindSpecificPath),
+				Key = kindSpecificPath
 			};
 
-			unionType.AddTypeSchema(SchemaKind.Union);
-			unionType.AddTypeSchema(unionSchema);
-			unionType.ParentTypeName = parentTypeName;
+			unionType.Kind = SchemaKind.Union;
+			unionType.Union = unionSchema;
+			unionType.ParentTypeName(parentTypeName);
 
-			this.typeRegistry.RegisterType(kindSpecificPath, unionType, schema);
+			this.typeRegistry.Register(kindSpecificPath, unionType, schema);
 			return kindSpecificPath;
 		}
 
@@ -664,14 +663,14 @@ namespace SchemaGeneration
 
 					if (!string.IsNullOrEmpty(componentTypeName))
 					{
-						var cleanedTypeName = this.schemaUtility.CleanCSharpKeyword(componentTypeName);
+						var cleanedTypeName = this.schemaUtility.CapitalizeFirstLetter(componentTypeName);
 						componentTypeNames.Add(cleanedTypeName);
 					}
 				}
 			}
 
 			if (!string.IsNullOrEmpty(propertyContext))
-				return this.schemaUtility.CleanCSharpKeyword(propertyContext) + kindName;
+				return this.schemaUtility.CapitalizeFirstLetter(propertyContext) + kindName;
 
 			if (componentTypeNames.Count == 2)
 				return componentTypeNames[0] + "Or" + componentTypeNames[1];
@@ -865,7 +864,7 @@ namespace SchemaGeneration
 			if (string.IsNullOrEmpty(propertyContext))
 				return "InlineArray";
 
-			return this.schemaUtility.CleanCSharpKeyword(propertyContext) + "Array";
+			return this.schemaUtility.CapitalizeFirstLetter(propertyContext) + "Array";
 		}
 
 		/// <summary>
@@ -888,19 +887,19 @@ namespace SchemaGeneration
 				MinItems = schema.MinItems,
 				MaxItems = schema.MaxItems,
 				UniqueItems = schema.UniqueItems,
-				Default = ExtractDefaultValue(schema.Default)
+				DefaultValue = ExtractDefaultValue(schema.Default)
 			};
 
 			var arrayType = new SchemaNode
 			{
-				TypeName = NameFormatter.PrepareTypeName(arrayTypeName),
-				SourcePath = arrayTypeName
+				Name = NameFormatter.ExtractTypeNameFromReference(arrayTypeName),
+				Key = arrayTypeName
 			};
 				
-			arrayType.AddTypeSchema(SchemaKind.Array);
-			arrayType.AddTypeSchema(arraySchema);
+			arrayType.Kind = SchemaKind.Array;
+			arrayType.Array = arraySchema;
 
-			this.typeRegistry.RegisterType(arrayTypeName, arrayType, schema);
+			this.typeRegistry.Register(arrayTypeName, arrayType, schema);
 		}
 
 		private DiscriminatorDefinition ExtractDiscriminator(OpenApiSchema schema)
@@ -910,15 +909,15 @@ namespace SchemaGeneration
 
 			var discriminator = new DiscriminatorDefinition
 			{
-				PropertyName = schema.Discriminator.PropertyName,
-				Mapping = new Dictionary<string, string>()
+				PropertyName = schema.Discriminator.PropertyName
 			};
+			discriminator.Mapping(new Dictionary<string, string>());
 
 			if (schema.Discriminator.Mapping != null)
 			{
 				foreach (var mapping in schema.Discriminator.Mapping)
 				{
-					discriminator.Mapping[mapping.Key] = mapping.Value;
+					discriminator.Mapping()[mapping.Key] = mapping.Value;
 				}
 			}
 
@@ -956,7 +955,7 @@ namespace SchemaGeneration
 		private string PrepareInlineObjectName(OpenApiSchema schema, [Optional] string context)
 		{
 			if (!string.IsNullOrEmpty(schema.Title))
-				return NameFormatter.PrepareTypeName("#/components/schemas/" + schema.Title);
+				return NameFormatter.ExtractTypeNameFromReference("#/components/schemas/" + schema.Title);
 
 			if (schema.AdditionalPropertiesAllowed || schema.AdditionalProperties != null)
 			{
@@ -977,7 +976,7 @@ namespace SchemaGeneration
 					return (context ?? "Inline") + "Error";
 
 				var firstProperty = schema.Properties.First();
-				var propertyName = this.schemaUtility.CleanCSharpKeyword(firstProperty.Key);
+				var propertyName = this.schemaUtility.CapitalizeFirstLetter(firstProperty.Key);
 				return (context ?? "Inline") + "With" + propertyName;
 			}
 
@@ -992,7 +991,7 @@ namespace SchemaGeneration
 		{
 			try
 			{
-				this.typeRegistry.ReadTypeForPath(typeName);
+				this.typeRegistry.Get(typeName);
 				return;
 			}
 			catch (KeyNotFoundException)
@@ -1003,25 +1002,25 @@ namespace SchemaGeneration
 			{
 				Properties = ExtractProperties(schema, typeName),
 				Required = schema.Required?.ToList() ?? new List<string>(),
-				AdditionalProperties = ExtractAdditionalProperties(schema),
-				AdditionalPropertiesTypeName = ExtractAdditionalPropertiesTypeName(schema),
+				AdditionalPropertiesAllowed = ExtractAdditionalProperties(schema),
+				AdditionalPropertiesType = ExtractAdditionalPropertiesTypeName(schema),
 				MinProperties = schema.MinProperties,
 				MaxProperties = schema.MaxProperties,
-				Default = ExtractDefaultValue(schema.Default),
+				DefaultValue = ExtractDefaultValue(schema.Default),
 				Nullable = schema.Nullable,
 				Discriminator = ExtractDiscriminator(schema)
 			};
 
 			var typeDefinition = new SchemaNode
 			{
-				TypeName = NameFormatter.PrepareTypeName(typeName),
-				SourcePath = typeName
+				Name = NameFormatter.ExtractTypeNameFromReference(typeName),
+				Key = typeName
 			};
 
-			typeDefinition.AddTypeSchema(SchemaKind.Object);
-			typeDefinition.AddTypeSchema(objectSchema);
+			typeDefinition.Kind = SchemaKind.Object;
+			typeDefinition.Object = objectSchema;
 
-			this.typeRegistry.RegisterType(typeName, typeDefinition, schema);
+			this.typeRegistry.Register(typeName, typeDefinition, schema);
 		}
 	}
 }
