@@ -53,7 +53,7 @@ namespace Converters
         {
             var valueSchema = node.Array.Items.Map.ValueSchema;
             // A Collection kind counts as an array only when it has array info.
-            if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Collection && valueSchema.Array != null)))
+            if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Array && valueSchema.Array != null)))
             {
                 var itemSchema = valueSchema.Array?.Items;
                 if (itemSchema != null && !string.IsNullOrEmpty(itemSchema.Reference) && _setting.SchemaValues.ContainsKey(itemSchema.Reference))
@@ -87,7 +87,7 @@ namespace Converters
         private ConversionResult? ConvertNestedDictionary(SchemaNode node, ResponseDef response)
         {
             var valueSchema = node.Map.ValueSchema;
-            if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Collection && valueSchema.Array != null)))
+            if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Array && valueSchema.Array != null)))
             {
                 var itemSchema = valueSchema.Array?.Items;
                 if (itemSchema != null && itemSchema.Kind == SchemaKind.Primitive)
@@ -117,7 +117,7 @@ namespace Converters
         private ConversionResult? ConvertDictionary(SchemaNode node, ResponseDef response)
         {
             var valueSchema = node.Map.ValueSchema;
-            if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Collection && valueSchema.Array != null)))
+            if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Array && valueSchema.Array != null)))
             {
                 var itemSchema = valueSchema.Array?.Items;
                 // Array values whose items are not a known reference give null here; the later

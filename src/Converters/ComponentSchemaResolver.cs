@@ -83,7 +83,7 @@ namespace Converters
                             ((IArrayWriter<IGenerationContext>)definition).__nabfbd10daf8965c8860b3582(referencedSchema, new BindingInfo[] { schema }, out ResolvedReference resolved);
                             // The wrapped binding replaces any earlier value stored under the sub
                             // reference's key.
-                            conversionContext.SchemaValues[subRef.ftm().ggv] = (BindingInfo)resolved;
+                            conversionContext.SchemaValues[subRef.ftm().Key] = (BindingInfo)resolved;
                         }
                     }
                 }
@@ -113,20 +113,20 @@ namespace Converters
         private void ResolvePrimitiveReference(IGenerationContext definition, SchemaNode property, 
             OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase modelSchemaGenerator)
         {
-            var name = namingConvention.__n5b09f1760f9afd982528ff0e(property.ggu);
+            var name = namingConvention.__n5b09f1760f9afd982528ff0e(property.Name);
             
             generatorOptions.__nabfbd10daf8965c8860b3582(definition, name, modelSchemaGenerator, 
                 (EnumDefinition typeDefinition) => 
                 {
                     // The enum definition is stored only when the generator calls back; otherwise
                     // none is recorded for this key.
-                    conversionContext.TypeDefinitions[property.ggv] = typeDefinition;
+                    conversionContext.TypeDefinitions[property.Key] = typeDefinition;
                 },
                 out ModelDefinition nullableSchema);
             
             // Stored after generation, so later lookups find the model and do not create it again.
-            conversionContext.SchemaValues[property.ggv] = (BindingInfo)nullableSchema;
-            conversionContext.SchemaDefinitions[property.ggv] = property;
+            conversionContext.SchemaValues[property.Key] = (BindingInfo)nullableSchema;
+            conversionContext.SchemaDefinitions[property.Key] = property;
         }
 
     }

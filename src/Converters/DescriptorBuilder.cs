@@ -101,7 +101,7 @@ namespace Converters
                 return descriptor;
             }
 
-			if (schema.GetKind() == SchemaKind.Any)
+			if (schema.GetKind() == SchemaKind.Complex)
 			{
 				descriptor.SetTargetType(typeof(object));
 				descriptor.SetKind(DescriptorKind.Type);

@@ -61,7 +61,7 @@ namespace Converters
                                              HashSet<string> processedDictionarySchemas)
         {
             // Check if this property resolves to a dictionary type with type information
-            if (property.DictionaryProperty is not null)
+            if (property.ValueSchema is not null)
             {
                 this.HandleDictionaryPropertyWithTypeInfo(jsClass, propertyName, property, typeReferences, unionTypes, aliasTypes, dictionaryResolver, processedUnionSchemas, processedAliasSchemas, processedDictionarySchemas);
                 return;
@@ -93,10 +93,10 @@ namespace Converters
             HashSet<string> processedAliasSchemas,
             HashSet<string> processedDictionarySchemas)
         {
-            SchemaNode valueTypeInfo = property.DictionaryProperty;
+            SchemaNode valueTypeInfo = property.ValueSchema;
             
             // Handle free-form dictionary values first
-            if (valueTypeInfo.Kind == SchemaKind.Any)
+            if (valueTypeInfo.Kind == SchemaKind.Complex)
             {
                 // A free-form value schema becomes a string-to-object record.
                 this.definition.MakeDictionaryType(typeof(string), typeof(object), out DictionaryItemReference anyRecordType);
@@ -105,10 +105,10 @@ namespace Converters
             }
 
             // Handle values that reference an already known type
-            if (!string.IsNullOrEmpty(valueTypeInfo.SchemaReferenceKey)
-                && typeReferences.ContainsKey(valueTypeInfo.SchemaReferenceKey))
+            if (!string.IsNullOrEmpty(valueTypeInfo.Key)
+                && typeReferences.ContainsKey(valueTypeInfo.Key))
             {
-                BindingInfo referencedType = typeReferences[valueTypeInfo.SchemaReferenceKey];
+                BindingInfo referencedType = typeReferences[valueTypeInfo.Key];
                 // Known object references are bound directly through the key/value overload rather
                 // than a generated record type.
                 jsClass.AddAttribute(typeof(string), referencedType, propertyName, null, false, null, null);
@@ -117,10 +117,10 @@ namespace Converters
 
             // Handle union values
             if (valueTypeInfo.Kind == SchemaKind.Union
-                && !string.IsNullOrEmpty(valueTypeInfo.SchemaReferenceKey)
-                && unionTypes.ContainsKey(valueTypeInfo.SchemaReferenceKey))
+                && !string.IsNullOrEmpty(valueTypeInfo.Key)
+                && unionTypes.ContainsKey(valueTypeInfo.Key))
             {
-                (string TypeName, FileOutput TypeDefinition) unionInfo = unionTypes[valueTypeInfo.SchemaReferenceKey];
+                (string TypeName, FileOutput TypeDefinition) unionInfo = unionTypes[valueTypeInfo.Key];
                 // Unions with a registered binding are referenced through it; otherwise the record
                 // refers to the union only by its name.
                 if (this.unionTypeReferences.ContainsKey(unionInfo.TypeName))
@@ -135,16 +135,16 @@ namespace Converters
                     jsClass.AddAttribute(unionRecordType, propertyName, null, false, null, null);
                 }
                 // Recording the key lets callers skip re-emitting this union separately.
-                processedUnionSchemas.Add(valueTypeInfo.SchemaReferenceKey);
+                processedUnionSchemas.Add(valueTypeInfo.Key);
                 return;
             }
 
             // Handle alias values
             if (valueTypeInfo.Kind == SchemaKind.Alias
-                && !string.IsNullOrEmpty(valueTypeInfo.SchemaReferenceKey)
-                && aliasTypes.ContainsKey(valueTypeInfo.SchemaReferenceKey))
+                && !string.IsNullOrEmpty(valueTypeInfo.Key)
+                && aliasTypes.ContainsKey(valueTypeInfo.Key))
             {
-                (string TypeName, FileOutput TypeDefinition) aliasInfo = aliasTypes[valueTypeInfo.SchemaReferenceKey];
+                (string TypeName, FileOutput TypeDefinition) aliasInfo = aliasTypes[valueTypeInfo.Key];
                 if (this.aliasTypeReferences.ContainsKey(aliasInfo.TypeName))
                 {
                     BindingInfo aliasReference = this.aliasTypeReferences[aliasInfo.TypeName];
@@ -156,7 +156,7 @@ namespace Converters
                     this.definition.MakeDictionaryType(typeof(string), aliasInfo.TypeName, out DictionaryItemReference aliasRecordType);
                     jsClass.AddAttribute(aliasRecordType, propertyName, null, false, null, null);
                 }
-                processedAliasSchemas.Add(valueTypeInfo.SchemaReferenceKey);
+                processedAliasSchemas.Add(valueTypeInfo.Key);
                 return;
             }
 

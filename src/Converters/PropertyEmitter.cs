@@ -141,7 +141,7 @@ namespace Converters
 
             // Produces a dictionary of dictionaries whose inner key is also string. Missing map
             // details make the whole value object.
-            if (valueSchema.Kind == SchemaKind.Map)
+            if (valueSchema.Kind == SchemaKind.Dictionary)
             {
                 if (valueSchema.Map == null)
                 {
@@ -205,7 +205,7 @@ namespace Converters
                 return;
             }
 
-            if (valueSchema.Kind == SchemaKind.Any)
+            if (valueSchema.Kind == SchemaKind.Complex)
             {
                 AddDictionary(sink, fieldName, typeof(object), isRequired);
                 return;

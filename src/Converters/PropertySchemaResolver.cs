@@ -45,7 +45,7 @@ namespace Converters
         /// <param name="apiDocumentGenerator">API document generator</param>
     public void ResolveProperty(IGenerationContext definition, SchemaNode property, OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase apiDocumentGenerator)
     {
-        var name = namingConvention.__n5b09f1760f9afd982528ff0e(property.ggu);
+        var name = namingConvention.__n5b09f1760f9afd982528ff0e(property.Name);
 
         ((IArrayWriter<IGenerationContext>)definition).__nabfbd10daf8965c8860b3582(name, (IEnumBuilder builder) =>
         {
@@ -102,9 +102,9 @@ namespace Converters
 
         // All three maps take the same key, so the resolved, value and definition maps stay in
         // step for this schema.
-        conversionContext.ResolvedReferences[property.ggv] = reference;
-        conversionContext.SchemaValues[property.ggv] = (BindingInfo)reference;
-        conversionContext.SchemaDefinitions[property.ggv] = property;
+        conversionContext.ResolvedReferences[property.Key] = reference;
+        conversionContext.SchemaValues[property.Key] = (BindingInfo)reference;
+        conversionContext.SchemaDefinitions[property.Key] = property;
     }
 
     /// <summary>

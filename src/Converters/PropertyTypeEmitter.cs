@@ -48,7 +48,7 @@ namespace Converters
             HashSet<string> processedSchemas)
         {
             // Handle nested complex types (GetOffsetResult pattern)
-            SchemaNode complexType = property.TypeDefinition;
+            SchemaNode complexType = property.TypeSchema;
             if (complexType is not null)
             {
                 // Only the first matching branch emits an attribute, so each property gets exactly
@@ -80,14 +80,14 @@ namespace Converters
             IDictionary<string, BindingInfo> recursiveTypeMapping,
             HashSet<string> processedSchemas)
         {
-            SchemaNode complexType = property.TypeDefinition;
+            SchemaNode complexType = property.TypeSchema;
 
             // Check if this is referencing an existing union type
             if (complexType.Kind == SchemaKind.Union
-                && !string.IsNullOrEmpty(complexType.SchemaReferenceKey)
-                && unionTypes.ContainsKey(complexType.SchemaReferenceKey))
+                && !string.IsNullOrEmpty(complexType.Key)
+                && unionTypes.ContainsKey(complexType.Key))
             {
-                (string TypeName, FileOutput TypeDefinition) unionInfo = unionTypes[complexType.SchemaReferenceKey];
+                (string TypeName, FileOutput TypeDefinition) unionInfo = unionTypes[complexType.Key];
                 // A type bound in recursiveTypeMapping is referenced through its binding;
                 // otherwise the union is referenced by bare name with no file dependency.
                 if (recursiveTypeMapping.ContainsKey(unionInfo.TypeName))
@@ -111,15 +111,15 @@ namespace Converters
                 }
                 // Marks the union schema as consumed so callers can tell it was already referenced
                 // here.
-                processedSchemas.Add(complexType.SchemaReferenceKey);
+                processedSchemas.Add(complexType.Key);
                 return;
             }
 
             // Check if this is referencing an existing object type
-            if (!string.IsNullOrEmpty(complexType.SchemaReferenceKey)
-                && typeReferences.ContainsKey(complexType.SchemaReferenceKey))
+            if (!string.IsNullOrEmpty(complexType.Key)
+                && typeReferences.ContainsKey(complexType.Key))
             {
-                BindingInfo referencedType = typeReferences[complexType.SchemaReferenceKey];
+                BindingInfo referencedType = typeReferences[complexType.Key];
                 // The deleted variant is looked up by the PascalCase form of the schema name, so
                 // both names must follow the same casing rule.
                 string cleanName = this.toPascalCase(complexType.Name);

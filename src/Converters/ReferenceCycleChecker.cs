@@ -35,7 +35,7 @@ namespace Converters
                 return false;
             }
 
-            if (schema.GetKind() == SchemaKind.Primitive || schema.GetKind() == SchemaKind.Enumeration)
+            if (schema.GetKind() == SchemaKind.Primitive || schema.GetKind() == SchemaKind.Enum)
             {
                 return false;
             }

@@ -71,8 +71,8 @@ namespace Converters
                 throw new ArgumentNullException(nameof(extractedTypes));
                 
             // Filter to only include object schemas
-            var modelTypes = extractedTypes.Where(x => x.cvq() == SchemaKind.Object && !x.cwf())
-                .ToDictionary(x => x.ggv, x => x);
+            var modelTypes = extractedTypes.Where(x => x.Kind == SchemaKind.Object && !x.cwf())
+                .ToDictionary(x => x.Key, x => x);
                 
             // Type nodes are collected only when the setting is on; otherwise the resolver later
             // gets an empty list.
@@ -83,7 +83,7 @@ namespace Converters
 
             // The same filter runs again here so every model is processed before component
             // references are resolved.
-            foreach (var dto in extractedTypes.Where(x => x.cvq() == SchemaKind.Object && !x.cwf()).ToList())
+            foreach (var dto in extractedTypes.Where(x => x.Kind == SchemaKind.Object && !x.cwf()).ToList())
             {
                 ProcessSchema(definition, dto, clientOptions);
             }
@@ -95,21 +95,21 @@ namespace Converters
         private void ProcessSchema(IGenerationContext definition, SchemaNode item, ClientOptionsBase apiDocumentGenerator)
         {
             // A schema processed once already is skipped, so each model is built at most once.
-            if (conversionContext.SchemaValues.ContainsKey(item.ggv))
+            if (conversionContext.SchemaValues.ContainsKey(item.Key))
                 return;
 
             var reference = document.fsy(item, conversionContext.TypeNodes);
             // A schema named as the component itself gets a generic wrapper rather than a plain
             // model.
-            if (reference is object && item.ggu == reference.ftd())
+            if (reference is object && item.Name == reference.ftd())
             {
                 propertyProcessor.ResolveProperty(definition, item, reference, apiDocumentGenerator);
             }
-            else if (reference is object && reference.fte().Any(x => x.ftk() == item.ggu))
+            else if (reference is object && reference.fte().Any(x => x.ftk() == item.Name))
             {
                 // A schema used only as a sub reference is recorded but not generated; the
                 // component resolver binds it later.
-                conversionContext.SchemaDefinitions[item.ggv] = item;
+                conversionContext.SchemaDefinitions[item.Key] = item;
             }
             else
             {
@@ -119,7 +119,7 @@ namespace Converters
 
         private void ExtractModel(IGenerationContext definition, SchemaNode item, ClientOptionsBase apiDocumentGenerator)
         {
-            var name = namingConvention.__n5b09f1760f9afd982528ff0e(item.ggu);
+            var name = namingConvention.__n5b09f1760f9afd982528ff0e(item.Name);
             
             // Stays null unless the generator calls back, and then the null is passed to evs
             // below.
@@ -127,11 +127,11 @@ namespace Converters
             generatorOptions.__nabfbd10daf8965c8860b3582(definition, name, apiDocumentGenerator, (EnumDefinition documentMetadata) =>
             {
                 typeDefinition = documentMetadata;
-                conversionContext.TypeDefinitions[item.ggv] = documentMetadata;
+                conversionContext.TypeDefinitions[item.Key] = documentMetadata;
             }, out ModelDefinition schema);
             
-            conversionContext.SchemaValues[item.ggv] = (BindingInfo)schema;
-            conversionContext.SchemaDefinitions[item.ggv] = item;
+            conversionContext.SchemaValues[item.Key] = (BindingInfo)schema;
+            conversionContext.SchemaDefinitions[item.Key] = item;
 
             // Both the binding and the definition are attached to the schema info once the model
             // exists.

@@ -48,7 +48,7 @@ namespace Converters
 			var result = new BuildResult();
 			// Schemas whose provider name is null or empty are dropped entirely.
 			var groups = schemas
-				.Where(s => s.GetKind() == SchemaKind.Composition)
+				.Where(s => s.GetKind() == SchemaKind.Union)
 				.Where(s => !ReferenceNameHelper.IsSpecialType(s))
 				.ToList()
 				.Select(ToKeyed)

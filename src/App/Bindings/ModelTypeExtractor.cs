@@ -77,8 +77,8 @@ namespace App.Bindings
                     MemberResolution resolution = this.context.GetSchemaInfo(selectedType);
                     resolution.Assign(typeName);
                     resolution.Assign(output);
-                    this.resolvedTypes[selectedType.SchemaReferenceKey] = (typeName, output);
-                    this.context.NamedTypes[selectedType.SchemaReferenceKey] = (typeName, output);
+                    this.resolvedTypes[selectedType.Key] = (typeName, output);
+                    this.context.NamedTypes[selectedType.Key] = (typeName, output);
                     this.context.ReservedNames.Add(typeName);
                 }
 
@@ -101,7 +101,7 @@ namespace App.Bindings
                 .Where(t => t.Kind == SchemaKind.Union)
                 .Where(t => t.Composition?.Variants != null)
                 .SelectMany(t => t.Composition.Variants)
-                .Any(variant => variant?.SchemaReferenceKey == schema.SchemaReferenceKey);
+                .Any(variant => variant?.Key == schema.Key);
         }
 
         private void WriteDictionaryType(IGenerationContext definition, IModuleOptions options, SchemaNode schema)
@@ -128,7 +128,7 @@ namespace App.Bindings
             if (typeName != null && writer != null)
             {
                 definition.CreateTemplate(builder => builder.AddTemplate(typeName, writer), out ConvertedValue converted);
-                this.resolvedReferences[schema.SchemaReferenceKey] = converted;
+                this.resolvedReferences[schema.Key] = converted;
                 this.context.GetSchemaInfo(schema).Assign(converted);
             }
         }
@@ -144,12 +144,12 @@ namespace App.Bindings
 
         private bool IsNamedSchema(SchemaNode schema)
         {
-            if (string.IsNullOrEmpty(schema.SchemaReferenceKey))
+            if (string.IsNullOrEmpty(schema.Key))
                 return false;
 
             // Component schemas always count as named; the name checks below apply only to other
             // references.
-            if (schema.SchemaReferenceKey.StartsWith("#/components/schemas/"))
+            if (schema.Key.StartsWith("#/components/schemas/"))
                 return true;
 
             // Skip generated parameter schemas
