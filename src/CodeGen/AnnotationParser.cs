@@ -12,7 +12,7 @@ internal class AnnotationParser : IAnnotationParser
 	/// <summary>
 	/// A format template whose {0} is the name to match as a whole identifier.
 	/// </summary>
-	public string PatternTemplate()
+	public string GetRootName()
 		=> "(?<![a-zA-Z0-9_]){0}(?![a-zA-Z0-9_])";
 
 	/// <summary>
@@ -23,7 +23,7 @@ internal class AnnotationParser : IAnnotationParser
 	/// <param name="content">The source code content to analyze. Must not be null.</param>
 	/// <returns>A list of <see cref="ParsedDeclaration"/> objects representing the types found in the content. The list is empty if no
 	/// matching type definitions are found.</returns>
-	public List<ParsedDeclaration> FindDeclarations(string content)
+	public List<ParsedDeclaration> FindOperations(string content)
 	{
 		var blocks = new List<ParsedDeclaration>();
 
@@ -66,7 +66,7 @@ internal class AnnotationParser : IAnnotationParser
 	/// </summary>
 	/// <param name="content">The string content from which comments and string literals will be removed.</param>
 	/// <returns>A new string with all comments and string literals removed.</returns>
-	public string StripComments(string content)
+	public string Normalize(string content)
 	{
 		// Remove single-line comments
 		var result = Regex.Replace(content, @"//.*$", "", RegexOptions.Multiline);

@@ -26,7 +26,7 @@ internal class JavaTypeMapper : IClassMapper
         };
     }
 
-    public string MapType(Type type)
+    public string MapTypeName(Type type)
     {
         // Nullable value types are unwrapped first, so int? and int both give "Integer".
         if (Nullable.GetUnderlyingType(type) is { } underlying)
@@ -70,7 +70,7 @@ internal class JavaTypeMapper : IClassMapper
     }
 
     /// <summary>
-    /// Element types for generic arguments; anything not primitive goes back through MapType, so
+    /// Element types for generic arguments; anything not primitive goes back through MapTypeName, so
     /// nesting is handled.
     /// </summary>
     private string MapPrimitiveType(Type type)
@@ -100,7 +100,7 @@ internal class JavaTypeMapper : IClassMapper
             return "Float";
         }
 
-        return MapType(type);
+        return MapTypeName(type);
     }
 
     private string MapPrimitiveTypeNonNullable(Type type)
@@ -149,8 +149,8 @@ internal class JavaTypeMapper : IClassMapper
     }
 
     /// <summary>
-    /// The supported set is wider than what MapType renders: object and arrays pass here though
-    /// MapType has no explicit mapping for them.
+    /// The supported set is wider than what MapTypeName renders: object and arrays pass here though
+    /// MapTypeName has no explicit mapping for them.
     /// </summary>
     public bool IsSupportedType(Type type)
     {
@@ -194,7 +194,7 @@ internal class JavaTypeMapper : IClassMapper
     }
 
     /// <summary>
-    /// Lists are written as a suffix, e.g. "String[]", while MapType itself produces
+    /// Lists are written as a suffix, e.g. "String[]", while MapTypeName itself produces
     /// "List&lt;String&gt;".
     /// </summary>
     public (string Prefix, string Suffix) ListDelimiters()

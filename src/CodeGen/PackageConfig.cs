@@ -7,5 +7,9 @@ internal class PackageConfig : IPackageConfig
     /// <summary>
     /// Default package for generated Java code unless replaced.
     /// </summary>
-    public string PackageName { get; set; } = "com.evtenia.generated";
+    private string _packageName = "com.evtenia.generated";
+
+    public string GetPackageName() => _packageName;
+
+    public void SetPackageName(string packageName) => _packageName = packageName;
 }

@@ -18,7 +18,7 @@ internal class GeneratorFacade
 	/// Builds a generation task for the document with the Java services registered, using
 	/// rootPackage as the base package.
 	/// </summary>
-	public static GenerationTask Build(
+	public static GenerationTask Create(
 		ApiDocument document,
 		string input,
 		Action<IOptions>? optionsAction = null,

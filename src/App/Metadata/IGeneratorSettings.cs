@@ -91,4 +91,16 @@ internal interface IGeneratorSettings
     List<Func<INamingContext, string>> PathRules { get; set; }
 
     List<Func<INamingContext, string>> FileNameRules { get; set; }
+
+    /// <summary>
+    /// Whether the whole destination is emptied before the files are written.
+    /// </summary>
+    bool CleanDestination { get; set; }
+
+    /// <summary>
+    /// Folders under the destination that are emptied before the files are written.
+    /// </summary>
+    List<string> CleanDirectories { get; set; }
+
+    FileWriteMode WriteMode { get; set; }
 }

@@ -1,0 +1,5 @@
+namespace App.Generation;
+
+internal class TemplateFile
+{
+}

@@ -1,0 +1,8 @@
+namespace App.Metadata;
+
+/// <summary>
+/// Capability switches of the target language that the generator reads.
+/// </summary>
+internal interface FeatureOptions
+{
+}

@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+
+using App.Services;
+using CodeGen;
+using CodeGeneration;
+using EvteNia.Core.Options.Fluent;
+using Facades;
+using SimpleServiceProvider;
+
+namespace App.Metadata;
+
+/// <summary>
+///     One generation run over a document. Each call runs the deferred options action on fresh
+///     settings, so every naming rule sees each type once per run; it then renders every class
+///     through the registered Java services. Generate() writes the files under the destination,
+///     Generate(out) only returns them.
+/// </summary>
+internal class GenerationTask : GeneratorBuilder
+{
+    /// <summary>
+    /// Replaced in every class by the class's final name.
+    /// </summary>
+    private const string ClassNamePlaceholder = "$EvteNia.Class.TypeName";
+
+    private readonly ApiDocument _document;
+    private readonly string? _destinationPath;
+    private readonly Action<IOptions>? _optionsAction;
+    private readonly Action<ServiceProvider> _configureServices;
+
+    public GenerationTask(ApiDocument document, string? destinationPath, Action<IOptions>? optionsAction,
+        Action<ServiceProvider> configureServices)
+    {
+        _document = document;
+        _destinationPath = destinationPath;
+        _optionsAction = optionsAction;
+        _configureServices = configureServices;
+    }
+
+    /// <summary>
+    ///     Writes every class as &lt;destination&gt;/&lt;package path&gt;/&lt;file name&gt;.java, after
+    ///     the cleaning the settings ask for; the write mode decides whether an existing file is
+    ///     replaced. What is cleaned, written or skipped goes to the logger.
+    /// </summary>
+    public void Generate()
+    {
+        var destination = _destinationPath
+            ?? throw new InvalidOperationException("A builder made without a destination only renders.");
+        var settings = CreateSettings();
+        ITimingTracker timer = new ElapsedTimer();
+        timer.StartTiming();
+        var output = Render(settings);
+
+        if (settings.CleanDestination)
+            Clean(settings, destination);
+        foreach (var directory in settings.CleanDirectories)
+            Clean(settings, Path.Combine(destination, directory));
+
+        foreach (var (relativePath, content) in output.Files)
+        {
+            var path = Path.Combine(destination, relativePath);
+            if (File.Exists(path) && settings.WriteMode == FileWriteMode.OnlyWhenNew)
+            {
+                Log(settings, Verbosity.Normal, $"Skipped {relativePath}: the file exists");
+                continue;
+            }
+
+            if (File.Exists(path) && settings.WriteMode == FileWriteMode.OnlyWhenModelChanged
+                && File.ReadAllText(path) == content)
+            {
+                Log(settings, Verbosity.Normal, $"Skipped {relativePath}: unchanged");
+                continue;
+            }
+
+            Directory.CreateDirectory(Path.GetDirectoryName(path)!);
+            File.WriteAllText(path, content);
+            Log(settings, Verbosity.Normal, $"Wrote {relativePath}");
+        }
+
+        timer.StopTiming();
+        Log(settings, Verbosity.Detailed,
+            $"Generated {output.Files.Count} files in {destination} ({timer.ElapsedMilliseconds} ms)");
+    }
+
+    public void Generate(out GenerationOutput output)
+    {
+        output = Render(CreateSettings());
+    }
+
+    private IGeneratorSettings CreateSettings()
+    {
+        var settings = new GeneratorSettings();
+        _optionsAction?.Invoke(new FluentGeneratorOptions(settings));
+        return settings;
+    }
+
+    private GenerationOutput Render(IGeneratorSettings settings)
+    {
+        var services = new ServiceProvider();
+        _configureServices(services);
+
+        // Names are settled for all classes first, since a class's lines can refer to any other.
+        var names = new Dictionary<ClassFile, NamingContext>();
+        foreach (var file in _document.Classes)
+        {
+            names[file] = ApplyNamingRules(settings, file.Settings);
+            Log(settings, Verbosity.Detailed,
+                $"Type {file.Settings.Name} is named {names[file].TypeName}, file {names[file].FileName}, path '{names[file].Path}'");
+        }
+
+        var files = new Dictionary<string, string>();
+        var packageWriter = services.Get<IPackageWriter>();
+        var packageFolder = services.Get<IPackageConfig>().GetPackageName().Replace('.', '/');
+        foreach (var file in _document.Classes)
+        {
+            var name = names[file];
+            var relativePath = string.Join("/", new[] { packageFolder, name.Path.Replace('\\', '/').Trim('/'), name.FileName }
+                .Where(part => part.Length > 0)) + packageWriter.FormatTypeName(file.GetType());
+            files[relativePath] = RenderClass(services, file, name, names);
+        }
+
+        return new GenerationOutput(files);
+    }
+
+    /// <summary>
+    ///     Types rules chain on the type name; Paths and FileNames rules chain on their own value and
+    ///     see the unmodified type name.
+    /// </summary>
+    private static NamingContext ApplyNamingRules(IGeneratorSettings settings, OutputSettings output)
+    {
+        var context = new NamingContext(output.Name, output.FileName, output.OutputPath);
+        foreach (var rule in settings.TypeNameRules)
+            context = context with { TypeName = rule(context) };
+
+        var named = context with { TypeName = output.Name };
+        foreach (var rule in settings.PathRules)
+            named = named with { Path = rule(named) };
+        foreach (var rule in settings.FileNameRules)
+            named = named with { FileName = rule(named) };
+
+        return named with { TypeName = context.TypeName };
+    }
+
+    /// <summary>
+    ///     The package line, the import lines (the body's own, then those its bindings need), the
+    ///     annotations, then the class with its data members and lines in call order.
+    /// </summary>
+    private static string RenderClass(ServiceProvider services, ClassFile file, NamingContext name,
+        Dictionary<ClassFile, NamingContext> names)
+    {
+        var renderer = services.Get<ICodeRenderer>();
+        var formatting = services.Get<IFormatting>();
+        var imports = new List<string>();
+        var boundImports = new List<string>();
+        var lines = new List<string>();
+        foreach (var (text, bindings) in file.Body.Lines)
+        {
+            var resolved = ResolvePlaceholders(services, text, bindings, name, names, boundImports);
+            if (resolved.TrimStart().StartsWith("import ", StringComparison.Ordinal))
+                imports.Add(resolved.Trim());
+            else
+                lines.Add(resolved);
+        }
+
+        var java = new StringBuilder();
+        java.Append(services.Get<IPackageWriter>().FormatIdentifier(name.Path)).Append('\n');
+        var distinctImports = imports.Concat(boundImports).Distinct().ToList();
+        if (distinctImports.Count > 0)
+            java.Append('\n').Append(string.Join("\n", distinctImports)).Append('\n');
+        java.Append('\n');
+        foreach (var annotation in file.Body.Annotations)
+            java.Append(ResolvePlaceholders(services, annotation, null, name, names, imports)).Append('\n');
+        java.Append(renderer.RenderClassHeader(new ClassHeader(name.TypeName))).Append(renderer.OpenBlock());
+
+        foreach (var part in file.Body.DataMembers.Select(member => ResolvePlaceholders(services, member, null, name, names, imports))
+                     .Concat(lines))
+        {
+            // An empty part, or one that starts with an empty line, keeps a blank line in the body.
+            if (part.Length == 0 || part.StartsWith('\n') || part.StartsWith("\r\n"))
+                java.Append('\n');
+            java.Append(formatting.Reindent(part, false));
+        }
+
+        java.Append('\n').Append(renderer.CloseBlock()).Append('\n');
+        return java.ToString();
+    }
+
+    /// <summary>
+    ///     Replaces the class name placeholder and each bound key in one pass. A key matches only
+    ///     where no identifier character follows, and longer keys are tried first, so a key that is
+    ///     the start of another never replaces part of it; "${...}" property placeholders are not
+    ///     keys and stay. A key bound to a class in another package adds its import.
+    /// </summary>
+    private static string ResolvePlaceholders(ServiceProvider services, string text, FluentTypeOptions? bindings,
+        NamingContext name, Dictionary<ClassFile, NamingContext> names, List<string> imports)
+    {
+        var values = new Dictionary<string, string> { [ClassNamePlaceholder] = name.TypeName };
+        foreach (var (key, value) in bindings?.Entries ?? new Dictionary<string, object>())
+        {
+            switch (value)
+            {
+                case ClassFile target:
+                    values[key] = names[target].TypeName;
+                    var qualified = services.Get<IPackageWriter>()
+                        .FormatQualifiedName(name.Path, names[target].Path, names[target].TypeName);
+                    if (qualified.Length > 0)
+                        imports.Add($"import {qualified};");
+                    break;
+                case Type type:
+                    values[key] = services.Get<IClassMapper>().MapTypeName(type);
+                    imports.AddRange(services.Get<ITypeImportResolver>().GetImports(new[] { type }));
+                    break;
+                case string literal:
+                    values[key] = literal;
+                    break;
+                case Func<string> factory:
+                    values[key] = factory();
+                    break;
+            }
+        }
+
+        var pattern = string.Join("|", values.Keys.OrderByDescending(key => key.Length).Select(Regex.Escape));
+        return Regex.Replace(text, $"(?:{pattern})(?![A-Za-z0-9_])", match => values[match.Value]);
+    }
+
+    private static void Clean(IGeneratorSettings settings, string directory)
+    {
+        if (!Directory.Exists(directory))
+            return;
+        Directory.Delete(directory, true);
+        Log(settings, Verbosity.Normal, $"Cleaned {directory}");
+    }
+
+    private static void Log(IGeneratorSettings settings, Verbosity level, string message)
+    {
+        if (settings.LogLevel >= level)
+            settings.LogWriter?.Invoke(message);
+    }
+
+    private sealed record NamingContext(string TypeName, string FileName, string Path) : INamingContext;
+
+    private sealed record ClassHeader(string Name) : IClassModel
+    {
+        public bool IsInterface => false;
+
+        public bool IsAbstract => false;
+
+        public bool IsEnum => false;
+
+        public string? BaseType => null;
+
+        public string? GenericTypeDeclarations => null;
+    }
+}

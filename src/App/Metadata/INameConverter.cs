@@ -1,0 +1,17 @@
+namespace App.Metadata;
+
+/// <summary>
+/// Java naming rules for generated identifiers.
+/// </summary>
+internal interface INameConverter
+{
+    /// <summary>
+    /// A member or parameter name in camelCase.
+    /// </summary>
+    string InferParamName(string name);
+
+    /// <summary>
+    /// A constant name in SCREAMING_SNAKE_CASE that is a valid Java identifier.
+    /// </summary>
+    string InferParamType(string name);
+}

@@ -1,0 +1,8 @@
+namespace Builders;
+
+/// <summary>
+/// Makes array types of registered types.
+/// </summary>
+internal interface IArrayFactory<T>
+{
+}

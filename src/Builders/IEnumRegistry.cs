@@ -1,0 +1,8 @@
+namespace Builders;
+
+/// <summary>
+/// Collects enums.
+/// </summary>
+internal interface IEnumRegistry<T>
+{
+}

@@ -1,0 +1,8 @@
+namespace Builders;
+
+/// <summary>
+/// Collects extra files.
+/// </summary>
+internal interface IFileRegistry<T>
+{
+}

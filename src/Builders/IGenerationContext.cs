@@ -1,0 +1,8 @@
+namespace Builders;
+
+/// <summary>
+/// The document the converters write into during one generation run.
+/// </summary>
+internal interface IGenerationContext
+{
+}

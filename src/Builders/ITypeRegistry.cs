@@ -1,0 +1,8 @@
+namespace Builders;
+
+/// <summary>
+/// Collects model types by name.
+/// </summary>
+internal interface ITypeRegistry<T>
+{
+}

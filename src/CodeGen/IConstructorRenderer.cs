@@ -1,0 +1,8 @@
+namespace CodeGen;
+
+/// <summary>
+/// Renders Java constructors.
+/// </summary>
+internal interface IConstructorRenderer
+{
+}

@@ -1,0 +1,9 @@
+namespace CodeGen;
+
+/// <summary>
+/// A parameter named after its .NET type.
+/// </summary>
+internal interface IParameterModel
+{
+    string DotNetType { get; }
+}

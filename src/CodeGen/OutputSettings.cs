@@ -1,0 +1,13 @@
+namespace CodeGen;
+
+/// <summary>
+/// Where one output goes: its name, its folder under the package root and its file name.
+/// </summary>
+internal class OutputSettings
+{
+    public string Name { get; set; } = string.Empty;
+
+    public string OutputPath { get; set; } = string.Empty;
+
+    public string FileName { get; set; } = string.Empty;
+}

@@ -1,0 +1,8 @@
+namespace d;
+
+/// <summary>
+/// Makes delegate types for the document.
+/// </summary>
+internal interface IDelegateFactory<T>
+{
+}

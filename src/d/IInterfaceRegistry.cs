@@ -1,0 +1,8 @@
+namespace d;
+
+/// <summary>
+/// Collects interfaces.
+/// </summary>
+internal interface IInterfaceRegistry<T>
+{
+}

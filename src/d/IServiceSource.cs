@@ -1,0 +1,8 @@
+namespace d;
+
+/// <summary>
+/// A document that supplies services to the converters that fill it.
+/// </summary>
+internal interface IServiceSource
+{
+}
