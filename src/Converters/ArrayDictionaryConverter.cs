@@ -25,13 +25,13 @@ namespace Converters
             _typeConversion = typeConversion;
         }
 
-        public ConversionResult? Convert(SchemaNode node, ResponseDef response)
+        public ConversionResult? Convert(SchemaNode node, ResponseDescriptor response)
         {
             // An array is only handled when its items are dictionaries; other arrays fall through
             // and end with null unless they are also a dictionary.
             if (node.Kind == SchemaKind.Array)
             {
-                if (node.Array?.Items?.Kind == SchemaKind.Dictionary && node.Array.Items.Map != null)
+                if (node.Array?.ItemSchema?.Kind == SchemaKind.Dictionary && node.Array.ItemSchema.Map != null)
                 {
                     return ConvertArrayOfDictionaries(node, response);
                 }
@@ -49,22 +49,22 @@ namespace Converters
         /// Builds array-of-dictionary-of-array types inside out, e.g. items of Ref give Ref[], then
         /// Dictionary&lt;string, Ref[]&gt;, then an array of that.
         /// </summary>
-        private ConversionResult? ConvertArrayOfDictionaries(SchemaNode node, ResponseDef response)
+        private ConversionResult? ConvertArrayOfDictionaries(SchemaNode node, ResponseDescriptor response)
         {
-            var valueSchema = node.Array.Items.Map.ValueSchema;
+            var valueSchema = node.Array.ItemSchema.Map.ValueSchema;
             // A Collection kind counts as an array only when it has array info.
             if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Array && valueSchema.Array != null)))
             {
-                var itemSchema = valueSchema.Array?.Items;
-                if (itemSchema != null && !string.IsNullOrEmpty(itemSchema.Reference) && _setting.SchemaValues.ContainsKey(itemSchema.Reference))
+                var itemSchema = valueSchema.Array?.ItemSchema;
+                if (itemSchema != null && !string.IsNullOrEmpty(itemSchema.Key) && _setting.SchemaValues.ContainsKey(itemSchema.Key))
                 {
-                    var arrayInfo = _setting.SchemaValues[itemSchema.Reference];
+                    var arrayInfo = _setting.SchemaValues[itemSchema.Key];
                     // The build order matters: each call takes the previous result as its element
                     // type.
                     _objectGraph.GetArrayType(arrayInfo, out var innerArray);
                     _objectGraph.GetDictType(typeof(string), (BindingInfo)innerArray, out var dictionary);
                     _objectGraph.GetArrayType((BindingInfo)dictionary, out var items);
-                    _objectGraph.CreateDelegate(builder => builder.Add("$array", writer => writer.Write("$array", (BindingInfo)items)), out var value);
+                    _objectGraph.CreateTemplate(builder => builder.AddTemplate("$array", writer => writer.AddReference("$array", (BindingInfo)items)), out var value);
                     return CreateResult(value, response);
                 }
 
@@ -84,12 +84,12 @@ namespace Converters
         /// layers are built, e.g. int gives int[], then Dictionary&lt;string, int[]&gt;, then an
         /// array, then a dictionary of that, then an outer array.
         /// </summary>
-        private ConversionResult? ConvertNestedDictionary(SchemaNode node, ResponseDef response)
+        private ConversionResult? ConvertNestedDictionary(SchemaNode node, ResponseDescriptor response)
         {
             var valueSchema = node.Map.ValueSchema;
             if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Array && valueSchema.Array != null)))
             {
-                var itemSchema = valueSchema.Array?.Items;
+                var itemSchema = valueSchema.Array?.ItemSchema;
                 if (itemSchema != null && itemSchema.Kind == SchemaKind.Primitive)
                 {
                     Type arrayInfo = _typeConversion.ResolveType(itemSchema);
@@ -100,7 +100,7 @@ namespace Converters
                         _objectGraph.GetArrayType((BindingInfo)innerDictionary, out var middleArray);
                         _objectGraph.GetDictType(typeof(string), (BindingInfo)middleArray, out var outerDictionary);
                         _objectGraph.GetArrayType((BindingInfo)outerDictionary, out var items);
-                        _objectGraph.CreateDelegate(builder => builder.Add("$array", writer => writer.Write("$array", (BindingInfo)items)), out var value);
+                        _objectGraph.CreateTemplate(builder => builder.AddTemplate("$array", writer => writer.AddReference("$array", (BindingInfo)items)), out var value);
                         return CreateResult(value, response);
                     }
                 }
@@ -114,31 +114,31 @@ namespace Converters
         /// named value looked up by full path then by bare name, and then a primitive value. Keys
         /// are always string.
         /// </summary>
-        private ConversionResult? ConvertDictionary(SchemaNode node, ResponseDef response)
+        private ConversionResult? ConvertDictionary(SchemaNode node, ResponseDescriptor response)
         {
             var valueSchema = node.Map.ValueSchema;
             if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Array && valueSchema.Array != null)))
             {
-                var itemSchema = valueSchema.Array?.Items;
+                var itemSchema = valueSchema.Array?.ItemSchema;
                 // Array values whose items are not a known reference give null here; the later
                 // value checks are never reached for them.
-                if (itemSchema == null || string.IsNullOrEmpty(itemSchema.Reference) || !_setting.SchemaValues.ContainsKey(itemSchema.Reference))
+                if (itemSchema == null || string.IsNullOrEmpty(itemSchema.Key) || !_setting.SchemaValues.ContainsKey(itemSchema.Key))
                 {
                     return null;
                 }
 
-                var arrayInfo = _setting.SchemaValues[itemSchema.Reference];
+                var arrayInfo = _setting.SchemaValues[itemSchema.Key];
                 _objectGraph.GetArrayType(arrayInfo, out var array);
                 _objectGraph.GetDictType(typeof(string), (BindingInfo)array, out var dictionary);
-                _objectGraph.CreateDelegate(builder => builder.Add("$dict", writer => writer.Write("$dict", (BindingInfo)dictionary)), out var value);
+                _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", (BindingInfo)dictionary)), out var value);
                 return CreateResult(value, response);
             }
 
-            if (valueSchema != null && !string.IsNullOrEmpty(valueSchema.Reference) && _setting.SchemaValues.ContainsKey(valueSchema.Reference))
+            if (valueSchema != null && !string.IsNullOrEmpty(valueSchema.Key) && _setting.SchemaValues.ContainsKey(valueSchema.Key))
             {
-                var valueType = _setting.SchemaValues[valueSchema.Reference];
+                var valueType = _setting.SchemaValues[valueSchema.Key];
                 _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
-                _objectGraph.CreateDelegate(builder => builder.Add("$dict", writer => writer.Write("$dict", (BindingInfo)dictionary)), out var value);
+                _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", (BindingInfo)dictionary)), out var value);
                 return CreateResult(value, response);
             }
 
@@ -152,7 +152,7 @@ namespace Converters
                     {
                         var valueType = _setting.SchemaValues[key];
                         _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
-                        _objectGraph.CreateDelegate(builder => builder.Add("$dict", writer => writer.Write("$dict", (BindingInfo)dictionary)), out var value);
+                        _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", (BindingInfo)dictionary)), out var value);
                         return CreateResult(value, response);
                     }
                 }
@@ -163,7 +163,7 @@ namespace Converters
                 if (valueType != null)
                 {
                     _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
-                    _objectGraph.CreateDelegate(builder => builder.Add("$dict", writer => writer.Write("$dict", (BindingInfo)dictionary)), out var value);
+                    _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", (BindingInfo)dictionary)), out var value);
                     return CreateResult(value, response);
                 }
             }
@@ -175,14 +175,14 @@ namespace Converters
         /// All results share the response's media type. A missing description becomes an empty
         /// string.
         /// </summary>
-        private static ConversionResult CreateResult(ConvertedValue value, ResponseDef response)
+        private static ConversionResult CreateResult(ConvertedValue value, ResponseDescriptor response)
         {
             return new ConversionResult
             {
                 Value = value,
-                MediaType = response.Content.MediaType,
+                MediaType = response.MediaType,
                 IsConverted = true,
-                Description = response.Content.Description ?? string.Empty
+                Description = response.Description ?? string.Empty
             };
         }
     }

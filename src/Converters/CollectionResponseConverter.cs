@@ -25,16 +25,16 @@ namespace Converters
             _objectGraph = objectGraph;
         }
 
-        public ConversionResult? Convert(ResponseDef response)
+        public ConversionResult? Convert(ResponseDescriptor response)
         {
             // Rejects schemas whose object entries exist but are empty; when Entries is null the
             // count test is not true, so the check passes.
-            if (response == null || response.Content?.Schema?.Name?.EndsWith("CollectionResponse") != true || response.Content.Schema.Object?.Entries?.Count == 0)
+            if (response == null || response.ExplicitSchema.TypeSchema?.Name?.EndsWith("CollectionResponse") != true || response.ExplicitSchema.TypeSchema.Object?.Properties?.Count == 0)
             {
                 return null;
             }
 
-            var schema = response.Content.Schema;
+            var schema = response.ExplicitSchema.TypeSchema;
             var component = _setting.TypeGraph.FindComponent(schema, _setting.TypeNodes);
             // Only components whose paged property is "value" are handled; any other shape falls
             // through with null.
@@ -52,7 +52,7 @@ namespace Converters
             }
 
             var valueProperty = schema.Object?.Properties?.FirstOrDefault(p => p.Key == "value");
-            if (!valueProperty.HasValue || valueProperty.Value.Value?.IsArray != true)
+            if (!valueProperty.HasValue || valueProperty.Value.Value?.IsArray() != true)
             {
                 return null;
             }
@@ -63,12 +63,12 @@ namespace Converters
             {
                 itemSchema = property.ItemSchema;
             }
-            else if (!string.IsNullOrEmpty(property.ItemTypeName))
+            else if (!string.IsNullOrEmpty(property.ArrayItemType()))
             {
-                string itemReference = "#/components/schemas/" + property.ItemTypeName;
+                string itemReference = "#/components/schemas/" + property.ArrayItemType();
                 foreach (var candidate in _setting.Schemas)
                 {
-                    if (candidate.Reference == itemReference || candidate.Name == property.ItemTypeName)
+                    if (candidate.Key == itemReference || candidate.Name == property.ArrayItemType())
                     {
                         itemSchema = candidate;
                         break;
@@ -92,9 +92,9 @@ namespace Converters
 
             return new ConversionResult
             {
-                MediaType = response.Content.MediaType,
+                MediaType = response.MediaType,
                 IsConverted = true,
-                Description = response.Content.Description ?? string.Empty,
+                Description = response.Description ?? string.Empty,
                 DefaultType = null,
                 Binding = (BindingInfo)resolved,
                 ClrType = null

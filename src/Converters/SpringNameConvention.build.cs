@@ -40,7 +40,7 @@ namespace Converters
         /// <summary>
         /// Dots take precedence over underscores, so "a_b.c" is handled by the dot splitter.
         /// </summary>
-        public string ToIdentifier(string innerStandard)
+        public string NodeModelName(string innerStandard)
         {
             if (string.IsNullOrEmpty(innerStandard)) return innerStandard;
 

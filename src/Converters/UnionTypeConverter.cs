@@ -28,30 +28,30 @@ namespace Converters
             _nameSanitizer = nameSanitizer;
         }
 
-        public ConversionResult? Convert(ResponseDef node, HashSet<FileOutput> compositTypes, HashSet<string> typeNames, HashSet<string> genSourceCses)
+        public ConversionResult? Convert(ResponseDescriptor node, HashSet<FileOutput> compositTypes, HashSet<string> typeNames, HashSet<string> genSourceCses)
         {
             if (node == null) return null;
-            if (node.Content?.Schema?.Kind != SchemaKind.Union || node.Content.Schema.Union?.Members == null) return null;
+            if (node.ExplicitSchema.TypeSchema?.Kind != SchemaKind.Union || node.ExplicitSchema.TypeSchema.Union?.Members == null) return null;
             List<UnionMember> memberConvert = new List<UnionMember>();
-            foreach (var unionMember in node.Content.Schema.Union.Members)
+            foreach (var unionMember in node.ExplicitSchema.TypeSchema.Union.Members)
             {
-                if (unionMember.Schema != null)
+                if (unionMember != null)
                 {
                     // Array and dictionary members are converted to a string hierarchy and skip
                     // the reference lookup below. A failure is rethrown with the member's kind for
                     // context.
-                    if (unionMember.Schema.Kind == SchemaKind.Array || unionMember.Schema.Kind == SchemaKind.Dictionary || unionMember.Schema.Array != null)
+                    if (unionMember.Kind == SchemaKind.Array || unionMember.Kind == SchemaKind.Dictionary || unionMember.Array != null)
                     {
                         try
                         {
-                            var arrayInfo = _typeConversion.ConvertToStringHierarchy(_objectGraph, unionMember.Schema);
+                            var arrayInfo = _typeConversion.ConvertToStringHierarchy(_objectGraph, unionMember);
                             memberConvert.Add(new UnionMember { ConvertedType = arrayInfo });
                             continue;
                         }
                         catch (Exception ex)
                         {
-                            throw new InvalidOperationException($"Failed to convert union member '{unionMember.Schema.Name}' (array/dictionary) to type string. " +
-                                $"Kind: {unionMember.Schema.Kind}, Has ArrayInfo: {unionMember.Schema.Array != null}", ex);
+                            throw new InvalidOperationException($"Failed to convert union member '{unionMember.Name}' (array/dictionary) to type string. " +
+                                $"Kind: {unionMember.Kind}, Has ArrayInfo: {unionMember.Array != null}", ex);
                         }
                     }
                 }
@@ -60,23 +60,23 @@ namespace Converters
                 string? typeName = null;
 
                 //check for an existing type/component
-                if (!string.IsNullOrEmpty(unionMember.ReferenceId) && _setting.PrimitiveTypes.TryGetValue(unionMember.ReferenceId, out var vc))
+                if (!string.IsNullOrEmpty(unionMember.Key) && _setting.PrimitiveTypes.TryGetValue(unionMember.Key, out var vc))
                 {
                     compositTypes!.Add(vc.Item2);
                     typeName = vc.Item1;
                     typeNames.Add(vc.Item1);
                 }
-                else if (!string.IsNullOrEmpty(unionMember.ReferenceId) && _setting.ExtensionTypes.TryGetValue(unionMember.ReferenceId, out var ivc))
+                else if (!string.IsNullOrEmpty(unionMember.Key) && _setting.ExtensionTypes.TryGetValue(unionMember.Key, out var ivc))
                 {
                     compositTypes!.Add(ivc.Item2);
                     typeName = ivc.Item1;
                     genSourceCses!.Add(ivc.Item1);
                 }
 
-                else if (!string.IsNullOrEmpty(unionMember.ReferenceId) && _setting.SchemaValues.TryGetValue(unionMember.ReferenceId, out var value))
+                else if (!string.IsNullOrEmpty(unionMember.Key) && _setting.SchemaValues.TryGetValue(unionMember.Key, out var value))
                 {
                     dotnetType = value;
-                    if (_setting.SchemaDefinitions.TryGetValue(unionMember.ReferenceId, out var value3))
+                    if (_setting.SchemaDefinitions.TryGetValue(unionMember.Key, out var value3))
                     {
                         typeName = value3.Name;
                     }
@@ -85,9 +85,9 @@ namespace Converters
 
                 // The member's own type name is used only when no lookup found anything. Generated
                 // UnionMember names for objects or arrays become "unknown".
-                if (string.IsNullOrEmpty(typeName) && dotnetType == null && !string.IsNullOrEmpty(unionMember.TypeName))
+                if (string.IsNullOrEmpty(typeName) && dotnetType == null && !string.IsNullOrEmpty(unionMember.Name))
                 {
-                    typeName = unionMember.TypeName;
+                    typeName = unionMember.Name;
                     if (typeName!.Contains("UnionMember"))
                     {
                         if (typeName!.Contains("Object") || typeName!.Contains("Array"))
@@ -120,9 +120,9 @@ namespace Converters
             {
                 TargetType = memberConvert,
                 DefaultType = defaultType,
-                MediaType = node.Content.MediaType,
+                MediaType = node.MediaType,
                 IsConverted = true,
-                Description = node.Content.Description ?? string.Empty
+                Description = node.Description ?? string.Empty
             };
         }
     }

@@ -21,6 +21,9 @@ internal class SchemaNode
 
     public ArrayDetails? Array { get; set; }
 
+    /// <summary>The value type of a dictionary node; its Object holds the value type's name.</summary>
+    public DictionaryDetails? Map { get; set; }
+
     /// <summary>The oneOf/anyOf members of a union node.</summary>
     public ElementBody? Union { get; set; }
 

@@ -82,6 +82,11 @@ internal class ClientClassGenerator : IClientGenerator
                 fileScope.AddLine("import org.springframework.http.client.SimpleClientHttpRequestFactory;");
                 fileScope.AddLine("import java.time.Duration;");
             }
+            // Optional query parameters are passed through Optional.ofNullable.
+            if (operationList.Any(o => o.GetParameters().Any(p => p.GetLocation() == ParameterLocation.Query && !p.IsRequired())))
+            {
+                fileScope.AddLine("import java.util.Optional;");
+            }
 
             // The @Component annotation depends on GetEnableRetry, not on any authentication or
             // timeout setting.
@@ -295,7 +300,7 @@ internal class ClientClassGenerator : IClientGenerator
     /// </summary>
     private static string GenerateMethodName(ApiOperation operation, ClientGeneratorOptions options)
     {
-        var generatedName = CreatePascalCaseMethodName(operation.GetName());
+        var generatedName = CreatePascalCaseMethodName(operation.GetOperationId());
 
         // Check if user wants to override method names via callback
         if (options.MethodNamesRule != null)
@@ -314,7 +319,7 @@ internal class ClientClassGenerator : IClientGenerator
         return generatedName;
     }
 
-    private static string CreatePascalCaseMethodName(string? operationId)
+    internal static string CreatePascalCaseMethodName(string? operationId)
     {
         if (string.IsNullOrEmpty(operationId))
         {

@@ -13,7 +13,6 @@ namespace SchemaGeneration
         private bool _enableStatusHandling = true;
         private bool _enableBodyAccept = true;
         private bool _enableTrace;
-        private string? _clientSuffix;
         private bool _enableRetry = true;
         private TimeoutOptions? _operationSettings;
         private ErrorHandlingOptions? _responseHandlers;
@@ -61,16 +60,6 @@ namespace SchemaGeneration
         public void SetEnableTrace(bool value)
         {
             _enableTrace = value;
-        }
-
-        public string? GetClientSuffix()
-        {
-            return _clientSuffix;
-        }
-
-        public void SetClientSuffix(string? value)
-        {
-            _clientSuffix = value;
         }
 
         public bool GetEnableRetry()

@@ -6,7 +6,7 @@ using App.Setup;
 namespace SchemaGeneration
 {
     /// <summary>
-    /// Naming context for a single operation. The list of sibling operations is always empty here.
+    /// Naming context for a single operation. Built from an operation, the list of sibling operations is empty.
     /// </summary>
     internal class MethodNameContext : IMethodNameContext
     {
@@ -31,7 +31,19 @@ namespace SchemaGeneration
             _defaultMethodName = defaultMethodName;
         }
 
-        private class OperationInfo : EvteNia.Http.Shared.IOperationInfo
+        public MethodNameContext(
+            IOperationInfo operationInfo,
+            IHttpClientClass serviceClass,
+            IReadOnlyList<IOperationInfo> allServiceOperations,
+            string defaultMethodName)
+        {
+            _operationInfo = operationInfo;
+            _serviceClass = serviceClass;
+            _allServiceOperations = allServiceOperations;
+            _defaultMethodName = defaultMethodName;
+        }
+
+        internal class OperationInfo : EvteNia.Http.Shared.IOperationInfo
         {
             private readonly string _operationId;
             private readonly string _httpMethod;
@@ -54,7 +66,7 @@ namespace SchemaGeneration
             }
         }
 
-        private class HttpClientClassInfo : EvteNia.Http.Shared.IHttpClientClass
+        internal class HttpClientClassInfo : EvteNia.Http.Shared.IHttpClientClass
         {
             private readonly string _name;
 

@@ -6,13 +6,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using Facades;
 
 namespace SchemaGeneration;
 
 /// <summary>
 /// MethodNameResolver - resolves method and service names
 /// </summary>
-internal class MethodNameResolver : ada
+internal class MethodNameResolver : IJavaMethodNameResolver
 {
     public string ResolveUniqueMethodName(ApiOperation operation, HashSet<string> usedNames, string serviceClientClassName, IEnumerable<ApiOperation> allOperations, ClientOptionsBase options)
     {
@@ -21,12 +22,12 @@ internal class MethodNameResolver : ada
         // Call context converter if specified
         if (options.MethodNamesRule != null)
         {
-            var endpoint = new act(operation);
-            var service = new acu(serviceClientClassName);
+            var endpoint = new MethodNameContext.OperationInfo(operation);
+            var service = new MethodNameContext.HttpClientClassInfo(serviceClientClassName);
             // Every operation is wrapped each time this runs, so the cost grows with the total
             // number of operations for each method named.
-            var allEndpoints = allOperations.Select(op => new act(op)).ToList();
-            var context = new acs(endpoint, service, allEndpoints, methodName);
+            var allEndpoints = allOperations.Select(op => new MethodNameContext.OperationInfo(op)).ToList();
+            var context = new MethodNameContext(endpoint, service, allEndpoints, methodName);
 
             var customName = options.MethodNamesRule(context);
             if (!string.IsNullOrWhiteSpace(customName))
@@ -40,7 +41,7 @@ internal class MethodNameResolver : ada
 
     public string GetOperationName(ApiOperation operation, string serviceClientClassName, ClientOptionsBase options)
     {
-        var operationName = ExtractOperationName(operation.ejm(), serviceClientClassName, options);
+        var operationName = ExtractOperationName(operation.GetOperationId(), serviceClientClassName, options);
         var converted = ToCamelCase(operationName);
         return SanitizeIdentifier(converted); // Handles leading digits and ensures TypeScript validity
     }
@@ -235,9 +236,9 @@ internal class MethodNameResolver : ada
             }
         }
 
-        var identifier = acv.ecg(cleanedName);
+        var identifier = cleanedName.ToSnakeCase("-");
         // Without options or a configured suffix, the identifier ends in ".service".
-        var suffix = options?.ebu() ?? "service";
+        var suffix = options?.GetClientSuffix() ?? "service";
         return identifier + "." + suffix;
     }
 
@@ -487,7 +488,7 @@ internal class MethodNameResolver : ada
 /// <summary>
 /// ParameterNameNormalizer - normalizes parameter names
 /// </summary>
-internal class ParameterNameNormalizer : ade
+internal class ParameterNameNormalizer : IParameterTypeResolver
 {
     private readonly INamingService _namingService;
 
@@ -501,20 +502,20 @@ internal class ParameterNameNormalizer : ade
         if (parameter == null) throw new ArgumentNullException(nameof(parameter));
 
         // Initialize OriginalName (before any conversion)
-        var originalName = string.IsNullOrEmpty(parameter.ekw()) ? (parameter.gia ?? string.Empty) : parameter.ekw();
-        parameter.gib = originalName ?? string.Empty;
+        var originalName = string.IsNullOrEmpty(parameter.OriginalName) ? (parameter.Name ?? string.Empty) : parameter.OriginalName;
+        parameter.OriginalName = originalName ?? string.Empty;
 
         // Convert name using naming conventions
-        var convertedName = _namingService.__nabfbd10daf8965c8860b3582(parameter.gia ?? string.Empty);
-        parameter.gic = convertedName;
+        var convertedName = _namingService.ToVariableName(parameter.Name ?? string.Empty);
+        parameter.ConvertedName = convertedName;
 
         // Convert variable naming conventions
-        parameter.gid = convertedName;
+        parameter.VariableName = convertedName;
 
         // Preserve OriginalName (not modified by conversion)
-        if (string.IsNullOrEmpty(parameter.ekw()))
+        if (string.IsNullOrEmpty(parameter.OriginalName))
         {
-            parameter.ekv(originalName);
+            parameter.OriginalName = originalName;
         }
     }
 
@@ -533,7 +534,7 @@ internal class ParameterNameNormalizer : ade
         }
 
         // Only transform if not already transformed
-        if (string.IsNullOrEmpty(parameter.gic) || string.IsNullOrEmpty(parameter.gid) || string.IsNullOrEmpty(parameter.gib))
+        if (string.IsNullOrEmpty(parameter.ConvertedName) || string.IsNullOrEmpty(parameter.VariableName) || string.IsNullOrEmpty(parameter.OriginalName))
         {
             var converter = new ParameterNameNormalizer(namingService);
             converter.NormalizeParameter(parameter);

@@ -12,7 +12,7 @@ namespace SchemaGeneration;
 /// <summary>
 /// OperationSignatureBuilder - builds the argument list of an operation's method
 /// </summary>
-internal class OperationSignatureBuilder : adf
+internal class OperationSignatureBuilder : IResponseModelConverter
 {
     private readonly INamingService _namingService;
 
@@ -21,32 +21,32 @@ internal class OperationSignatureBuilder : adf
         _namingService = namingService ?? throw new ArgumentNullException(nameof(namingService));
     }
 
-    public (string args, Action<IJsonObjectWriter>? body, aef context) BuildOperation(ApiOperation operation, ClientOptionsBase options)
+    public (string args, Action<IJsonObjectWriter>? body, SignatureContext context) BuildOperation(ApiOperation operation, ClientOptionsBase options)
     {
         if (operation == null) throw new ArgumentNullException(nameof(operation));
         if (options == null) throw new ArgumentNullException(nameof(options));
 
-        var context = new aef();
+        var context = new SignatureContext();
         var parameters = new List<string>();
-        var templateTypes = new List<aeo>();
+        var templateTypes = new List<ParameterTemplateType>();
 
         // No parameters - return empty args
-        if (operation.ejq() == null || !operation.ejq().Any())
+        if (operation.GetParameters() == null || !operation.GetParameters().Any())
         {
             // An operation with no parameters produces empty args, no body action and no template
             // types.
-            context.ehk(string.Empty);
+            context.Arguments = string.Empty;
             return (string.Empty, null, context);
         }
 
-        var allParams = operation.ejq().ToList();
+        var allParams = operation.GetParameters().ToList();
 
         // Check if we should pack parameters into options
         if ((options.GetOptionsObjectThreshold() > 0 && allParams.Count >= options.GetOptionsObjectThreshold()))
         {
             // Pack all parameters into options
-            var optionsClassName = BuildOptionsType(operation.ejm(), allParams, templateTypes);
-            var hasRequired = allParams.Any(p => p.elc());
+            var optionsClassName = BuildOptionsType(operation.GetOperationId(), allParams, templateTypes);
+            var hasRequired = allParams.Any(p => p.IsRequired());
             // The options argument is optional only when every parameter inside it is optional, so
             // a single required parameter makes the whole object required.
             var optionsArg = hasRequired ? "" : "?";
@@ -56,23 +56,23 @@ internal class OperationSignatureBuilder : adf
             {
                 // Packed arguments count as one argument: one required when any parameter is
                 // required, otherwise one optional.
-                context.ehk(1);
-                context.ehl(0);
+                context.RequiredCount = 1;
+                context.OptionalCount = 0;
             }
             else
             {
-                context.ehk(0);
-                context.ehl(1);
+                context.RequiredCount = 0;
+                context.OptionalCount = 1;
             }
-            context.ehm(true);
-            context.ghu = optionsClassName; // Store the type name for use in template
-            context.ehk(allParams);
+            context.IsPacked = true;
+            context.OptionsTypeName = optionsClassName; // Store the type name for use in template
+            context.PackedParameters = allParams;
         }
         else
         {
             // Separate required and optional parameters
-            var requiredParams = allParams.Where(p => p.elc()).ToList();
-            var optionalParams = allParams.Where(p => !p.elc()).ToList();
+            var requiredParams = allParams.Where(p => p.IsRequired()).ToList();
+            var optionalParams = allParams.Where(p => !p.IsRequired()).ToList();
 
             // Generate inline parameters for required ones first
             foreach (var param in requiredParams)
@@ -80,7 +80,7 @@ internal class OperationSignatureBuilder : adf
                 ParameterNameNormalizer.EnsureNormalized(param, _namingService);
                 var paramStr = BuildParameterArgument(param, false, templateTypes);
                 parameters.Add(paramStr);
-                context.ehk(context.ehp() + 1);
+                context.RequiredCount = context.RequiredCount + 1;
             }
             
             // Generate optional parameters (they come after required ones)
@@ -89,16 +89,16 @@ internal class OperationSignatureBuilder : adf
                 ParameterNameNormalizer.EnsureNormalized(param, _namingService);
                 var paramStr = BuildParameterArgument(param, true, templateTypes);
                 parameters.Add(paramStr);
-                context.ehl(context.ehq() + 1);
+                context.OptionalCount = context.OptionalCount + 1;
             }
         }
 
         // Any parameter whose type text holds " | " sets this flag, whether the parameters were
         // packed or inline.
-        context.ehk(operation.ejq().Any(p => p.eku() != null && p.eku().__nabfbd10daf8965c8860b3582().aty().Contains(" | ")));
+        context.HasUnionType = operation.GetParameters().Any(p => p.GetSchemaType() != null && p.GetSchemaType()!.GetDescriptor().GetTypeName().Contains(" | "));
         var argsStr = string.Join(", ", parameters);
-        context.ehk(argsStr);
-        context.ehk(templateTypes);
+        context.Arguments = argsStr;
+        context.TemplateTypes = templateTypes;
 
         // If parameters are complex types, add a body action to auto-import them
         var autoImportAction = default(Action<IJsonObjectWriter>?);
@@ -107,44 +107,44 @@ internal class OperationSignatureBuilder : adf
         if (templateTypes.Any())
         {
             // The lambda reads templateTypes when it runs, not when it is created. Entries are
-            // checked in the order eow, eov, eou, and an entry with all three null writes nothing.
+            // checked in the order binding, value, CLR type, and an entry with all three null writes nothing.
             autoImportAction = writer =>
             {
                 foreach (var templateType in templateTypes)
                 {
-                    if (templateType.eow() != null)
+                    if (templateType.GetBinding() != null)
                     {
-                        writer.__nabfbd10daf8965c8860b3582(templateType.gij, templateType.eow());
+                        writer.AddMissingTemplateType(templateType.Name, templateType.GetBinding()!);
                     }
-                    else if (templateType.eov() != null)
+                    else if (templateType.GetValue() != null)
                     {
-                        writer.__nabfbd10daf8965c8860b3582(templateType.gij, templateType.eov());
+                        writer.AddMissingTemplateType(templateType.Name, templateType.GetValue()!);
                     }
-                    else if (templateType.eou() != null)
+                    else if (templateType.GetClrType() != null)
                     {
-                        writer.__nabfbd10daf8965c8860b3582(templateType.gij, templateType.eou());
+                        writer.AddMissingTemplateType(templateType.Name, templateType.GetClrType()!);
                     }
                 }
             };
         }
 
-        return (context.ehk(), autoImportAction, context);
+        return (context.Arguments, autoImportAction, context);
     }
 
     /// <summary>
     /// Generate the inline options type for packed parameters
     /// </summary>
     private string BuildOptionsType(string methodName, List<OperationParameter> parameters, 
-        List<aeo> templateTypes)
+        List<ParameterTemplateType> templateTypes)
     {
         // Generate ParameterTemplateType entries with inline type definitions
         var propertyLines = new List<string>();
         foreach (var param in parameters)
         {
             ParameterNameNormalizer.EnsureNormalized(param, _namingService);
-            var paramName = param.gid;
+            var paramName = param.VariableName;
             var paramType = GetParameterType(param, templateTypes);
-            var optionalMarker = param.elc() ? "" : "?";
+            var optionalMarker = param.IsRequired() ? "" : "?";
             propertyLines.Add($"  {paramName}{optionalMarker}: {paramType};");
         }
 
@@ -156,11 +156,11 @@ internal class OperationSignatureBuilder : adf
     /// <summary>
     /// Generate parameter string for method arguments
     /// </summary>
-    private string BuildParameterArgument(OperationParameter param, bool isOptional, List<aeo> templateTypes)
+    private string BuildParameterArgument(OperationParameter param, bool isOptional, List<ParameterTemplateType> templateTypes)
     {
         // The converted name is used when present and the raw name otherwise, which keeps the
         // argument usable if normalization left it empty.
-        var name = !string.IsNullOrEmpty(param.gic) ? param.gic : param.gia;
+        var name = !string.IsNullOrEmpty(param.ConvertedName) ? param.ConvertedName : param.Name;
         var optionalMarker = isOptional ? "?" : "";
 
         var type = GetParameterType(param, templateTypes);
@@ -171,18 +171,18 @@ internal class OperationSignatureBuilder : adf
     /// <summary>
     /// Get TypeScript type from parameter using template types
     /// </summary>
-    private string GetParameterType(OperationParameter param, List<aeo> templateTypes)
+    private string GetParameterType(OperationParameter param, List<ParameterTemplateType> templateTypes)
     {
         // Every parameter must already have a type, so a missing type fails the whole operation
         // and does not fall back to a default.
-        if (param.eku() == null)
+        if (param.GetSchemaType() == null)
         {
-            throw new InvalidOperationException($"Parameter '{param.gia}' has no ParameterType. Converters must create ITemplateType for all parameters.");
+            throw new InvalidOperationException($"Parameter '{param.Name}' has no ParameterType. Converters must create ITemplateType for all parameters.");
         }
 
-        var paramName = !string.IsNullOrEmpty(param.gic) ? param.gic : param.gia;
-        var templateTypeRef = param.eku().__nabfbd10daf8965c8860b3582(); // Get underlying template type
-        var tsType = templateTypeRef.aty(); // Get TypeScript string
+        var paramName = !string.IsNullOrEmpty(param.ConvertedName) ? param.ConvertedName : param.Name;
+        var templateTypeRef = param.GetSchemaType()!.GetDescriptor(); // Get underlying template type
+        var tsType = templateTypeRef.GetTypeName(); // Get TypeScript string
 
         // Check if it's a complex type (has $ references)
         if (!tsType.Contains("$"))
@@ -195,9 +195,9 @@ internal class OperationSignatureBuilder : adf
 
         // A complex parameter adds one entry per call, so building it twice appends a second entry
         // with the same name.
-        templateTypes.Add(new aeo(
+        templateTypes.Add(new ParameterTemplateType(
             templateTypeName,
-            param.eku() // Use the ITemplateTypeAccessor directly!
+            param.GetSchemaType() // Use the ITemplateTypeAccessor directly!
         ));
 
         return templateTypeName; // Return reference

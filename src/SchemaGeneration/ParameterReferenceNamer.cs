@@ -83,7 +83,7 @@ internal class ParameterReferenceNamer : ITemplateReferenceService
     {
         // Union members alone do not produce "$returnType", although RegisterReturnType registers
         // them under "$returnUnion{n}".
-        if (returnType.GetSchemaType() != null || returnType.GetModelType() != null || returnType.GetActualType() != null)
+        if (returnType.Value != null || returnType.Binding != null || returnType.ClrType != null)
         {
             return "$returnType";
         }
@@ -105,46 +105,46 @@ internal class ParameterReferenceNamer : ITemplateReferenceService
     {
         // The precedence is schema type, then union members, then model type, then actual type,
         // and only the first that is present is registered.
-        if (returnType.GetSchemaType() != null)
+        if (returnType.Value != null)
         {
-            writer.AddMissingTemplateType("$returnType", returnType.GetSchemaType());
+            writer.AddMissingTemplateType("$returnType", returnType.Value);
             return;
         }
 
         // Each union member is registered as "$returnUnion0", "$returnUnion1" and so on, in order;
         // the index still advances for a member with no type, so positions stay aligned.
-        if (returnType.UnionMembers != null && returnType.UnionMembers.Any())
+        if (returnType.TargetType != null && returnType.TargetType.Any())
         {
             int index = 0;
-            foreach (UnionMember member in returnType.UnionMembers)
+            foreach (UnionMember member in returnType.TargetType)
             {
                 string reference = $"$returnUnion{index}";
-                if (member.GetSchemaType() != null)
+                if (member.ConvertedType != null)
                 {
-                    writer.AddMissingTemplateType(reference, member.GetSchemaType());
+                    writer.AddMissingTemplateType(reference, member.ConvertedType);
                 }
-                else if (member.GetModelType() != null)
+                else if (member.DotNetType != null)
                 {
-                    writer.AddMissingTemplateType(reference, member.GetModelType());
+                    writer.AddMissingTemplateType(reference, member.DotNetType);
                 }
-                else if (member.GetActualType() != null)
+                else if (member.MemberType != null)
                 {
-                    writer.AddMissingTemplateType(reference, member.GetActualType());
+                    writer.AddMissingTemplateType(reference, member.MemberType);
                 }
                 index++;
             }
             return;
         }
 
-        if (returnType.GetModelType() != null)
+        if (returnType.Binding != null)
         {
-            writer.AddMissingTemplateType("$returnType", returnType.GetModelType());
+            writer.AddMissingTemplateType("$returnType", returnType.Binding);
             return;
         }
 
-        if (returnType.GetActualType() != null)
+        if (returnType.ClrType != null)
         {
-            writer.AddMissingTemplateType("$returnType", returnType.GetActualType());
+            writer.AddMissingTemplateType("$returnType", returnType.ClrType);
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using App.Descriptors;
@@ -228,7 +229,7 @@ namespace SchemaGeneration
             sb.AppendLine($"{indent}            try {{");
             // Backoff is base × 2^attempt seconds. Example: a base of 1 gives waits of 1s, 2s and
             // 4s.
-            sb.AppendLine($"{indent}                Thread.sleep((long)({retryPolicy.BaseDelaySeconds} * Math.pow(2, attempt) * 1000));");
+            sb.AppendLine($"{indent}                Thread.sleep((long)({retryPolicy.BaseDelaySeconds.ToString(CultureInfo.InvariantCulture)} * Math.pow(2, attempt) * 1000));");
             sb.AppendLine($"{indent}            }} catch (InterruptedException ie) {{");
             // The interrupt flag is restored before the exception is rethrown.
             sb.AppendLine($"{indent}                Thread.currentThread().interrupt();");
@@ -352,7 +353,7 @@ namespace SchemaGeneration
         /// Null or empty names are returned unchanged. Otherwise bracketed parts are merged in and
         /// the first letter is lowercased.
         /// </summary>
-        private static string GetValueAccessorExpression(string name)
+        internal static string GetValueAccessorExpression(string name)
         {
             if (string.IsNullOrEmpty(name))
             {

@@ -41,19 +41,19 @@ internal class ReturnTypeGenerator : IReturnTypeGenerator
             return true;
         }
 
-        if (returnType.GetSchemaType() != null)
+        if (returnType.Value != null)
         {
             // When a schema type exists it alone decides: the result is void only if its type name
             // contains "$voidType", and the checks below are skipped.
-            return (returnType.GetSchemaType()!.GetDescriptor()?.GetTypeName() ?? "").Contains("$voidType");
+            return (returnType.Value.GetDescriptor()?.GetTypeName() ?? "").Contains("$voidType");
         }
-        if (returnType.CSharpType?.Equals("void", StringComparison.OrdinalIgnoreCase) == true)
+        if (returnType.DefaultType?.Equals("void", StringComparison.OrdinalIgnoreCase) == true)
         {
             return true;
         }
 
         // Check if the return type is not specified (all properties are null or empty)
-        if (returnType.GetModelType() == null && returnType.GetActualType() == null && string.IsNullOrEmpty(returnType.CSharpType))
+        if (returnType.Binding == null && returnType.ClrType == null && string.IsNullOrEmpty(returnType.DefaultType))
         {
             return true;
         }

@@ -47,6 +47,8 @@ namespace SchemaGeneration
                     Link(property);
                 if (node.Array != null)
                     node.Array.ItemSchema = Resolve(node.Array.ItemTypeName);
+                if (node.Kind == SchemaKind.Dictionary)
+                    node.Map = new DictionaryDetails { ValueSchema = Resolve(node.Object?.AdditionalPropertiesType) };
                 LinkMembers(node.Union);
                 LinkMembers(node.Composition);
                 if (node.EnumDetails != null)

@@ -1,6 +1,9 @@
 using App.Bindings;
+using App.Options;
 using CodeGen;
+using Converters;
 using EvteNia.Core.Options.Fluent;
+using EvteNia.Java.OpenApi.Spring;
 using Facades;
 
 namespace EvteNia.Tests;
@@ -80,7 +83,8 @@ public sealed class EngineTests : IDisposable
 
     /// <summary>
     /// The naming rules Setup registers first (OpenApiJavaSpringGeneration.ApplyDefaults): a
-    /// case-insensitive dedupe of type names and file names from the unmodified name.
+    /// case-insensitive dedupe of type names and file names from the unmodified name. A caller's
+    /// rule runs after them.
     /// </summary>
     [Fact]
     public void TypesRulesRunOncePerTypePerRunAndFileNamesSeeTheUnmodifiedName()
@@ -89,20 +93,8 @@ public sealed class EngineTests : IDisposable
         document.AddClass("Order", _ => { });
         document.AddClass("order", _ => { });
         var calls = 0;
-        Action<IOptions> options = o =>
-        {
-            var seen = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            o.WithNaming(n => n
-                .Types(ctx =>
-                {
-                    calls++;
-                    var name = ctx.TypeName;
-                    for (var counter = 2; !seen.Add(name); counter++)
-                        name = ctx.TypeName + counter;
-                    return name;
-                })
-                .FileNames(ctx => ctx.TypeName));
-        };
+        Action<IOptions> options = o => OpenApiJavaSpringGeneration.ApplyDefaults(
+            f => f.WithNaming(n => n.Types(ctx => { calls++; return ctx.TypeName; })), o, new SpringOptions(), new OpenApiSettings());
 
         GeneratorFacade.Create(document, _destination, options, "com.example.api").Generate();
         GeneratorFacade.Create(document, _destination, options, "com.example.api").Generate();

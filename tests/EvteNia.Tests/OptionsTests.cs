@@ -75,7 +75,7 @@ public class OptionsTests
 
         (spring, _) = Apply(o => o.WithSpringOptions(s => s.WithErrorHandling()));
         Assert.Equal(ErrorHandlingMode.Standard, spring.GetResponseHandlers()!.Mode);
-        Assert.Empty(spring.GetResponseHandlers()!.GetStatusHandlers());
+        Assert.Equal(new KeyValuePair<int, StatusAction>(404, StatusAction.Ignore), Assert.Single(spring.GetResponseHandlers()!.GetStatusHandlers()));
     }
 
     [Fact]

@@ -116,10 +116,13 @@ namespace App.Bindings
 		/// </summary>
 		public IJavaSpringOptionsBuilder WithErrorHandling()
 		{
-			options.SetResponseHandlers(new ErrorHandlingOptions
+			var errorHandling = new ErrorHandlingOptions
 			{
 				Mode = ErrorHandlingMode.Standard
-			});
+			};
+			// The standard mode maps 404 to an empty result, as ISupportsErrorHandling documents.
+			errorHandling.GetStatusHandlers()[404] = StatusAction.Ignore;
+			options.SetResponseHandlers(errorHandling);
 			return this;
 		}
 

@@ -108,6 +108,15 @@ namespace App.Descriptors
             label = value;
         }
 
+        /// <summary>
+        /// The Java type text of a Named descriptor, with any placeholders such as "$type" still
+        /// in it; empty for the other kinds.
+        /// </summary>
+        public string GetTypeName()
+        {
+            return kind == DescriptorKind.Named ? label ?? string.Empty : string.Empty;
+        }
+
         public ConvertedValue GetScope()
         {
             return scope;

@@ -5,7 +5,9 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
+using App.Descriptors;
 using App.Services;
+using Builders;
 using CodeGen;
 using CodeGeneration;
 using EvteNia.Core.Options.Fluent;
@@ -201,30 +203,50 @@ internal class GenerationTask : GeneratorBuilder
         var values = new Dictionary<string, string> { [ClassNamePlaceholder] = name.TypeName };
         foreach (var (key, value) in bindings?.Entries ?? new Dictionary<string, object>())
         {
-            switch (value)
-            {
-                case ClassFile target:
-                    values[key] = names[target].TypeName;
-                    var qualified = services.Get<IPackageWriter>()
-                        .FormatQualifiedName(name.Path, names[target].Path, names[target].TypeName);
-                    if (qualified.Length > 0)
-                        imports.Add($"import {qualified};");
-                    break;
-                case Type type:
-                    values[key] = services.Get<IClassMapper>().MapTypeName(type);
-                    imports.AddRange(services.Get<ITypeImportResolver>().GetImports(new[] { type }));
-                    break;
-                case string literal:
-                    values[key] = literal;
-                    break;
-                case Func<string> factory:
-                    values[key] = factory();
-                    break;
-            }
+            var rendered = RenderBinding(services, value, name, names, imports);
+            if (rendered != null)
+                values[key] = rendered;
         }
 
         var pattern = string.Join("|", values.Keys.OrderByDescending(key => key.Length).Select(Regex.Escape));
         return Regex.Replace(text, $"(?:{pattern})(?![A-Za-z0-9_])", match => values[match.Value]);
+    }
+
+    /// <summary>
+    ///     The Java text of a bound value, adding the imports it needs: a class of the document,
+    ///     a CLR type, a type template (its own placeholders resolved the same way), an array or
+    ///     dictionary type, or text. Null for other bindings, whose key then stays as written.
+    /// </summary>
+    private static string? RenderBinding(ServiceProvider services, object value, NamingContext name,
+        Dictionary<ClassFile, NamingContext> names, List<string> imports)
+    {
+        switch (value)
+        {
+            case ClassFile target:
+                var qualified = services.Get<IPackageWriter>()
+                    .FormatQualifiedName(name.Path, names[target].Path, names[target].TypeName);
+                if (qualified.Length > 0)
+                    imports.Add($"import {qualified};");
+                return names[target].TypeName;
+            case Type type:
+                imports.AddRange(services.Get<ITypeImportResolver>().GetImports(new[] { type }));
+                return services.Get<IClassMapper>().MapTypeName(type);
+            case ConvertedValue converted:
+                return ResolvePlaceholders(services, converted.GetDescriptor().GetTypeName(), converted.Bindings, name, names, imports);
+            case ArrayItemReference array:
+                imports.Add("import java.util.List;");
+                return $"List<{RenderBinding(services, array.Item, name, names, imports) ?? "Object"}>";
+            case DictionaryItemReference dictionary:
+                imports.Add("import java.util.Map;");
+                return $"Map<{RenderBinding(services, dictionary.Key, name, names, imports) ?? "Object"}, "
+                    + $"{RenderBinding(services, dictionary.Value, name, names, imports) ?? "Object"}>";
+            case string literal:
+                return literal;
+            case Func<string> factory:
+                return factory();
+            default:
+                return null;
+        }
     }
 
     private static void Clean(IGeneratorSettings settings, string directory)

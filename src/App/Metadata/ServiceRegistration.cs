@@ -1,14 +1,17 @@
 using App.Setup;
+using SchemaGeneration;
 using SimpleServiceProvider;
 
 namespace App.Metadata
 {
 	internal class ServiceRegistration
 	{
-		public static void RegisterServices(ServiceProvider provider)
+		/// <summary>
+		/// Registers the client services with the caller's options, so the generators see them.
+		/// </summary>
+		public static void RegisterServices(ServiceProvider provider, ClientGeneratorOptions options)
 		{
-			// Registers client services with a null second argument.
-			ClientServiceRegistration.RegisterClientServices(provider, null);
+			ClientServiceRegistration.RegisterClientServices(provider, options);
 		}
 	}
 }

@@ -22,6 +22,7 @@ internal static class ServiceRegistration
         serviceProvider.Add<IJavaMethodNameResolver, MethodNameResolver>();
         serviceProvider.Add<IResponseBodyWriter, ResponseBodyWriter>();
         serviceProvider.Add<IOptionsValidator, OptionsValidator>();
-        serviceProvider.Add<ITemplateReferenceService, TemplateReferenceService>();
+        serviceProvider.Add<ITemplateReferenceService, ParameterReferenceNamer>();
+        serviceProvider.Add<INamingService, JavaNamingService>();
     }
 }

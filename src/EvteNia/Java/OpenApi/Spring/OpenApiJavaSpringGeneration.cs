@@ -104,7 +104,7 @@ namespace EvteNia.Java.OpenApi.Spring
 			return new GeneratorWrapper(codeGenerator);
 		}
 
-		private static void ApplyDefaults(
+		internal static void ApplyDefaults(
 			Action<IOpenApiJavaSpringFluentOptions> optionsAction,
 			IOptions builder,
 			SpringOptions generationOptions,

@@ -1,0 +1,8 @@
+namespace Facades;
+
+/// <summary>
+/// A model type being defined in the document.
+/// </summary>
+internal interface EnumDefinition
+{
+}

@@ -1,0 +1,9 @@
+namespace SchemaGeneration
+{
+    /// <summary>
+    /// Registered by App.Setup.ServiceRegistration; ParameterNameNormalizer implements it.
+    /// </summary>
+    internal interface IParameterTypeResolver
+    {
+    }
+}
