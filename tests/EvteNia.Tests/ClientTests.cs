@@ -1,5 +1,4 @@
 using System.Globalization;
-using App.Bindings;
 using EvteNia.Java.OpenApi.Spring;
 using EvteNia.Java.OpenApi.Spring.Options.Fluent;
 
@@ -116,7 +115,7 @@ public sealed class ClientTests : IDisposable
     {
         var pets = Generate();
 
-        new GeneratorWrapper(OpenApiJavaSpringGeneration.CreateGenerator(Spec, "com.example.api")).Generate(out var output);
+        OpenApiJavaSpringGeneration.CreateGenerator(Spec, "com.example.api").Generate(out var output);
 
         Assert.Equal(pets, output.Files["com/example/api/PetsClient.java"]);
     }
