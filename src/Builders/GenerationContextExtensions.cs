@@ -16,10 +16,19 @@ internal static class GenerationContextExtensions
 	public static void GetArrayType(this IGenerationContext context, Type item, out ArrayItemReference array)
 		=> array = new ArrayItemReference(item);
 
+	/// <summary>
+	/// An array of a type known only by its Java name.
+	/// </summary>
+	public static void GetArrayType(this IGenerationContext context, string item, out ArrayItemReference array)
+		=> array = new ArrayItemReference(item);
+
 	public static void GetDictType(this IGenerationContext context, Type key, BindingInfo value, out DictionaryItemReference dictionary)
 		=> dictionary = new DictionaryItemReference(key, value);
 
 	public static void GetDictType(this IGenerationContext context, Type key, Type value, out DictionaryItemReference dictionary)
+		=> dictionary = new DictionaryItemReference(key, value);
+
+	public static void GetDictType(this IGenerationContext context, Type key, string value, out DictionaryItemReference dictionary)
 		=> dictionary = new DictionaryItemReference(key, value);
 
 	public static void GetDictType(this IGenerationContext context, BindingInfo key, BindingInfo value, out DictionaryItemReference dictionary)

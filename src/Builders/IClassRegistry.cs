@@ -1,8 +1,11 @@
+using Converters;
+
 namespace Builders;
 
 /// <summary>
 /// Collects classes made from CLR types.
 /// </summary>
-internal interface IClassRegistry<T>
+internal interface IClassRegistry<out T>
 {
+	void AddClass(Type classType, Action<ClassDefinition> configure, out ClassOutput output);
 }

@@ -9,6 +9,11 @@ internal class FeatureFlags : FeatureOptions
 {
 	public bool AllowsInheritance => true;
 
+	/// <summary>
+	/// A Java class extends one class at most.
+	/// </summary>
+	public bool EnableMultipleInheritance => false;
+
 	public bool AllowsOverrides => true;
 
 	public bool AllowsGenerics => true;

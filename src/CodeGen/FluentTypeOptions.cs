@@ -1,4 +1,5 @@
 using Builders;
+using CodeGeneration;
 
 namespace CodeGen;
 
@@ -27,6 +28,13 @@ internal class FluentTypeOptions : IJsonObjectWriter
     public IJsonObjectWriter AddStringWithFiles(string key, string content, params FileOutput[] customFiles) => Add(key, content);
 
     public IJsonObjectWriter AddLazyString(string key, Func<string> factory) => Add(key, factory);
+
+    /// <summary>
+    /// The placeholders bound to CLR types, as imports of a type template.
+    /// </summary>
+    public IEnumerable<ImportEntry> GetImports()
+        => _entries.Where(entry => entry.Value is Type)
+            .Select(entry => new ImportEntry { Placeholder = entry.Key, Type = (Type)entry.Value });
 
     private IJsonObjectWriter Add(string key, object value)
     {

@@ -10,4 +10,9 @@ internal class OutputSettings
     public string OutputPath { get; set; } = string.Empty;
 
     public string FileName { get; set; } = string.Empty;
+
+    /// <summary>
+    /// The file name an output takes when none is given: its name.
+    /// </summary>
+    public string DefaultFileName => Name;
 }

@@ -51,24 +51,24 @@ namespace Converters
             {
                 // The component name is looked up under the "#/components/schemas/" prefix, so
                 // only component schemas are matched.
-                if (conversionContext.ResolvedReferences.TryGetValue("#/components/schemas/" + refInfo.ftd(), out var referencedSchema))
+                if (conversionContext.ResolvedReferences.TryGetValue("#/components/schemas/" + refInfo.ComponentName, out var referencedSchema))
                 {                        
                     // Process individual references
-                    foreach (var subRef in refInfo.fte())
+                    foreach (var subRef in refInfo.Schemas)
                     {
                         // Sub references with an empty reference name are skipped.
-                        if (!string.IsNullOrEmpty(subRef.ftl()))
+                        if (!string.IsNullOrEmpty(refInfo.ArgumentKey(subRef)))
                         {
                             BindingInfo schema = null;
                             
-                            if (conversionContext.SchemaValues.TryGetValue(subRef.ftl(), out var refSchema))
+                            if (conversionContext.SchemaValues.TryGetValue(refInfo.ArgumentKey(subRef), out var refSchema))
                             {
                                 schema = refSchema;
                             }
-                            else if (ReferenceNameHelper.ete(subRef.ftl()))
+                            else if (ReferenceNameHelper.IsPrimitiveReference(refInfo.ArgumentKey(subRef)))
                             {
                                 // Primitive references get a model of their own
-                                nullableReferences.Add((subRef.ftm(), refInfo));
+                                nullableReferences.Add((subRef, refInfo));
                                 // The reference goes on the deferred list and no wrapper binding
                                 // is built for it.
                                 continue;
@@ -80,10 +80,10 @@ namespace Converters
                                 continue;
                             }
 
-                            ((IArrayWriter<IGenerationContext>)definition).__nabfbd10daf8965c8860b3582(referencedSchema, new BindingInfo[] { schema }, out ResolvedReference resolved);
+                            definition.Write(referencedSchema, new BindingInfo[] { schema }, out ResolvedReference resolved);
                             // The wrapped binding replaces any earlier value stored under the sub
                             // reference's key.
-                            conversionContext.SchemaValues[subRef.ftm().Key] = (BindingInfo)resolved;
+                            conversionContext.SchemaValues[subRef.Key] = (BindingInfo)resolved;
                         }
                     }
                 }
@@ -113,9 +113,9 @@ namespace Converters
         private void ResolvePrimitiveReference(IGenerationContext definition, SchemaNode property, 
             OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase modelSchemaGenerator)
         {
-            var name = namingConvention.__n5b09f1760f9afd982528ff0e(property.Name);
+            var name = namingConvention.ToTypeName(property.Name);
             
-            generatorOptions.__nabfbd10daf8965c8860b3582(definition, name, modelSchemaGenerator, 
+            generatorOptions.AddTypeByName(definition, name, modelSchemaGenerator, 
                 (EnumDefinition typeDefinition) => 
                 {
                     // The enum definition is stored only when the generator calls back; otherwise

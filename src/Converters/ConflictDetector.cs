@@ -31,9 +31,9 @@ namespace Converters
             var seen = new HashSet<string>();
             foreach (string schemaName in schemaNames)
             {
-                if (_context.SchemaDefinitions.TryGetValue(schemaName, out SchemaNode schema) && schema.Details?.Properties != null)
+                if (_context.SchemaDefinitions.TryGetValue(schemaName, out SchemaNode schema) && schema.Object?.Properties != null)
                 {
-                    foreach (KeyValuePair<string, PropertyDefinition> property in schema.Details.Properties)
+                    foreach (KeyValuePair<string, PropertyDefinition> property in schema.Object.Properties)
                     {
                         if (!seen.Add(property.Key))
                         {
@@ -61,9 +61,9 @@ namespace Converters
             var byName = new Dictionary<string, List<(string, PropertyDefinition)>>();
             foreach (string schemaName in schemaNames)
             {
-                if (_context.SchemaDefinitions.TryGetValue(schemaName, out SchemaNode schema) && schema.Details?.Properties != null)
+                if (_context.SchemaDefinitions.TryGetValue(schemaName, out SchemaNode schema) && schema.Object?.Properties != null)
                 {
-                    foreach (KeyValuePair<string, PropertyDefinition> property in schema.Details.Properties)
+                    foreach (KeyValuePair<string, PropertyDefinition> property in schema.Object.Properties)
                     {
                         if (!byName.ContainsKey(property.Key))
                         {
@@ -88,14 +88,14 @@ namespace Converters
                 for (int i = 1; i < entry.Value.Count; i++)
                 {
                     PropertyDefinition other = entry.Value[i].Item2;
-                    bool differs = first.TypeName != other.TypeName
-                        || first.IsCollection != other.IsCollection
-                        || (first.IsCollection && first.ItemTypeName != other.ItemTypeName);
+                    bool differs = first.TypeName() != other.TypeName()
+                        || first.IsArray() != other.IsArray()
+                        || (first.IsArray() && first.ArrayItemType() != other.ArrayItemType());
                     if (differs)
                     {
-                        bool firstHasDefault = first.HasDefault && first.DefaultValue != null;
-                        bool otherHasDefault = other.HasDefault && other.DefaultValue != null;
-                        if (!(firstHasDefault || otherHasDefault) && !_propertyGuard.ShouldSkip(first) && !_propertyGuard.ShouldSkip(other))
+                        bool firstHasDefault = first.HasDefault && first.DefaultValue() != null;
+                        bool otherHasDefault = other.HasDefault && other.DefaultValue() != null;
+                        if (!(firstHasDefault || otherHasDefault) && !_propertyGuard.IsExpandable(first) && !_propertyGuard.IsExpandable(other))
                         {
                             return true;
                         }

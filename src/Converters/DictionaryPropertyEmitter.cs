@@ -68,7 +68,7 @@ namespace Converters
             }
             
             // Check if this is just a complex type reference 
-            if (!string.IsNullOrEmpty(property.ValueTypeName))
+            if (!string.IsNullOrEmpty(property.ValueType()))
             {
                 this.HandleSimpleDictionaryWithComplexValue(jsClass, propertyName, property);
                 return;
@@ -99,8 +99,8 @@ namespace Converters
             if (valueTypeInfo.Kind == SchemaKind.Complex)
             {
                 // A free-form value schema becomes a string-to-object record.
-                this.definition.MakeDictionaryType(typeof(string), typeof(object), out DictionaryItemReference anyRecordType);
-                jsClass.AddAttribute(anyRecordType, propertyName, null, false, null, null);
+                this.definition.GetDictType(typeof(string), typeof(object), out DictionaryItemReference anyRecordType);
+                jsClass.AddProperty(anyRecordType, propertyName, null, false, null, null);
                 return;
             }
 
@@ -111,7 +111,7 @@ namespace Converters
                 BindingInfo referencedType = typeReferences[valueTypeInfo.Key];
                 // Known object references are bound directly through the key/value overload rather
                 // than a generated record type.
-                jsClass.AddAttribute(typeof(string), referencedType, propertyName, null, false, null, null);
+                jsClass.AddProperty(typeof(string), referencedType, propertyName, null, false, null, null);
                 return;
             }
 
@@ -126,13 +126,13 @@ namespace Converters
                 if (this.unionTypeReferences.ContainsKey(unionInfo.TypeName))
                 {
                     BindingInfo unionReference = this.unionTypeReferences[unionInfo.TypeName];
-                    this.definition.MakeDictionaryType(typeof(string), unionReference, out DictionaryItemReference unionRecordType);
-                    jsClass.AddAttribute(unionRecordType, propertyName, null, false, null, null);
+                    this.definition.GetDictType(typeof(string), unionReference, out DictionaryItemReference unionRecordType);
+                    jsClass.AddProperty(unionRecordType, propertyName, null, false, null, null);
                 }
                 else
                 {
-                    this.definition.MakeDictionaryType(typeof(string), unionInfo.TypeName, out DictionaryItemReference unionRecordType);
-                    jsClass.AddAttribute(unionRecordType, propertyName, null, false, null, null);
+                    this.definition.GetDictType(typeof(string), unionInfo.TypeName, out DictionaryItemReference unionRecordType);
+                    jsClass.AddProperty(unionRecordType, propertyName, null, false, null, null);
                 }
                 // Recording the key lets callers skip re-emitting this union separately.
                 processedUnionSchemas.Add(valueTypeInfo.Key);
@@ -148,13 +148,13 @@ namespace Converters
                 if (this.aliasTypeReferences.ContainsKey(aliasInfo.TypeName))
                 {
                     BindingInfo aliasReference = this.aliasTypeReferences[aliasInfo.TypeName];
-                    this.definition.MakeDictionaryType(typeof(string), aliasReference, out DictionaryItemReference aliasRecordType);
-                    jsClass.AddAttribute(aliasRecordType, propertyName, null, false, null, null);
+                    this.definition.GetDictType(typeof(string), aliasReference, out DictionaryItemReference aliasRecordType);
+                    jsClass.AddProperty(aliasRecordType, propertyName, null, false, null, null);
                 }
                 else
                 {
-                    this.definition.MakeDictionaryType(typeof(string), aliasInfo.TypeName, out DictionaryItemReference aliasRecordType);
-                    jsClass.AddAttribute(aliasRecordType, propertyName, null, false, null, null);
+                    this.definition.GetDictType(typeof(string), aliasInfo.TypeName, out DictionaryItemReference aliasRecordType);
+                    jsClass.AddProperty(aliasRecordType, propertyName, null, false, null, null);
                 }
                 processedAliasSchemas.Add(valueTypeInfo.Key);
                 return;
@@ -166,7 +166,7 @@ namespace Converters
                 Type primitiveType = this.getPrimitiveType(valueTypeInfo);
                 if (primitiveType != null)
                 {
-                    jsClass.AddAttribute(typeof(string), primitiveType, propertyName, null, false, null, null);
+                    jsClass.AddProperty(typeof(string), primitiveType, propertyName, null, false, null, null);
                     return;
                 }
             }
@@ -174,8 +174,8 @@ namespace Converters
             {
                 // Handle remaining value types - clean up the full OpenAPI type name
                 string cleanPrimitiveType = this.CleanPrimitiveTypeName(valueTypeInfo.Name);
-                this.definition.MakeDictionaryType(typeof(string), cleanPrimitiveType, out DictionaryItemReference recordType);
-                jsClass.AddAttribute(recordType, propertyName, null, false, null, null);
+                this.definition.GetDictType(typeof(string), cleanPrimitiveType, out DictionaryItemReference recordType);
+                jsClass.AddProperty(recordType, propertyName, null, false, null, null);
             }
         }
 
@@ -218,19 +218,19 @@ namespace Converters
             string propertyName,
             PropertyDefinition property)
         {
-            string cleanTypeName = this.mapPrimitiveTypeName(property.ValueTypeName);
+            string cleanTypeName = this.mapPrimitiveTypeName(property.ValueType());
             // A "dictionary" value type means a record of free-form records, i.e. Record<string,
             // Record<string, object>>.
             if (cleanTypeName == "dictionary")
             {
-                this.definition.MakeDictionaryType(typeof(string), typeof(object), out DictionaryItemReference innerRecordType);
-                this.definition.MakeDictionaryType(typeof(string), innerRecordType, out DictionaryItemReference nestedRecordType);
-                jsClass.AddAttribute(nestedRecordType, propertyName, null, false, null, null);
+                this.definition.GetDictType(typeof(string), typeof(object), out DictionaryItemReference innerRecordType);
+                this.definition.GetDictType(typeof(string), innerRecordType, out DictionaryItemReference nestedRecordType);
+                jsClass.AddProperty(nestedRecordType, propertyName, null, false, null, null);
                 return;
             }
 
-            this.definition.MakeDictionaryType(typeof(string), cleanTypeName, out DictionaryItemReference recordType);
-            jsClass.AddAttribute(recordType, propertyName, null, false, null, null);
+            this.definition.GetDictType(typeof(string), cleanTypeName, out DictionaryItemReference recordType);
+            jsClass.AddProperty(recordType, propertyName, null, false, null, null);
         }
     }
 }

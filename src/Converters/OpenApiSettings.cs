@@ -21,6 +21,15 @@ namespace Converters
             _enabled = value;
         }
 
+        /// <summary>
+        /// Whether component families that differ only in one property's type are written as one
+        /// generic class. No option turns it on, so every object schema gets a plain model class.
+        /// </summary>
+        public bool GetGenericComponents()
+        {
+            return false;
+        }
+
         public Func<IOperationContext, bool>? OperationFilter { get; set; }
 
         public Func<IHeaderFilterContext, bool>? HeaderFilter { get; set; }

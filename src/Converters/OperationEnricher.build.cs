@@ -32,11 +32,11 @@ namespace Converters
                 {
                     // Attributes are written before the enricher runs, so its output follows them
                     // in the class body; null attributes are skipped.
-                    ApplyAttribute(_context.GetPrimaryAttribute());
-                    ApplyAttribute(_context.GetSecondaryAttribute());
-                    // GetSecondaryAttribute is called twice, so a non-null result is written twice
+                    ApplyAttribute(_context.PrimaryOutput);
+                    ApplyAttribute(_context.SecondaryOutput);
+                    // SecondaryOutput is read twice, so a non-null result is written twice
                     // per definition.
-                    ApplyAttribute(_context.GetSecondaryAttribute());
+                    ApplyAttribute(_context.SecondaryOutput);
                     _enricher.Enrich(definition, schema);
                 }
 
@@ -44,7 +44,7 @@ namespace Converters
                 {
                     if (attribute != null)
                     {
-                        ((IFileBuilder<EnumDefinition>)definition).Configure(body => ((IDeferredWriter<IClassBody>)body).Write(attribute));
+                        ((IFileBuilder<EnumDefinition>)definition).Configure(body => ((IDeferredWriter<IClassBody>)body).AddOutput(attribute));
                     }
                 }
             }

@@ -42,14 +42,6 @@ namespace Converters
         }
 
         /// <summary>
-        /// This is a cast, not a lookup. It throws InvalidCastException if the generation context
-        /// does not implement the factory interface.
-        /// </summary>
-        private IDictionaryFactory<IGenerationContext> Dictionaries => (IDictionaryFactory<IGenerationContext>)_generationContext;
-
-        private IArrayFactory<IGenerationContext> Arrays => (IArrayFactory<IGenerationContext>)_generationContext;
-
-        /// <summary>
         /// The order of the checks matters. The first matching branch returns, so a key registered
         /// in SchemaValues wins over the primitive and extension tables, and those win over
         /// kind-based handling.
@@ -61,9 +53,9 @@ namespace Converters
             // resolve, the value type becomes object.
             if (valueSchema == null)
             {
-                if (!string.IsNullOrEmpty(property.ValueTypeName))
+                if (!string.IsNullOrEmpty(property.ValueType()))
                 {
-                    Type resolved = _typeResolver.Resolve(property.ValueTypeName, null);
+                    Type resolved = _typeResolver.Resolve(property.ValueType(), null);
                     AddDictionary(sink, fieldName, resolved ?? typeof(object), isRequired);
                     return;
                 }
@@ -74,7 +66,7 @@ namespace Converters
             // the generated model.
             if (!string.IsNullOrEmpty(valueSchema.Key) && _context.SchemaValues.ContainsKey(valueSchema.Key))
             {
-                _typeWriter.WriteDictionary(sink, fieldName, typeof(string), _context.SchemaValues[valueSchema.Key], property.Description, isRequired, null);
+                _typeWriter.WriteDictionary(sink, fieldName, typeof(string), _context.SchemaValues[valueSchema.Key], property.Description(), isRequired, null);
                 return;
             }
 
@@ -93,10 +85,10 @@ namespace Converters
 
             // When format mapping is disabled, an extended schema with no extension entry skips
             // this branch. It falls through to the final load by type name.
-            if (valueSchema.Kind == SchemaKind.Extended && !_emitOptions.DisableFormatMapping && valueSchema.Primitive != null)
+            if (valueSchema.Kind == SchemaKind.Extended && !_emitOptions.DisableFormatMapping && valueSchema.Descriptor != null)
             {
-                Type type = _typeResolver.Resolve(valueSchema.Primitive.Type, valueSchema.Primitive.Format) ?? typeof(object);
-                _typeWriter.WriteDictionary(sink, fieldName, typeof(string), type, property.Description, isRequired, null);
+                Type type = _typeResolver.Resolve(valueSchema.Name, valueSchema.Descriptor.Default) ?? typeof(object);
+                _typeWriter.WriteDictionary(sink, fieldName, typeof(string), type, property.Description(), isRequired, null);
                 return;
             }
 
@@ -106,33 +98,33 @@ namespace Converters
             if (valueSchema.Kind == SchemaKind.Array)
             {
                 ArrayItemReference arrayReference;
-                SchemaNode items = valueSchema.ArrayDetails?.Items;
+                SchemaNode items = valueSchema.Array?.ItemSchema;
                 if (items == null)
                 {
-                    Arrays.CreateArray(typeof(object), out arrayReference);
+                    _generationContext.GetArrayType(typeof(object), out arrayReference);
                 }
                 else if (!string.IsNullOrEmpty(items.Key) && _context.SchemaValues.ContainsKey(items.Key))
                 {
-                    Arrays.CreateArray(_context.SchemaValues[items.Key], out arrayReference);
+                    _generationContext.GetArrayType(_context.SchemaValues[items.Key], out arrayReference);
                 }
                 else if (items.Kind == SchemaKind.Primitive)
                 {
-                    Arrays.CreateArray(_typeResolver.Resolve(items) ?? typeof(object), out arrayReference);
+                    _generationContext.GetArrayType(_typeResolver.ResolveType(items) ?? typeof(object), out arrayReference);
                 }
                 else
                 {
                     object loaded = _typeLoader.Load(GetArrayItemTypeName(valueSchema));
                     if (loaded is Type itemType)
                     {
-                        Arrays.CreateArray(itemType, out arrayReference);
+                        _generationContext.GetArrayType(itemType, out arrayReference);
                     }
                     else if (loaded is string itemTypeName)
                     {
-                        Arrays.CreateArray(itemTypeName, out arrayReference);
+                        _generationContext.GetArrayType(itemTypeName, out arrayReference);
                     }
                     else
                     {
-                        Arrays.CreateArray(typeof(object), out arrayReference);
+                        _generationContext.GetArrayType(typeof(object), out arrayReference);
                     }
                 }
                 AddDictionary(sink, fieldName, arrayReference, isRequired);
@@ -153,15 +145,15 @@ namespace Converters
                 DictionaryItemReference innerReference;
                 if (inner != null && inner.Kind == SchemaKind.Primitive)
                 {
-                    Dictionaries.CreateDictionary(typeof(string), _typeResolver.Resolve(inner) ?? typeof(object), out innerReference);
+                    _generationContext.GetDictType(typeof(string), _typeResolver.ResolveType(inner) ?? typeof(object), out innerReference);
                 }
                 else if (inner != null && !string.IsNullOrEmpty(inner.Key) && _context.SchemaValues.ContainsKey(inner.Key))
                 {
-                    Dictionaries.CreateDictionary(typeof(string), _context.SchemaValues[inner.Key], out innerReference);
+                    _generationContext.GetDictType(typeof(string), _context.SchemaValues[inner.Key], out innerReference);
                 }
                 else
                 {
-                    Dictionaries.CreateDictionary(typeof(string), typeof(object), out innerReference);
+                    _generationContext.GetDictType(typeof(string), typeof(object), out innerReference);
                 }
                 AddDictionary(sink, fieldName, innerReference, isRequired);
                 return;
@@ -169,10 +161,10 @@ namespace Converters
 
             if (valueSchema.Kind == SchemaKind.Primitive)
             {
-                Type type = _typeResolver.Resolve(valueSchema);
+                Type type = _typeResolver.ResolveType(valueSchema);
                 if (type != null)
                 {
-                    _typeWriter.WriteDictionary(sink, fieldName, typeof(string), type, property.Description, isRequired, null);
+                    _typeWriter.WriteDictionary(sink, fieldName, typeof(string), type, property.Description(), isRequired, null);
                 }
                 return;
             }
@@ -185,7 +177,7 @@ namespace Converters
                 // KeyValuePair returned on no match has a null Key, so the match check fails.
                 if (!_context.PrimitiveTypes.ContainsKey(valueSchema.Key))
                 {
-                    string className = _diagnostics.ToClassName(valueSchema.Name);
+                    string className = _diagnostics.ToTypeName(valueSchema.Name);
                     var match = _context.PrimitiveTypes.FirstOrDefault(entry => entry.Value.Item1 == className);
                     if (!string.IsNullOrEmpty(match.Key))
                     {
@@ -201,7 +193,7 @@ namespace Converters
                 }
 
                 // Last resort for named schemas is to load the derived class name directly.
-                EmitLoadedType(sink, fieldName, property, isRequired, _typeLoader.Load(_diagnostics.ToClassName(valueSchema.Name)));
+                EmitLoadedType(sink, fieldName, property, isRequired, _typeLoader.Load(_diagnostics.ToTypeName(valueSchema.Name)));
                 return;
             }
 
@@ -224,7 +216,7 @@ namespace Converters
         {
             if (loaded is Type type)
             {
-                _typeWriter.WriteDictionary(sink, fieldName, typeof(string), type, property.Description, isRequired, null);
+                _typeWriter.WriteDictionary(sink, fieldName, typeof(string), type, property.Description(), isRequired, null);
                 return;
             }
 
@@ -234,7 +226,7 @@ namespace Converters
                 return;
             }
 
-            _typeWriter.WriteDictionary(sink, fieldName, typeof(string), typeof(object), property.Description, isRequired, null);
+            _typeWriter.WriteDictionary(sink, fieldName, typeof(string), typeof(object), property.Description(), isRequired, null);
         }
 
         /// <summary>
@@ -242,19 +234,19 @@ namespace Converters
         /// </summary>
         private void AddDictionary(IAnnotationSink sink, string fieldName, Type valueType, bool isRequired)
         {
-            Dictionaries.CreateDictionary(typeof(string), valueType, out DictionaryItemReference reference);
+            _generationContext.GetDictType(typeof(string), valueType, out DictionaryItemReference reference);
             sink.AddProperty(reference, fieldName, null, isRequired, null, null);
         }
 
         private void AddDictionary(IAnnotationSink sink, string fieldName, string valueTypeName, bool isRequired)
         {
-            Dictionaries.CreateDictionary(typeof(string), valueTypeName, out DictionaryItemReference reference);
+            _generationContext.GetDictType(typeof(string), valueTypeName, out DictionaryItemReference reference);
             sink.AddProperty(reference, fieldName, null, isRequired, null, null);
         }
 
         private void AddDictionary(IAnnotationSink sink, string fieldName, BindingInfo valueBinding, bool isRequired)
         {
-            Dictionaries.CreateDictionary(typeof(string), valueBinding, out DictionaryItemReference reference);
+            _generationContext.GetDictType(typeof(string), valueBinding, out DictionaryItemReference reference);
             sink.AddProperty(reference, fieldName, null, isRequired, null, null);
         }
 
@@ -265,14 +257,14 @@ namespace Converters
         /// </summary>
         private string GetArrayItemTypeName(SchemaNode schema)
         {
-            if (schema?.ArrayDetails == null)
+            if (schema?.Array == null)
             {
                 return "object";
             }
 
-            if (schema.ArrayDetails.Items != null)
+            if (schema.Array.ItemSchema != null)
             {
-                SchemaNode items = schema.ArrayDetails.Items;
+                SchemaNode items = schema.Array.ItemSchema;
                 if (items.Kind == SchemaKind.Primitive)
                 {
                     return items.Name;
@@ -287,9 +279,9 @@ namespace Converters
                 }
             }
 
-            if (!string.IsNullOrEmpty(schema.ArrayDetails.ItemTypeName))
+            if (!string.IsNullOrEmpty(schema.Array.ItemTypeName))
             {
-                return schema.ArrayDetails.ItemTypeName;
+                return schema.Array.ItemTypeName;
             }
 
             return "object";

@@ -34,9 +34,9 @@ namespace Converters
 
             // Unless mergeAll is set, only parents listed as flattened or unresolved are merged.
             // Parents missing from SchemaDefinitions are skipped.
-            if ((mergeAll || flattenedParents.Any() || unresolvedParents.Any()) && schema.Details?.Parents != null)
+            if ((mergeAll || flattenedParents.Any() || unresolvedParents.Any()) && schema.Composition?.MemberTypes != null)
             {
-                foreach (string parentName in schema.Details.Parents)
+                foreach (string parentName in schema.Composition.MemberTypes)
                 {
                     if (!mergeAll && !flattenedParents.Contains(parentName) && !unresolvedParents.Contains(parentName))
                     {
@@ -48,9 +48,9 @@ namespace Converters
                         continue;
                     }
 
-                    if (parent.Details?.Properties != null)
+                    if (parent.Object?.Properties != null)
                     {
-                        foreach (KeyValuePair<string, PropertyDefinition> property in parent.Details.Properties)
+                        foreach (KeyValuePair<string, PropertyDefinition> property in parent.Object.Properties)
                         {
                             // Own properties win over parents, and earlier parents win over later
                             // ones. For example, own {id}, A {id, name} and B {name, age} keep id
@@ -64,9 +64,9 @@ namespace Converters
 
                     // Required names from every merged parent are added, even for names whose
                     // property came from the model itself.
-                    if (parent.Details?.Required != null)
+                    if (parent.Object?.Required != null)
                     {
-                        foreach (string required in parent.Details.Required)
+                        foreach (string required in parent.Object.Required)
                         {
                             result.RequiredNames.Add(required);
                         }

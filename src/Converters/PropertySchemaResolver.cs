@@ -45,35 +45,35 @@ namespace Converters
         /// <param name="apiDocumentGenerator">API document generator</param>
     public void ResolveProperty(IGenerationContext definition, SchemaNode property, OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase apiDocumentGenerator)
     {
-        var name = namingConvention.__n5b09f1760f9afd982528ff0e(property.Name);
+        var name = namingConvention.ToTypeName(property.Name);
 
-        ((IArrayWriter<IGenerationContext>)definition).__nabfbd10daf8965c8860b3582(name, (IEnumBuilder builder) =>
+        ((IArrayWriter<IGenerationContext>)definition).AddGenericType(name, (IEnumBuilder builder) =>
         {
-            // A default is written into the type parameter only when ftg holds and a default name
+            // A default is written into the type parameter only when TypesProperty holds and a default name
             // is given.
-            if (refInfo.ftg() && !string.IsNullOrEmpty(refInfo.ftf()))
+            if (refInfo.TypesProperty && !string.IsNullOrEmpty(refInfo.PropertyName))
             {
                 // Type parameter with a required default value
-                ((IEnumSetter<IEnumBuilder>)builder).__nabfbd10daf8965c8860b3582((ITypeNameWriter typeWriter) =>
-                    typeWriter.__nabfbd10daf8965c8860b3582("T", (IRequiredWriter required) =>
-                        required.__nabfbd10daf8965c8860b3582(refInfo.ftf(), default(bool?))));
+                ((IEnumSetter<IEnumBuilder>)builder).Configure((ITypeNameWriter typeWriter) =>
+                    typeWriter.AddTypeParameter("T", (IRequiredWriter required) =>
+                        required.AddDefault(refInfo.PropertyName, default(bool?))));
             }
             else
             {
                 // Plain type parameter
-                ((IEnumSetter<IEnumBuilder>)builder).__nabfbd10daf8965c8860b3582((ITypeNameWriter typeWriter) =>
-                    typeWriter.__nabfbd10daf8965c8860b3582("T", (string)null));
+                ((IEnumSetter<IEnumBuilder>)builder).Configure((ITypeNameWriter typeWriter) =>
+                    typeWriter.AddTypeParameter("T", (string)null));
             }
 
-            if (property.cvw()?.ggy != null)
+            if (property.Object?.Properties != null)
             {
-                ((IMemberSetter<IEnumBuilder>)builder).__nabfbd10daf8965c8860b3582((IAnnotationSink sink) =>
+                ((IMemberSetter<IEnumBuilder>)builder).Configure((IAnnotationSink sink) =>
                 {
-                    foreach (var constant in property.cvw().ggy)
+                    foreach (var constant in property.Object.Properties)
                     {
-                        // The member matching the default name is skipped here; if ftg is false it
+                        // The member matching the default name is skipped here; if TypesProperty is false it
                         // is added again below as an untyped member.
-                        if (constant.Key != refInfo.ftf())
+                        if (constant.Key != refInfo.PropertyName)
                         {
                             var type = GetClrType(constant.Value);
                             var name1 = constant.Key;
@@ -87,14 +87,14 @@ namespace Converters
                                 name1 = $"'{constant.Key}'";
                             }
                             
-                            sink.__nabfbd10daf8965c8860b3582(type, name1, constant.Value.dak(), false, (Action<AnnotationOptions>)null, (Action<IAnnotationTarget>)null);
+                            sink.AddProperty(type, name1, constant.Value.IsNullable(), false, (Action<AnnotationOptions>)null, (Action<IAnnotationTarget>)null);
                         }
                     }
                     
                     // Add the default value as an untyped member
-                    if (!refInfo.ftg() && !string.IsNullOrEmpty(refInfo.ftf())) 
+                    if (!refInfo.TypesProperty && !string.IsNullOrEmpty(refInfo.PropertyName)) 
                     {
-                        sink.__nabfbd10daf8965c8860b3582(typeof(object), refInfo.ftf(), default(bool?), false, (Action<AnnotationOptions>)null, (Action<IAnnotationTarget>)null);
+                        sink.AddProperty(typeof(object), refInfo.PropertyName, default(bool?), false, (Action<AnnotationOptions>)null, (Action<IAnnotationTarget>)null);
                     }
                 });
             }
@@ -115,7 +115,7 @@ namespace Converters
     private Type GetClrType(PropertyDefinition type)
     {
         // Convert OpenAPI type to C# type
-        return type.dai()?.ToLower() switch
+        return type.TypeName()?.ToLower() switch
         {
             "string" => typeof(string),
             "integer" or "number" => typeof(int), // Default to int for both

@@ -8,7 +8,7 @@ namespace Converters
     /// <summary>
     /// Resolves expandable property types that hold either an identifier string or the referenced type.
     /// </summary>
-    internal class PropertyTypeEmitter : IExpandablePropertyEmitter
+    internal class PropertyTypeEmitter : IExpandablePropertyEmitter, IPropertyGuard
     {
         /// <summary>
         /// Delegates are injected so naming rules stay shared with the rest of the generator; the
@@ -31,6 +31,10 @@ namespace Converters
             this.sanitizeTypeName = sanitizeTypeName ?? throw new ArgumentNullException(nameof(sanitizeTypeName));
         }
 
+        /// <summary>
+        /// An expandable property holds an id or the referenced object, so as the property guard
+        /// this tells the properties whose type may differ between the schemas that declare them.
+        /// </summary>
         public bool IsExpandable(PropertyDefinition property) => property.IsExpandable();
 
         /// <summary>
@@ -58,7 +62,7 @@ namespace Converters
             }
 
             // Handle primitive types with deletion handling (streamWithIdAndComments pattern)
-            if (!string.IsNullOrEmpty(property.TypeName))
+            if (!string.IsNullOrEmpty(property.TypeName()))
             {
                 this.HandleSimpleExpandableType(jsClass, propertyName, property, recursiveTypeMapping, processedSchemas);
                 return;
@@ -93,8 +97,8 @@ namespace Converters
                 if (recursiveTypeMapping.ContainsKey(unionInfo.TypeName))
                 {
                     BindingInfo unionReference = recursiveTypeMapping[unionInfo.TypeName];
-                    jsClass.AddAttribute(propertyName, "$unionType",
-                        writer => writer.AddType("$unionType", unionReference),
+                    jsClass.AddProperty(propertyName, "$unionType",
+                        writer => writer.AddReference("$unionType", unionReference),
                         null,
                         false,
                         null,
@@ -102,8 +106,8 @@ namespace Converters
                 }
                 else
                 {
-                    jsClass.AddAttribute(propertyName, "$unionType",
-                        writer => writer.AddType("$unionType", unionInfo.TypeName, Array.Empty<FileOutput>()),
+                    jsClass.AddProperty(propertyName, "$unionType",
+                        writer => writer.AddStringWithFiles("$unionType", unionInfo.TypeName, Array.Empty<FileOutput>()),
                         null,
                         false,
                         null,
@@ -129,11 +133,11 @@ namespace Converters
                 // $deleted" instead of "string | $type".
                 if (this.hasDeletedType(deletedTypeName))
                 {
-                    jsClass.AddAttribute(propertyName, "string | $type | $deleted",
+                    jsClass.AddProperty(propertyName, "string | $type | $deleted",
                         writer =>
                         {
-                            writer.AddType("$type", referencedType);
-                            writer.AddType("$deleted", deletedTypeName, Array.Empty<FileOutput>());
+                            writer.AddReference("$type", referencedType);
+                            writer.AddStringWithFiles("$deleted", deletedTypeName, Array.Empty<FileOutput>());
                         },
                         null,
                         false,
@@ -142,8 +146,8 @@ namespace Converters
                 }
                 else
                 {
-                    jsClass.AddAttribute(propertyName, "string | $type",
-                        writer => writer.AddType("$type", referencedType),
+                    jsClass.AddProperty(propertyName, "string | $type",
+                        writer => writer.AddReference("$type", referencedType),
                         null,
                         false,
                         null,
@@ -158,13 +162,13 @@ namespace Converters
             
             if (this.hasDeletedType(inlineDeletedTypeName))
             {
-                jsClass.AddAttribute($"string | {inlineTypeName} | {inlineDeletedTypeName}", propertyName,
+                jsClass.AddProperty($"string | {inlineTypeName} | {inlineDeletedTypeName}", propertyName,
                     null, false, null, null
                 );
             }
             else
             {
-                jsClass.AddAttribute($"string | {inlineTypeName}", propertyName,
+                jsClass.AddProperty($"string | {inlineTypeName}", propertyName,
                     null, false, null, null
                 );
             }
@@ -182,12 +186,12 @@ namespace Converters
             HashSet<string> processedSchemas)
         {
             // Check if this references a handlebars-generated type first
-            string sanitizedTypeName = this.sanitizeTypeName(property.TypeName);
+            string sanitizedTypeName = this.sanitizeTypeName(property.TypeName());
             if (recursiveTypeMapping.ContainsKey(sanitizedTypeName))
             {
                 BindingInfo handlebarsActualType = recursiveTypeMapping[sanitizedTypeName];
-                jsClass.AddAttribute(propertyName, "$unionType",
-                    writer => writer.AddType("$unionType", handlebarsActualType),
+                jsClass.AddProperty(propertyName, "$unionType",
+                    writer => writer.AddReference("$unionType", handlebarsActualType),
                     null,
                     false,
                     null,
@@ -198,18 +202,18 @@ namespace Converters
 
             // Otherwise the plain type name is PascalCased and combined with string and, if one
             // exists, its deleted variant.
-            string primitiveTypeName = this.toPascalCase(property.TypeName);
+            string primitiveTypeName = this.toPascalCase(property.TypeName());
             string deletedTypeName = this.getDeletedTypeName(primitiveTypeName);
             
             if (this.hasDeletedType(deletedTypeName))
             {
-                jsClass.AddAttribute($"string | {primitiveTypeName} | {deletedTypeName}", propertyName,
+                jsClass.AddProperty($"string | {primitiveTypeName} | {deletedTypeName}", propertyName,
                     null, false, null, null
                 );
             }
             else
             {
-                jsClass.AddAttribute($"string | {primitiveTypeName}", propertyName,
+                jsClass.AddProperty($"string | {primitiveTypeName}", propertyName,
                     null, false, null, null
                 );
             }

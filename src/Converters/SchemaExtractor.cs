@@ -71,19 +71,19 @@ namespace Converters
                 throw new ArgumentNullException(nameof(extractedTypes));
                 
             // Filter to only include object schemas
-            var modelTypes = extractedTypes.Where(x => x.Kind == SchemaKind.Object && !x.cwf())
+            var modelTypes = extractedTypes.Where(x => x.Kind == SchemaKind.Object && !x.IsFreeForm())
                 .ToDictionary(x => x.Key, x => x);
                 
             // Type nodes are collected only when the setting is on; otherwise the resolver later
             // gets an empty list.
-            if (settings.fzh())
+            if (settings.GetGenericComponents())
             {
-                conversionContext.TypeNodes.AddRange(document.fsy(modelTypes));
+                conversionContext.TypeNodes.AddRange(document.FindComponents(modelTypes));
             }
 
             // The same filter runs again here so every model is processed before component
             // references are resolved.
-            foreach (var dto in extractedTypes.Where(x => x.Kind == SchemaKind.Object && !x.cwf()).ToList())
+            foreach (var dto in extractedTypes.Where(x => x.Kind == SchemaKind.Object && !x.IsFreeForm()).ToList())
             {
                 ProcessSchema(definition, dto, clientOptions);
             }
@@ -98,14 +98,14 @@ namespace Converters
             if (conversionContext.SchemaValues.ContainsKey(item.Key))
                 return;
 
-            var reference = document.fsy(item, conversionContext.TypeNodes);
+            var reference = document.FindComponent(item, conversionContext.TypeNodes);
             // A schema named as the component itself gets a generic wrapper rather than a plain
             // model.
-            if (reference is object && item.Name == reference.ftd())
+            if (reference is object && item.Name == reference.ComponentName)
             {
                 propertyProcessor.ResolveProperty(definition, item, reference, apiDocumentGenerator);
             }
-            else if (reference is object && reference.fte().Any(x => x.ftk() == item.Name))
+            else if (reference is object && reference.Schemas.Any(x => x.Name == item.Name))
             {
                 // A schema used only as a sub reference is recorded but not generated; the
                 // component resolver binds it later.
@@ -119,12 +119,12 @@ namespace Converters
 
         private void ExtractModel(IGenerationContext definition, SchemaNode item, ClientOptionsBase apiDocumentGenerator)
         {
-            var name = namingConvention.__n5b09f1760f9afd982528ff0e(item.Name);
+            var name = namingConvention.ToTypeName(item.Name);
             
-            // Stays null unless the generator calls back, and then the null is passed to evs
-            // below.
+            // Stays null unless the generator calls back, and then the null is stored in the schema
+            // info below.
             EnumDefinition typeDefinition = null;
-            generatorOptions.__nabfbd10daf8965c8860b3582(definition, name, apiDocumentGenerator, (EnumDefinition documentMetadata) =>
+            generatorOptions.AddTypeByName(definition, name, apiDocumentGenerator, (EnumDefinition documentMetadata) =>
             {
                 typeDefinition = documentMetadata;
                 conversionContext.TypeDefinitions[item.Key] = documentMetadata;
@@ -136,8 +136,8 @@ namespace Converters
             // Both the binding and the definition are attached to the schema info once the model
             // exists.
             var element = conversionContext.GetSchemaInfo(item);
-            element.evs((BindingInfo)schema);
-            element.evs(typeDefinition);
+            element.Binding = (BindingInfo)schema;
+            element.Definition = typeDefinition;
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Converters
         public CollectedItems CollectResolvedSchemas(EnumDefinition definition, SchemaNode schema, bool skip, List<string> unresolved)
         {
             var result = new CollectedItems();
-            if (skip || schema.Details?.Parents == null || !schema.Details.Parents.Any())
+            if (skip || schema.Composition?.MemberTypes == null || !schema.Composition.MemberTypes.Any())
             {
                 return result;
             }
@@ -46,7 +46,7 @@ namespace Converters
 
         private void CollectSchemas(ReferenceContext context, SchemaNode schema, CollectedItems result, List<string> unresolved)
         {
-            List<string> parents = schema.Details.Parents;
+            List<string> parents = schema.Composition.MemberTypes;
             // Several parents collapse to the last one when multiple inheritance is off or the
             // parents share a property name. This is skipped when any parent has a defaulted or
             // guard-skipped property. For example, parents A, B, C put A and B into Names and
@@ -88,16 +88,16 @@ namespace Converters
         private bool HasMatchingProperty(string name)
         {
             SchemaNode schema = _context.Schemas.FirstOrDefault(s => s.Key == name);
-            if (schema?.Details?.Properties != null)
+            if (schema?.Object?.Properties != null)
             {
-                return schema.Details.Properties.Values.Any(IsOptionalProperty);
+                return schema.Object.Properties.Values.Any(IsOptionalProperty);
             }
             return false;
         }
 
         private bool IsOptionalProperty(PropertyDefinition property)
         {
-            return property.HasDefault || !string.IsNullOrEmpty(property.DefaultValue) || _propertyGuard.ShouldSkip(property);
+            return property.HasDefault || !string.IsNullOrEmpty(property.DefaultValue()?.ToString()) || _propertyGuard.IsExpandable(property);
         }
     }
 }

@@ -23,6 +23,22 @@ namespace Converters
         }
 
         /// <summary>
+        /// Writes a dictionary field of the key and value types, with the description as its
+        /// comment.
+        /// </summary>
+        public void WriteDictionary(IAnnotationSink sink, string fieldName, Type keyType, BindingInfo valueType, string? description, bool isRequired, Action<AnnotationOptions>? configureComment)
+        {
+            _definition.GetDictType(keyType, valueType, out DictionaryItemReference dictionary);
+            sink.AddProperty(dictionary, fieldName, null, description, configureComment, null);
+        }
+
+        public void WriteDictionary(IAnnotationSink sink, string fieldName, Type keyType, Type valueType, string? description, bool isRequired, Action<AnnotationOptions>? configureComment)
+        {
+            _definition.GetDictType(keyType, valueType, out DictionaryItemReference dictionary);
+            sink.AddProperty(dictionary, fieldName, null, description, configureComment, null);
+        }
+
+        /// <summary>
         /// Null or empty input is returned unchanged; a value holding " | " or " &amp; " is passed
         /// to the renderer flagged as a compound type expression.
         /// </summary>
@@ -42,7 +58,7 @@ namespace Converters
         public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, string value, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
         {
             var rendered = RenderTypeExpression(value, isAllowReplacement);
-            writer.AddImportsAndAnnotation(rendered, @namespace, default, appendNewLine, configureComment);
+            writer.AddProperty(rendered, @namespace, default, appendNewLine, configureComment);
         }
 
         public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, BindingInfo value, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
@@ -54,7 +70,7 @@ namespace Converters
             // consulted.
             if (!isAllowReplacement)
             {
-                writer.AddImportsAndAnnotation(capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(capturedValue, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -66,15 +82,15 @@ namespace Converters
             // non-replacement path.
             if (discriminator == "$type")
             {
-                writer.AddImportsAndAnnotation(capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(capturedValue, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
             // The returned template becomes the annotation, with the original type supplied as its
             // "$type" parameter.
-            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddValue("$type", capturedValue);
+                parameters.AddReference("$type", capturedValue);
             }, default, appendNewLine, configureComment);
         }
 
@@ -87,7 +103,7 @@ namespace Converters
 
             if (!isAllowReplacement)
             {
-                writer.AddImportsAndAnnotation(capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(capturedValue, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -95,13 +111,13 @@ namespace Converters
 
             if (discriminator == "$type")
             {
-                writer.AddImportsAndAnnotation(capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(capturedValue, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
-            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddValue("$type", capturedValue);
+                parameters.AddType("$type", capturedValue);
             }, default, appendNewLine, configureComment);
         }
 
@@ -112,20 +128,19 @@ namespace Converters
         public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, string value, bool isAllowReplacement, Action<IJsonObjectWriter> parameters, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
         {
             var rendered = RenderTypeExpression(value, isAllowReplacement);
-            writer.AddImportsAndAnnotation(@namespace, rendered, parameters, default, appendNewLine, configureComment);
+            writer.AddProperty(@namespace, rendered, parameters, default, appendNewLine, configureComment);
         }
 
         /// <summary>
-        /// The item binding is first mapped to a Java array type; the Try result is ignored, so the
-        /// mapped reference is used whether or not mapping succeeded.
+        /// The item binding is first mapped to a Java array type, whose reference the sink takes.
         /// </summary>
         public void AddArrayImportsAndAnnotation(IAnnotationSink writer, string @namespace, BindingInfo value, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
         {
-            ((IArrayFactory<IGenerationContext>)_definition).TryGetJavaArrayTypeMappingFrom(value, out ArrayItemReference capturedValue);
+            _definition.GetArrayType(value, out ArrayItemReference capturedValue);
 
             if (!isAllowReplacement)
             {
-                writer.AddImportsAndAnnotation((BindingInfo)capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty((BindingInfo)capturedValue, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -135,13 +150,13 @@ namespace Converters
 
             if (discriminator == "$arrayType")
             {
-                writer.AddImportsAndAnnotation((BindingInfo)capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty((BindingInfo)capturedValue, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
-            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddValue("$arrayType", (BindingInfo)capturedValue);
+                parameters.AddReference("$arrayType", (BindingInfo)capturedValue);
             }, default, appendNewLine, configureComment);
         }
 
@@ -150,11 +165,11 @@ namespace Converters
         /// </summary>
         public void AddArrayImportsAndAnnotation(IAnnotationSink writer, string @namespace, Type value, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
         {
-            ((IArrayFactory<IGenerationContext>)_definition).TryGetJavaArrayTypeMappingFrom(value, out ArrayItemReference mapped);
+            _definition.GetArrayType(value, out ArrayItemReference mapped);
 
             if (!isAllowReplacement)
             {
-                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -162,27 +177,26 @@ namespace Converters
 
             if (discriminator == "$arrayType")
             {
-                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
-            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddValue("$arrayType", (BindingInfo)mapped);
+                parameters.AddReference("$arrayType", (BindingInfo)mapped);
             }, default, appendNewLine, configureComment);
         }
 
         /// <summary>
-        /// Key type and value binding are mapped to a Java map type; as with arrays, the Try result
-        /// is not checked.
+        /// Key type and value binding are mapped to a Java map type, as items are for arrays.
         /// </summary>
         public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, Type value, BindingInfo valueType, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
         {
-            ((IDictionaryFactory<IGenerationContext>)_definition).TryGetJavaDictionaryTypeMappingFrom(value, valueType, out DictionaryItemReference mapped);
+            _definition.GetDictType(value, valueType, out DictionaryItemReference mapped);
 
             if (!isAllowReplacement)
             {
-                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -191,13 +205,13 @@ namespace Converters
 
             if (discriminator == "$dictionaryType")
             {
-                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
-            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddValue("$dictionaryType", (BindingInfo)mapped);
+                parameters.AddReference("$dictionaryType", (BindingInfo)mapped);
             }, default, appendNewLine, configureComment);
         }
 
@@ -206,11 +220,11 @@ namespace Converters
         /// </summary>
         public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, Type value, Type valueType, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
         {
-            ((IDictionaryFactory<IGenerationContext>)_definition).TryGetJavaDictionaryTypeMappingFrom(value, valueType, out DictionaryItemReference mapped);
+            _definition.GetDictType(value, valueType, out DictionaryItemReference mapped);
 
             if (!isAllowReplacement)
             {
-                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -218,13 +232,13 @@ namespace Converters
 
             if (discriminator == "$dictionaryType")
             {
-                writer.AddImportsAndAnnotation((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
-            writer.AddImportsAndAnnotation(@namespace, discriminator, parameters =>
+            writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddValue("$dictionaryType", (BindingInfo)mapped);
+                parameters.AddReference("$dictionaryType", (BindingInfo)mapped);
             }, default, appendNewLine, configureComment);
         }
     }

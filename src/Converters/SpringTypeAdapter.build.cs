@@ -38,15 +38,15 @@ namespace Converters
             if (schema == null) return null;
 
             // 处理数组类型
-            if (schema.Kind == SchemaKind.Array && schema.ArrayDetails != null)
+            if (schema.Kind == SchemaKind.Array && schema.Array != null)
             {
-                return ResolveSchemaForArray(context, schema.ArrayDetails, out templateConfig);
+                return ResolveSchemaForArray(context, schema.Array, out templateConfig);
             }
 
             // 处理字典类型
-            if (schema.Kind == SchemaKind.Dictionary && schema.DictionaryDetails != null)
+            if (schema.Kind == SchemaKind.Dictionary && schema.Map != null)
             {
-                return ResolveDictionary(context, schema.DictionaryDetails, out templateConfig);
+                return ResolveDictionary(context, schema.Map, out templateConfig);
             }
 
             // 基本类型
@@ -65,9 +65,9 @@ namespace Converters
             }
 
             // 引用类型
-            if (!string.IsNullOrEmpty(schema.Reference) && _registry.SchemaValues.ContainsKey(schema.Reference))
+            if (!string.IsNullOrEmpty(schema.Key) && _registry.SchemaValues.ContainsKey(schema.Key))
             {
-                var reference = _registry.SchemaValues[schema.Reference];
+                var reference = _registry.SchemaValues[schema.Key];
                 templateConfig = t => t.AddReference("$type", reference);
                 return "$type";
             }
@@ -90,8 +90,8 @@ namespace Converters
             var itemsSchema = arrayDetails.ItemSchema;
 
             // 嵌套数组
-            if (itemsSchema.Kind == SchemaKind.Array && itemsSchema.ArrayDetails != null
-                && ResolveSchemaForArray(context, itemsSchema.ArrayDetails, out var nestedArrayConfig) != null && nestedArrayConfig != null)
+            if (itemsSchema.Kind == SchemaKind.Array && itemsSchema.Array != null
+                && ResolveSchemaForArray(context, itemsSchema.Array, out var nestedArrayConfig) != null && nestedArrayConfig != null)
             {
                 // The nested config is replayed into a throwaway recorder so the binding it would
                 // write can be read back and wrapped one array level deeper.
@@ -108,8 +108,8 @@ namespace Converters
             }
 
             // 字典元素
-            if (itemsSchema.Kind == SchemaKind.Dictionary && itemsSchema.DictionaryDetails != null
-                && ResolveDictionary(context, itemsSchema.DictionaryDetails, out var nestedDictConfig) != null && nestedDictConfig != null)
+            if (itemsSchema.Kind == SchemaKind.Dictionary && itemsSchema.Map != null
+                && ResolveDictionary(context, itemsSchema.Map, out var nestedDictConfig) != null && nestedDictConfig != null)
             {
                 var parameters = new TemplateParameters();
                 nestedDictConfig(parameters);
@@ -129,16 +129,16 @@ namespace Converters
                 var type = _typeResolver.ResolveType(itemsSchema);
                 if (type != null)
                 {
-                    ((IArrayFactory<IGenerationContext>)context).CreateArrayType(type, out var elementType);
+                    context.GetArrayType(type, out var elementType);
                     templateConfig = t => t.AddReference("$arrayType", elementType);
                     return "$arrayType";
                 }
             }
 
             // 引用类型元素
-            if (!string.IsNullOrEmpty(itemsSchema.Reference) && _registry.SchemaValues.ContainsKey(itemsSchema.Reference))
+            if (!string.IsNullOrEmpty(itemsSchema.Key) && _registry.SchemaValues.ContainsKey(itemsSchema.Key))
             {
-                var reference = _registry.SchemaValues[itemsSchema.Reference];
+                var reference = _registry.SchemaValues[itemsSchema.Key];
                 var arrayType = _registry.GetArrayType(context, reference);
                 templateConfig = t => t.AddReference("$arrayType", arrayType);
                 return "$arrayType";
@@ -158,7 +158,7 @@ namespace Converters
             // 没有值类型时使用 string -> object
             if (dictionaryDetails?.ValueSchema == null)
             {
-                ((IDictionaryFactory<IGenerationContext>)context).CreateDictionaryType(typeof(string), typeof(object), out var anyDict);
+                context.GetDictType(typeof(string), typeof(object), out var anyDict);
                 templateConfig = t => t.AddReference("$dictType", anyDict);
                 return "$dictType";
             }
@@ -166,8 +166,8 @@ namespace Converters
             var valueSchema = dictionaryDetails.ValueSchema;
 
             // 数组值
-            if (valueSchema.Kind == SchemaKind.Array && valueSchema.ArrayDetails != null
-                && ResolveSchemaForArray(context, valueSchema.ArrayDetails, out var arrayConfig) != null && arrayConfig != null)
+            if (valueSchema.Kind == SchemaKind.Array && valueSchema.Array != null
+                && ResolveSchemaForArray(context, valueSchema.Array, out var arrayConfig) != null && arrayConfig != null)
             {
                 var parameters = new TemplateParameters();
                 arrayConfig(parameters);
@@ -175,21 +175,21 @@ namespace Converters
                 // ArrayItemReference.
                 if (parameters.Entries.Values.FirstOrDefault() is ArrayItemReference arrayValue)
                 {
-                    ((IDictionaryFactory<IGenerationContext>)context).CreateDictionaryType(typeof(string), arrayValue, out var arrayDict);
+                    context.GetDictType(typeof(string), arrayValue, out var arrayDict);
                     templateConfig = t => t.AddReference("$dictType", arrayDict);
                     return "$dictType";
                 }
             }
 
             // 嵌套字典值
-            if (valueSchema.Kind == SchemaKind.Dictionary && valueSchema.DictionaryDetails != null
-                && ResolveDictionary(context, valueSchema.DictionaryDetails, out var nestedConfig) != null && nestedConfig != null)
+            if (valueSchema.Kind == SchemaKind.Dictionary && valueSchema.Map != null
+                && ResolveDictionary(context, valueSchema.Map, out var nestedConfig) != null && nestedConfig != null)
             {
                 var parameters = new TemplateParameters();
                 nestedConfig(parameters);
                 if (parameters.Entries.Values.FirstOrDefault() is DictionaryItemReference dictValue)
                 {
-                    ((IDictionaryFactory<IGenerationContext>)context).CreateDictionaryType(typeof(string), dictValue, out var nestedDict);
+                    context.GetDictType(typeof(string), dictValue, out var nestedDict);
                     templateConfig = t => t.AddReference("$dictType", nestedDict);
                     return "$dictType";
                 }
@@ -201,47 +201,47 @@ namespace Converters
                 var type = _typeResolver.ResolveType(valueSchema);
                 if (type != null)
                 {
-                    ((IDictionaryFactory<IGenerationContext>)context).CreateDictionaryType(typeof(string), type, out var primitiveDict);
+                    context.GetDictType(typeof(string), type, out var primitiveDict);
                     templateConfig = t => t.AddReference("$dictType", primitiveDict);
                     return "$dictType";
                 }
             }
 
             // 引用类型值
-            if (!string.IsNullOrEmpty(valueSchema.Reference) && _registry.SchemaValues.ContainsKey(valueSchema.Reference))
+            if (!string.IsNullOrEmpty(valueSchema.Key) && _registry.SchemaValues.ContainsKey(valueSchema.Key))
             {
-                var reference = _registry.SchemaValues[valueSchema.Reference];
-                ((IDictionaryFactory<IGenerationContext>)context).CreateDictionaryType(typeof(string), reference, out var referenceDict);
+                var reference = _registry.SchemaValues[valueSchema.Key];
+                context.GetDictType(typeof(string), reference, out var referenceDict);
                 templateConfig = t => t.AddReference("$dictType", referenceDict);
                 return "$dictType";
             }
 
             // 对象值
-            if (valueSchema.Kind == SchemaKind.Object && valueSchema.ObjectDetails != null)
+            if (valueSchema.Kind == SchemaKind.Object && valueSchema.Object != null)
             {
-                ((IDictionaryFactory<IGenerationContext>)context).CreateDictionaryType(typeof(string), typeof(object), out var objectDict);
+                context.GetDictType(typeof(string), typeof(object), out var objectDict);
                 templateConfig = t => t.AddReference("$dictType", objectDict);
                 return "$dictType";
             }
 
             // 按组件名查找
-            if (!string.IsNullOrEmpty(valueSchema.ReferenceId))
+            if (!string.IsNullOrEmpty(valueSchema.Name))
             {
                 // Tries the component path form first, then the bare id, so either key style in
                 // SchemaValues resolves.
-                foreach (var key in new[] { "#/components/schemas/" + valueSchema.ReferenceId, valueSchema.ReferenceId })
+                foreach (var key in new[] { "#/components/schemas/" + valueSchema.Name, valueSchema.Name })
                 {
                     if (_registry.SchemaValues.ContainsKey(key))
                     {
                         var reference = _registry.SchemaValues[key];
-                        ((IDictionaryFactory<IGenerationContext>)context).CreateDictionaryType(typeof(string), reference, out var schemaDict);
+                        context.GetDictType(typeof(string), reference, out var schemaDict);
                         templateConfig = t => t.AddReference("$dictType", schemaDict);
                         return "$dictType";
                     }
                 }
             }
 
-            ((IDictionaryFactory<IGenerationContext>)context).CreateDictionaryType(typeof(string), typeof(object), out var fallbackDict);
+            context.GetDictType(typeof(string), typeof(object), out var fallbackDict);
             templateConfig = t => t.AddReference("$dictType", fallbackDict);
             return "$dictType";
         }

@@ -50,6 +50,17 @@ namespace Converters
             return "Object";
         }
 
+        /// <summary>
+        /// Java maps string formats to their own types (date, date-time, uuid).
+        /// </summary>
+        public bool DisableFormatMapping => false;
+
+        /// <summary>
+        /// Java has no replacement templates for type expressions, so every value is written as it
+        /// is.
+        /// </summary>
+        public string RenderValue(string value, bool allowReplacement, bool isCompound) => value;
+
         public string FileExtension() => ".java";
 
         public string UnionTypesName() => "UnionTypes";

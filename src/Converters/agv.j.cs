@@ -113,7 +113,7 @@ namespace Converters
                 }
 
                 // @Min
-                if (context.GetConstraints().Minimum() is { } min)
+                if (context.GetConstraints().MinimumValue() is { } min)
                 {
                     // Bounds outside the long range are skipped.
                     if (min is >= long.MinValue and <= long.MaxValue)
@@ -128,7 +128,7 @@ namespace Converters
                 }
 
                 // @Max
-                if (context.GetConstraints().Maximum() is { } max)
+                if (context.GetConstraints().MaximumValue() is { } max)
                 {
                     if (max is >= long.MinValue and <= long.MaxValue)
                     {

@@ -64,6 +64,7 @@ internal class PropertyDefinition
 
     public void DefaultValue(object? value) => _defaultValue = value;
     public object? DefaultValue() => _defaultValue;
+    public bool HasDefault => _defaultValue != null;
 
     public void ExampleValue(object? value) => _exampleValue = value;
 
@@ -74,6 +75,7 @@ internal class PropertyDefinition
     public string? Format() => _format;
 
     public void Pattern(string? value) => _pattern = value;
+    public string? Pattern() => _pattern;
 
     public void OverlayBaseType(string? value) => _overlayBaseType = value;
 
@@ -87,11 +89,15 @@ internal class PropertyDefinition
     public string? ValueType() => _valueType;
 
     public void MinLength(int? value) => _minLength = value;
+    public int? MinLength() => _minLength;
     public void MaxLength(int? value) => _maxLength = value;
+    public int? MaxLength() => _maxLength;
     public void MinItems(int? value) => _minItems = value;
     public void MaxItems(int? value) => _maxItems = value;
     public void MinimumValue(decimal? value) => _minimumValue = value;
+    public decimal? MinimumValue() => _minimumValue;
     public void MaximumValue(decimal? value) => _maximumValue = value;
+    public decimal? MaximumValue() => _maximumValue;
     public void ExclusiveMinimum(bool? value) => _exclusiveMinimum = value;
     public void ExclusiveMaximum(bool? value) => _exclusiveMaximum = value;
 }

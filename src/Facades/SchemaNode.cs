@@ -36,6 +36,15 @@ internal class SchemaNode
 
     public SchemaTypeDescriptor? Descriptor { get; set; }
 
+    /// <summary>
+    /// An object node with no properties and no allOf bases stands for any JSON object, so it gets
+    /// no model class of its own.
+    /// </summary>
+    public bool IsFreeForm()
+    {
+        return Kind == SchemaKind.Object && (Object == null || Object.Properties.Count == 0) && Composition == null;
+    }
+
     public void ParentTypeName(string? value)
     {
         _parentTypeName = value;

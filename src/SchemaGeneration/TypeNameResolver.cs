@@ -8,7 +8,7 @@ namespace SchemaGeneration
     /// <summary>
     /// Name helpers shared by the registrars.
     /// </summary>
-    internal class TypeNameResolver : ITypeNameResolver
+    internal class TypeNameResolver : ITypeNameResolver, Converters.IOperationNamer
     {
         public string CapitalizeFirstLetter(string text)
         {

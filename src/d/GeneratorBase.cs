@@ -1,11 +1,15 @@
+using App.Descriptors;
 using Builders;
 using CodeGen;
+using Converters;
+using Facades;
 
 namespace d;
 
 /// <summary>
-/// The document of one run: it collects the classes that the generators add, in the order they
-/// add them.
+/// The document of one run: it collects the classes, model classes and enums that the generators
+/// and converters add, in the order they add them. The registries are the document's own
+/// interfaces, so a context that is not a document (a template processor) does not take types.
 /// </summary>
 internal abstract class GeneratorBase<T>
 {
@@ -29,12 +33,68 @@ internal abstract class GeneratorBase<T>
     /// </summary>
     public ClassFile AddClass(string className, Action<ClassFile> configure)
     {
-        var settings = new OutputSettings { Name = className, OutputPath = string.Empty, FileName = className };
-        var file = new ClassFile(settings);
+        var file = new ClassFile(Register(className));
         configure(file);
-        _settings.Add(settings);
         _classes.Add(file);
         return file;
+    }
+
+    /// <summary>
+    /// Adds a model class written in the package root; configure writes its members.
+    /// </summary>
+    public void AddType(string typeName, Action<EnumDefinition> configure, out ModelDefinition model)
+    {
+        var context = new BuilderContext();
+        model = new ModelDefinition(Register(typeName), context);
+        configure(new StructBuilder(context));
+        _contexts.Add(context);
+        _classes.Add(model);
+    }
+
+    /// <summary>
+    /// Adds an enum named after the CLR enum type, written with its constants.
+    /// </summary>
+    public void AddEnum(Type enumType, Action<EnumTypeDefinition> configure, out EnumOutput output)
+    {
+        var context = new BuilderContext();
+        output = new EnumOutput(Register(enumType.Name), enumType);
+        configure(new ModuleBuilder(context));
+        _contexts.Add(context);
+        _classes.Add(output);
+    }
+
+    /// <summary>
+    /// Classes made from CLR types are the CodeGeneration renderers' job, which the document does
+    /// not run yet.
+    /// </summary>
+    public void AddClass(Type classType, Action<ClassDefinition> configure, out ClassOutput output)
+    {
+        throw new NotSupportedException($"Classes made from CLR types ({classType.Name}) are not written yet.");
+    }
+
+    /// <summary>
+    /// Adds a file of type templates; its settings go with the document's outputs.
+    /// </summary>
+    public void AddFile(string fileName, Action<FileDefinition> configure, out FileOutput output)
+    {
+        configure(new PackageConfigurer(Register(fileName)));
+        output = new FileOutput();
+    }
+
+    /// <summary>
+    /// Generic component families are never detected (OpenApiSettings.GetGenericComponents), so
+    /// no generic class is written.
+    /// </summary>
+    public void AddGenericType(string typeName, Action<IEnumBuilder> configure, out ComponentReference reference)
+    {
+        throw new NotSupportedException($"Generic component types ({typeName}) are not written.");
+    }
+
+    private OutputSettings Register(string name)
+    {
+        var settings = new OutputSettings { Name = name, OutputPath = string.Empty, FileName = name };
+        _settings.Add(settings);
+        return settings;
     }
 
     protected abstract T CreateInstance(List<BuilderContext> contexts, List<OutputSettings> settings, string name);

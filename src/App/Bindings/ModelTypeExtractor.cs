@@ -20,9 +20,9 @@ namespace App.Bindings
         private IGeneratorOptions generatorOptions;
         private readonly Dictionary<string, (string TypeName, FileOutput TypeDefinition)> resolvedTypes;
         private readonly Dictionary<string, ConvertedValue> resolvedReferences;
-        private readonly ValueTypeResolver valueTypeResolver;
+        private readonly Converters.TypeTemplateBuilder valueTypeResolver;
 
-        public ModelTypeExtractor(ConversionContext context, ValueTypeResolver valueTypeResolver, EmitOptions emitOptions, IGeneratorOptions generatorOptions)
+        public ModelTypeExtractor(ConversionContext context, Converters.TypeTemplateBuilder valueTypeResolver, EmitOptions emitOptions, IGeneratorOptions generatorOptions)
         {
             this.context = context;
             this.emitOptions = emitOptions;
@@ -59,10 +59,10 @@ namespace App.Bindings
                 // emitOptions.FileName, and all of them share the returned output.
                 this.generatorOptions.AddFile(
                     definition,
-                    this.emitOptions.FileName,
+                    this.emitOptions.DictionaryTypesName(),
                     null,
                     angularOptions,
-                    file => file.Register(options =>
+                    file => file.Configure(options =>
                     {
                         foreach (SchemaNode selectedType in selectedTypes)
                             this.WriteDictionaryType(definition, options, selectedType);
@@ -99,31 +99,31 @@ namespace App.Bindings
             // skipped.
             return types
                 .Where(t => t.Kind == SchemaKind.Union)
-                .Where(t => t.Composition?.Variants != null)
-                .SelectMany(t => t.Composition.Variants)
+                .Where(t => t.Union?.Members != null)
+                .SelectMany(t => t.Union.Members)
                 .Any(variant => variant?.Key == schema.Key);
         }
 
         private void WriteDictionaryType(IGenerationContext definition, IModuleOptions options, SchemaNode schema)
         {
             string typeName = this.ToTypeName(schema.Name);
-            string valueType = this.valueTypeResolver.Resolve(definition, schema, out Action<IJsonObjectWriter> writeValue);
+            string valueType = this.valueTypeResolver.ResolveTypeFor(definition, schema, out Action<IJsonObjectWriter> writeValue);
             if (valueType != null && writeValue != null)
             {
-                string template = this.emitOptions.Format(typeName, valueType);
+                string template = this.emitOptions.RenderAlias(typeName, valueType);
                 options.AddTemplate(template, writeValue);
                 return;
             }
 
             // Fall back to a free-form record type
-            definition.MakeDictionaryType(typeof(string), typeof(object), out DictionaryItemReference dictionaryValue);
-            string fallbackTemplate = this.emitOptions.Format(typeName, "$dictType");
-            options.AddTemplate(fallbackTemplate, writer => writer.AddType("$dictType", dictionaryValue));
+            definition.GetDictType(typeof(string), typeof(object), out DictionaryItemReference dictionaryValue);
+            string fallbackTemplate = this.emitOptions.RenderAlias(typeName, "$dictType");
+            options.AddTemplate(fallbackTemplate, writer => writer.AddReference("$dictType", dictionaryValue));
         }
 
         private void ExtractStandaloneType(IGenerationContext definition, SchemaNode schema)
         {
-            string typeName = this.valueTypeResolver.Resolve(definition, schema, out Action<IJsonObjectWriter> writer);
+            string typeName = this.valueTypeResolver.ResolveTypeFor(definition, schema, out Action<IJsonObjectWriter> writer);
             // A standalone type whose value type cannot be resolved is left unregistered.
             if (typeName != null && writer != null)
             {
@@ -135,10 +135,10 @@ namespace App.Bindings
 
         private bool HasPrimitiveValueType(SchemaNode schema)
         {
-            if (schema.ValueSchema == null)
+            if (schema.Map?.ValueSchema == null)
                 return false;
 
-            string valueTypeName = schema.ValueSchema.TypeName;
+            string valueTypeName = schema.Map.ValueSchema.Name;
             return this.IsPrimitiveTypeName(valueTypeName);
         }
 

@@ -1,5 +1,6 @@
 using App.Descriptors;
 using Converters;
+using SchemaGeneration;
 using SimpleServiceProvider;
 
 namespace App.Bindings
@@ -11,12 +12,12 @@ namespace App.Bindings
     {
         public static void RegisterServices(ServiceProvider service)
         {
-            service.Add<IOperationNamer, OperationNamer>();
-            service.Add<IHttpMethodMapper, HttpMethodMapper>();
+            service.Add<IOperationNamer, TypeNameResolver>();
+            service.Add<IHttpMethodMapper, IdentifierQuoter>();
             service.Add<IdentifierDeduplicator>();
             service.Add<UniqueNameRegistry>();
             service.Add<OperationNameResolver>();
-            service.Add<PathSanitizer>();
+            service.Add<PathNormalizer>();
             // JavaTypeRenderer serves as EmitOptions, which SchemaTypeWriter queries for
             // replacement templates.
             service.Add<EmitOptions, JavaTypeRenderer>();

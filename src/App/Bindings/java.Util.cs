@@ -3,12 +3,13 @@ namespace App.Bindings
     using System.Collections.Generic;
     using System.Linq;
     using System;
+    using SchemaGeneration;
 
     internal class IdentifierDeduplicator
     {
-        private readonly NameSanitizer sanitizer;
+        private readonly INamingService sanitizer;
 
-        public IdentifierDeduplicator(NameSanitizer sanitizer)
+        public IdentifierDeduplicator(INamingService sanitizer)
         {
             this.sanitizer = sanitizer ?? throw new ArgumentNullException("sanitizer");
         }
@@ -28,7 +29,7 @@ namespace App.Bindings
 
             foreach (var item in names)
             {
-                var cleanName = this.sanitizer.Sanitize(item);
+                var cleanName = this.sanitizer.ToVariableName(item);
                 var finalName = cleanName;
                 var suffix = 2;
 
@@ -58,7 +59,7 @@ namespace App.Bindings
 
             foreach (var item in names)
             {
-                var cleanName = this.sanitizer.Sanitize(item);
+                var cleanName = this.sanitizer.ToVariableName(item);
                 // Stops at the first clash; an empty input returns false.
                 if (!hashSet.Add(cleanName))
                 {
@@ -81,7 +82,7 @@ namespace App.Bindings
             // We return a structured list of the groups that ACTUALLY collided,
             // preserving the original names.
             return names
-                .GroupBy(name => this.sanitizer.Sanitize(name), StringComparer.OrdinalIgnoreCase)
+                .GroupBy(name => this.sanitizer.ToVariableName(name), StringComparer.OrdinalIgnoreCase)
                 .Where(group => group.Count() > 1)
                 .Select(group => (CleanName: group.Key, OriginalNames: group.ToList()));
         }

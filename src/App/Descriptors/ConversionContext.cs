@@ -19,6 +19,17 @@ namespace App.Descriptors
         public bool IsResolved { get; set; }
 
         /// <summary>
+        /// Takes a shared file the model classes are written with, into the first of the three
+        /// output slots still empty; a fourth file is not kept.
+        /// </summary>
+        public void RegisterOutput(FileOutput output)
+        {
+            if (PrimaryOutput == null) PrimaryOutput = output;
+            else if (SecondaryOutput == null) SecondaryOutput = output;
+            else if (TertiaryOutput == null) TertiaryOutput = output;
+        }
+
+        /// <summary>
         /// Returns one MemberResolution per schema node, creating it on first request, so repeated
         /// lookups for the same node share the same object.
         /// </summary>

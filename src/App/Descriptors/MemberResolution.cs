@@ -14,5 +14,35 @@ namespace App.Descriptors
         /// The type the node was bound to, once the model classes are written.
         /// </summary>
         public BindingInfo? Binding { get; set; }
+
+        /// <summary>
+        /// The model class builder of the node, when it is a model class.
+        /// </summary>
+        public EnumDefinition? Definition { get; set; }
+
+        /// <summary>
+        /// The type name of a node written into a shared file, the file, and the type template of
+        /// a node written as a template.
+        /// </summary>
+        public string? Label { get; private set; }
+
+        public FileOutput? Output { get; private set; }
+
+        public ConvertedValue? Scope { get; private set; }
+
+        public void Assign(string label)
+        {
+            Label = label;
+        }
+
+        public void Assign(FileOutput output)
+        {
+            Output = output;
+        }
+
+        public void Assign(ConvertedValue scope)
+        {
+            Scope = scope;
+        }
     }
 }

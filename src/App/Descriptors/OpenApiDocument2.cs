@@ -11,6 +11,15 @@ namespace App.Descriptors
     internal class OpenApiDocument2
     {
         /// <summary>
+        /// Detecting the families among the models is off (OpenApiSettings.GetGenericComponents),
+        /// so this is not reached.
+        /// </summary>
+        public IEnumerable<ComponentDefinition> FindComponents(Dictionary<string, SchemaNode> models)
+        {
+            throw new NotSupportedException("Generic component families are not detected.");
+        }
+
+        /// <summary>
         /// The family that the schema is a concrete member of, or null.
         /// </summary>
         public ComponentDefinition? FindComponent(SchemaNode schema, List<ComponentDefinition> components)
@@ -29,6 +38,23 @@ namespace App.Descriptors
             public string PropertyName { get; set; } = "";
 
             public List<SchemaNode> Schemas { get; } = new();
+
+            /// <summary>
+            /// Whether the family's type parameter types its property; otherwise the property is
+            /// written as an untyped member.
+            /// </summary>
+            public bool TypesProperty { get; set; }
+
+            /// <summary>
+            /// The key of the type a concrete schema gives the family's property: the type argument
+            /// of its closing.
+            /// </summary>
+            public string? ArgumentKey(SchemaNode schema)
+            {
+                return schema.Object != null && schema.Object.Properties.TryGetValue(PropertyName, out var property)
+                    ? property.TypeSchema?.Key
+                    : null;
+            }
         }
     }
 }

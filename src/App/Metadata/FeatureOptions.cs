@@ -5,4 +5,9 @@ namespace App.Metadata;
 /// </summary>
 internal interface FeatureOptions
 {
+    /// <summary>
+    /// Whether a class can extend more than one class; a model with several allOf bases then
+    /// inherits from all of them.
+    /// </summary>
+    bool EnableMultipleInheritance { get; }
 }

@@ -1,8 +1,15 @@
+using App.Descriptors;
+using CodeGen;
+
 namespace App.Schemas;
 
 /// <summary>
-/// Writes array and enum references into the document.
+/// Writes generic component types into the document.
 /// </summary>
-internal interface IArrayWriter<T>
+internal interface IArrayWriter<out T>
 {
+    /// <summary>
+    /// Adds the generic class of a component family; reference is the handle its closings use.
+    /// </summary>
+    void AddGenericType(string typeName, Action<IEnumBuilder> configure, out ComponentReference reference);
 }

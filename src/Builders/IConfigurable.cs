@@ -1,0 +1,8 @@
+namespace Builders;
+
+/// <summary>
+/// A builder that takes configuration.
+/// </summary>
+internal interface IConfigurable<T>
+{
+}

@@ -1,0 +1,8 @@
+namespace Builders;
+
+/// <summary>
+/// A builder that takes documentation.
+/// </summary>
+internal interface IDocumented<T>
+{
+}

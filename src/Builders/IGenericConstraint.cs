@@ -1,0 +1,8 @@
+namespace Builders;
+
+/// <summary>
+/// A generic builder that takes constraints on its type parameters.
+/// </summary>
+internal interface IGenericConstraint<TBuilder, TValue>
+{
+}

@@ -1,0 +1,8 @@
+namespace Builders;
+
+/// <summary>
+/// The fluent interface a generic builder returns from its calls.
+/// </summary>
+internal interface IGenericTypeBuilder<TBuilder, TValue>
+{
+}

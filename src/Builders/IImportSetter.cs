@@ -1,0 +1,8 @@
+namespace Builders;
+
+/// <summary>
+/// A builder that takes imports.
+/// </summary>
+internal interface IImportSetter<T>
+{
+}

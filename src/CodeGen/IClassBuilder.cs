@@ -1,0 +1,8 @@
+namespace CodeGen;
+
+/// <summary>
+/// A class being defined in the document.
+/// </summary>
+internal interface IClassBuilder
+{
+}

@@ -1,0 +1,8 @@
+namespace CodeGen;
+
+/// <summary>
+/// A builder that builds fields.
+/// </summary>
+internal interface IFieldBuilder<T>
+{
+}

@@ -1,0 +1,8 @@
+namespace CodeGen;
+
+/// <summary>
+/// An interface being defined in the document.
+/// </summary>
+internal interface IInterfaceBuilder
+{
+}

@@ -1,0 +1,8 @@
+namespace CodeGen;
+
+/// <summary>
+/// A project being defined in the document.
+/// </summary>
+internal interface IProjectBuilder
+{
+}

@@ -1,0 +1,8 @@
+namespace CodeGen;
+
+/// <summary>
+/// A property being defined in the document.
+/// </summary>
+internal interface IPropertyBuilder
+{
+}

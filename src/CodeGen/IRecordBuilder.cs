@@ -1,0 +1,8 @@
+namespace CodeGen;
+
+/// <summary>
+/// A record being defined in the document.
+/// </summary>
+internal interface IRecordBuilder
+{
+}

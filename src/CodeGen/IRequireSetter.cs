@@ -1,0 +1,8 @@
+namespace CodeGen;
+
+/// <summary>
+/// A builder that takes required members.
+/// </summary>
+internal interface IRequireSetter<T>
+{
+}

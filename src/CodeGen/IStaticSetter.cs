@@ -1,0 +1,8 @@
+namespace CodeGen;
+
+/// <summary>
+/// A builder that takes static members.
+/// </summary>
+internal interface IStaticSetter<T>
+{
+}

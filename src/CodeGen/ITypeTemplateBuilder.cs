@@ -1,0 +1,8 @@
+namespace CodeGen;
+
+/// <summary>
+/// Holds a type template until it is built.
+/// </summary>
+internal interface ITypeTemplateBuilder
+{
+}

@@ -1,0 +1,8 @@
+namespace CodeGen;
+
+/// <summary>
+/// A builder that takes a visibility.
+/// </summary>
+internal interface IVisibilitySetter<T>
+{
+}

@@ -1,0 +1,9 @@
+namespace Converters
+{
+    /// <summary>
+    /// Writes a property with the Java annotations its schema asks for.
+    /// </summary>
+    internal interface IAnnotationWriter
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Converters
+{
+    /// <summary>
+    /// The naming rules of the model classes.
+    /// </summary>
+    internal interface IDiagnostics
+    {
+        /// <summary>
+        /// The class name of a schema, e.g. "pet_status" gives "PetStatus".
+        /// </summary>
+        string ToTypeName(string name);
+    }
+}

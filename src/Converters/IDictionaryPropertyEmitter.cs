@@ -1,0 +1,9 @@
+namespace Converters
+{
+    /// <summary>
+    /// Writes dictionary-valued properties.
+    /// </summary>
+    internal interface IDictionaryPropertyEmitter
+    {
+    }
+}

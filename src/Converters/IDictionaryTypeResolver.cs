@@ -1,0 +1,9 @@
+namespace Converters
+{
+    /// <summary>
+    /// Looks up the dictionary types a run extracted.
+    /// </summary>
+    internal interface IDictionaryTypeResolver
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Converters
+{
+    /// <summary>
+    /// Fills the model classes the document holds.
+    /// </summary>
+    internal interface IEntryProcessor
+    {
+        void ProcessEntries();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Converters
+{
+    /// <summary>
+    /// Writes expandable properties.
+    /// </summary>
+    internal interface IExpandablePropertyEmitter
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Converters
+{
+    /// <summary>
+    /// Quotes names that are not plain identifiers.
+    /// </summary>
+    internal interface IHttpMethodMapper
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Converters
+{
+    /// <summary>
+    /// Turns names into PascalCase.
+    /// </summary>
+    internal interface IOperationNamer
+    {
+        string ToPascalCase(string name);
+    }
+}

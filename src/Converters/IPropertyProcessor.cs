@@ -1,0 +1,15 @@
+using App.Descriptors;
+using Builders;
+using Facades;
+using SchemaGeneration;
+
+namespace Converters
+{
+    /// <summary>
+    /// Defines the generic class of a component family.
+    /// </summary>
+    internal interface IPropertyProcessor
+    {
+        void ResolveProperty(IGenerationContext definition, SchemaNode property, OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase apiDocumentGenerator);
+    }
+}

@@ -1,0 +1,12 @@
+using Facades;
+
+namespace Converters
+{
+    /// <summary>
+    /// Writes the members of one model class from its schema.
+    /// </summary>
+    internal interface ISchemaEnricher
+    {
+        void Enrich(EnumDefinition definition, SchemaNode schema);
+    }
+}

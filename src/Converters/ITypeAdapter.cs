@@ -1,0 +1,9 @@
+namespace Converters
+{
+    /// <summary>
+    /// Resolves the type template of a schema.
+    /// </summary>
+    internal interface ITypeAdapter
+    {
+    }
+}

@@ -1,0 +1,17 @@
+namespace Converters
+{
+    /// <summary>
+    /// Tells what a reference key names.
+    /// </summary>
+    internal static class ReferenceNameHelper
+    {
+        /// <summary>
+        /// Whether the key is that of a built-in primitive node ("string", "integer", "number",
+        /// "boolean" or "Date") rather than of a schema.
+        /// </summary>
+        public static bool IsPrimitiveReference(string key)
+        {
+            return key is "string" or "integer" or "number" or "boolean" or "Date";
+        }
+    }
+}
