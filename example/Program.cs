@@ -1,6 +1,6 @@
 using EvteNia.Java.OpenApi.Spring;
 
-// Generates the Spring clients of petstore.yaml into the folder given as the first argument
+// Generates the model classes and Spring clients of petstore.yaml into the folder given as the first argument
 // (default: ./generated) and prints each file written.
 var spec = Path.Combine(AppContext.BaseDirectory, "petstore.yaml");
 var destination = args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "generated");

@@ -6,4 +6,9 @@ namespace CodeGen;
 internal interface ITypeImportResolver
 {
     List<string> GetImports(IEnumerable<Type> types);
+
+    /// <summary>
+    /// The imports that generated Java text uses, found by its usage markers.
+    /// </summary>
+    List<string> GetImports(string javaType);
 }

@@ -16,6 +16,10 @@ internal class ImportResolver : ITypeImportResolver {
             {
                 importSet.Add("import java.time.LocalDateTime;");
             }
+            else if (type == typeof(DateOnly) || type == typeof(DateOnly?))
+            {
+                importSet.Add("import java.time.LocalDate;");
+            }
             else if (type == typeof(Guid) || type == typeof(Guid?))
             {
                 importSet.Add("import java.util.UUID;");

@@ -1,6 +1,7 @@
 using System.Text;
 using App.Metadata;
 using Facades;
+using SchemaGeneration;
 
 namespace CodeGen;
 
@@ -176,7 +177,8 @@ internal class JavaSourceRenderer : ICodeRenderer {
         for (int i = 0; i < enumDeclaration.Values.Count; i++)
         {
             var value = enumDeclaration.Values[i];
-            var processedName = _namingConvention.InferParamType(value.Name);
+            // A value that is not an identifier is made one first, e.g. "in-stock" gives IN_STOCK.
+            var processedName = _namingConvention.InferParamType(StringHelper.Sanitize(value.Name, "_"));
             var originalName = processedName;
             var suffix = 2;
 
@@ -188,6 +190,13 @@ internal class JavaSourceRenderer : ICodeRenderer {
             }
 
             sb.Append("    ");
+
+            // Jackson reads and writes a constant by its name, so a constant named otherwise than
+            // its value keeps the value, e.g. @JsonProperty("available") AVAILABLE.
+            if (!isIntEnum && processedName != value.Name)
+            {
+                sb.Append($"@JsonProperty(\"{value.Name.Replace("\\", "\\\\").Replace("\"", "\\\"")}\") ");
+            }
 
             if (isIntEnum && value.IntegerValue != null)
             {

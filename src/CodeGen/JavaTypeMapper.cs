@@ -21,6 +21,7 @@ internal class JavaTypeMapper : IClassMapper
             { typeof(double), "Double" },
             { typeof(float), "Float" },
             { typeof(DateTime), "LocalDateTime" },
+            { typeof(DateOnly), "LocalDate" },
             { typeof(decimal), "BigDecimal" },
             { typeof(Guid), "UUID" }
         };

@@ -5,5 +5,6 @@ namespace Converters
     /// </summary>
     internal interface IAnnotationWriter
     {
+        void ApplyAnnotations(IPropertyContext context, IAnnotationSink sink);
     }
 }

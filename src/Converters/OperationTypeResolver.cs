@@ -6,24 +6,21 @@ using Facades;
 namespace Converters
 {
     /// <summary>
-    /// The Java types of an operation's parameters, request body and response, as type templates
-    /// the client generators bind to their placeholders. Primitives become CLR types, arrays and
-    /// dictionaries the document's List and Map types, component schemas their model class: the
-    /// bound model type once the model classes are written, else the class name.
+    /// The Java types of model fields and of an operation's parameters, request body and response,
+    /// the latter as type templates the client generators bind to their placeholders. Primitives
+    /// become CLR types, arrays and dictionaries the document's List and Map types, schemas with a
+    /// model class or enum that class or enum; an enum without one is its base type, and anything
+    /// else (a union, a free-form object) is Object.
     /// </summary>
     internal class OperationTypeResolver : IMemberResolver, IUnionMemberConverter
     {
-        private const string ComponentPrefix = "#/components/schemas/";
-
         private readonly ConversionContext _context;
         private readonly TypeResolver _typeResolver;
-        private readonly INameSanitizer _nameSanitizer;
 
-        public OperationTypeResolver(ConversionContext context, TypeResolver typeResolver, INameSanitizer nameSanitizer)
+        public OperationTypeResolver(ConversionContext context, TypeResolver typeResolver)
         {
             _context = context;
             _typeResolver = typeResolver;
-            _nameSanitizer = nameSanitizer;
         }
 
         public MemberResolution Resolve(SchemaNode schema)
@@ -42,23 +39,39 @@ namespace Converters
         }
 
         /// <summary>
-        /// The type of a parameter, body or response. A primitive keeps the format its definition
-        /// carries, e.g. "integer" with "int64" gives Long.
+        /// The type of a parameter, body or response, as a type template.
         /// </summary>
         public ConvertedValue ConvertProperty(PropertyDefinition property)
         {
-            var schema = property.TypeSchema;
-            if (schema != null && schema.Kind != SchemaKind.Primitive)
-            {
-                return ToTemplate(ResolveNode(schema));
-            }
-
-            var typeName = property.TypeName();
-            return ToTemplate(_typeResolver.Resolve(typeName != null && typeName.StartsWith("#/") ? null : typeName, property.Format()));
+            return ToTemplate(ResolveProperty(property));
         }
 
         /// <summary>
-        /// A CLR type, a binding or a converted value for the node.
+        /// The type of a property: a CLR type or a binding. A primitive keeps the format its
+        /// definition carries, e.g. "integer" with "int64" gives Long; an array property is a List
+        /// of its items.
+        /// </summary>
+        public object ResolveProperty(PropertyDefinition property)
+        {
+            if (property.IsArray())
+            {
+                return new ArrayItemReference(property.ItemSchema != null
+                    ? ResolveNode(property.ItemSchema)
+                    : _typeResolver.Resolve(property.ArrayItemType(), null));
+            }
+
+            var schema = property.TypeSchema;
+            if (schema != null && schema.Kind != SchemaKind.Primitive)
+            {
+                return ResolveNode(schema);
+            }
+
+            var typeName = property.TypeName();
+            return _typeResolver.Resolve(typeName != null && typeName.StartsWith("#/") ? null : typeName, property.Format());
+        }
+
+        /// <summary>
+        /// A CLR type or a binding for the node.
         /// </summary>
         private object ResolveNode(SchemaNode schema)
         {
@@ -74,19 +87,12 @@ namespace Converters
                     return new DictionaryItemReference(typeof(string), value != null ? ResolveNode(value) : typeof(object));
             }
 
-            if (schema.Key.StartsWith(ComponentPrefix))
+            if (_context.SchemaValues.TryGetValue(schema.Key, out var binding))
             {
-                if (_context.SchemaValues.TryGetValue(schema.Key, out var binding))
-                {
-                    return binding;
-                }
-
-                var named = new ConvertedValue();
-                named.AddTemplate(_nameSanitizer.NodeModelName(schema.Name), _ => { });
-                return named;
+                return binding;
             }
 
-            // An inline enum is its base type; other inline schemas have no class of their own.
+            // An enum with no Java enum of its own is its base type.
             return schema.Kind == SchemaKind.Enum && schema.EnumDetails?.BaseClass != null
                 ? ResolveNode(schema.EnumDetails.BaseClass)
                 : typeof(object);

@@ -5,7 +5,7 @@ namespace Converters
 {
     /// <summary>
     /// Maps OpenAPI primitives to CLR types; the engine writes those as Java types (Integer, Long,
-    /// Double, Boolean, String, LocalDateTime, UUID, Object).
+    /// Double, Boolean, String, LocalDate, LocalDateTime, UUID, Object).
     /// </summary>
     internal class TypeResolver
     {
@@ -25,7 +25,7 @@ namespace Converters
                 case "boolean":
                     return typeof(bool);
                 case "string":
-                    return format == "date" || format == "date-time" ? typeof(DateTime) : format == "uuid" ? typeof(Guid) : typeof(string);
+                    return format == "date" ? typeof(DateOnly) : format == "date-time" ? typeof(DateTime) : format == "uuid" ? typeof(Guid) : typeof(string);
                 case "Date":
                     return typeof(DateTime);
                 default:

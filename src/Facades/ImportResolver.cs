@@ -49,7 +49,10 @@ internal class ImportResolver
 		{ "@Size(", "import jakarta.validation.constraints.Size;" },
 		{ "@Email", "import jakarta.validation.constraints.Email;" },
 		{ "@Pattern(", "import jakarta.validation.constraints.Pattern;" },
-		{ "@JsonProperty(", "import com.fasterxml.jackson.annotation.JsonProperty;" }
+		{ "@JsonProperty(", "import com.fasterxml.jackson.annotation.JsonProperty;" },
+		{ "@Data", "import lombok.Data;" },
+		{ "@NoArgsConstructor", "import lombok.NoArgsConstructor;" },
+		{ "@AllArgsConstructor", "import lombok.AllArgsConstructor;" }
 	};
 
 	/// <summary>

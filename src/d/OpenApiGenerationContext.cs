@@ -1,4 +1,6 @@
+using App.Bindings;
 using App.Descriptors;
+using App.Metadata;
 using App.Options;
 using App.Setup;
 using Builders;
@@ -18,6 +20,7 @@ internal class OpenApiGenerationContext
 {
     private ApiModel? _model;
     private SpringOptions? _options;
+    private OpenApiSettings? _settings;
 
     /// <summary>
     /// Loads the source (a URL, a file path or the document's text) with strict validation and the
@@ -31,15 +34,16 @@ internal class OpenApiGenerationContext
         filters.SetHeaderFilter(settings.HeaderFilter);
         _model = OpenApiLoader.LoadFromSource(source, filters);
         _options = options;
+        _settings = settings;
     }
 
     /// <summary>
-    /// Makes the run's document and adds one client class per tag to it, built with the caller's
-    /// options.
+    /// Makes the run's document and adds to it a model class per object schema, a Java enum per
+    /// string enum schema, then one client class per tag, all built with the caller's options.
     /// </summary>
     public ApiDocument BuildModel()
     {
-        if (_model == null || _options == null)
+        if (_model == null || _options == null || _settings == null)
             throw new InvalidOperationException("InitializeFromOpenApi must run before BuildModel.");
 
         var document = GeneratorFactory.CreateGenerator();
@@ -56,10 +60,51 @@ internal class OpenApiGenerationContext
         services.Add<IResponseConverter, CollectionResponseConverter>();
         services.Add<IArrayDictionaryConverter, ArrayDictionaryConverter>();
         services.Add<ApiOperationFactory>();
+        RegisterModelServices(services, _settings);
+
+        // The model step: class shells bound to their schema keys (SchemaExtractor), the enums,
+        // then the members of every class (OperationEnricher), so the fields and the clients below
+        // find each type bound.
+        var context = services.Get<ConversionContext>();
+        context.Schemas.AddRange(_model.Schemas);
+        services.Get<ISchemaExtractor>().Extract(document, _model.Schemas);
+        services.Get<EnumSchemaExtractor>().Extract(document, _model.Schemas);
+        services.Get<IEntryProcessor>().ProcessEntries();
 
         var factory = services.Get<ApiOperationFactory>();
         var operations = _model.Operations.Select(factory.Create).ToList();
         services.Get<IClientGenerator>().GenerateClientGroups(document, operations, _options, services.Get<TemplateReferenceProcessor>());
         return document;
+    }
+
+    /// <summary>
+    /// The converters of the model step and the services they take.
+    /// </summary>
+    private void RegisterModelServices(ServiceProvider services, OpenApiSettings settings)
+    {
+        ServiceRegistrar.RegisterServices(services);
+        services.Add(settings);
+        services.Add<ClientOptionsBase>(_options!);
+        services.Add(services.Get<ConversionContext>().TypeGraph);
+        services.Add<FeatureOptions, FeatureFlags>();
+        services.Add<SchemaNameConverter>();
+        services.Add<IDiagnostics>(provider => provider.Get<SchemaNameConverter>());
+        services.Add<ISchemaExtractor, SchemaExtractor>();
+        services.Add<IComponentProcessor, ComponentSchemaResolver>();
+        services.Add<IPropertyProcessor, PropertySchemaResolver>();
+        services.Add<EnumSchemaExtractor>();
+        services.Add<IEntryProcessor, OperationEnricher>();
+        services.Add<ISchemaEnricher, SchemaEnricher>();
+        services.Add<IItemCollector, SchemaExtractor2>();
+        services.Add<IConflictChecker, ConflictDetector>();
+        services.Add<IPropertyMerger, PropertyMerger>();
+        services.Add<IPropertyGuard>(provider =>
+        {
+            var names = provider.Get<SchemaNameConverter>();
+            return new PropertyTypeEmitter(names.ToPascalCase, names.ToDeletedName, names.HasSchemaReference, names.ToTypeName);
+        });
+        services.Add<IPropertyEmitter, PropertyEmitter>();
+        services.Add<ITypeWriter, SchemaTypeWriter>();
+        services.Add<TypeLoader>();
     }
 }

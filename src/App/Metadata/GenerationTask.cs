@@ -10,6 +10,7 @@ using App.Services;
 using Builders;
 using CodeGen;
 using CodeGeneration;
+using Converters;
 using EvteNia.Core.Options.Fluent;
 using Facades;
 using SimpleServiceProvider;
@@ -154,6 +155,11 @@ internal class GenerationTask : GeneratorBuilder
     private static string RenderClass(ServiceProvider services, ClassFile file, NamingContext name,
         Dictionary<ClassFile, NamingContext> names)
     {
+        if (file is ModelDefinition model)
+            return RenderModel(services, model.Context, name, names);
+        if (file is EnumOutput enumOutput)
+            return RenderEnum(services, enumOutput, name);
+
         var renderer = services.Get<ICodeRenderer>();
         var formatting = services.Get<IFormatting>();
         var imports = new List<string>();
@@ -168,12 +174,7 @@ internal class GenerationTask : GeneratorBuilder
                 lines.Add(resolved);
         }
 
-        var java = new StringBuilder();
-        java.Append(services.Get<IPackageWriter>().FormatIdentifier(name.Path)).Append('\n');
-        var distinctImports = imports.Concat(boundImports).Distinct().ToList();
-        if (distinctImports.Count > 0)
-            java.Append('\n').Append(string.Join("\n", distinctImports)).Append('\n');
-        java.Append('\n');
+        var java = new StringBuilder(FileHeader(services, name, imports.Concat(boundImports)));
         foreach (var annotation in file.Body.Annotations)
             java.Append(ResolvePlaceholders(services, annotation, null, name, names, imports)).Append('\n');
         java.Append(renderer.RenderClassHeader(new ClassHeader(name.TypeName))).Append(renderer.OpenBlock());
@@ -189,6 +190,91 @@ internal class GenerationTask : GeneratorBuilder
 
         java.Append('\n').Append(renderer.CloseBlock()).Append('\n');
         return java.ToString();
+    }
+
+    /// <summary>
+    ///     A model class: its annotations, then "public class Name extends Base {" with a field per
+    ///     member (Javadoc, annotations, declaration), or "public record Name(...) {" with the
+    ///     members as components. The imports are those the field types need and those the text
+    ///     uses (annotations, java.time types).
+    /// </summary>
+    private static string RenderModel(ServiceProvider services, BuilderContext model, NamingContext name,
+        Dictionary<ClassFile, NamingContext> names)
+    {
+        var renderer = services.Get<ICodeRenderer>();
+        var comments = services.Get<ICommentFormatter>();
+        var imports = new List<string>();
+        var body = new StringBuilder();
+        foreach (var annotation in model.Annotations)
+            body.Append(annotation).Append('\n');
+
+        var fields = model.Fields.Select(field => (
+            Comment: string.IsNullOrWhiteSpace(field.Description) ? string.Empty : comments.FormatBlockComment(field.Description, string.Empty),
+            Property: new IPropertyModel
+            {
+                CustomAttributes = field.Annotations,
+                Type = RenderBinding(services, field.Type, name, names, imports) ?? "Object",
+                Id = field.Name
+            })).ToList();
+
+        if (model.IsRecord)
+        {
+            body.Append("public record ").Append(name.TypeName).Append('(');
+            var components = fields.Select(field => field.Comment + string.Join(" ",
+                field.Property.CustomAttributes!.Append(field.Property.Type + " " + field.Property.Id)));
+            if (fields.Count > 0)
+                body.Append('\n').Append(Indent(string.Join(",\n", components))).Append('\n');
+            body.Append(')').Append(renderer.OpenBlock());
+        }
+        else
+        {
+            body.Append(renderer.RenderClassHeader(new ClassHeader(name.TypeName)));
+            if (model.BaseTypes.Count > 0)
+                body.Append(renderer.RenderInterfaces(new Inheritance(model.BaseTypes
+                    .Select(baseType => RenderBinding(services, baseType, name, names, imports)!).ToList())));
+            body.Append(renderer.OpenBlock());
+            foreach (var field in fields)
+                body.Append('\n').Append(Indent(field.Comment + renderer.RenderProperty(field.Property)));
+        }
+
+        body.Append('\n').Append(renderer.CloseBlock()).Append('\n');
+        var text = body.ToString();
+        return FileHeader(services, name, imports.Concat(services.Get<ITypeImportResolver>().GetImports(text)).Order(StringComparer.Ordinal))
+            + text;
+    }
+
+    /// <summary>
+    ///     An enum: "public enum Name" with the constants of its CLR enum type.
+    /// </summary>
+    private static string RenderEnum(ServiceProvider services, EnumOutput output, NamingContext name)
+    {
+        var renderer = services.Get<ICodeRenderer>();
+        var constants = Enum.GetNames(output.EnumType);
+        var text = renderer.RenderClassHeader(new ClassHeader(name.TypeName, true))
+            + renderer.RenderEnum(new EnumModel(constants
+                .Select((constant, index) => (IEnumValueModel)new EnumValue(constant, index == constants.Length - 1)).ToList(), output.EnumType));
+        return FileHeader(services, name, services.Get<ITypeImportResolver>().GetImports(text)) + text;
+    }
+
+    /// <summary>
+    ///     The package line and the import lines, each import once, then a blank line.
+    /// </summary>
+    private static string FileHeader(ServiceProvider services, NamingContext name, IEnumerable<string> imports)
+    {
+        var header = new StringBuilder();
+        header.Append(services.Get<IPackageWriter>().FormatIdentifier(name.Path)).Append('\n');
+        var distinctImports = imports.Distinct().ToList();
+        if (distinctImports.Count > 0)
+            header.Append('\n').Append(string.Join("\n", distinctImports)).Append('\n');
+        return header.Append('\n').ToString();
+    }
+
+    /// <summary>
+    ///     Indents each line of a class member by one level.
+    /// </summary>
+    private static string Indent(string member)
+    {
+        return string.Join("\n", member.TrimEnd('\n').Split('\n').Select(line => "    " + line));
     }
 
     /// <summary>
@@ -265,16 +351,34 @@ internal class GenerationTask : GeneratorBuilder
 
     private sealed record NamingContext(string TypeName, string FileName, string Path) : INamingContext;
 
-    private sealed record ClassHeader(string Name) : IClassModel
+    private sealed record ClassHeader(string Name, bool IsEnum = false) : IClassModel
     {
         public bool IsInterface => false;
 
         public bool IsAbstract => false;
 
-        public bool IsEnum => false;
-
         public string? BaseType => null;
 
         public string? GenericTypeDeclarations => null;
+    }
+
+    private sealed record Inheritance(IEnumerable<string> InterfaceTypes) : IInterfaceModel
+    {
+        public bool IsInterface => false;
+
+        public string? BaseType => null;
+    }
+
+    private sealed record EnumModel(IList<IEnumValueModel> Values, Type EnumType) : IEnumModel
+    {
+        public string? GenericArgs => null;
+    }
+
+    /// <summary>
+    ///     A constant named after the value it stands for; string enums carry no integer value.
+    /// </summary>
+    private sealed record EnumValue(string Name, bool IsLast) : IEnumValueModel
+    {
+        public object? IntegerValue => null;
     }
 }

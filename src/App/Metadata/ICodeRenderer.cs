@@ -9,6 +9,21 @@ internal interface ICodeRenderer
 {
     string RenderClassHeader(IClassModel typeDeclaration);
 
+    /// <summary>
+    /// The extends and implements part of a declaration, with its leading space; empty when none.
+    /// </summary>
+    string RenderInterfaces(IInterfaceModel inheritance);
+
+    /// <summary>
+    /// A field: its annotations, each on its own line, then its declaration.
+    /// </summary>
+    string RenderProperty(IPropertyModel prop);
+
+    /// <summary>
+    /// An enum body from the brace after the header to the closing brace.
+    /// </summary>
+    string RenderEnum(IEnumModel enumDeclaration);
+
     string OpenBlock();
 
     string CloseBlock();
