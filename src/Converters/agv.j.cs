@@ -123,7 +123,8 @@ namespace Converters
                         // An L suffix is added outside int range, because Java would reject a
                         // large value without it, for example @Min(3000000000L).
                         var suffix = (truncated < int.MinValue || truncated > int.MaxValue) ? "L" : "";
-                        annotations.Add($"@Min({truncated}{suffix})");
+                        // Invariant, so a negative bound keeps the ASCII minus in any culture.
+                        annotations.Add(FormattableString.Invariant($"@Min({truncated}{suffix})"));
                     }
                 }
 
@@ -134,7 +135,7 @@ namespace Converters
                     {
                         var truncated = (long)max;
                         var suffix = (truncated < int.MinValue || truncated > int.MaxValue) ? "L" : "";
-                        annotations.Add($"@Max({truncated}{suffix})");
+                        annotations.Add(FormattableString.Invariant($"@Max({truncated}{suffix})"));
                     }
                 }
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using EvteNia.Java.OpenApi.Spring;
 using EvteNia.Java.OpenApi.Spring.Options.Fluent;
 
@@ -33,7 +34,7 @@ public sealed class ModelTests : IDisposable
               required: [name]
               properties:
                 name: { type: string, minLength: 1, maxLength: 20, pattern: '^[a-z]+$', description: The item's name. }
-                count: { type: integer, minimum: 0, maximum: 10 }
+                count: { type: integer, minimum: -5, maximum: 10 }
                 total: { type: integer, format: int64 }
                 price: { type: number }
                 ratio: { type: number, format: float }
@@ -97,15 +98,27 @@ public sealed class ModelTests : IDisposable
             "public enum Status {\n    @JsonProperty(\"in-stock\") IN_STOCK,\n    @JsonProperty(\"sold\") SOLD\n}\n", status);
     }
 
+    /// <summary>
+    /// Swedish writes a minus sign that Java does not read as one.
+    /// </summary>
     [Fact]
     public void RequiredAndConstraintsGiveValidationAnnotations()
     {
-        var item = Generate("Item", o => o.WithJavaOptions(j => j.WithValidationAnnotations().WithPojosForModels()));
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
+        try
+        {
+            var item = Generate("Item", o => o.WithJavaOptions(j => j.WithValidationAnnotations().WithPojosForModels()));
 
-        Assert.Contains("import jakarta.validation.constraints.NotNull;\n", item);
-        Assert.Contains("    @NotNull\n    @Size(min = 1, max = 20)\n    @Pattern(regexp = \"^[a-z]+$\")\n    public String name;\n", item);
-        Assert.Contains("    @Min(0)\n    @Max(10)\n    public Integer count;\n", item);
-        Assert.Contains("\n    public Long total;\n", item);
+            Assert.Contains("import jakarta.validation.constraints.NotNull;\n", item);
+            Assert.Contains("    @NotNull\n    @Size(min = 1, max = 20)\n    @Pattern(regexp = \"^[a-z]+$\")\n    public String name;\n", item);
+            Assert.Contains("    @Min(-5)\n    @Max(10)\n    public Integer count;\n", item);
+            Assert.Contains("\n    public Long total;\n", item);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
