@@ -113,7 +113,7 @@ namespace Converters
                 }
 
                 // @Min
-                if (context.GetConstraints().Minimum() is { } min)
+                if (context.GetConstraints().MinimumValue() is { } min)
                 {
                     // Bounds outside the long range are skipped.
                     if (min is >= long.MinValue and <= long.MaxValue)
@@ -123,18 +123,19 @@ namespace Converters
                         // An L suffix is added outside int range, because Java would reject a
                         // large value without it, for example @Min(3000000000L).
                         var suffix = (truncated < int.MinValue || truncated > int.MaxValue) ? "L" : "";
-                        annotations.Add($"@Min({truncated}{suffix})");
+                        // Invariant, so a negative bound keeps the ASCII minus in any culture.
+                        annotations.Add(FormattableString.Invariant($"@Min({truncated}{suffix})"));
                     }
                 }
 
                 // @Max
-                if (context.GetConstraints().Maximum() is { } max)
+                if (context.GetConstraints().MaximumValue() is { } max)
                 {
                     if (max is >= long.MinValue and <= long.MaxValue)
                     {
                         var truncated = (long)max;
                         var suffix = (truncated < int.MinValue || truncated > int.MaxValue) ? "L" : "";
-                        annotations.Add($"@Max({truncated}{suffix})");
+                        annotations.Add(FormattableString.Invariant($"@Max({truncated}{suffix})"));
                     }
                 }
 
