@@ -7,5 +7,10 @@ namespace CodeGen;
 /// </summary>
 internal interface IModuleOptions
 {
+	void AddLine(string line);
+
+	/// <summary>
+	/// Adds a line whose placeholders the writer binds.
+	/// </summary>
 	void AddTemplate(string template, Action<IJsonObjectWriter> bind);
 }

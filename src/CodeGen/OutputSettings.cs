@@ -15,4 +15,9 @@ internal class OutputSettings
     /// The file name an output takes when none is given: its name.
     /// </summary>
     public string DefaultFileName => Name;
+
+    /// <summary>
+    /// The lines of a file of type templates, as its module options write them.
+    /// </summary>
+    public FileScope Content { get; } = new();
 }

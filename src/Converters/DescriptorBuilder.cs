@@ -67,24 +67,24 @@ namespace Converters
 
             // Inline objects are described by a literal shape, e.g. properties id (required,
             // schema "Long") and note (no schema) give "{ id: long; note?: object }".
-            if (schema.IsInline() && schema.GetKind() == SchemaKind.Object && schema.GetObjectInfo() != null)
+            if (schema.IsInline() && schema.Kind == SchemaKind.Object && schema.Object != null)
             {
                 var members = new List<string>();
                 
-                foreach (var property in schema.GetObjectInfo().Properties)
+                foreach (var property in schema.Object.Properties)
                 {
                     var propertyName = property.Key;
                     var definition = property.Value;
                     // A property missing from Required is marked optional with "?".
-                    string optionalMark = schema.GetObjectInfo().Required.Contains(propertyName) ? "" : "?";
+                    string optionalMark = schema.Object.Required.Contains(propertyName) ? "" : "?";
                     
-                    if (definition.GetSchema() != null)
+                    if (definition.TypeSchema != null)
                     {
                         // The result is dropped; the call only walks nested schemas, sharing the
                         // visited set.
-                        Build(definition.GetSchema(), visited);
+                        Build(definition.TypeSchema, visited);
 
-                        string typeName = definition.GetSchema().Name?.ToLower();
+                        string typeName = definition.TypeSchema.Name?.ToLower();
                         if (string.IsNullOrEmpty(typeName))
                         {
                             typeName = typeof(object).Name.ToLower();
@@ -101,7 +101,7 @@ namespace Converters
                 return descriptor;
             }
 
-			if (schema.GetKind() == SchemaKind.Complex)
+			if (schema.Kind == SchemaKind.Complex)
 			{
 				descriptor.SetTargetType(typeof(object));
 				descriptor.SetKind(DescriptorKind.Type);
@@ -110,12 +110,12 @@ namespace Converters
 
 			// Array checks come before member resolution, so arrays never reach the resolver;
 			// missing items fall back to an object item.
-			if (schema.GetKind() == SchemaKind.Array && schema.GetArrayInfo() != null)
+			if (schema.Kind == SchemaKind.Array && schema.Array != null)
 			{
-				if (schema.GetArrayInfo().GetItems() != null)
+				if (schema.Array.ItemSchema != null)
 				{
 					descriptor.SetIsOptional(true);
-					descriptor.SetParent(Build(schema.GetArrayInfo().GetItems(), visited));
+					descriptor.SetParent(Build(schema.Array.ItemSchema, visited));
 					descriptor.SetKind(DescriptorKind.Array);
 					return descriptor;
 				}
@@ -130,23 +130,23 @@ namespace Converters
 					return descriptor;
 				}
 			}
-			else if (schema.GetKind() == SchemaKind.Dictionary && schema.GetMapInfo() != null)
+			else if (schema.Kind == SchemaKind.Dictionary && schema.Map != null)
 			{
 				// A map with a registered named type is referred to by that name instead of being
 				// built as a map.
-				if (!string.IsNullOrEmpty(schema.Id) && context.NamedTypes.ContainsKey(schema.Id))
+				if (!string.IsNullOrEmpty(schema.Key) && context.NamedTypes.ContainsKey(schema.Key))
 				{
-					var namedType = context.NamedTypes[schema.Id];
+					var namedType = context.NamedTypes[schema.Key];
 					descriptor.SetLabel(namedType.Item1);
 					descriptor.SetKind(DescriptorKind.Named);
 					descriptor.SetIsRequired(true);
 					return descriptor;
 				}
-				else if (schema.GetMapInfo().GetValues() != null)
+				else if (schema.Map.ValueSchema != null)
 				{
 					descriptor.SetIsCollection(true);
-					descriptor.SetElement(Build(schema.GetMapInfo().GetValues(), visited));
-					descriptor.SetKind(DescriptorKind.Map);
+					descriptor.SetElement(Build(schema.Map.ValueSchema, visited));
+					descriptor.SetKind(DescriptorKind.Dictionary);
 					return descriptor;
 				}
 				else
@@ -156,7 +156,7 @@ namespace Converters
 					valueDescriptor.SetTargetType(typeof(object));
 					valueDescriptor.SetKind(DescriptorKind.Type);
 					descriptor.SetElement(valueDescriptor);
-					descriptor.SetKind(DescriptorKind.Map);
+					descriptor.SetKind(DescriptorKind.Dictionary);
 					return descriptor;
 				}
 			}
@@ -167,10 +167,10 @@ namespace Converters
 
 			// A resolution with none of the four fields set is treated like no resolution and
 			// falls back to object.
-			if (resolution == null || (resolution.GetBinding() == null
-				&& resolution.GetScope() == null
-				&& resolution.GetTargetType() == null
-				&& string.IsNullOrEmpty(resolution.GetLabel())))
+			if (resolution == null || (resolution.Binding == null
+				&& resolution.Scope == null
+				&& resolution.TargetType == null
+				&& string.IsNullOrEmpty(resolution.Label)))
 			{
 				descriptor.SetTargetType(typeof(object));
 				descriptor.SetKind(DescriptorKind.Type);
@@ -181,42 +181,42 @@ namespace Converters
 			{
 				if (resolution != null)
 				{
-					if (resolution.GetBinding() != null)
+					if (resolution.Binding != null)
 					{
-						descriptor.SetBinding(resolution.GetBinding());
+						descriptor.SetBinding(resolution.Binding);
 						descriptor.SetIsCollection(resolution.IsCollection);
 						descriptor.SetKind(DescriptorKind.Bound);
-						descriptor.SetIsRequired(!(schema.GetKind() == SchemaKind.Object));
-						if (schema.GetKind() == SchemaKind.Object)
+						descriptor.SetIsRequired(!(schema.Kind == SchemaKind.Object));
+						if (schema.Kind == SchemaKind.Object)
 						{
 							// A bound object not listed in TypeDefinitions is read-only.
-							if (!string.IsNullOrEmpty(schema.Id) && !context.TypeDefinitions.ContainsKey(schema.Id))
+							if (!string.IsNullOrEmpty(schema.Key) && !context.TypeDefinitions.ContainsKey(schema.Key))
 							{
 								descriptor.SetIsReadOnly(true);
 							}
 						}
 						return descriptor;
 					}
-					else if (!string.IsNullOrEmpty(resolution.GetLabel()))
+					else if (!string.IsNullOrEmpty(resolution.Label))
 					{
-						descriptor.SetLabel(resolution.GetLabel());
+						descriptor.SetLabel(resolution.Label);
 						descriptor.SetKind(DescriptorKind.Named);
-						descriptor.SetIsRequired(!(schema.GetKind() == SchemaKind.Object));
-						if (schema.GetKind() == SchemaKind.Object)
+						descriptor.SetIsRequired(!(schema.Kind == SchemaKind.Object));
+						if (schema.Kind == SchemaKind.Object)
 						{
 							descriptor.SetIsReadOnly(true);
 						}
 						return descriptor;
 					}
-					else if (resolution.GetScope() != null)
+					else if (resolution.Scope != null)
 					{
-						descriptor.SetScope(resolution.GetScope());
+						descriptor.SetScope(resolution.Scope);
 						descriptor.SetKind(DescriptorKind.Converted);
                         return descriptor;
 					}
-					else if (resolution.GetTargetType() != null)
+					else if (resolution.TargetType != null)
 					{
-						descriptor.SetTargetType(resolution.GetTargetType());
+						descriptor.SetTargetType(resolution.TargetType);
 						descriptor.SetKind(DescriptorKind.Type);
 						return descriptor;
 					}
@@ -225,9 +225,9 @@ namespace Converters
 
 			// Reached only when the resolver result was non-empty yet none of the checked branches
 			// returned.
-			if (schema.GetKind() == SchemaKind.Primitive)
+			if (schema.Kind == SchemaKind.Primitive)
 			{
-				var primitiveType = ReferenceNameHelper.ResolveType(schema.Name);
+				var primitiveType = memberResolver.ResolveType(schema);
 				descriptor.SetTargetType(primitiveType);
 				descriptor.SetKind(DescriptorKind.Type);
 				return descriptor;
@@ -265,24 +265,24 @@ namespace Converters
 
 			var descriptor = new TypeDescriptor();
 
-			if (!string.IsNullOrEmpty(schema.Id) && context.SchemaValues.ContainsKey(schema.Id))
+			if (!string.IsNullOrEmpty(schema.Key) && context.SchemaValues.ContainsKey(schema.Key))
 			{
-				descriptor.SetBinding(context.SchemaValues[schema.Id]);
+				descriptor.SetBinding(context.SchemaValues[schema.Key]);
 				descriptor.SetKind(DescriptorKind.Bound);
-				descriptor.SetIsRequired(!(schema.GetKind() == SchemaKind.Object));
+				descriptor.SetIsRequired(!(schema.Kind == SchemaKind.Object));
 				return descriptor;
 			}
-			else if (!string.IsNullOrEmpty(schema.Id) && context.PrimitiveTypes.ContainsKey(schema.Id))
+			else if (!string.IsNullOrEmpty(schema.Key) && context.PrimitiveTypes.ContainsKey(schema.Key))
 			{
-				var primitiveName = context.PrimitiveTypes[schema.Id].Item1;
+				var primitiveName = context.PrimitiveTypes[schema.Key].Item1;
 				descriptor.SetLabel(primitiveName);
 				descriptor.SetKind(DescriptorKind.Named);
 				descriptor.SetIsRequired(true);
 				return descriptor;
 			}
-			else if (!string.IsNullOrEmpty(schema.Id) && context.ExtensionTypes.ContainsKey(schema.Id))
+			else if (!string.IsNullOrEmpty(schema.Key) && context.ExtensionTypes.ContainsKey(schema.Key))
 			{
-				var extensionName = context.ExtensionTypes[schema.Id].Item1;
+				var extensionName = context.ExtensionTypes[schema.Key].Item1;
 				descriptor.SetLabel(extensionName);
 				descriptor.SetKind(DescriptorKind.Named);
 				descriptor.SetIsRequired(true);
@@ -292,7 +292,7 @@ namespace Converters
 			{
 				descriptor.SetLabel(schema.Name);
 				descriptor.SetKind(DescriptorKind.Named);
-				descriptor.SetIsRequired(!(schema.GetKind() == SchemaKind.Object));
+				descriptor.SetIsRequired(!(schema.Kind == SchemaKind.Object));
 				return descriptor;
 			}
 			return null;

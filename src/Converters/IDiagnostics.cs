@@ -9,5 +9,11 @@ namespace Converters
         /// The class name of a schema, e.g. "pet_status" gives "PetStatus".
         /// </summary>
         string ToTypeName(string name);
+
+        string ToPascalCase(string name);
+
+        string ToKebabCase(string name);
+
+        string ToSnakeCase(string name);
     }
 }

@@ -5,5 +5,16 @@ namespace Converters
     /// </summary>
     internal class IReferenceInfo
     {
+        public string? Name { get; set; }
+
+        public bool IsOptional { get; set; }
+
+        public bool IsCollection { get; set; }
+
+        public bool IsBuiltIn { get; set; }
+
+        public bool IsCustom { get; set; }
+
+        public bool IsWritable { get; set; }
     }
 }

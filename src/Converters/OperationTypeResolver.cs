@@ -9,8 +9,8 @@ namespace Converters
     /// The Java types of model fields and of an operation's parameters, request body and response,
     /// the latter as type templates the client generators bind to their placeholders. Primitives
     /// become CLR types, arrays and dictionaries the document's List and Map types, schemas with a
-    /// model class or enum that class or enum; an enum without one is its base type, and anything
-    /// else (a union, a free-form object) is Object.
+    /// model class, enum or union type that type; an enum without one is its base type, and
+    /// anything else (a free-form object) is Object.
     /// </summary>
     internal class OperationTypeResolver : IMemberResolver, IUnionMemberConverter
     {
@@ -23,9 +23,17 @@ namespace Converters
             _typeResolver = typeResolver;
         }
 
+        /// <summary>
+        /// The schema info of the node; a primitive node's also holds its CLR type.
+        /// </summary>
         public MemberResolution Resolve(SchemaNode schema)
         {
-            return _context.GetSchemaInfo(schema);
+            var resolution = _context.GetSchemaInfo(schema);
+            if (schema.Kind == SchemaKind.Primitive)
+            {
+                resolution.TargetType = ResolveType(schema);
+            }
+            return resolution;
         }
 
         public Type ResolveType(SchemaNode schema)

@@ -35,28 +35,28 @@ namespace Converters
                 return false;
             }
 
-            if (schema.GetKind() == SchemaKind.Primitive || schema.GetKind() == SchemaKind.Enum)
+            if (schema.Kind == SchemaKind.Primitive || schema.Kind == SchemaKind.Enum)
             {
                 return false;
             }
 
             // Schemas without an Id cannot be tracked, so they end the search and count as acyclic
             // even if they nest.
-            if (string.IsNullOrEmpty(schema.Id))
+            if (string.IsNullOrEmpty(schema.Key))
             {
                 return false;
             }
 
             // The set holds only Ids on the current path; a repeat here means the path has looped
             // back to an ancestor.
-            if (!visited.Add(schema.Id))
+            if (!visited.Add(schema.Key))
             {
                 return true; 
             }
 
-            if (schema.GetBody()?.GetSchemas() != null)
+            if (schema.Union?.Members != null)
             {
-                foreach (var member in schema.GetBody().GetSchemas())
+                foreach (var member in schema.Union.Members)
                 {
                     if (IsCyclic(member, visited))
                     {
@@ -65,21 +65,21 @@ namespace Converters
                 }
             }
 
-            if (schema.GetArrayInfo()?.GetItems() != null && IsCyclic(schema.GetArrayInfo().GetItems(), visited))
+            if (schema.Array?.ItemSchema != null && IsCyclic(schema.Array.ItemSchema, visited))
             {
                 return true;
             }
 
-            if (schema.GetMapInfo()?.GetValues() != null && IsCyclic(schema.GetMapInfo().GetValues(), visited))
+            if (schema.Map?.ValueSchema != null && IsCyclic(schema.Map.ValueSchema, visited))
             {
                 return true;
             }
 
-            if (schema.GetObjectInfo()?.Properties != null)
+            if (schema.Object?.Properties != null)
             {
-                foreach (var property in schema.GetObjectInfo().Properties)
+                foreach (var property in schema.Object.Properties)
                 {
-                    if (property.Value.GetSchema() != null && IsCyclic(property.Value.GetSchema(), visited))
+                    if (property.Value.TypeSchema != null && IsCyclic(property.Value.TypeSchema, visited))
                     {
                         return true;
                     }
@@ -88,7 +88,7 @@ namespace Converters
 
             // Removing the Id on the way out lets sibling branches reuse a shared schema without
             // it being taken for a cycle; only true back-references count.
-            visited.Remove(schema.Id);
+            visited.Remove(schema.Key);
             return false;
         }
 	}

@@ -1,3 +1,5 @@
+using Facades;
+
 namespace Converters
 {
     /// <summary>
@@ -12,6 +14,14 @@ namespace Converters
         public static bool IsPrimitiveReference(string key)
         {
             return key is "string" or "integer" or "number" or "boolean" or "Date";
+        }
+
+        /// <summary>
+        /// Whether the node is a built-in primitive node, which no union type is written for.
+        /// </summary>
+        public static bool IsSpecialType(SchemaNode schema)
+        {
+            return IsPrimitiveReference(schema.Key);
         }
     }
 }

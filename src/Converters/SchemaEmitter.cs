@@ -38,7 +38,7 @@ namespace Converters
         public void Initialize(IGenerationContext processor)
         {
             generationContext = processor;
-            generationSink.__nabfbd10daf8965c8860b3582(processor);
+            generationSink.SetArrayTypeBuilder(processor);
         }
 
         /// <summary>
@@ -79,30 +79,30 @@ namespace Converters
                 string typeText;
                 // When the custom path returns null, emission falls through to the default text
                 // below.
-                if (emitOptions.__n16de91ec16b843f75f48de99())
+                if (emitOptions.SupportsNullableUnions())
                 {
                     // Reference infos are rebuilt from the descriptors rather than from the keys,
                     // so they carry real names where addedValues holds placeholder keys.
                     IReadOnlyList<IReferenceInfo> referenceInfos = BuildReferenceInfos(state.Properties, references);
-                    var customText = emitOptions.__nabfbd10daf8965c8860b3582(state.Name, referenceInfos);
+                    var customText = emitOptions.FindDefaultValue(state.Name, referenceInfos);
                     if (customText != null)
                     {
-                        module.__n52971bcba71a75792dbd36ac(customText);
+                        module.AddLine(customText);
                         return true;
                     }
                 }
 
-                typeText = emitOptions.__nabfbd10daf8965c8860b3582(state.Name, addedValues);
+                typeText = emitOptions.RenderInterface(state.Name, addedValues);
                 // With placeholders present, the text is written deferred so the keys can be
                 // resolved to bindings or types when the object is written.
                 if (references.Any())
                 {
-                    ((IDeferredWriter<IModuleOptions>)module).__nabfbd10daf8965c8860b3582(typeText,
+                    module.AddTemplate(typeText,
                         (IJsonObjectWriter destination) => WriteReferences(destination, references));
                 }
                 else
                 {
-                    module.__n52971bcba71a75792dbd36ac(typeText);
+                    module.AddLine(typeText);
                 }
 
                 return true;
@@ -130,15 +130,13 @@ namespace Converters
                 if (!string.IsNullOrEmpty(valueName))
                 {
                     var info = new IReferenceInfo();
-                    info.euz(valueName);
-                    info.evb(descriptor.GetIsOptional());
-                    info.evc(descriptor.GetIsCollection());
-                    info.eva(IsBuiltInType(descriptor));
-                    // This second euz call receives the custom type flag after the first received
-                    // the name.
-                    info.euz(IsCustomType(descriptor));
+                    info.Name = valueName;
+                    info.IsOptional = descriptor.GetIsOptional();
+                    info.IsCollection = descriptor.GetIsCollection();
+                    info.IsBuiltIn = IsBuiltInType(descriptor);
+                    info.IsCustom = IsCustomType(descriptor);
                     // The writable flag is the inverse of the descriptor's read only flag.
-                    info.evd(!descriptor.GetIsReadOnly());
+                    info.IsWritable = !descriptor.GetIsReadOnly();
 
                     result.Add(info);
                 }
@@ -158,10 +156,10 @@ namespace Converters
             // null.
             return descriptor.GetKind() switch
             {
-                DescriptorKind.Reference => descriptor.GetReference(),
+                DescriptorKind.Bound => descriptor.GetReference(),
                 DescriptorKind.Type => descriptor.GetTargetType()?.Name,
                 DescriptorKind.Named => descriptor.GetLabel(),
-                DescriptorKind.Scope => null,
+                DescriptorKind.Converted => null,
                 DescriptorKind.Array => null,
                 DescriptorKind.Dictionary => null,
                 _ => null
@@ -198,7 +196,7 @@ namespace Converters
 
             return descriptor.GetKind() switch
             {
-                DescriptorKind.Reference => descriptor.GetBinding() != null,
+                DescriptorKind.Bound => descriptor.GetBinding() != null,
                 DescriptorKind.Type => descriptor.GetTargetType() != null && !IsStandardType(descriptor.GetTargetType()!),
                 DescriptorKind.Named => !IsBuiltInTypeName(descriptor.GetLabel() ?? string.Empty),
                 _ => false
@@ -290,15 +288,15 @@ namespace Converters
             if (!result.GetKeys().Any())
                 return;
 
-            ((IHandlerRegistry<FileDefinition>)file).__nabfbd10daf8965c8860b3582((IModuleOptions module) =>
+            ((IHandlerRegistry<FileDefinition>)file).Configure((IModuleOptions module) =>
             {
                 // Keys are read again when the handler runs, so keys added after registration are
                 // still written.
                 foreach (var key in result.GetKeys())
                 {
-                    foreach (var line in emitOptions.__nabfbd10daf8965c8860b3582(key))
+                    foreach (var line in emitOptions.GetImports(key))
                     {
-                        module.__n52971bcba71a75792dbd36ac(line);
+                        module.AddLine(line);
                     }
                 }
             });
@@ -316,14 +314,14 @@ namespace Converters
             // the count grows and keys never collide.
             switch (descriptor.GetKind())
             {
-                case DescriptorKind.Reference:
+                case DescriptorKind.Bound:
                     {
                         // Example: with two references already registered, the key is "$ref2".
                         var key = string.Format("$ref{0}", references.Count);
                         references[key] = descriptor.GetBinding();
                         return key;
                     }
-                case DescriptorKind.Scope:
+                case DescriptorKind.Converted:
                     {
                         var key = string.Format("$ref{0}", references.Count);
                         references[key] = descriptor.GetScope();
@@ -346,16 +344,15 @@ namespace Converters
                             // lookup fails and the array falls back to an object array.
                             if (references.TryGetValue(itemKey, out var item))
                             {
-                                var arrayFactory = (IArrayFactory<IGenerationContext>)generationContext;
                                 ArrayItemReference arrayType;
                                 // Element kinds other than a binding or a type, such as a scope,
                                 // produce an array of object.
                                 if (item is BindingInfo binding)
-                                    arrayFactory.__nabfbd10daf8965c8860b3582(binding, out arrayType);
+                                    generationContext.GetArrayType(binding, out arrayType);
                                 else if (item is Type itemType)
-                                    arrayFactory.__nabfbd10daf8965c8860b3582(itemType, out arrayType);
+                                    generationContext.GetArrayType(itemType, out arrayType);
                                 else
-                                    arrayFactory.__nabfbd10daf8965c8860b3582(typeof(object), out arrayType);
+                                    generationContext.GetArrayType(typeof(object), out arrayType);
 
                                 var arrayKey = string.Format("$array{0}", references.Count);
                                 references[arrayKey] = arrayType;
@@ -365,7 +362,7 @@ namespace Converters
 
                         if (generationContext != null)
                         {
-                            ((IArrayFactory<IGenerationContext>)generationContext).__nabfbd10daf8965c8860b3582(typeof(object), out ArrayItemReference unknownArray);
+                            generationContext.GetArrayType(typeof(object), out ArrayItemReference unknownArray);
                             var unknownKey = string.Format("$unknown{0}", references.Count);
                             references[unknownKey] = unknownArray;
                             return unknownKey;
@@ -386,14 +383,13 @@ namespace Converters
                             var valueKey = RegisterDescriptor(descriptor.GetElement(), references);
                             if (references.TryGetValue(valueKey, out var value))
                             {
-                                var dictionaryFactory = (IDictionaryFactory<IGenerationContext>)generationContext;
                                 DictionaryItemReference dictionaryType;
                                 if (value is BindingInfo binding)
-                                    dictionaryFactory.__nabfbd10daf8965c8860b3582(typeof(string), binding, out dictionaryType);
+                                    generationContext.GetDictType(typeof(string), binding, out dictionaryType);
                                 else if (value is Type valueType)
-                                    dictionaryFactory.__nabfbd10daf8965c8860b3582(typeof(string), valueType, out dictionaryType);
+                                    generationContext.GetDictType(typeof(string), valueType, out dictionaryType);
                                 else
-                                    dictionaryFactory.__nabfbd10daf8965c8860b3582(typeof(string), typeof(object), out dictionaryType);
+                                    generationContext.GetDictType(typeof(string), typeof(object), out dictionaryType);
 
                                 // Example: a referenced value type takes "$ref0", so the
                                 // dictionary takes "$dict1".
@@ -405,7 +401,7 @@ namespace Converters
 
                         if (generationContext != null)
                         {
-                            ((IDictionaryFactory<IGenerationContext>)generationContext).__nabfbd10daf8965c8860b3582(typeof(string), typeof(object), out DictionaryItemReference unknownDictionary);
+                            generationContext.GetDictType(typeof(string), typeof(object), out DictionaryItemReference unknownDictionary);
                             var unknownKey = string.Format("$unknown{0}", references.Count);
                             references[unknownKey] = unknownDictionary;
                             return unknownKey;
@@ -438,24 +434,24 @@ namespace Converters
         {
             // A notice naming the schema is written before the type, so circular types can be
             // spotted in the output.
-            module.__n52971bcba71a75792dbd36ac(emitOptions.__nabfbd10daf8965c8860b3582("Circular reference detected in " + state.Name));
+            module.AddLine(emitOptions.RenderComment("Circular reference detected in " + state.Name));
 
             var addedValues = new List<string>();
             var references = new Dictionary<string, object>();
             // The sink fills both collections from the raw schema in place of the descriptors.
-            generationSink.__nabfbd10daf8965c8860b3582(state.Schema, addedValues, references);
+            generationSink.AppendUnionMembers(state.Schema, addedValues, references);
 
             if (addedValues.Any())
             {
-                var typeText = emitOptions.__nabfbd10daf8965c8860b3582(state.Name, addedValues);
+                var typeText = emitOptions.RenderInterface(state.Name, addedValues);
                 if (references.Any())
                 {
-                    ((IDeferredWriter<IModuleOptions>)module).__nabfbd10daf8965c8860b3582(typeText,
+                    module.AddTemplate(typeText,
                         (IJsonObjectWriter destination) => WriteReferences(destination, references));
                 }
                 else
                 {
-                    module.__n52971bcba71a75792dbd36ac(typeText);
+                    module.AddLine(typeText);
                 }
 
                 return true;
@@ -478,13 +474,13 @@ namespace Converters
                 switch (reference.Value)
                 {
                     case BindingInfo binding:
-                        destination.__nabfbd10daf8965c8860b3582(reference.Key, binding);
+                        destination.AddReference(reference.Key, binding);
                         break;
                     case ConvertedValue value:
-                        destination.__nabfbd10daf8965c8860b3582(reference.Key, value);
+                        destination.AddValue(reference.Key, value);
                         break;
                     case Type type:
-                        destination.__nabfbd10daf8965c8860b3582(reference.Key, type);
+                        destination.AddType(reference.Key, type);
                         break;
                 }
             }

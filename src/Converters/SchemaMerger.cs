@@ -48,7 +48,7 @@ namespace Converters
 			var result = new BuildResult();
 			// Schemas whose provider name is null or empty are dropped entirely.
 			var groups = schemas
-				.Where(s => s.GetKind() == SchemaKind.Union)
+				.Where(s => s.Kind == SchemaKind.Union)
 				.Where(s => !ReferenceNameHelper.IsSpecialType(s))
 				.ToList()
 				.Select(ToKeyed)
@@ -76,16 +76,16 @@ namespace Converters
 				schema.Name = uniqueName;
                 
 				var state = new VisitState();
-				state.Schema(schema);
-				state.Name(uniqueName);
-				state.Properties(new List<TypeDescriptor>());
+				state.Schema = schema;
+				state.Name = uniqueName;
+				state.Properties = new List<TypeDescriptor>();
 
 				// The nullable flag records that the schema refers back to itself.
-				state.IsNullable(cycleChecker.IsCyclic(schema));
+				state.IsNullable = cycleChecker.IsCyclic(schema);
 
-				if (state.IsNullable())
+				if (state.IsNullable)
 				{
-					recursiveIds.Add(schema.Id);
+					recursiveIds.Add(schema.Key);
 				}
 
 				states.Add(state);
@@ -107,37 +107,37 @@ namespace Converters
 
 		private void CollectDescriptors(VisitState state)
 		{
-			var schema = state.Schema();
+			var schema = state.Schema;
 			// Member schemas take priority; references are used only when there are no member
 			// schemas.
-			if (schema.GetBody()?.GetSchemas()?.Any() == true)
+			if (schema.Union?.Members?.Any() == true)
 			{
-				foreach (var member in schema.GetBody().GetSchemas())
+				foreach (var member in schema.Union.Members)
 				{
 					if (member != null)
 					{
 						var descriptor = descriptorBuilder.Build(member);
 						if (descriptor != null)
 						{
-							if (!string.IsNullOrEmpty(member.Id) && member.Id.StartsWith( "intersection:"))
+							if (!string.IsNullOrEmpty(member.Key) && member.Key.StartsWith( "intersection:"))
 							{
 								descriptor.SetIsMarked(true);
 							}
-							state.Properties().Add(descriptor);
+							state.Properties.Add(descriptor);
 						}
 					}
 				}
 			}
 			else
 			{
-				if (schema.GetBody()?.GetReferences()?.Any() == true)
+				if (schema.Union?.References?.Any() == true)
 				{
-					foreach (var reference in schema.GetBody().GetReferences())
+					foreach (var reference in schema.Union.References)
 					{
 						var descriptor = descriptorBuilder.BuildFromReference(reference);
 						if (descriptor != null)
 						{
-							state.Properties().Add(descriptor);
+							state.Properties.Add(descriptor);
 						}
 					}
 				}
@@ -161,43 +161,43 @@ namespace Converters
 
 			foreach (var schema in group)
 			{
-				if (schema.GetBody() != null)
+				if (schema.Union != null)
 				{
-					if (schema.GetBody().GetReferences() != null)
+					if (schema.Union.References != null)
 					{
-						references.AddRange(schema.GetBody().GetReferences());
+						references.AddRange(schema.Union.References);
 					}
-					if (schema.GetBody().GetSchemas() != null)
+					if (schema.Union.Members != null)
 					{
-						members.AddRange(schema.GetBody().GetSchemas());
+						members.AddRange(schema.Union.Members);
 					}
 				}
 			}
 
-			if (first.GetBody() == null)
+			if (first.Union == null)
 			{
-				first.SetBody(new ElementBody());
+				first.Union = new ElementBody();
 			}
 
 			// If any group schema had members, the collected references are left untouched on the
 			// first schema.
 			if (members.Any())
 			{
-				// Members repeat by Id, then Name; a member with neither gets a fresh key, so it
+				// Members repeat by Key, then Name; a member with neither gets a fresh key, so it
 				// is always kept.
 				var distinctMembers = members
-					.GroupBy(m => m?.Id ?? m?.Name ?? Guid.NewGuid().ToString())
+					.GroupBy(m => m?.Key ?? m?.Name ?? Guid.NewGuid().ToString())
 					.Select(g => g.First())
 					.ToList();
-				first.GetBody().SetSchemas(distinctMembers);
+				first.Union.Members = distinctMembers;
 			}
 			else if (references.Any())
 			{
 				var distinctReferences = references
-					.GroupBy(r => r?.GetId() ?? r?.GetName() ?? Guid.NewGuid().ToString())
+					.GroupBy(r => r?.GetKey() ?? r?.GetName() ?? Guid.NewGuid().ToString())
 					.Select(g => g.First())
 					.ToList();
-				first.GetBody().SetReferences(distinctReferences);
+				first.Union.References = distinctReferences;
 			}
 
 			return first;
@@ -227,12 +227,12 @@ namespace Converters
 
 		private void AddFlags(HashSet<ClassificationFlag> flags, VisitState state)
 		{
-			if (state.Properties().Any(d => d.GetIsMarked()))
+			if (state.Properties.Any(d => d.GetIsMarked()))
 			{
 				flags.Add(ClassificationFlag.Intersection);
 			}
 
-			if (state.IsNullable())
+			if (state.IsNullable)
 			{
 				flags.Add(ClassificationFlag.Recursive);
 			}

@@ -2,13 +2,14 @@ using System;
 using System.Linq;
 using App.Bindings;
 using App.Descriptors;
+using Facades;
 
 namespace Converters
 {
     /// <summary>
     /// Naming conventions and schema reference helpers.
     /// </summary>
-    internal class SchemaNameConverter : IDiagnostics
+    internal class SchemaNameConverter : IDiagnostics, INameProvider
     {
         private readonly ConversionContext inputModelResolver;
         private readonly IOperationNamer operationNamer;
@@ -220,6 +221,14 @@ namespace Converters
             return inputModelResolver.SchemaValues.ContainsKey(refKey) ||
                    inputModelResolver.PrimitiveTypes.Any(u => u.Value.Item1 == name) ||
                    inputModelResolver.ExtensionTypes.Any(u => u.Value.Item1 == name);
+        }
+
+        /// <summary>
+        /// The type name of a union schema: its name in PascalCase.
+        /// </summary>
+        public string GetName(SchemaNode schema)
+        {
+            return ToTypeName(schema.Name);
         }
 
         #endregion

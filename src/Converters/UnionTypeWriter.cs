@@ -43,9 +43,9 @@ namespace Converters
         {
             // Inline members take precedence. References are used only when the member list is
             // null or empty, never both together.
-            if (schema.GetComposition()?.GetMembers() != null && schema.GetComposition().GetMembers().Any())
+            if (schema.Union?.Members != null && schema.Union.Members.Any())
             {
-                foreach (var member in schema.GetComposition().GetMembers())
+                foreach (var member in schema.Union.Members)
                 {
                     if (member != null)
                     {
@@ -53,11 +53,11 @@ namespace Converters
                     }
                 }
             }
-            else if (schema.GetComposition()?.GetReferences() != null)
+            else if (schema.Union?.References != null)
             {
-                foreach (var reference in schema.GetComposition().GetReferences())
+                foreach (var reference in schema.Union.References)
                 {
-                    if (!string.IsNullOrEmpty(reference.GetTypeName()))
+                    if (!string.IsNullOrEmpty(reference.GetName()))
                     {
                         AddReferenceMember(reference, typeArguments, templateArguments);
                     }
@@ -71,26 +71,26 @@ namespace Converters
             // The checks below run in order and the first match wins. Kind is tested before the
             // reference lookups, so a primitive or array member is never resolved by its
             // reference.
-            if (member.GetKind() == SchemaKind.Primitive)
+            if (member.Kind == SchemaKind.Primitive)
             {
                 // This is a primitive type - map it properly
-                AddReference(typeArguments, templateArguments, MapPrimitiveType(member.TypeName) ?? typeof(object));
+                AddReference(typeArguments, templateArguments, MapPrimitiveType(member.Name) ?? typeof(object));
             }
-            else if (member.GetKind() == SchemaKind.Array && member.GetArrayInfo() != null)
+            else if (member.Kind == SchemaKind.Array && member.Array != null)
             {
                 // Handle array type inline
                 AddArrayMember(member, typeArguments, templateArguments);
             }
-            else if (!string.IsNullOrEmpty(member.Reference) && modelResolver.SchemaValues.ContainsKey(member.Reference))
+            else if (!string.IsNullOrEmpty(member.Key) && modelResolver.SchemaValues.ContainsKey(member.Key))
             {
                 // This is a referenced type
-                AddReference(typeArguments, templateArguments, modelResolver.SchemaValues[member.Reference]);
+                AddReference(typeArguments, templateArguments, modelResolver.SchemaValues[member.Key]);
             }
-            else if (modelResolver.SchemaInfos.TryGetValue(member, out var resolution) && resolution.GetTarget() != null)
+            else if (modelResolver.SchemaInfos.TryGetValue(member, out var resolution) && resolution.Binding != null)
             {
-                AddReference(typeArguments, templateArguments, resolution.GetTarget());
+                AddReference(typeArguments, templateArguments, resolution.Binding);
             }
-            else if (!string.IsNullOrEmpty(member.TypeName) || !string.IsNullOrEmpty(member.Reference))
+            else if (!string.IsNullOrEmpty(member.Name) || !string.IsNullOrEmpty(member.Key))
             {
                 AddNamedMember(member, typeArguments, templateArguments);
             }
@@ -104,35 +104,35 @@ namespace Converters
         private void AddArrayMember(
             SchemaNode member, List<string> typeArguments, Dictionary<string, object> templateArguments)
         {
-            var itemSchema = member.GetArrayInfo().GetItems();
+            var itemSchema = member.Array.ItemSchema;
             if (itemSchema == null)
             {
                 // An array with no item schema becomes an array of object, not an error.
-                GetArrayFactory().CreateArrayItem(typeof(object), out var untypedItem);
+                GetArrayFactory().GetArrayType(typeof(object), out var untypedItem);
                 AddArrayItem(typeArguments, templateArguments, untypedItem);
                 return;
             }
 
             BindingInfo itemBinding = null;
-            if (!string.IsNullOrEmpty(itemSchema.Reference) && modelResolver.SchemaValues.ContainsKey(itemSchema.Reference))
+            if (!string.IsNullOrEmpty(itemSchema.Key) && modelResolver.SchemaValues.ContainsKey(itemSchema.Key))
             {
-                itemBinding = modelResolver.SchemaValues[itemSchema.Reference];
+                itemBinding = modelResolver.SchemaValues[itemSchema.Key];
             }
             else
             {
-                if (itemSchema.GetKind() == SchemaKind.Primitive)
+                if (itemSchema.Kind == SchemaKind.Primitive)
                 {
-                    var primitiveType = MapPrimitiveType(itemSchema.TypeName) ?? typeof(object);
-                    GetArrayFactory().CreateArrayItem(primitiveType, out var primitiveItem);
+                    var primitiveType = MapPrimitiveType(itemSchema.Name) ?? typeof(object);
+                    GetArrayFactory().GetArrayType(primitiveType, out var primitiveItem);
                     AddArrayItem(typeArguments, templateArguments, primitiveItem);
                     return;
                 }
 
-                if (!string.IsNullOrEmpty(itemSchema.TypeName))
+                if (!string.IsNullOrEmpty(itemSchema.Name))
                 {
                     // The full component path is tried before the bare name. Only the exact
-                    // TypeName is tried, with no case variants.
-                    foreach (var candidate in new[] { "#/components/schemas/" + itemSchema.TypeName, itemSchema.TypeName })
+                    // Name is tried, with no case variants.
+                    foreach (var candidate in new[] { "#/components/schemas/" + itemSchema.Name, itemSchema.Name })
                     {
                         if (modelResolver.SchemaValues.ContainsKey(candidate))
                         {
@@ -146,21 +146,21 @@ namespace Converters
             ArrayItemReference arrayItem;
             if (itemBinding != null)
             {
-                GetArrayFactory().CreateArrayItem(itemBinding, out arrayItem);
+                GetArrayFactory().GetArrayType(itemBinding, out arrayItem);
             }
-            else if (itemSchema.GetArrayInfo() != null && itemSchema.GetArrayInfo().GetItems() != null)
+            else if (itemSchema.Array != null && itemSchema.Array.ItemSchema != null)
             {
                 // Nested arrays are generated as arrays of objects
-                GetArrayFactory().CreateArrayItem(typeof(object), out arrayItem);
+                GetArrayFactory().GetArrayType(typeof(object), out arrayItem);
             }
-            else if (!string.IsNullOrEmpty(itemSchema.TypeName) && itemSchema.TypeName != "InlineMemberArray" &&
-                     itemSchema.TypeName.ToLowerInvariant() != "object")
+            else if (!string.IsNullOrEmpty(itemSchema.Name) && itemSchema.Name != "InlineMemberArray" &&
+                     itemSchema.Name.ToLowerInvariant() != "object")
             {
-                GetArrayFactory().CreateArrayItem(itemSchema.TypeName, out arrayItem);
+                GetArrayFactory().GetArrayType(itemSchema.Name, out arrayItem);
             }
             else
             {
-                GetArrayFactory().CreateArrayItem(typeof(object), out arrayItem);
+                GetArrayFactory().GetArrayType(typeof(object), out arrayItem);
             }
 
             AddArrayItem(typeArguments, templateArguments, arrayItem);
@@ -172,9 +172,9 @@ namespace Converters
             string registeredName = null;
             // A reference registered as a primitive type is written by its registered name
             // directly, with no template argument and no import entry.
-            if (!string.IsNullOrEmpty(member.Reference) && modelResolver.PrimitiveTypes.ContainsKey(member.Reference))
+            if (!string.IsNullOrEmpty(member.Key) && modelResolver.PrimitiveTypes.ContainsKey(member.Key))
             {
-                registeredName = modelResolver.PrimitiveTypes[member.Reference].Item1;
+                registeredName = modelResolver.PrimitiveTypes[member.Key].Item1;
             }
 
             if (registeredName != null)
@@ -183,20 +183,20 @@ namespace Converters
                 return;
             }
 
-            var typeName = !string.IsNullOrEmpty(member.TypeName) ? conventionsEngine.ToTypeName(member.TypeName) : null;
+            var typeName = !string.IsNullOrEmpty(member.Name) ? conventionsEngine.ToTypeName(member.Name) : null;
 
             BindingInfo definition = null;
-            if (!string.IsNullOrEmpty(member.Reference) && modelResolver.SchemaValues.ContainsKey(member.Reference))
+            if (!string.IsNullOrEmpty(member.Key) && modelResolver.SchemaValues.ContainsKey(member.Key))
             {
-                definition = modelResolver.SchemaValues[member.Reference];
+                definition = modelResolver.SchemaValues[member.Key];
             }
 
             // Try to find the type by reference path or name
-            if (definition == null && !string.IsNullOrEmpty(member.TypeName))
+            if (definition == null && !string.IsNullOrEmpty(member.Name))
             {
                 // The converted type name is tried last, after the raw path and the raw name. The
                 // Where filter drops a null converted name.
-                var candidates = new[] { "#/components/schemas/" + member.TypeName, member.TypeName, typeName }
+                var candidates = new[] { "#/components/schemas/" + member.Name, member.Name, typeName }
                     .Where(c => !string.IsNullOrEmpty(c));
                 foreach (var candidate in candidates)
                 {
@@ -209,14 +209,14 @@ namespace Converters
             }
 
             // Try other spellings of the name at the end of the reference paths
-            if (definition == null && !string.IsNullOrEmpty(member.TypeName))
+            if (definition == null && !string.IsNullOrEmpty(member.Name))
             {
                 var variants = new[]
                 {
-                    member.TypeName,
-                    member.TypeName.ToLowerInvariant(),
-                    conventionsEngine.ToKebabCase(member.TypeName),
-                    conventionsEngine.ToSnakeCase(member.TypeName)
+                    member.Name,
+                    member.Name.ToLowerInvariant(),
+                    conventionsEngine.ToKebabCase(member.Name),
+                    conventionsEngine.ToSnakeCase(member.Name)
                 };
                 foreach (var variant in variants)
                 {
@@ -241,26 +241,26 @@ namespace Converters
                 return;
             }
 
-            var isBuiltInType = member.TypeName == "File" || member.TypeName == "Blob" ||
-                                member.TypeName == "ArrayBuffer" || member.TypeName == "FormData" ||
-                                member.TypeName == "object";
+            var isBuiltInType = member.Name == "File" || member.Name == "Blob" ||
+                                member.Name == "ArrayBuffer" || member.Name == "FormData" ||
+                                member.Name == "object";
             if (isBuiltInType)
             {
                 // "object" is listed as built-in, so lower-case "object" ends here. The later
                 // "object" branch catches only other casings such as "Object".
-                if (member.TypeName?.ToLowerInvariant() == "object")
+                if (member.Name?.ToLowerInvariant() == "object")
                 {
                     AddReference(typeArguments, templateArguments, typeof(object));
                 }
                 else
                 {
-                    typeArguments.Add(member.TypeName);
+                    typeArguments.Add(member.Name);
                 }
             }
-            else if (member.GetKind() == SchemaKind.Union)
+            else if (member.Kind == SchemaKind.Union)
             {
                 // Nested unions are referenced by their union type name
-                var unionName = member.TypeName;
+                var unionName = member.Name;
                 if (!string.IsNullOrEmpty(unionName) && !unionName.EndsWith("Union"))
                 {
                     // For example "pet_or_dog" gives "PetOrDogUnion". A name already ending in
@@ -269,13 +269,13 @@ namespace Converters
                 }
                 typeArguments.Add(unionName);
             }
-            else if (member.TypeName?.ToLowerInvariant() == "object")
+            else if (member.Name?.ToLowerInvariant() == "object")
             {
                 AddReference(typeArguments, templateArguments, typeof(object));
             }
             else
             {
-                typeArguments.Add(member.TypeName);
+                typeArguments.Add(member.Name);
             }
         }
 
@@ -283,14 +283,14 @@ namespace Converters
             ReferenceNode reference, List<string> typeArguments, Dictionary<string, object> templateArguments)
         {
             BindingInfo definition = null;
-            if (!string.IsNullOrEmpty(reference.GetFullReference()) &&
-                modelResolver.SchemaValues.ContainsKey(reference.GetFullReference()))
+            if (!string.IsNullOrEmpty(reference.GetKey()) &&
+                modelResolver.SchemaValues.ContainsKey(reference.GetKey()))
             {
-                definition = modelResolver.SchemaValues[reference.GetFullReference()];
+                definition = modelResolver.SchemaValues[reference.GetKey()];
             }
-            else if (modelResolver.SchemaValues.ContainsKey("#/components/schemas/" + reference.GetTypeName()))
+            else if (modelResolver.SchemaValues.ContainsKey("#/components/schemas/" + reference.GetName()))
             {
-                definition = modelResolver.SchemaValues["#/components/schemas/" + reference.GetTypeName()];
+                definition = modelResolver.SchemaValues["#/components/schemas/" + reference.GetName()];
             }
 
             if (definition != null)
@@ -299,32 +299,30 @@ namespace Converters
                 return;
             }
 
-            var primitiveType = MapPrimitiveType(reference.GetTypeName());
+            var primitiveType = MapPrimitiveType(reference.GetName());
             if (primitiveType != null)
             {
                 AddReference(typeArguments, templateArguments, primitiveType);
             }
-            else if (new[] { "File", "Blob", "ArrayBuffer", "FormData" }.Contains(reference.GetTypeName()))
+            else if (new[] { "File", "Blob", "ArrayBuffer", "FormData" }.Contains(reference.GetName()))
             {
-                typeArguments.Add(reference.GetTypeName());
+                typeArguments.Add(reference.GetName());
             }
             else
             {
                 // An unregistered, non-primitive, non-built-in reference stops generation here
                 // instead of writing a bare name that would have no import.
                 throw new InvalidOperationException(
-                    $"Type '{reference.GetTypeName()}' (FullReference: '{reference.GetFullReference()}') is not registered. This will cause missing imports. Ensure all types are properly registered before generating union types.");
+                    $"Type '{reference.GetName()}' (Key: '{reference.GetKey()}') is not registered. This will cause missing imports. Ensure all types are properly registered before generating union types.");
             }
         }
 
-        private IArrayFactory<IGenerationContext> GetArrayFactory()
+        private IGenerationContext GetArrayFactory()
         {
             if (definitionResolver == null)
                 throw new InvalidOperationException("Definition must be set to generate arrays in circular-safe union types");
 
-            // This cast throws InvalidCastException if the context passed in does not also
-            // implement IArrayFactory.
-            return (IArrayFactory<IGenerationContext>)definitionResolver;
+            return definitionResolver;
         }
 
         private static void AddReference(

@@ -1,3 +1,4 @@
+using Converters;
 using SchemaGeneration;
 
 namespace Facades;
@@ -13,6 +14,11 @@ internal class ElementBody
     public List<string> MemberTypes { get; set; } = new();
 
     public List<SchemaNode> Members { get; set; } = new();
+
+    /// <summary>
+    /// One reference per member type, with the node it resolves to, if any.
+    /// </summary>
+    public List<ReferenceNode> References { get; set; } = new();
 
     public bool Nullable { get; set; }
 

@@ -45,6 +45,15 @@ internal class SchemaNode
         return Kind == SchemaKind.Object && (Object == null || Object.Properties.Count == 0) && Composition == null;
     }
 
+    /// <summary>
+    /// A node that is not a component schema: a built-in primitive or a type the loader named
+    /// after the place it was declared.
+    /// </summary>
+    public bool IsInline()
+    {
+        return !Key.StartsWith("#/components/", StringComparison.Ordinal);
+    }
+
     public void ParentTypeName(string? value)
     {
         _parentTypeName = value;

@@ -4,8 +4,7 @@ using CodeGen;
 namespace Generation;
 
 /// <summary>
-/// The type templates of one file. Files of templates are written by the union and named-map
-/// path, which the engine does not render yet.
+/// The type templates of one file, written into its output settings in call order.
 /// </summary>
 internal class FluentModuleConfig : IModuleOptions
 {
@@ -16,8 +15,13 @@ internal class FluentModuleConfig : IModuleOptions
 		_settings = settings;
 	}
 
+	public void AddLine(string line)
+	{
+		_settings.Content.AddLine(line);
+	}
+
 	public void AddTemplate(string template, Action<IJsonObjectWriter> bind)
 	{
-		throw new NotSupportedException($"Type templates for {_settings.Name} are not rendered yet.");
+		_settings.Content.AddLine(template, bind);
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Converters;
 using Facades;
 using Microsoft.OpenApi.Models;
 
@@ -68,11 +69,13 @@ namespace SchemaGeneration
             if (body == null)
                 return;
             body.Members = new List<SchemaNode>();
+            body.References = new List<ReferenceNode>();
             foreach (var memberType in body.MemberTypes)
             {
                 var member = Resolve(memberType);
                 if (member != null)
                     body.Members.Add(member);
+                body.References.Add(new ReferenceNode(memberType, member));
             }
         }
 

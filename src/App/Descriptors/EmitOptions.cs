@@ -1,8 +1,12 @@
+using System.Collections.Generic;
+using Converters;
+
 namespace App.Descriptors
 {
     /// <summary>
     /// How the target language writes the types the converters emit: the replacement templates of
-    /// type placeholders, format mapping, and the shared file of named dictionary types.
+    /// type placeholders, format mapping, union types, and the shared files of union and named
+    /// dictionary types.
     /// </summary>
     internal interface EmitOptions
     {
@@ -20,5 +24,29 @@ namespace App.Descriptors
         string RenderAlias(string name, string target);
 
         string DictionaryTypesName();
+
+        string UnionTypesName();
+
+        /// <summary>
+        /// The declaration of a union type with the given member types.
+        /// </summary>
+        string RenderInterface(string name, List<string> properties);
+
+        /// <summary>
+        /// Whether a union may be written from its references by FindDefaultValue.
+        /// </summary>
+        bool SupportsNullableUnions();
+
+        /// <summary>
+        /// A union's own declaration made from its references, or null to write the default one.
+        /// </summary>
+        string? FindDefaultValue(string typeName, IReadOnlyList<IReferenceInfo> references);
+
+        /// <summary>
+        /// The import lines the union file needs for a kind of union it holds.
+        /// </summary>
+        IEnumerable<string> GetImports(ClassificationFlag flag);
+
+        string RenderComment(string text);
     }
 }

@@ -30,6 +30,16 @@ namespace App.Descriptors
 
         public ConvertedValue? Scope { get; private set; }
 
+        /// <summary>
+        /// The CLR type of a primitive node.
+        /// </summary>
+        public Type? TargetType { get; set; }
+
+        /// <summary>
+        /// Whether the node is bound to an array type.
+        /// </summary>
+        public bool IsCollection => Binding is ArrayItemReference;
+
         public void Assign(string label)
         {
             Label = label;
