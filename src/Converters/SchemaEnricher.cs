@@ -113,14 +113,11 @@ namespace Converters
         }
 
         /// <summary>
-        /// A dictionary property has no type here: the property emitter writes it. One whose values
-        /// are a union, which has no class yet, is Object.
+        /// A dictionary property has no type here: the property emitter writes it.
         /// </summary>
         private object? FieldType(PropertyDefinition property)
         {
-            return property.IsDictionary() && property.ValueSchema?.Kind != SchemaKind.Union
-                ? null
-                : _typeResolver.ResolveProperty(property);
+            return property.IsDictionary() ? null : _typeResolver.ResolveProperty(property);
         }
 
         private sealed record PropertyContext(object? PropertyType, string? JsonName, Action? Fallback, string Name,

@@ -73,12 +73,13 @@ internal abstract class GeneratorBase<T>
     }
 
     /// <summary>
-    /// Adds a file of type templates; its settings go with the document's outputs.
+    /// Adds a file of type templates written in the package root; configure writes its lines.
     /// </summary>
     public void AddFile(string fileName, Action<FileDefinition> configure, out FileOutput output)
     {
-        configure(new PackageConfigurer(Register(fileName)));
-        output = new FileOutput();
+        output = new FileOutput(Register(fileName));
+        configure(new PackageConfigurer(output.Settings));
+        _classes.Add(output);
     }
 
     /// <summary>

@@ -39,7 +39,8 @@ internal class OpenApiGenerationContext
 
     /// <summary>
     /// Makes the run's document and adds to it a model class per object schema, a Java enum per
-    /// string enum schema, then one client class per tag, all built with the caller's options.
+    /// string enum schema, the files of union and named map types, then one client class per tag,
+    /// all built with the caller's options.
     /// </summary>
     public ApiDocument BuildModel()
     {
@@ -63,18 +64,52 @@ internal class OpenApiGenerationContext
         RegisterModelServices(services, _settings);
 
         // The model step: class shells bound to their schema keys (SchemaExtractor), the enums,
-        // then the members of every class (OperationEnricher), so the fields and the clients below
-        // find each type bound.
+        // the union and named map types, then the members of every class (OperationEnricher), so
+        // the fields and the clients below find each type bound.
         var context = services.Get<ConversionContext>();
         context.Schemas.AddRange(_model.Schemas);
         services.Get<ISchemaExtractor>().Extract(document, _model.Schemas);
         services.Get<EnumSchemaExtractor>().Extract(document, _model.Schemas);
+        AddUnionTypes(services, document, _model.Schemas);
         services.Get<IEntryProcessor>().ProcessEntries();
 
         var factory = services.Get<ApiOperationFactory>();
         var operations = _model.Operations.Select(factory.Create).ToList();
         services.Get<IClientGenerator>().GenerateClientGroups(document, operations, _options, services.Get<TemplateReferenceProcessor>());
         return document;
+    }
+
+    /// <summary>
+    /// The union path, after the model classes so that union members find them bound: the named
+    /// maps (ModelTypeExtractor), then the oneOf/anyOf unions, grouped by SchemaMerger and written
+    /// by SchemaEmitter into the file the emit options name. Each union written is bound under its
+    /// schema key, so the fields, map values, array items and results of it take its Java type.
+    /// </summary>
+    private static void AddUnionTypes(ServiceProvider services, IGenerationContext document, List<SchemaNode> schemas)
+    {
+        var options = services.Get<ClientOptionsBase>();
+        services.Get<ModelTypeExtractor>().ExtractTypes(document, schemas, options);
+        var result = services.Get<ISchemaMerger>().Merge(schemas);
+        if (!result.GetItems().Any())
+            return;
+
+        var emitter = services.Get<ISchemaEmitter>();
+        var written = new List<VisitState>();
+        emitter.Initialize(document);
+        services.Get<IGeneratorOptions>().AddFile(document, services.Get<EmitOptions>().UnionTypesName(), null, options, file =>
+        {
+            emitter.RegisterHandler(file, result);
+            file.Configure(module => written.AddRange(result.GetItems().Where(state => emitter.TryEmit(module, state))));
+        }, out var output);
+
+        var context = services.Get<ConversionContext>();
+        foreach (var state in written)
+        {
+            var union = new UnionTypeReference(state.Name);
+            context.SchemaValues[state.Schema.Key] = union;
+            context.GetSchemaInfo(state.Schema).Binding = union;
+        }
+        context.RegisterOutput(output);
     }
 
     /// <summary>
@@ -89,6 +124,7 @@ internal class OpenApiGenerationContext
         services.Add<FeatureOptions, FeatureFlags>();
         services.Add<SchemaNameConverter>();
         services.Add<IDiagnostics>(provider => provider.Get<SchemaNameConverter>());
+        services.Add<INameProvider>(provider => provider.Get<SchemaNameConverter>());
         services.Add<ISchemaExtractor, SchemaExtractor>();
         services.Add<IComponentProcessor, ComponentSchemaResolver>();
         services.Add<IPropertyProcessor, PropertySchemaResolver>();
@@ -106,5 +142,12 @@ internal class OpenApiGenerationContext
         services.Add<IPropertyEmitter, PropertyEmitter>();
         services.Add<ITypeWriter, SchemaTypeWriter>();
         services.Add<TypeLoader>();
+        services.Add<Converters.TypeTemplateBuilder>();
+        services.Add<ModelTypeExtractor>();
+        services.Add<ISchemaMerger, SchemaMerger>();
+        services.Add<IDescriptorBuilder, DescriptorBuilder>();
+        services.Add<ICycleChecker, ReferenceCycleChecker>();
+        services.Add<ISchemaEmitter, SchemaEmitter>();
+        services.Add<IGenerationSink, UnionTypeWriter>();
     }
 }

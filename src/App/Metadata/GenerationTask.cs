@@ -155,6 +155,8 @@ internal class GenerationTask : GeneratorBuilder
     private static string RenderClass(ServiceProvider services, ClassFile file, NamingContext name,
         Dictionary<ClassFile, NamingContext> names)
     {
+        if (file is FileOutput templates)
+            return RenderFile(services, templates, name, names);
         if (file is ModelDefinition model)
             return RenderModel(services, model.Context, name, names);
         if (file is EnumOutput enumOutput)
@@ -244,6 +246,19 @@ internal class GenerationTask : GeneratorBuilder
     }
 
     /// <summary>
+    ///     A file of type templates: the package line, the imports its bindings need, then its lines
+    ///     as written, outside any class.
+    /// </summary>
+    private static string RenderFile(ServiceProvider services, FileOutput file, NamingContext name,
+        Dictionary<ClassFile, NamingContext> names)
+    {
+        var imports = new List<string>();
+        var lines = file.Settings.Content.Lines
+            .Select(line => ResolvePlaceholders(services, line.Text, line.Bindings, name, names, imports)).ToList();
+        return FileHeader(services, name, imports) + string.Join("\n", lines) + "\n";
+    }
+
+    /// <summary>
     ///     An enum: "public enum Name" with the constants of its CLR enum type.
     /// </summary>
     private static string RenderEnum(ServiceProvider services, EnumOutput output, NamingContext name)
@@ -330,6 +345,8 @@ internal class GenerationTask : GeneratorBuilder
                 return literal;
             case Func<string> factory:
                 return factory();
+            case UnionTypeReference union:
+                return union.Name;
             default:
                 return null;
         }
