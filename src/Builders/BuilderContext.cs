@@ -1,4 +1,5 @@
 using App.Descriptors;
+using App.Services;
 using Converters;
 
 namespace Builders;
@@ -23,6 +24,22 @@ internal class BuilderContext : IAnnotationSink, IClassBody, IDeferredWriter<ICl
 	public List<(object Type, string Name, string? Description, List<string> Annotations)> Fields { get; } = new();
 
 	public List<FileOutput> Outputs { get; } = new();
+
+	/// <summary>
+	/// What PropertyMetadataBuilder matches the properties of a ModelType against; the builders
+	/// write none of it.
+	/// </summary>
+	public List<PropertyOption> PropertyOptions { get; } = new();
+
+	public List<PropertyDescriptor> PropertyDescriptors { get; } = new();
+
+	public List<EntityPropertyOption> EntityProperties { get; } = new();
+
+	public List<RelationPropertyOption> RelationProperties { get; } = new();
+
+	public List<NavigationEntry> Navigations { get; } = new();
+
+	public List<MemberAnnotationEntry> MemberAnnotations { get; } = new();
 
 	public void UseRecord()
 	{

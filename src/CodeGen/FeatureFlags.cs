@@ -14,6 +14,13 @@ internal class FeatureFlags : FeatureOptions
 	/// </summary>
 	public bool EnableMultipleInheritance => false;
 
+	/// <summary>
+	/// Java code names a type by its simple name and imports it.
+	/// </summary>
+	public bool UseQualifiedNames => false;
+
+	public bool UseCustomDefaults => false;
+
 	public bool AllowsOverrides => true;
 
 	public bool AllowsGenerics => true;

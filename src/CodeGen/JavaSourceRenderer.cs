@@ -1,5 +1,6 @@
 using System.Text;
 using App.Metadata;
+using App.Services;
 using Facades;
 using SchemaGeneration;
 
@@ -8,7 +9,7 @@ namespace CodeGen;
 /// <summary>
 /// Builds Java source fragments from class, property and enum models.
 /// </summary>
-internal class JavaSourceRenderer : ICodeRenderer {
+internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
     private readonly IClassMapper _typeMapper;
     private readonly ICommentFormatter _commentRenderer;
     private readonly INameConverter _namingConvention;
@@ -119,6 +120,33 @@ internal class JavaSourceRenderer : ICodeRenderer {
         }
 
         return sb.ToString();
+    }
+
+    /// <summary>
+    /// A List or Map member starts empty; a member of any other type gets no initializer.
+    /// </summary>
+    public INamedType GetInitializer(string typeName)
+    {
+        if (typeName.StartsWith("List<", StringComparison.Ordinal))
+        {
+            return INamedType.EmptyList;
+        }
+
+        if (typeName.StartsWith("Map<", StringComparison.Ordinal))
+        {
+            return INamedType.EmptyMap;
+        }
+
+        return INamedType.None;
+    }
+
+    /// <summary>
+    /// Member annotations come only from the builder state of a ModelType, which no generation
+    /// makes; an Annotation carries nothing to write.
+    /// </summary>
+    public string Render(Annotation annotation, bool inline, bool qualified)
+    {
+        throw new NotSupportedException("Member annotations of model types are not written.");
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using App.Metadata;
+using App.Services;
 
 namespace CodeGen;
 
@@ -6,7 +7,7 @@ namespace CodeGen;
 /// Renders .NET types as Java type names, using boxed wrappers so values can be null and can be
 /// used as generic arguments.
 /// </summary>
-internal class JavaTypeMapper : IClassMapper
+internal class JavaTypeMapper : IClassMapper, ITypeMapper
 {
     private readonly Dictionary<Type, string> _typeMappings;
 
@@ -153,7 +154,7 @@ internal class JavaTypeMapper : IClassMapper
     /// The supported set is wider than what MapTypeName renders: object and arrays pass here though
     /// MapTypeName has no explicit mapping for them.
     /// </summary>
-    public bool IsSupportedType(Type type)
+    public bool CanMap(Type type)
     {
         if (_typeMappings.ContainsKey(type))
         {
@@ -184,6 +185,14 @@ internal class JavaTypeMapper : IClassMapper
         return false;
     }
 
+    /// <summary>
+    /// .NET value types (numbers, bool, dates, Guid) always have a default value.
+    /// </summary>
+    public bool IsValueType(Type type)
+    {
+        return type.IsValueType;
+    }
+
     public bool IsNumericType(Type type)
     {
         return type == typeof(int) || type == typeof(long) || type == typeof(double) || type == typeof(float);
@@ -198,22 +207,22 @@ internal class JavaTypeMapper : IClassMapper
     /// Lists are written as a suffix, e.g. "String[]", while MapTypeName itself produces
     /// "List&lt;String&gt;".
     /// </summary>
-    public (string Prefix, string Suffix) ListDelimiters()
+    public (string Prefix, string Suffix) GetCollectionDelimiters()
     {
         return ("", "[]");
     }
 
-    public (string Prefix, string Suffix) MapDelimiters()
+    public (string Prefix, string Suffix) GetMapDelimiters()
     {
         return ("Map<", ">");
     }
 
-    public string ParameterSeparator()
+    public string GetMapSeparator()
     {
         return ", ";
     }
 
-    public (string Prefix, string Suffix) GenericDelimiters()
+    public (string Prefix, string Suffix) GetGenericDelimiters()
     {
         return ("<", ">");
     }

@@ -14,7 +14,7 @@ internal class NameConverter : INameConverter
 	/// <summary>
 	/// Normalizes runs of consecutive uppercase letters in the specified name.
 	/// </summary>
-	public string FormatName(string name)
+	public string ToPascalCase(string name)
 		=> ConvertToCamelCase(name);
 
 	/// <summary>

@@ -50,7 +50,7 @@ namespace CodeGeneration
             if (property is RelationPropertyInfo relation) return BuildRelationDeclaration(type, relation);
             IPropertyModel model = CreatePropertyModel(type, property);
             string indentation = indentationProvider.GetIndentation(type);
-            string rendered = codeRenderer.Render(model);
+            string rendered = codeRenderer.RenderProperty(model);
             // Every line of the rendered text gets the owner type's indentation.
             return PrefixLines(rendered, indentation);
         }
@@ -101,8 +101,8 @@ namespace CodeGeneration
                 isDescriptorOptional = descriptor != null && descriptor.IsOptional;
             }
             IPropertyModel model = new IPropertyModel();
-            model.Name = name;
-            model.TypeName = typeName;
+            model.Id = name;
+            model.Type = typeName;
             // Any one of the four sources makes the property optional.
             model.IsOptional = isOptional | isNullable | isNullableValue | isDescriptorOptional;
             model.IsInherited = isInherited;
@@ -116,7 +116,7 @@ namespace CodeGeneration
             model.PropertyType = propertyType;
             model.OwnerType = type;
             model.Navigation = navigation;
-            model.Annotations = annotations;
+            model.CustomAttributes = annotations;
             model.HasDescriptor = hasDescriptor;
             return model;
         }
@@ -224,8 +224,8 @@ namespace CodeGeneration
                 }
             }
             IPropertyModel model = new IPropertyModel();
-            model.Name = name;
-            model.TypeName = closure.entity.TypeName;
+            model.Id = name;
+            model.Type = closure.entity.TypeName;
             model.IsOptional = isOptional;
             model.IsInterface = isInterface;
             model.RequiresInitializer = isRequired && !isInterface;
@@ -235,8 +235,8 @@ namespace CodeGeneration
             model.PropertyType = null;
             model.OwnerType = type;
             model.Navigation = navigation;
-            model.Annotations = annotations;
-            string rendered = codeRenderer.Render(model);
+            model.CustomAttributes = annotations;
+            string rendered = codeRenderer.RenderProperty(model);
             return PrefixLines(rendered, indentation);
         }
         private string BuildRelationDeclaration(Type type, RelationPropertyInfo property)
@@ -267,8 +267,8 @@ namespace CodeGeneration
                 initializerKind = codeRenderer.GetInitializer(typeName);
             }
             IPropertyModel model = new IPropertyModel();
-            model.Name = name;
-            model.TypeName = typeName;
+            model.Id = name;
+            model.Type = typeName;
             model.IsOptional = isOptional;
             model.IsInterface = isInterface;
             model.RequiresInitializer = isRequired && !isInterface;
@@ -277,9 +277,9 @@ namespace CodeGeneration
             model.PropertyType = null;
             model.OwnerType = type;
             model.Navigation = navigation;
-            model.Annotations = annotations;
+            model.CustomAttributes = annotations;
             model.Imports = closure.relation.Imports;
-            string rendered = codeRenderer.Render(model);
+            string rendered = codeRenderer.RenderProperty(model);
             return PrefixLines(rendered, indentation);
         }
         /// <summary>

@@ -10,4 +10,14 @@ internal interface FeatureOptions
     /// inherits from all of them.
     /// </summary>
     bool EnableMultipleInheritance { get; }
+
+    /// <summary>
+    /// Whether a type is named with its namespace instead of its simple name.
+    /// </summary>
+    bool UseQualifiedNames { get; }
+
+    /// <summary>
+    /// Whether a required entity member is initialized with its type name as a literal.
+    /// </summary>
+    bool UseCustomDefaults { get; }
 }

@@ -1,3 +1,4 @@
+using App.Services;
 using CodeGen;
 
 namespace App.Metadata;
@@ -23,6 +24,11 @@ internal interface ICodeRenderer
     /// An enum body from the brace after the header to the closing brace.
     /// </summary>
     string RenderEnum(IEnumModel enumDeclaration);
+
+    /// <summary>
+    /// The initializer a required member of the named Java type gets.
+    /// </summary>
+    INamedType GetInitializer(string typeName);
 
     string OpenBlock();
 

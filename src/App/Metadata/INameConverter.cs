@@ -14,4 +14,10 @@ internal interface INameConverter
     /// A constant name in SCREAMING_SNAKE_CASE that is a valid Java identifier.
     /// </summary>
     string InferParamType(string name);
+
+    /// <summary>
+    /// A type or property name with each run of capitals made one word, e.g. "URLValue" gives
+    /// "UrlValue".
+    /// </summary>
+    string ToPascalCase(string name);
 }

@@ -1,0 +1,13 @@
+namespace App.Services;
+
+/// <summary>
+/// The initializer a member gets: none, the type's default, an empty list or map, or a literal.
+/// </summary>
+internal enum INamedType
+{
+    None,
+    Default,
+    EmptyList,
+    EmptyMap,
+    Literal
+}

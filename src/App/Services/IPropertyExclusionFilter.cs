@@ -1,0 +1,11 @@
+using System.Reflection;
+
+namespace App.Services;
+
+/// <summary>
+/// Properties that get no assignment.
+/// </summary>
+internal interface IPropertyExclusionFilter
+{
+    bool IsExcluded(PropertyInfo property);
+}

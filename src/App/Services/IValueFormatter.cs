@@ -1,0 +1,8 @@
+namespace App.Services;
+
+/// <summary>
+/// Writes values as target-language literals.
+/// </summary>
+internal interface IValueFormatter
+{
+}
