@@ -1,4 +1,5 @@
 using App.Metadata;
+using App.Services;
 using System.Text;
 
 namespace CodeGen;
@@ -6,8 +7,14 @@ namespace CodeGen;
 /// <summary>
 /// Java formatting: four spaces per level and "\n" line endings.
 /// </summary>
-internal class Indenter : IFormatting
+internal class Indenter : IFormatting, IIndentationProvider
 {
+	/// <summary>
+	/// The members of a type sit one level inside it.
+	/// </summary>
+	public string GetIndentation(Type type)
+		=> Indent(1);
+
 	/// <summary>
 	/// Generates an indentation string based on the specified indentation level where each level
 	/// represents four spaces.

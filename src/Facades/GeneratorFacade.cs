@@ -1,5 +1,6 @@
 using App.Metadata;
 using App.Schemas;
+using App.Services;
 using CodeGen;
 using Generation;
 using EvteNia.Core.Options.Fluent;
@@ -91,11 +92,14 @@ internal class GeneratorFacade
 		services.Add<IPackageConfig>(packageConfig);
 		services.Add<FeatureOptions, FeatureFlags>();
 		services.Add<IClassMapper, JavaTypeMapper>();
+		services.Add<ITypeMapper, JavaTypeMapper>();
 		services.Add<ICodeRenderer, JavaSourceRenderer>();
+		services.Add<IAnnotationRenderer, JavaSourceRenderer>();
 		services.Add<IConstructorRenderer, ConstructorRenderer>();
 		services.Add<IPackageWriter, PackageWriter>();
 		services.Add<INameConverter, NameConverter>();
 		services.Add<IFormatting, Indenter>();
+		services.Add<IIndentationProvider, Indenter>();
 		services.Add<ICommentFormatter, JavaDocFormatter>();
 		services.Add<IAnnotationParser, AnnotationParser>();
 		services.Add<ITypeImportResolver, CodeGen.ImportResolver>();

@@ -1,6 +1,10 @@
 using App.Metadata;
+using App.Services;
+using Builders;
 using CodeGen;
+using CodeGeneration;
 using EvteNia.Core.Options.Fluent;
+using Facades;
 using SimpleServiceProvider;
 
 namespace Generation;
@@ -30,12 +34,36 @@ internal static class Generator
 	}
 
 	/// <summary>
-	/// Rendering classes from CLR types is the model rendering (CodeGeneration), which the engine
-	/// does not run yet.
+	/// A run that returns a class per CLR type, with a field per public property, instead of
+	/// writing them. The services that declare the fields are registered before configureServices,
+	/// which adds the language's services (and may replace these).
 	/// </summary>
 	public static GeneratorBuilder Build(IEnumerable<Type> types, Action<IOptions>? optionsAction,
 		Action<ServiceProvider> configureServices)
 	{
-		throw new NotSupportedException("Generating from CLR types needs the model rendering, which is not joined yet.");
+		var classTypes = types.ToList();
+		var document = GeneratorFactory.CreateGenerator();
+		foreach (var classType in classTypes)
+			((IClassRegistry<ApiDocument>)document).AddClass(classType, _ => { }, out _);
+
+		return new GenerationTask(document, null, optionsAction, services =>
+		{
+			RegisterClassRendering(services, classTypes);
+			configureServices(services);
+		});
+	}
+
+	/// <summary>
+	/// The CodeGeneration services that write a property of a CLR type as a field declaration.
+	/// </summary>
+	private static void RegisterClassRendering(ServiceProvider services, IEnumerable<Type> classTypes)
+	{
+		var reflectedTypes = new ReflectedTypes(classTypes);
+		services.Add<ITypeNameProvider>(reflectedTypes);
+		services.Add<IKnownTypeRegistry>(reflectedTypes);
+		services.Add<IRequirementChecker>(reflectedTypes);
+		services.Add<IPropertyNameResolver, PropertyNameResolver>();
+		services.Add<ITypeNameBuilder, TypeNameBuilder>();
+		services.Add<IPropertyDeclarationBuilder, PropertyMetadataBuilder>();
 	}
 }

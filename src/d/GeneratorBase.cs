@@ -64,12 +64,14 @@ internal abstract class GeneratorBase<T>
     }
 
     /// <summary>
-    /// Classes made from CLR types are the CodeGeneration renderers' job, which the document does
-    /// not run yet.
+    /// Adds a class named after the CLR type, written in the package root with a field per public
+    /// property.
     /// </summary>
     public void AddClass(Type classType, Action<ClassDefinition> configure, out ClassOutput output)
     {
-        throw new NotSupportedException($"Classes made from CLR types ({classType.Name}) are not written yet.");
+        output = new ClassOutput(Register(classType.Name), classType);
+        configure(new ClassDefinition());
+        _classes.Add(output);
     }
 
     /// <summary>

@@ -155,6 +155,8 @@ internal class GenerationTask : GeneratorBuilder
     private static string RenderClass(ServiceProvider services, ClassFile file, NamingContext name,
         Dictionary<ClassFile, NamingContext> names)
     {
+        if (file is ClassOutput classOutput)
+            return RenderClassOutput(services, classOutput, name);
         if (file is ModelDefinition model)
             return RenderModel(services, model.Context, name, names);
         if (file is EnumOutput enumOutput)
@@ -241,6 +243,23 @@ internal class GenerationTask : GeneratorBuilder
         var text = body.ToString();
         return FileHeader(services, name, imports.Concat(services.Get<ITypeImportResolver>().GetImports(text)).Order(StringComparer.Ordinal))
             + text;
+    }
+
+    /// <summary>
+    ///     A class made from a CLR type: "public class Name {" with a field per property, each
+    ///     declared by the registered IPropertyDeclarationBuilder. The imports are those the field
+    ///     types use.
+    /// </summary>
+    private static string RenderClassOutput(ServiceProvider services, ClassOutput output, NamingContext name)
+    {
+        var renderer = services.Get<ICodeRenderer>();
+        var declarations = services.Get<IPropertyDeclarationBuilder>();
+        var text = new StringBuilder(renderer.RenderClassHeader(new ClassHeader(name.TypeName))).Append(renderer.OpenBlock());
+        foreach (var property in output.Properties)
+            text.Append('\n').Append(declarations.BuildPropertyDeclaration(output.ClassType, property));
+        text.Append('\n').Append(renderer.CloseBlock()).Append('\n');
+        var java = text.ToString();
+        return FileHeader(services, name, services.Get<ITypeImportResolver>().GetImports(java).Order(StringComparer.Ordinal)) + java;
     }
 
     /// <summary>
