@@ -157,6 +157,8 @@ internal class GenerationTask : GeneratorBuilder
     {
         if (file is FileOutput templates)
             return RenderFile(services, templates, name, names);
+        if (file is ClassOutput classOutput)
+            return RenderClassOutput(services, classOutput, name);
         if (file is ModelDefinition model)
             return RenderModel(services, model.Context, name, names);
         if (file is EnumOutput enumOutput)
@@ -256,6 +258,23 @@ internal class GenerationTask : GeneratorBuilder
         var lines = file.Settings.Content.Lines
             .Select(line => ResolvePlaceholders(services, line.Text, line.Bindings, name, names, imports)).ToList();
         return FileHeader(services, name, imports) + string.Join("\n", lines) + "\n";
+    }
+
+    /// <summary>
+    ///     A class made from a CLR type: "public class Name {" with a field per property, each
+    ///     declared by the registered IPropertyDeclarationBuilder. The imports are those the field
+    ///     types use.
+    /// </summary>
+    private static string RenderClassOutput(ServiceProvider services, ClassOutput output, NamingContext name)
+    {
+        var renderer = services.Get<ICodeRenderer>();
+        var declarations = services.Get<IPropertyDeclarationBuilder>();
+        var text = new StringBuilder(renderer.RenderClassHeader(new ClassHeader(name.TypeName))).Append(renderer.OpenBlock());
+        foreach (var property in output.Properties)
+            text.Append('\n').Append(declarations.BuildPropertyDeclaration(output.ClassType, property));
+        text.Append('\n').Append(renderer.CloseBlock()).Append('\n');
+        var java = text.ToString();
+        return FileHeader(services, name, services.Get<ITypeImportResolver>().GetImports(java).Order(StringComparer.Ordinal)) + java;
     }
 
     /// <summary>
