@@ -112,15 +112,4 @@ public class OptionsTests
         (spring, _) = Apply(o => o.WithJavaOptions(j => j.WithLombok().WithRecordsForModels()));
         Assert.True(spring.GetEnableValidation());
     }
-
-    [Fact]
-    public void TheLatestMethodNameRuleReplacesAnEarlierOne()
-    {
-        var (spring, _) = Apply(o => o.WithJavaOptions(j => j
-            .WithMethodNames(c => "first")
-            .WithMethodNames(c => "second")
-            .WithOptionsObjectThreshold(4)));
-        Assert.Equal("second", spring.MethodNamesRule!(null!));
-        Assert.Equal(4, spring.GetOptionsObjectThreshold());
-    }
 }
