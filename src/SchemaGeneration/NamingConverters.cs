@@ -509,8 +509,8 @@ internal class ParameterNameNormalizer : IParameterTypeResolver
         var convertedName = _namingService.ToVariableName(parameter.Name ?? string.Empty);
         parameter.ConvertedName = convertedName;
 
-        // Convert variable naming conventions
-        parameter.VariableName = convertedName;
+        // The variable gets a "_" prefix where the client class declares the name itself.
+        parameter.VariableName = RestClientCodeGenerator.DeclaredNames.Contains(convertedName) ? "_" + convertedName : convertedName;
 
         // Preserve OriginalName (not modified by conversion)
         if (string.IsNullOrEmpty(parameter.OriginalName))

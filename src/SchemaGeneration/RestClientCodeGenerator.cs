@@ -15,6 +15,16 @@ namespace SchemaGeneration
     {
         private readonly IReturnTypeGenerator _returnTypeGenerator;
 
+        /// <summary>
+        /// The names the client class declares itself: its fields, and the locals and lambda
+        /// parameters of the method bodies written here. A parameter must not take one of them.
+        /// </summary>
+        internal static readonly HashSet<string> DeclaredNames = new HashSet<string>
+        {
+            "restClient", "authToken", "username", "password", "requestBody", "attempt", "e", "ie", "uriBuilder",
+            "h", "status", "req", "resp"
+        };
+
         public RestClientCodeGenerator(IReturnTypeGenerator returnTypeGenerator)
         {
             _returnTypeGenerator = returnTypeGenerator ?? throw new ArgumentNullException(nameof(returnTypeGenerator));

@@ -154,8 +154,10 @@ public sealed class ClientTests : IDisposable
     [Fact]
     public void ErrorHandlingAddsStatusHandlers()
     {
-        var client = Generate(o => o.WithSpringOptions(s => s.WithErrorHandling()));
+        var client = Generate(o => o.WithSpringOptions(s => s.WithErrorHandling()), spec: Spec.Replace("name: limit", "name: status"));
         Assert.Contains(".onStatus(status -> status.value() == 404, (req, resp) -> { })", client);
+        // A parameter named like the handler's lambda parameter is renamed, or the method would not compile.
+        Assert.Contains(".queryParamIfPresent(\"status\", Optional.ofNullable(_status))", client);
 
         client = Generate(o => o.WithSpringOptions(s => s.WithErrorHandling(e => e.ThrowFor(401, 403))));
         Assert.Contains(".onStatus(status -> status.value() == 401 || status.value() == 403, (req, resp) -> {\n", client);
