@@ -83,11 +83,11 @@ public sealed class EngineTests : IDisposable
 
     /// <summary>
     /// The naming rules Setup registers first (OpenApiJavaSpringGeneration.ApplyDefaults): a
-    /// case-insensitive dedupe of type names and file names from the unmodified name. A caller's
+    /// case-insensitive dedupe of type names, and file names from the deduplicated name. A caller's
     /// rule runs after them.
     /// </summary>
     [Fact]
-    public void TypesRulesRunOncePerTypePerRunAndFileNamesSeeTheUnmodifiedName()
+    public void TypesRulesRunOncePerTypePerRunAndEachDeduplicatedTypeHasAFileOfItsOwnName()
     {
         var document = GeneratorFactory.CreateGenerator();
         document.AddClass("Order", _ => { });
@@ -101,7 +101,7 @@ public sealed class EngineTests : IDisposable
 
         Assert.Equal(4, calls);
         Assert.Contains("public class Order {", File.ReadAllText(Path.Combine(_destination, "com/example/api/Order.java")));
-        Assert.Contains("public class order2 {", File.ReadAllText(Path.Combine(_destination, "com/example/api/order.java")));
+        Assert.Contains("public class order2 {", File.ReadAllText(Path.Combine(_destination, "com/example/api/order2.java")));
     }
 
     [Fact]
@@ -109,8 +109,8 @@ public sealed class EngineTests : IDisposable
     {
         var client = Generate(PetDocument(), o => o.WithNaming(n => n
             .Types(ctx => ctx.TypeName == "Pet" ? "PetDto" : ctx.TypeName)
-            .Paths(ctx => ctx.TypeName == "Pet" ? "model" : ctx.Path)
-            .FileNames(ctx => ctx.TypeName == "Pet" ? "PetDto" : ctx.FileName)));
+            .Paths(ctx => ctx.TypeName == "PetDto" ? "model" : ctx.Path)
+            .FileNames(ctx => ctx.TypeName == "PetDto" ? "PetDto" : ctx.FileName)));
 
         Assert.Contains("import com.example.api.model.PetDto;\n", client);
         Assert.Contains("public PetDto get(UUID id)", client);

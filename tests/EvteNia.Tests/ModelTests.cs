@@ -158,10 +158,10 @@ public sealed class ModelTests : IDisposable
     {
         var client = Generate("ItemsClient", o => o.WithNaming(n => n
             .Types(ctx => ctx.TypeName == "Item" ? "ItemDto" : ctx.TypeName)
-            .Paths(ctx => ctx.TypeName == "Item" ? "model" : ctx.Path)));
+            .Paths(ctx => ctx.TypeName == "ItemDto" ? "model" : ctx.Path)));
 
         Assert.Contains("import com.example.api.model.ItemDto;\n", client);
         Assert.Contains("    public ItemDto getItem(String id)\n", client);
-        Assert.StartsWith("package com.example.api.model;\n", File.ReadAllText(Path.Combine(_destination, "com/example/api/model/Item.java")));
+        Assert.StartsWith("package com.example.api.model;\n", File.ReadAllText(Path.Combine(_destination, "com/example/api/model/ItemDto.java")));
     }
 }

@@ -131,21 +131,19 @@ internal class GenerationTask : GeneratorBuilder
 
     /// <summary>
     ///     Types rules chain on the type name; Paths and FileNames rules chain on their own value and
-    ///     see the unmodified type name.
+    ///     see the type name the Types rules gave.
     /// </summary>
     private static NamingContext ApplyNamingRules(IGeneratorSettings settings, OutputSettings output)
     {
         var context = new NamingContext(output.Name, output.FileName, output.OutputPath);
         foreach (var rule in settings.TypeNameRules)
             context = context with { TypeName = rule(context) };
-
-        var named = context with { TypeName = output.Name };
         foreach (var rule in settings.PathRules)
-            named = named with { Path = rule(named) };
+            context = context with { Path = rule(context) };
         foreach (var rule in settings.FileNameRules)
-            named = named with { FileName = rule(named) };
+            context = context with { FileName = rule(context) };
 
-        return named with { TypeName = context.TypeName };
+        return context;
     }
 
     /// <summary>

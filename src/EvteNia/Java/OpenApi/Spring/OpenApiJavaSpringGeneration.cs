@@ -129,8 +129,8 @@ namespace EvteNia.Java.OpenApi.Spring
 
 					return name;
 				});
-				// File names come from the unmodified type name, so two types deduplicated above
-				// can share a file name.
+				// File names come from the type name given above, so each deduplicated type has a
+				// file of its own name.
 				namingBuilder.FileNames(static (INamingContext context) => context.TypeName);
 			});
 
