@@ -162,11 +162,12 @@ internal class ClientClassGenerator : IClientGenerator
         {
             constructor.AppendLine($"        SimpleClientHttpRequestFactory requestFactory = new SimpleClientHttpRequestFactory();");
             // A specific timeout wins over the shared timeout, which wins over 30 seconds; for
-            // example connect unset, timeout 10 gives Duration.ofSeconds(10).
+            // example connect unset, timeout 10 gives Duration.ofSeconds(10), timeout 0.5 gives
+            // Duration.ofMillis(500).
             var timeoutConnection = (options.GetOperationSettings()!.Connect ?? options.GetOperationSettings()!.Seconds ?? 30);
             var timeoutRead = options.GetOperationSettings()!.Read ?? options.GetOperationSettings()!.Seconds ?? 30;
-            constructor.AppendLine($"        requestFactory.setConnectTimeout(Duration.ofSeconds({(int)timeoutConnection}));");
-            constructor.AppendLine($"        requestFactory.setReadTimeout(Duration.ofSeconds({(int)timeoutRead}));");
+            constructor.AppendLine($"        requestFactory.setConnectTimeout({ToDuration(timeoutConnection)});");
+            constructor.AppendLine($"        requestFactory.setReadTimeout({ToDuration(timeoutRead)});");
             constructor.AppendLine("        this.restClient = restClientBuilder.baseUrl(baseUrl).requestFactory(requestFactory).build();");
         }
         else
@@ -235,6 +236,17 @@ internal class ClientClassGenerator : IClientGenerator
         }
 
         m_templateReferenceService.RegisterOperationReferences(operation, writer);
+    }
+
+    /// <summary>
+    /// A Java Duration of the given seconds: whole seconds as Duration.ofSeconds, a fraction kept
+    /// in milliseconds.
+    /// </summary>
+    private static string ToDuration(double seconds)
+    {
+        return seconds % 1 == 0
+            ? $"Duration.ofSeconds({(long)seconds})"
+            : $"Duration.ofMillis({(long)Math.Round(seconds * 1000)})";
     }
 
     /// <summary>

@@ -149,6 +149,10 @@ public sealed class ClientTests : IDisposable
 
         client = Generate(o => o.WithSpringOptions(s => s.WithTimeout(5, 20)));
         Assert.Contains("requestFactory.setConnectTimeout(Duration.ofSeconds(5));\n        requestFactory.setReadTimeout(Duration.ofSeconds(20));", client);
+
+        // A fraction of a second is kept: 0.5 s is not written as 0, which means no timeout.
+        client = Generate(o => o.WithSpringOptions(s => s.WithTimeout(0.5, 20)));
+        Assert.Contains("requestFactory.setConnectTimeout(Duration.ofMillis(500));\n        requestFactory.setReadTimeout(Duration.ofSeconds(20));", client);
     }
 
     [Fact]
