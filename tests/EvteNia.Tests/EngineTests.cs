@@ -1,5 +1,7 @@
 using App.Bindings;
+using App.Descriptors;
 using App.Options;
+using Builders;
 using CodeGen;
 using Converters;
 using EvteNia.Core.Options.Fluent;
@@ -166,5 +168,22 @@ public sealed class EngineTests : IDisposable
         Assert.Equal(new[] { "Wrote com/example/api/Pet.java", "Wrote " + ClientFile }, normal);
         Assert.Contains("Type Pet is named Pet, file Pet, path ''", verbose);
         Assert.Contains(verbose, message => message.StartsWith("Generated 2 files in "));
+    }
+
+    [Fact]
+    public void TheConversionContextCachesArrayAndMapTypesPerBindingEvenWhereHashCodesCollide()
+    {
+        // Two distinct bindings whose hash codes are equal.
+        var byHash = new Dictionary<int, BindingInfo>();
+        var second = new BindingInfo();
+        while (byHash.TryAdd(second.GetHashCode(), second))
+            second = new BindingInfo();
+        var first = byHash[second.GetHashCode()];
+
+        var context = new ConversionContext();
+        context.GetArrayType(null!, first);
+        context.GetDictionaryType(null!, first, first);
+        Assert.Same(second, context.GetArrayType(null!, second).Item);
+        Assert.Same(second, context.GetDictionaryType(null!, second, second).Value);
     }
 }

@@ -41,26 +41,24 @@ namespace App.Descriptors
             return tc;
         }
         /// <summary>
-        /// Caches array types by the item binding's hash code, so two bindings with equal hash
-        /// codes share one cached array type.
+        /// Caches array types by the item binding itself, so each binding has one cached array
+        /// type.
         /// </summary>
         public ArrayItemReference GetArrayType(IGenerationContext conv, BindingInfo itemDotNetType)
         {
-            // The id holds only the hash code, so an item binding whose hash differs on each call
-            // never hits the cache.
-            string id = $"array_{itemDotNetType.GetHashCode()}";
+            BindingInfo id = itemDotNetType;
             if (namedArrayTypes.TryGetValue(id, out var value)) return value;
             conv.GetArrayType(itemDotNetType, out var newType);
             namedArrayTypes[id] = newType;
             return newType;
         }
         /// <summary>
-        /// Same caching as GetArrayType, keyed on both the key and the item hash, so swapping key
-        /// and item gives a different id.
+        /// Same caching as GetArrayType, keyed on both the key and the item binding, so swapping
+        /// key and item gives a different id.
         /// </summary>
         public DictionaryItemReference GetDictionaryType(IGenerationContext conv, BindingInfo keyDotNetType, BindingInfo itemDotNetType)
         {
-            string id = $"dict_{keyDotNetType.GetHashCode()}_{itemDotNetType.GetHashCode()}";
+            var id = (keyDotNetType, itemDotNetType);
             if (namedDictTypes.TryGetValue(id, out var value)) return value;
             conv.GetDictType(keyDotNetType, itemDotNetType, out var newType);
             namedDictTypes[id] = newType;
@@ -78,9 +76,9 @@ namespace App.Descriptors
 
         public readonly Dictionary<string, (string, FileOutput)> NamedTypes = new Dictionary<string, (string, FileOutput)>();
 
-        private readonly Dictionary<string, ArrayItemReference> namedArrayTypes = new Dictionary<string, ArrayItemReference>();
+        private readonly Dictionary<BindingInfo, ArrayItemReference> namedArrayTypes = new Dictionary<BindingInfo, ArrayItemReference>();
 
-        private readonly Dictionary<string, DictionaryItemReference> namedDictTypes = new Dictionary<string, DictionaryItemReference>();
+        private readonly Dictionary<(BindingInfo, BindingInfo), DictionaryItemReference> namedDictTypes = new Dictionary<(BindingInfo, BindingInfo), DictionaryItemReference>();
 
         public readonly OpenApiDocument2 TypeGraph = new OpenApiDocument2();
         public readonly List<OpenApiDocument2.ComponentDefinition> TypeNodes = new List<OpenApiDocument2.ComponentDefinition>();
