@@ -43,7 +43,7 @@ internal class AnnotationParser : IAnnotationParser
 			else if (keyword == "enum")
 				type = DeclarationKind.Enum;
 			else
-				type = DeclarationKind.Enum;
+				type = DeclarationKind.Class;
 
 			var block = new ParsedDeclaration();
 			block.UpdateClassName(name);
@@ -68,15 +68,16 @@ internal class AnnotationParser : IAnnotationParser
 	/// <returns>A new string with all comments and string literals removed.</returns>
 	public string Normalize(string content)
 	{
-		// Remove single-line comments
-		var result = Regex.Replace(content, @"//.*$", "", RegexOptions.Multiline);
+		// Remove single-line comments; a string literal is matched first and kept, so a "//" inside
+		// it, as in a URL, starts no comment
+		var result = Regex.Replace(content, @"(""(?:[^""\\\r\n]|\\.)*"")|//.*$", match => match.Groups[1].Success ? match.Value : "", RegexOptions.Multiline);
 
 		// Remove multi-line comments
 		result = Regex.Replace(result, @"/\*.*?\*/", "", RegexOptions.Singleline);
 
 		// Remove string literals
 		result = Regex.Replace(result, @"""(?:[^""\\]|\\.)*""", "", RegexOptions.Singleline);
-		result = Regex.Replace(result, @"'(?:[^'\\]|\\.)+ '", "", RegexOptions.Singleline);
+		result = Regex.Replace(result, @"'(?:[^'\\]|\\.)+'", "", RegexOptions.Singleline);
 
 		return result;
 	}

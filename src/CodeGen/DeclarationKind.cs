@@ -7,4 +7,5 @@ internal enum DeclarationKind
 {
     Interface,
     Enum,
+    Class,
 }

@@ -57,7 +57,7 @@ internal class JavaDocFormatter : ICommentFormatter
 		result = Regex.Replace(result, @"\s*</summary>", "");
 
 		// Convert param tags
-		result = Regex.Replace(result, @"<param name=""([^""]+)"" >([^<]*)</param>", "@param $1 $2");
+		result = Regex.Replace(result, @"<param name=""([^""]+)""\s*>([^<]*)</param>", "@param $1 $2");
 
 		// Convert returns tags
 		result = Regex.Replace(result, @"<returns>([^<]*)</returns>", "@return $1");

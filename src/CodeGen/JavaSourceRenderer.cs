@@ -48,9 +48,8 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
             sb.Append("class");
         }
 
-        // BaseType takes precedence over Name when set, so the header names the base type, not the
-        // declared name.
-        var className = typeDeclaration.BaseType ?? typeDeclaration.Name;
+        // The header names the declared type; a base type is written by RenderInterfaces.
+        var className = typeDeclaration.Name;
         if (!string.IsNullOrEmpty(typeDeclaration.GenericTypeDeclarations))
         {
             className += typeDeclaration.GenericTypeDeclarations;
@@ -65,18 +64,17 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
     {
         var parts = new List<string>();
 
-        // Only interfaces emit "extends" for BaseType; for classes the base type appears only
-        // through InterfaceTypes below.
-        if (inheritance.IsInterface && !string.IsNullOrEmpty(inheritance.BaseType))
+        // A class or interface extends its base type.
+        if (!string.IsNullOrEmpty(inheritance.BaseType))
         {
             parts.Add($"extends {inheritance.BaseType}");
         }
 
         if (inheritance.InterfaceTypes != null && inheritance.InterfaceTypes.Any())
         {
-            // The keyword follows IsInterface: an interface model gets "implements", anything else
-            // gets "extends".
-            var keyword = inheritance.IsInterface ? "implements" : "extends";
+            // The keyword follows IsInterface: an interface model extends its parent interfaces,
+            // anything else implements them.
+            var keyword = inheritance.IsInterface ? "extends" : "implements";
             parts.Add($"{keyword} {string.Join(", ", inheritance.InterfaceTypes)}");
         }
 
@@ -270,9 +268,9 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
             sb.AppendLine();
             sb.AppendLine($"    private final {valueType} value;");
             sb.AppendLine();
-            // The constructor must carry the enum's own name, including generic arguments, or the
+            // The constructor must carry the enum's own name, without generic arguments, or the
             // Java will not compile.
-            sb.AppendLine($"    {enumName}({valueType} value) {{");
+            sb.AppendLine($"    {enumDeclaration.EnumType.Name}({valueType} value) {{");
             sb.AppendLine("        this.value = value;");
             sb.AppendLine("    }");
             sb.AppendLine();

@@ -33,8 +33,8 @@ internal class JavaTypeMapper : IClassMapper, ITypeMapper
         // Nullable value types are unwrapped first, so int? and int both give "Integer".
         if (Nullable.GetUnderlyingType(type) is { } underlying)
         {
-            // An unwrapped type outside the five primitives falls back to its bare .NET name, so
-            // DateTime? gives "DateTime" here, not "LocalDateTime".
+            // An unwrapped type outside the five primitives goes back through MapTypeName, so
+            // DateTime? gives "LocalDateTime" as DateTime does.
             return MapPrimitiveTypeNonNullable(underlying);
         }
 
@@ -66,8 +66,13 @@ internal class JavaTypeMapper : IClassMapper, ITypeMapper
             }
         }
 
-        // Unknown types, including arrays and other generics, keep their .NET name, e.g. int[]
-        // gives "Int32[]".
+        // An array gives its mapped element type with "[]", e.g. int[] gives "Integer[]"; other
+        // unknown types, including other generics, keep their .NET name.
+        if (type.IsArray)
+        {
+            return MapPrimitiveType(type.GetElementType()!) + "[]";
+        }
+
         return type.Name;
     }
 
@@ -132,7 +137,7 @@ internal class JavaTypeMapper : IClassMapper, ITypeMapper
             return "Float";
         }
 
-        return type.Name;
+        return MapTypeName(type);
     }
 
     public string MapVoid()

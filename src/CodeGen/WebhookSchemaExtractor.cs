@@ -1,11 +1,14 @@
 using App.Setup;
 using Facades;
+using Microsoft.OpenApi;
 using Microsoft.OpenApi.Any;
 using Microsoft.OpenApi.Interfaces;
 using Microsoft.OpenApi.Models;
 using Microsoft.OpenApi.Readers;
+using Microsoft.OpenApi.Writers;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace CodeGen;
@@ -161,7 +164,11 @@ internal class WebhookSchemaExtractor : IEnumSchemaRegistrar
     {
         try
         {
-            var schemaJson = schemaNode.ToString();
+            var stringWriter = new StringWriter();
+            var jsonWriter = new OpenApiJsonWriter(stringWriter);
+            schemaNode.Write(jsonWriter, OpenApiSpecVersion.OpenApi3_0);
+            jsonWriter.Flush();
+            var schemaJson = stringWriter.ToString();
             var reader = new OpenApiStringReader();
             // The raw node is wrapped as the single component "temp" in a minimal 3.0.0 document
             // so the reader can turn it into an OpenApiSchema.

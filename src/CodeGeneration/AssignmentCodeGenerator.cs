@@ -67,8 +67,9 @@ namespace CodeGeneration
             return builder.ToString();
         }
         /// <summary>
-        /// Scans every loaded assembly for the first non-abstract class assignable to the type; any
-        /// exception, such as a type load failure from GetTypes, gives null.
+        /// Scans every loaded assembly for the first non-abstract class assignable to the type; an
+        /// assembly whose GetTypes fails to load some types offers the ones it loaded, and any other
+        /// exception gives null.
         /// </summary>
         private static Type FindConcreteImplementation(Type type)
         {
@@ -99,7 +100,8 @@ namespace CodeGeneration
             }
             internal IEnumerable<Type> GetAssemblyTypes(Assembly assembly)
             {
-                return assembly.GetTypes();
+                try { return assembly.GetTypes(); }
+                catch (ReflectionTypeLoadException exception) { return exception.Types.Where(type => type != null)!; }
             }
         }
         private sealed class GenerationContext

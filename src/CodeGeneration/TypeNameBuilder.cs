@@ -89,7 +89,7 @@ namespace CodeGeneration
                 for (int index = 0; index < arguments.Count; index++)
                 {
                     Type argument = arguments[index];
-                    AppendTypeName(argument, builder, formatter.ownerType);
+                    builder.Append(formatter.FormatGenericArgument(argument));
                     if (index < arguments.Count - 1)
                     {
                         builder.Append(", ");

@@ -12,6 +12,11 @@ public sealed class CodeGenerationTests
         public long Id { get; set; }
     }
 
+    private sealed class Box<T>
+    {
+        public T? Value { get; set; }
+    }
+
     private sealed class Pet
     {
         public string Name { get; set; } = "";
@@ -23,6 +28,12 @@ public sealed class CodeGenerationTests
         public DateTime BornAt { get; set; }
 
         public Category? Category { get; set; }
+
+        public List<DateTime?> SeenAt { get; set; } = new();
+
+        public int[] Scores { get; set; } = Array.Empty<int>();
+
+        public Box<int?>? Weight { get; set; }
     }
 
     [Fact]
@@ -40,6 +51,9 @@ public sealed class CodeGenerationTests
             "    public Integer age;\n" +
             "    public LocalDateTime bornAt;\n" +
             "    public Category category;\n" +
+            "    public List<LocalDateTime> seenAt;\n" +
+            "    public Integer[] scores;\n" +
+            "    public Box<Integer> weight;\n" +
             "}\n",
             output.Files["com/example/api/Pet.java"]);
     }

@@ -232,8 +232,8 @@ internal class GenerationTask : GeneratorBuilder
         {
             body.Append(renderer.RenderClassHeader(new ClassHeader(name.TypeName)));
             if (model.BaseTypes.Count > 0)
-                body.Append(renderer.RenderInterfaces(new Inheritance(model.BaseTypes
-                    .Select(baseType => RenderBinding(services, baseType, name, names, imports)!).ToList())));
+                body.Append(renderer.RenderInterfaces(new Inheritance(string.Join(", ", model.BaseTypes
+                    .Select(baseType => RenderBinding(services, baseType, name, names, imports)!)))));
             body.Append(renderer.OpenBlock());
             foreach (var field in fields)
                 body.Append('\n').Append(Indent(field.Comment + renderer.RenderProperty(field.Property)));
@@ -396,11 +396,11 @@ internal class GenerationTask : GeneratorBuilder
         public string? GenericTypeDeclarations => null;
     }
 
-    private sealed record Inheritance(IEnumerable<string> InterfaceTypes) : IInterfaceModel
+    private sealed record Inheritance(string BaseType) : IInterfaceModel
     {
         public bool IsInterface => false;
 
-        public string? BaseType => null;
+        public IEnumerable<string>? InterfaceTypes => null;
     }
 
     private sealed record EnumModel(IList<IEnumValueModel> Values, Type EnumType) : IEnumModel
