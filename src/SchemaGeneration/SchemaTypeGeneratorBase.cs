@@ -309,10 +309,11 @@ namespace SchemaGeneration
                 }
                 else
                 {
-                    // Non-dictionaries always have ValueType cleared, including array items with
-                    // dictionary values that set it above.
+                    // Non-dictionaries have ValueType cleared, except arrays of dictionaries, which
+                    // keep the value type set above.
                     enhancedProperty.IsDictionary(false);
-                    enhancedProperty.ValueType((string?)null); // Clear ValueType when not dictionary
+                    if (enhancedProperty.ArrayItemType() != "dictionary")
+                        enhancedProperty.ValueType((string?)null); // Clear ValueType when not dictionary
                 }
 
                 // Store in result dictionary
@@ -586,7 +587,7 @@ namespace SchemaGeneration
                 Kind = unionType,
                 Nullable = unionSchema.Nullable,
                 Description = unionSchema.Description,
-                DefaultValue = unionSchema.Default?.ToString()
+                DefaultValue = unionSchema.Default == null ? null : ValueText(unionSchema.Default)
             };
             
             // Store the union type as its own type element
@@ -647,11 +648,10 @@ namespace SchemaGeneration
             // Generate descriptive name based on composition type and context
             if (!string.IsNullOrEmpty(propertyContext))
             {
-                // A property context wins over member names. For example, "pet" with oneOf gives
-                // "PetOneOf". Two unions built from the same property name under different parents
-                // therefore share one name, and the registry check in ProcessUnionProperty returns
-                // whichever was registered first.
-                return schemaUtility.CapitalizeFirstLetter(propertyContext) + compositionType;
+                // A property context wins over member names, after the parent's name. For example,
+                // "pet" under "Owner" with oneOf gives "OwnerPetOneOf", so unions built from the
+                // same property name under different parents get names of their own.
+                return schemaUtility.CapitalizeFirstLetter(parentTypeName ?? "") + schemaUtility.CapitalizeFirstLetter(propertyContext) + compositionType;
             }
             
             // For example, Cat and Dog give "CatOrDog".
@@ -699,8 +699,10 @@ namespace SchemaGeneration
             // Handle array schemas within unions
             if (schema.Type == "array" && schema.Items != null)
             {
-                // The fixed context means every inline array member is named "InlineMemberArray".
-                var arrayTypeName = ExtractArrayOverlayTypeName(schema, "InlineMember");
+                // The item type joins the fixed context, so an inline array of strings is named
+                // "InlineMemberStringArray" and one of Cat "InlineMemberCatArray".
+                var itemTypeName = NameFormatter.ExtractTypeNameFromReference(GetPropertyTypeName(schema.Items, null, null));
+                var arrayTypeName = ExtractArrayOverlayTypeName(schema, "InlineMember" + schemaUtility.CapitalizeFirstLetter(itemTypeName));
                 CreateArrayType(arrayTypeName, schema);
                 return arrayTypeName;
             }
@@ -731,8 +733,8 @@ namespace SchemaGeneration
             
             // Handle empty schemas (no type, no properties) as generic objects
             if (schema != null && schema.Type == null && schema.Reference == null && 
-                schema.Properties == null && schema.OneOf == null && 
-                schema.AnyOf == null && schema.AllOf == null)
+                !(schema.Properties?.Count > 0) && !(schema.OneOf?.Count > 0) && 
+                !(schema.AnyOf?.Count > 0) && !(schema.AllOf?.Count > 0))
             {
                 return "object";
             }
@@ -759,10 +761,13 @@ namespace SchemaGeneration
         }
 
         /// <summary>
-        /// Creates an array type with the specified name and registers it
+        /// Creates an array type with the specified name and registers it, unless it already exists
         /// </summary>
         private void CreateArrayType(string typeName, OpenApiSchema arraySchema)
         {
+            if (typeRegistry.GetAll().ContainsKey(typeName))
+                return;
+
             string itemTypeName;
             if (arraySchema.Items != null)
             {
@@ -806,9 +811,10 @@ namespace SchemaGeneration
                 return NameFormatter.ExtractTypeNameFromReference("#/components/schemas/" + schema.Title);
             }
 
-            // Names are chosen in a fixed order: title, then dictionary shape, then property set.
-            // An object that has both a title and properties is named by its title.
-            if (schema.AdditionalPropertiesAllowed || schema.AdditionalProperties != null)
+            // Names are chosen in a fixed order: title, then dictionary shape (no properties of its
+            // own), then property set. An object that has both a title and properties is named by
+            // its title.
+            if ((schema.AdditionalPropertiesAllowed || schema.AdditionalProperties != null) && !(schema.Properties?.Count > 0))
             {
                 if (schema.AdditionalProperties != null)
                 {
@@ -961,7 +967,7 @@ namespace SchemaGeneration
             else
             {
                 // Pass the typeName as context and parent for anonymous type naming
-                innerTypeName = GetPropertyTypeName(arrayItemSchema.Items, typeName + "Item", typeName);
+                innerTypeName = arrayItemSchema.Items == null ? "object" : GetPropertyTypeName(arrayItemSchema.Items, typeName + "Item", typeName);
                 
                 // Arrays of dictionaries keep "dictionary" and record the value type
                 if (innerTypeName == "dictionary" && arrayItemSchema.Items?.AdditionalProperties != null)
@@ -1012,7 +1018,7 @@ namespace SchemaGeneration
                 return objValue;
             }
             
-            return value?.ToString();
+            return ValueText(value);
         }
 
         /// <summary>
@@ -1027,7 +1033,29 @@ namespace SchemaGeneration
                 return objValue;
             }
             
-            return value.ToString();
+            return ValueText(value);
+        }
+
+        /// <summary>
+        /// The text of an OpenAPI value: strings as they are, numbers in the invariant culture,
+        /// booleans as "true" or "false", dates as "2020-01-02", null as "null"; any other value
+        /// gives its ToString text.
+        /// </summary>
+        internal static string ValueText(Microsoft.OpenApi.Any.IOpenApiAny value)
+        {
+            return value switch
+            {
+                Microsoft.OpenApi.Any.OpenApiPrimitive<string> text => text.Value,
+                Microsoft.OpenApi.Any.OpenApiInteger number => number.Value.ToString(CultureInfo.InvariantCulture),
+                Microsoft.OpenApi.Any.OpenApiLong number => number.Value.ToString(CultureInfo.InvariantCulture),
+                Microsoft.OpenApi.Any.OpenApiFloat number => number.Value.ToString(CultureInfo.InvariantCulture),
+                Microsoft.OpenApi.Any.OpenApiDouble number => number.Value.ToString(CultureInfo.InvariantCulture),
+                Microsoft.OpenApi.Any.OpenApiBoolean flag => flag.Value ? "true" : "false",
+                Microsoft.OpenApi.Any.OpenApiDate date => date.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
+                Microsoft.OpenApi.Any.OpenApiDateTime dateTime => dateTime.Value.ToString("o", CultureInfo.InvariantCulture),
+                Microsoft.OpenApi.Any.OpenApiNull => "null",
+                _ => value.ToString()!
+            };
         }
         
         /// <summary>
@@ -1156,9 +1184,8 @@ namespace SchemaGeneration
                 }
                 else if (enumValue is Microsoft.OpenApi.Any.OpenApiInteger intVal)
                 {
-                    // Integer values are formatted without a culture, so they depend on the
-                    // current culture's number format.
-                    values.Add(intVal.Value.ToString());
+                    // The invariant culture keeps a minus sign that Java reads under any culture.
+                    values.Add(intVal.Value.ToString(CultureInfo.InvariantCulture));
                 }
                 else if (enumValue is Microsoft.OpenApi.Any.OpenApiDouble doubleVal)
                 {
@@ -1178,9 +1205,9 @@ namespace SchemaGeneration
                 }
                 else
                 {
-                    // Other value kinds fall back to their ToString text. A null entry becomes the
+                    // Other value kinds, such as dates, give their text. A null entry becomes the
                     // literal "null".
-                    values.Add(enumValue?.ToString() ?? "null");
+                    values.Add(enumValue == null ? "null" : ValueText(enumValue));
                 }
             }
 

@@ -383,8 +383,10 @@ namespace SchemaGeneration
 				}
 				else
 				{
+					// Arrays of dictionaries keep the value type set above.
 					definition.IsDictionary(false);
-					definition.ValueType((string?)null);
+					if (definition.ArrayItemType() != "dictionary")
+						definition.ValueType((string?)null);
 				}
 
 				propertyDefinitions[propertyName] = definition;
@@ -607,7 +609,7 @@ namespace SchemaGeneration
 				Kind = kind,
 				Nullable = schema.Nullable,
 				Description = schema.Description,
-				DefaultValue = schema.Default?.ToString()
+				DefaultValue = schema.Default == null ? null : SchemaTypeGeneratorBase.ValueText(schema.Default)
 			};
 
 			var unionType = new SchemaNode
@@ -625,7 +627,8 @@ namespace SchemaGeneration
 		}
 
 		/// <summary>
-		/// Names a union: the property context plus kind when given, for example "statusOneOf";
+		/// Names a union: the parent and property context plus kind when given, for example
+		/// "OrderStatusOneOf";
 		/// otherwise "AOrB" for two members, the kind plus the first member for more, or the kind
 		/// plus "Type".
 		/// </summary>
@@ -670,7 +673,7 @@ namespace SchemaGeneration
 			}
 
 			if (!string.IsNullOrEmpty(propertyContext))
-				return this.schemaUtility.CapitalizeFirstLetter(propertyContext) + kindName;
+				return this.schemaUtility.CapitalizeFirstLetter(parentTypeName ?? "") + this.schemaUtility.CapitalizeFirstLetter(propertyContext) + kindName;
 
 			if (componentTypeNames.Count == 2)
 				return componentTypeNames[0] + "Or" + componentTypeNames[1];
@@ -699,9 +702,10 @@ namespace SchemaGeneration
 
 			if (schema.Type == "array" && schema.Items != null)
 			{
-				// Every inline array member is named "InlineMemberArray", so later ones of a
-				// different shape are registered under the same name.
-				var arrayTypeName = PrepareTypeName(schema, "InlineMember");
+				// The item type joins the fixed context, so an inline array of strings is named
+				// "InlineMemberStringArray" and one of Cat "InlineMemberCatArray".
+				var itemTypeName = NameFormatter.ExtractTypeNameFromReference(ExtractPropertyTypeName(schema.Items));
+				var arrayTypeName = PrepareTypeName(schema, "InlineMember" + this.schemaUtility.CapitalizeFirstLetter(itemTypeName));
 
 				ProcessArraySchemaFromTypeRef(arrayTypeName, schema);
 				return arrayTypeName;
@@ -842,7 +846,7 @@ namespace SchemaGeneration
 
 		/// <summary>
 		/// Object defaults are kept as the parsed object so their structure survives; other values
-		/// become their string form.
+		/// become their text, such as "fred", "3" or "true".
 		/// </summary>
 		private object ExtractDefaultValue(IOpenApiAny defaultValue)
 		{
@@ -852,7 +856,7 @@ namespace SchemaGeneration
 			if (defaultValue is OpenApiObject)
 				return defaultValue;
 
-			return defaultValue.ToString();
+			return SchemaTypeGeneratorBase.ValueText(defaultValue);
 		}
 
 		/// <summary>
@@ -868,11 +872,14 @@ namespace SchemaGeneration
 		}
 
 		/// <summary>
-		/// Unlike ProcessArrayType, this registers without checking first, so a second array with
-		/// the same name goes to RegisterType again.
+		/// Registers an array member once; if the name is already present, the existing definition
+		/// is kept.
 		/// </summary>
 		private void ProcessArraySchemaFromTypeRef(string arrayTypeName, OpenApiSchema schema)
 		{
+			if (this.typeRegistry.GetAll().ContainsKey(arrayTypeName))
+				return;
+
 			string itemType;
 
 			if (schema.Items != null)
@@ -957,7 +964,8 @@ namespace SchemaGeneration
 			if (!string.IsNullOrEmpty(schema.Title))
 				return NameFormatter.ExtractTypeNameFromReference("#/components/schemas/" + schema.Title);
 
-			if (schema.AdditionalPropertiesAllowed || schema.AdditionalProperties != null)
+			// Only an object without properties of its own is named as a dictionary.
+			if ((schema.AdditionalPropertiesAllowed || schema.AdditionalProperties != null) && !(schema.Properties?.Count > 0))
 			{
 				if (schema.AdditionalProperties != null)
 				{
