@@ -165,8 +165,8 @@ namespace Converters
 			// first set field wins.
 			var resolution = memberResolver.Resolve(schema);
 
-			// A resolution with none of the four fields set is treated like no resolution and
-			// falls back to object.
+			// A resolution with none of the four fields set is treated like no resolution: the
+			// primitive and context lookups below are tried, and object is the fallback.
 			if (resolution == null || (resolution.Binding == null
 				&& resolution.Scope == null
 				&& resolution.TargetType == null
@@ -174,8 +174,6 @@ namespace Converters
 			{
 				descriptor.SetTargetType(typeof(object));
 				descriptor.SetKind(DescriptorKind.Type);
-
-				return descriptor;
 			}
 			else
 			{
@@ -223,8 +221,7 @@ namespace Converters
 				}
 			}
 
-			// Reached only when the resolver result was non-empty yet none of the checked branches
-			// returned.
+			// Reached only when the resolver result was empty.
 			if (schema.Kind == SchemaKind.Primitive)
 			{
 				var primitiveType = memberResolver.ResolveType(schema);
@@ -233,7 +230,7 @@ namespace Converters
 				return descriptor;
 			} 
 
-			return ResolveFromContext(schema);
+			return ResolveFromContext(schema) ?? descriptor;
 		}
 
 		/// <summary>

@@ -34,9 +34,7 @@ namespace Converters
                     // in the class body; null attributes are skipped.
                     ApplyAttribute(_context.PrimaryOutput);
                     ApplyAttribute(_context.SecondaryOutput);
-                    // SecondaryOutput is read twice, so a non-null result is written twice
-                    // per definition.
-                    ApplyAttribute(_context.SecondaryOutput);
+                    ApplyAttribute(_context.TertiaryOutput);
                     _enricher.Enrich(definition, schema);
                 }
 

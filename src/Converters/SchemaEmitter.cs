@@ -467,8 +467,8 @@ namespace Converters
         /// <param name="references">Registered references</param>
         private static void WriteReferences(IJsonObjectWriter destination, Dictionary<string, object> references)
         {
-            // Values of other kinds, such as array or dictionary item references, match no case
-            // here and are not written.
+            // Array and dictionary item references are bindings and are written by the first
+            // case; values of other kinds match no case here and are not written.
             foreach (var reference in references)
             {
                 switch (reference.Value)

@@ -55,12 +55,9 @@ namespace Converters
                 var type = _typeResolver.ResolveType(schema);
                 if (type != null)
                 {
-                    // Primitives need no binding, so the config is a no-op rather than null;
-                    // callers can invoke it unconditionally.
-                    templateConfig = t => { };
-                    // The lower-cased runtime type name is used directly as the template text,
-                    // e.g. Int32 becomes "int32".
-                    return type.Name.ToLower();
+                    // The CLR type is bound to the placeholder, e.g. Int32 is written as Integer.
+                    templateConfig = t => t.AddType("$type", type);
+                    return "$type";
                 }
             }
 

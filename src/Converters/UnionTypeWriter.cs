@@ -351,10 +351,10 @@ namespace Converters
                 case "string":
                     return typeof(string);
                 case "number":
+                    // "number" maps to double as in TypeResolver, "integer" to int. Any other
+                    // name returns null, and callers fall back to object or other lookups.
+                    return typeof(double);
                 case "integer":
-                    // Both "number" and "integer" map to int, so fractional numbers become int.
-                    // Any other name returns null, and callers fall back to object or other
-                    // lookups.
                     return typeof(int);
                 case "boolean":
                     return typeof(bool);

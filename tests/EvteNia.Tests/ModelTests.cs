@@ -1,6 +1,11 @@
 using System.Globalization;
+using App.Descriptors;
+using Builders;
+using CodeGen;
+using Converters;
 using EvteNia.Java.OpenApi.Spring;
 using EvteNia.Java.OpenApi.Spring.Options.Fluent;
+using Facades;
 
 namespace EvteNia.Tests;
 
@@ -151,6 +156,29 @@ public sealed class ModelTests : IDisposable
 
         // A record cannot extend a class, so it holds the base's fields.
         Assert.Contains("public record Dog(\n    Boolean barks,\n    String name\n) {\n}\n", Generate("Dog"));
+    }
+
+    /// <summary>
+    /// The shared files (named maps, unions) are attached to a model class once each.
+    /// </summary>
+    [Fact]
+    public void EachSharedFileIsAttachedToAModelClassOnce()
+    {
+        var context = new ConversionContext { PrimaryOutput = new FileOutput(new OutputSettings()), SecondaryOutput = new FileOutput(new OutputSettings()) };
+        var body = new BuilderContext();
+        context.TypeDefinitions["#/components/schemas/Tag"] = new StructBuilder(body);
+        context.SchemaDefinitions["#/components/schemas/Tag"] = new SchemaNode();
+
+        new OperationEnricher(context, new NoMembers()).ProcessEntries();
+
+        Assert.Equal(new[] { context.PrimaryOutput, context.SecondaryOutput }, body.Outputs);
+    }
+
+    private sealed class NoMembers : ISchemaEnricher
+    {
+        public void Enrich(EnumDefinition definition, SchemaNode schema)
+        {
+        }
     }
 
     [Fact]

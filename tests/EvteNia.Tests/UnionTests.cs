@@ -1,4 +1,8 @@
+using App.Descriptors;
+using Builders;
+using Converters;
 using EvteNia.Java.OpenApi.Spring;
+using Facades;
 
 namespace EvteNia.Tests;
 
@@ -80,6 +84,26 @@ public sealed class UnionTests : IDisposable
         Assert.Contains("    public Shape getShape(String id)\n", Read("ShapesClient"));
     }
 
+    /// <summary>
+    /// A member bound only under its key takes that binding; a number member of a recursive union
+    /// is a double, as a number is elsewhere.
+    /// </summary>
+    [Fact]
+    public void AUnionMemberTakesItsBindingOrItsPrimitiveType()
+    {
+        var context = new ConversionContext();
+        var page = new SchemaNode { Key = "#/components/schemas/Page", Name = "Page", Kind = SchemaKind.Object };
+        context.SchemaValues[page.Key] = new BindingInfo();
+        var descriptor = new DescriptorBuilder(new OperationTypeResolver(context, new TypeResolver()), context, null!, null!).Build(page);
+        Assert.Same(context.SchemaValues[page.Key], descriptor.GetBinding());
+
+        var number = new SchemaNode { Key = "number", Name = "number", Kind = SchemaKind.Primitive };
+        var arguments = new Dictionary<string, object>();
+        new UnionTypeWriter(context, null!).AppendUnionMembers(
+            new SchemaNode { Kind = SchemaKind.Union, Union = new ElementBody { Members = { number } } }, new List<string>(), arguments);
+        Assert.Equal(typeof(double), arguments["$ref0"]);
+    }
+
     [Fact]
     public void ARecursiveUnionIsMarkedAndItsPropertiesHaveIt()
     {
@@ -99,5 +123,17 @@ public sealed class UnionTests : IDisposable
             Read("DictionaryTypes"));
         Assert.Contains("\ninterface Tally { }\n", Read("UnionTypes"));
         Assert.Contains("    Map<String, Integer> counts,\n", Read("Drawing"));
+    }
+
+    [Fact]
+    public void APrimitiveValueTypeIsBoundToThePlaceholder()
+    {
+        var integer = new SchemaNode { Key = "integer", Name = "integer", Kind = SchemaKind.Primitive };
+        var text = new Converters.TypeTemplateBuilder(new ConversionContext(), new TypeResolver()).ResolveTypeFor(null!, integer, out var bind);
+        var bindings = new CodeGen.FluentTypeOptions();
+        bind(bindings);
+
+        Assert.Equal("$type", text);
+        Assert.Equal(typeof(int), bindings.Entries["$type"]);
     }
 }
