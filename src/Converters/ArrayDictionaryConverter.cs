@@ -142,8 +142,7 @@ namespace Converters
                 return CreateResult(value, response);
             }
 
-            // When the name matches neither key, the primitive branch is skipped because it is an
-            // else, so the method returns null.
+            // When the name matches neither key, a primitive value is tried next.
             if (valueSchema != null && !string.IsNullOrEmpty(valueSchema.Name))
             {
                 foreach (string key in new[] { "#/components/schemas/" + valueSchema.Name, valueSchema.Name })
@@ -157,7 +156,7 @@ namespace Converters
                     }
                 }
             }
-            else if (valueSchema != null && valueSchema.Kind == SchemaKind.Primitive)
+            if (valueSchema != null && valueSchema.Kind == SchemaKind.Primitive)
             {
                 Type valueType = _typeConversion.ResolveType(valueSchema);
                 if (valueType != null)

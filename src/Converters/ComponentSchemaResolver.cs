@@ -97,6 +97,9 @@ namespace Converters
                 {
                     var property = subRef;
                     var refInfoItem = refInfo;
+                    // A primitive reference listed under several components gets one model.
+                    if (conversionContext.SchemaValues.ContainsKey(property.Key))
+                        continue;
                     
                     ResolvePrimitiveReference(definition, property, refInfoItem, writingContext);
                 }

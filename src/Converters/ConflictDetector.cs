@@ -81,23 +81,25 @@ namespace Converters
                     continue;
                 }
 
-                // Each occurrence is compared only with the first, which finds any type
-                // difference. A default or guard skip on the first occurrence, however, exempts
-                // every pair for that name.
-                PropertyDefinition first = entry.Value[0].Item2;
-                for (int i = 1; i < entry.Value.Count; i++)
+                // Each occurrence is compared with every later one, so a default or guard skip
+                // exempts only the pairs it is part of.
+                for (int j = 0; j < entry.Value.Count - 1; j++)
                 {
-                    PropertyDefinition other = entry.Value[i].Item2;
-                    bool differs = first.TypeName() != other.TypeName()
-                        || first.IsArray() != other.IsArray()
-                        || (first.IsArray() && first.ArrayItemType() != other.ArrayItemType());
-                    if (differs)
+                    PropertyDefinition first = entry.Value[j].Item2;
+                    for (int i = j + 1; i < entry.Value.Count; i++)
                     {
-                        bool firstHasDefault = first.HasDefault && first.DefaultValue() != null;
-                        bool otherHasDefault = other.HasDefault && other.DefaultValue() != null;
-                        if (!(firstHasDefault || otherHasDefault) && !_propertyGuard.IsExpandable(first) && !_propertyGuard.IsExpandable(other))
+                        PropertyDefinition other = entry.Value[i].Item2;
+                        bool differs = first.TypeName() != other.TypeName()
+                            || first.IsArray() != other.IsArray()
+                            || (first.IsArray() && first.ArrayItemType() != other.ArrayItemType());
+                        if (differs)
                         {
-                            return true;
+                            bool firstHasDefault = first.HasDefault && first.DefaultValue() != null;
+                            bool otherHasDefault = other.HasDefault && other.DefaultValue() != null;
+                            if (!(firstHasDefault || otherHasDefault) && !_propertyGuard.IsExpandable(first) && !_propertyGuard.IsExpandable(other))
+                            {
+                                return true;
+                            }
                         }
                     }
                 }

@@ -24,7 +24,7 @@ namespace Converters
             // Dots are checked here as well, because '.' is not in SpecialCharacters and
             // NeedsQuoting alone does not catch it. For example "a.b" gives "'a.b'".
             if (NeedsQuoting(name) || name.Contains("."))
-                return "'" + name + "'";
+                return "'" + name.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
 
             return name;
         }

@@ -77,7 +77,7 @@ namespace Converters
             // @JsonProperty if name differs
             if (!string.IsNullOrEmpty(context.JsonName) && context.JsonName != context.GetName())
             {
-                annotations.Add($"@JsonProperty(\"{context.JsonName}\")");
+                annotations.Add($"@JsonProperty(\"{EscapeJavaString(context.JsonName)}\")");
             }
 
             // Validation annotations are added only when constraints are present, so @NotNull
