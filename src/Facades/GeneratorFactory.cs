@@ -1,7 +1,7 @@
 using App.Schemas;
 using Builders;
 using CodeGen;
-using d;
+using OpenApiGeneration;
 
 namespace Facades;
 

@@ -1,5 +1,5 @@
 using App.Metadata;
-using d;
+using OpenApiGeneration;
 using EvteNia.Java.OpenApi.Spring;
 
 namespace App.Bindings

@@ -1,6 +1,6 @@
 using Builders;
 using CodeGen;
-using d;
+using OpenApiGeneration;
 
 namespace App.Schemas;
 

@@ -5,7 +5,7 @@ using App.Bindings;
 using App.Metadata;
 using App.Options;
 using Converters;
-using d;
+using OpenApiGeneration;
 using Facades;
 using EvteNia.Core.Options.Fluent;
 using EvteNia.Http.Shared.Options.Fluent;

@@ -10,7 +10,7 @@ using Facades;
 using SchemaGeneration;
 using SimpleServiceProvider;
 
-namespace d;
+namespace OpenApiGeneration;
 
 /// <summary>
 /// One generation run from an OpenAPI source. Setup loads the source with the caller's settings,

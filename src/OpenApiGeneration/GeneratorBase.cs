@@ -4,7 +4,7 @@ using CodeGen;
 using Converters;
 using Facades;
 
-namespace d;
+namespace OpenApiGeneration;
 
 /// <summary>
 /// The document of one run: it collects the classes, model classes and enums that the generators

@@ -1,4 +1,4 @@
-namespace d;
+namespace OpenApiGeneration;
 
 /// <summary>
 /// A document that supplies services to the converters that fill it.

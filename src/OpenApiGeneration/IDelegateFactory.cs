@@ -1,4 +1,4 @@
-namespace d;
+namespace OpenApiGeneration;
 
 /// <summary>
 /// Makes delegate types for the document.

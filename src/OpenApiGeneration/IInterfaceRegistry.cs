@@ -1,4 +1,4 @@
-namespace d;
+namespace OpenApiGeneration;
 
 /// <summary>
 /// Collects interfaces.
