@@ -12,5 +12,5 @@ internal interface ITypeRegistry<out T>
 	/// <summary>
 	/// Adds a model class; configure fills its builder, and model is the handle a template binds.
 	/// </summary>
-	void AddType(string typeName, Action<EnumDefinition> configure, out ModelDefinition model);
+	void AddType(string typeName, Action<ModelTypeDefinition> configure, out ModelDefinition model);
 }

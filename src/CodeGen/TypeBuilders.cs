@@ -66,9 +66,9 @@ internal class RecordBuilder : BuilderBase<IRecordBuilder>, IRecordBuilder, IFie
 }
 
 /// <summary>
-/// Its fluent calls return EnumDefinition.
+/// Its fluent calls return ModelTypeDefinition.
 /// </summary>
-internal class StructBuilder : BuilderBase<EnumDefinition>, EnumDefinition, IStaticSetter<EnumDefinition>, IAttributeSetter<EnumDefinition>, IConfigurable<EnumDefinition>, IFileBuilder<EnumDefinition>, IMemberSetter<EnumDefinition>, IDocumented<EnumDefinition>
+internal class StructBuilder : BuilderBase<ModelTypeDefinition>, ModelTypeDefinition, IStaticSetter<ModelTypeDefinition>, IAttributeSetter<ModelTypeDefinition>, IConfigurable<ModelTypeDefinition>, IFileBuilder<ModelTypeDefinition>, IMemberSetter<ModelTypeDefinition>, IDocumented<ModelTypeDefinition>
 {
 	public StructBuilder(BuilderContext context) : base(context)
 	{

@@ -119,7 +119,7 @@ namespace Converters
             var name = namingConvention.ToTypeName(property.Name);
             
             generatorOptions.AddTypeByName(definition, name, modelSchemaGenerator, 
-                (EnumDefinition typeDefinition) => 
+                (ModelTypeDefinition typeDefinition) => 
                 {
                     // The enum definition is stored only when the generator calls back; otherwise
                     // none is recorded for this key.

@@ -9,6 +9,6 @@ namespace Converters
     /// </summary>
     internal interface IItemCollector
     {
-        CollectedItems CollectResolvedSchemas(EnumDefinition definition, SchemaNode schema, bool skip, List<string> unresolved);
+        CollectedItems CollectResolvedSchemas(ModelTypeDefinition definition, SchemaNode schema, bool skip, List<string> unresolved);
     }
 }

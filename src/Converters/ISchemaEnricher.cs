@@ -7,6 +7,6 @@ namespace Converters
     /// </summary>
     internal interface ISchemaEnricher
     {
-        void Enrich(EnumDefinition definition, SchemaNode schema);
+        void Enrich(ModelTypeDefinition definition, SchemaNode schema);
     }
 }

@@ -42,7 +42,7 @@ namespace Converters
                 {
                     if (attribute != null)
                     {
-                        ((IFileBuilder<EnumDefinition>)definition).Configure(body => ((IDeferredWriter<IClassBody>)body).AddOutput(attribute));
+                        ((IFileBuilder<ModelTypeDefinition>)definition).Configure(body => ((IDeferredWriter<IClassBody>)body).AddOutput(attribute));
                     }
                 }
             }

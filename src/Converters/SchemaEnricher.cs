@@ -43,10 +43,10 @@ namespace Converters
             _options = options;
         }
 
-        public void Enrich(EnumDefinition definition, SchemaNode schema)
+        public void Enrich(ModelTypeDefinition definition, SchemaNode schema)
         {
             bool isRecord = _options.GetEnableValidation();
-            ((IFileBuilder<EnumDefinition>)definition).Configure(body =>
+            ((IFileBuilder<ModelTypeDefinition>)definition).Configure(body =>
             {
                 if (isRecord)
                 {
@@ -66,7 +66,7 @@ namespace Converters
             var merged = isRecord ? MergeAll(schema) : Merge(schema, collected.Names, unresolved);
             var fieldNames = _fieldNames.BuildUniqueNames(merged.PropertyMap.Keys);
 
-            ((IMemberSetter<EnumDefinition>)definition).Configure((IAnnotationSink sink) =>
+            ((IMemberSetter<ModelTypeDefinition>)definition).Configure((IAnnotationSink sink) =>
             {
                 foreach (var (jsonName, property) in merged.PropertyMap)
                 {

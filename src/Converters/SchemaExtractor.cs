@@ -123,8 +123,8 @@ namespace Converters
             
             // Stays null unless the generator calls back, and then the null is stored in the schema
             // info below.
-            EnumDefinition typeDefinition = null;
-            generatorOptions.AddTypeByName(definition, name, apiDocumentGenerator, (EnumDefinition documentMetadata) =>
+            ModelTypeDefinition typeDefinition = null;
+            generatorOptions.AddTypeByName(definition, name, apiDocumentGenerator, (ModelTypeDefinition documentMetadata) =>
             {
                 typeDefinition = documentMetadata;
                 conversionContext.TypeDefinitions[item.Key] = documentMetadata;

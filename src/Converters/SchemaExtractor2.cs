@@ -32,7 +32,7 @@ namespace Converters
         /// With skip set or no parents, this returns an empty result. Otherwise the result is
         /// filled by the callback given to Configure.
         /// </summary>
-        public CollectedItems CollectResolvedSchemas(EnumDefinition definition, SchemaNode schema, bool skip, List<string> unresolved)
+        public CollectedItems CollectResolvedSchemas(ModelTypeDefinition definition, SchemaNode schema, bool skip, List<string> unresolved)
         {
             var result = new CollectedItems();
             if (skip || schema.Composition?.MemberTypes == null || !schema.Composition.MemberTypes.Any())
@@ -40,7 +40,7 @@ namespace Converters
                 return result;
             }
 
-            ((IAttributeSetter<EnumDefinition>)definition).Configure(context => CollectSchemas(context, schema, result, unresolved));
+            ((IAttributeSetter<ModelTypeDefinition>)definition).Configure(context => CollectSchemas(context, schema, result, unresolved));
             return result;
         }
 

@@ -21,7 +21,7 @@ namespace Converters
             IGenerationContext definition,
             string typeName,
             ClientOptionsBase? options,
-            Action<EnumDefinition> configure,
+            Action<ModelTypeDefinition> configure,
             out ModelDefinition model)
         {
             if (definition == null)
@@ -38,7 +38,7 @@ namespace Converters
 
             ((ITypeRegistry<IGenerationContext>)definition).AddType(
                 typeName,
-                (EnumDefinition interfaceModel) => configure?.Invoke(interfaceModel),
+                (ModelTypeDefinition interfaceModel) => configure?.Invoke(interfaceModel),
                 out model
             );
         }

@@ -42,7 +42,7 @@ internal abstract class GeneratorBase<T>
     /// <summary>
     /// Adds a model class written in the package root; configure writes its members.
     /// </summary>
-    public void AddType(string typeName, Action<EnumDefinition> configure, out ModelDefinition model)
+    public void AddType(string typeName, Action<ModelTypeDefinition> configure, out ModelDefinition model)
     {
         var context = new BuilderContext();
         model = new ModelDefinition(Register(typeName), context);

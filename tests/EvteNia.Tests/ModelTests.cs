@@ -176,7 +176,7 @@ public sealed class ModelTests : IDisposable
 
     private sealed class NoMembers : ISchemaEnricher
     {
-        public void Enrich(EnumDefinition definition, SchemaNode schema)
+        public void Enrich(ModelTypeDefinition definition, SchemaNode schema)
         {
         }
     }

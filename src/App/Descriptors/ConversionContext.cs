@@ -67,7 +67,7 @@ namespace App.Descriptors
 
         public readonly Dictionary<SchemaNode, MemberResolution> SchemaInfos = new Dictionary<SchemaNode, MemberResolution>();
         public readonly Dictionary<string, BindingInfo> SchemaValues = new Dictionary<string, BindingInfo>();
-        public readonly Dictionary<string, EnumDefinition> TypeDefinitions = new Dictionary<string, EnumDefinition>();
+        public readonly Dictionary<string, ModelTypeDefinition> TypeDefinitions = new Dictionary<string, ModelTypeDefinition>();
         public readonly Dictionary<string, SchemaNode> SchemaDefinitions = new Dictionary<string, SchemaNode>();
 
         public readonly Dictionary<string, (string, FileOutput)> PrimitiveTypes = new Dictionary<string, (string, FileOutput)>();

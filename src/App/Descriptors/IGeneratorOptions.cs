@@ -12,7 +12,7 @@ namespace App.Descriptors
     /// </summary>
     internal interface IGeneratorOptions
     {
-        void AddTypeByName(IGenerationContext definition, string typeName, ClientOptionsBase? options, Action<EnumDefinition> configure, out ModelDefinition model);
+        void AddTypeByName(IGenerationContext definition, string typeName, ClientOptionsBase? options, Action<ModelTypeDefinition> configure, out ModelDefinition model);
 
         void AddEnum(IGenerationContext definition, Type enumType, ClientOptionsBase? options, Action<EnumTypeDefinition> configure, out EnumOutput output);
 

@@ -18,7 +18,7 @@ namespace App.Descriptors
         /// <summary>
         /// The model class builder of the node, when it is a model class.
         /// </summary>
-        public EnumDefinition? Definition { get; set; }
+        public ModelTypeDefinition? Definition { get; set; }
 
         /// <summary>
         /// The type name of a node written into a shared file, the file, and the type template of

@@ -3,6 +3,6 @@ namespace Facades;
 /// <summary>
 /// A model type being defined in the document.
 /// </summary>
-internal interface EnumDefinition
+internal interface ModelTypeDefinition
 {
 }
