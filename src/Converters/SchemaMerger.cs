@@ -176,7 +176,7 @@ namespace Converters
 
 			if (first.Union == null)
 			{
-				first.Union = new ElementBody();
+				first.Union = new UnionDetails();
 			}
 
 			// If any group schema had members, the collected references are left untouched on the

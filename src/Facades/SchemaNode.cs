@@ -25,10 +25,10 @@ internal class SchemaNode
     public DictionaryDetails? Map { get; set; }
 
     /// <summary>The oneOf/anyOf members of a union node.</summary>
-    public ElementBody? Union { get; set; }
+    public UnionDetails? Union { get; set; }
 
     /// <summary>The allOf bases of an object node.</summary>
-    public ElementBody? Composition { get; set; }
+    public UnionDetails? Composition { get; set; }
 
     public EnumDetails? EnumDetails { get; set; }
 

@@ -52,7 +52,7 @@ namespace SchemaGeneration
                 Key = name,
                 Kind = SchemaKind.Object,
                 Object = BuildObjectDefinition(schema, properties, required),
-                Composition = new ElementBody { Kind = UnionKind.AllOf, MemberTypes = bases }
+                Composition = new UnionDetails { Kind = UnionKind.AllOf, MemberTypes = bases }
             };
             typeRegistry.Register(name, schemaNode, schema);
         }

@@ -26,7 +26,7 @@ namespace SchemaGeneration
             bool isOneOf = items.OneOf?.Count > 0;
             IEnumerable<OpenApiSchema> members = (isOneOf ? items.OneOf : items.AnyOf) ?? new List<OpenApiSchema>();
 
-            var union = new ElementBody
+            var union = new UnionDetails
             {
                 Kind = isOneOf ? UnionKind.OneOf : UnionKind.AnyOf,
                 MemberTypes = members.Select(MemberTypeName).ToList(),

@@ -581,7 +581,7 @@ namespace SchemaGeneration
                 }
             }
             
-            var unionProperty = new ElementBody
+            var unionProperty = new UnionDetails
             {
                 MemberTypes = memberTypes,
                 Kind = unionType,

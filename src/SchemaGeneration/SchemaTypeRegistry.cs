@@ -64,7 +64,7 @@ namespace SchemaGeneration
             property.ValueSchema = Resolve(property.ValueType());
         }
 
-        private void LinkMembers(ElementBody? body)
+        private void LinkMembers(UnionDetails? body)
         {
             if (body == null)
                 return;

@@ -155,7 +155,7 @@ namespace SchemaGeneration
 			
 			typeDefinition.Kind = SchemaKind.Object;
 			typeDefinition.Object = objectSchema;
-			typeDefinition.Composition = new ElementBody { Kind = UnionKind.AllOf, MemberTypes = allOfBaseTypes };
+			typeDefinition.Composition = new UnionDetails { Kind = UnionKind.AllOf, MemberTypes = allOfBaseTypes };
 
 			this.typeRegistry.Register(schemaPath, typeDefinition, schema);
 		}
@@ -603,7 +603,7 @@ namespace SchemaGeneration
 					componentTypeNames.Add(componentTypeName);
 			}
 
-			var unionSchema = new ElementBody
+			var unionSchema = new UnionDetails
 			{
 				MemberTypes = componentTypeNames,
 				Kind = kind,

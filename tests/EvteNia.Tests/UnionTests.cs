@@ -100,7 +100,7 @@ public sealed class UnionTests : IDisposable
         var number = new SchemaNode { Key = "number", Name = "number", Kind = SchemaKind.Primitive };
         var arguments = new Dictionary<string, object>();
         new UnionTypeWriter(context, null!).AppendUnionMembers(
-            new SchemaNode { Kind = SchemaKind.Union, Union = new ElementBody { Members = { number } } }, new List<string>(), arguments);
+            new SchemaNode { Kind = SchemaKind.Union, Union = new UnionDetails { Members = { number } } }, new List<string>(), arguments);
         Assert.Equal(typeof(double), arguments["$ref0"]);
     }
 

@@ -7,7 +7,7 @@ namespace Facades;
 /// The members of a union (oneOf/anyOf) or of an allOf composition: their type names as
 /// registered and the nodes those names resolve to.
 /// </summary>
-internal class ElementBody
+internal class UnionDetails
 {
     public UnionKind Kind { get; set; }
 
