@@ -21,11 +21,11 @@ internal class GeneratorFacade
 	/// </summary>
 	public static GenerationTask Create(
 		ApiDocument document,
-		string input,
+		string destinationPath,
 		Action<IOptions>? optionsAction = null,
 		string? rootPackage = null)
 	{
-		return Generator.Build(document, input, optionsAction, services =>
+		return Generator.Build(document, destinationPath, optionsAction, services =>
 		{
 			RegisterServices(services, rootPackage);
 		});
