@@ -126,31 +126,31 @@ namespace CodeGeneration
         /// </summary>
         private (string, INamedType) ResolveMappedType(Type owner, Type propertyType, bool isRequired, bool isNullable, bool isInterface)
         {
-            bool canMap = ((IClassMapper)typeMapper).CanMap(propertyType);
+            bool canMap = typeMapper.CanMap(propertyType);
             bool needsDefault = isRequired && !isNullable && !isInterface;
             if (canMap)
             {
-                string mappedName = ((IClassMapper)typeMapper).MapTypeName(propertyType);
-                bool hasValueDefault = ((IClassMapper)typeMapper).IsValueType(propertyType) && requirementChecker.HasDefaultValue(propertyType);
+                string mappedName = typeMapper.MapTypeName(propertyType);
+                bool hasValueDefault = typeMapper.IsValueType(propertyType) && requirementChecker.HasDefaultValue(propertyType);
                 // A mapped type gets a Default initializer only when it is a value type with a
                 // default value.
                 return (mappedName, needsDefault & hasValueDefault ? INamedType.Default : INamedType.None);
             }
             if (TypeHelper.IsCollection(propertyType))
             {
-                string collectionName = ((IClassMapper)typeMapper).MapTypeName(propertyType);
+                string collectionName = typeMapper.MapTypeName(propertyType);
                 return (collectionName, needsDefault ? INamedType.EmptyList : INamedType.None);
             }
             if (propertyType.IsArray && propertyType.GetElementType() != null)
             {
-                string arrayName = ((IClassMapper)typeMapper).MapTypeName(propertyType);
+                string arrayName = typeMapper.MapTypeName(propertyType);
                 return (arrayName, needsDefault ? INamedType.EmptyList : INamedType.None);
             }
             if (propertyType.IsGenericType)
             {
                 if (propertyType.GetGenericTypeDefinition() == typeof(Dictionary<,>) || propertyType.GetGenericTypeDefinition() == typeof(IDictionary<,>))
                 {
-                    string mapName = ((IClassMapper)typeMapper).MapTypeName(propertyType);
+                    string mapName = typeMapper.MapTypeName(propertyType);
                     return (mapName, needsDefault ? INamedType.EmptyMap : INamedType.None);
                 }
             }
@@ -177,7 +177,7 @@ namespace CodeGeneration
         }
         private bool IsMappedValueType(Type type)
         {
-            return ((IClassMapper)typeMapper).CanMap(type) && ((IClassMapper)typeMapper).IsValueType(type) && requirementChecker.HasDefaultValue(type);
+            return typeMapper.CanMap(type) && typeMapper.IsValueType(type) && requirementChecker.HasDefaultValue(type);
         }
         /// <summary>
         /// Treats a NotSupportedException from IsInterface as not an interface.
@@ -434,7 +434,7 @@ namespace CodeGeneration
             internal bool IsEntityProperty(EntityPropertyOption option)
             {
                 // Reference comparison with the entity seen as a PropertyInfo.
-                return option.Property == (PropertyInfo)entity;
+                return option.Property == entity;
             }
         }
         private sealed class RelationClosure
@@ -445,7 +445,7 @@ namespace CodeGeneration
             }
             internal bool IsRelationProperty(RelationPropertyOption option)
             {
-                return option.Property == (PropertyInfo)relation;
+                return option.Property == relation;
             }
         }
         private sealed class LinePrefixer

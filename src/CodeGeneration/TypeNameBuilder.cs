@@ -48,7 +48,7 @@ namespace CodeGeneration
             if (TypeHelper.IsCollection(type))
             {
                 handled = true;
-                var delimiters = ((IClassMapper)typeMapper).GetCollectionDelimiters();
+                var delimiters = typeMapper.GetCollectionDelimiters();
                 builder.Append(delimiters.Item1);
                 builder.Append(string.Join(", ", type.GetGenericArguments().Select(formatter.FormatGenericArgument)));
                 builder.Append(delimiters.Item2);
@@ -57,7 +57,7 @@ namespace CodeGeneration
             {
                 Type elementType = type.GetElementType();
                 handled = true;
-                var delimiters = ((IClassMapper)typeMapper).GetCollectionDelimiters();
+                var delimiters = typeMapper.GetCollectionDelimiters();
                 builder.Append(delimiters.Item1);
                 builder.Append(BuildTypeNameWithOwner(elementType, formatter.ownerType));
                 builder.Append(delimiters.Item2);
@@ -66,8 +66,8 @@ namespace CodeGeneration
             {
                 handled = true;
                 List<Type> arguments = type.GenericTypeArguments.ToList();
-                var delimiters = ((IClassMapper)typeMapper).GetMapDelimiters();
-                string separator = ((IClassMapper)typeMapper).GetMapSeparator();
+                var delimiters = typeMapper.GetMapDelimiters();
+                string separator = typeMapper.GetMapSeparator();
                 builder.Append(delimiters.Item1);
                 builder.Append(string.Join(separator, arguments.Select(formatter.FormatDictionaryArgument)));
                 builder.Append(delimiters.Item2);
@@ -106,9 +106,9 @@ namespace CodeGeneration
             {
                 // Reached for non-generic types and for generic types with no arguments; the
                 // latter then skip the mapper check.
-                if (((IClassMapper)typeMapper).CanMap(type) && !handled)
+                if (typeMapper.CanMap(type) && !handled)
                 {
-                    string mappedName = ((IClassMapper)typeMapper).MapTypeName(type);
+                    string mappedName = typeMapper.MapTypeName(type);
                     builder.Append(mappedName);
                     return;
                 }
