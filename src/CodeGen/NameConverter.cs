@@ -78,13 +78,11 @@ internal class NameConverter : INameConverter
 
 		// The first capital of each run is kept and the rest are lowercased, for example
 		// "HTTPServer" becomes "HttpServer" and "ID" becomes "Id".
-		var result = CamelCasePattern.Replace(pascalCase, m =>
+		return CamelCasePattern.Replace(pascalCase, m =>
 		{
 			var value = m.Value;
 			return value[0] + value.Substring(1).ToLowerInvariant();
 		});
-
-		return result;
 	}
 
 	/// <summary>

@@ -58,8 +58,7 @@ namespace CodeGeneration
                         {
                             // ToCamelCase throws on an empty property name, since Substring(0, 1)
                             // needs at least one character.
-                            string line = "this." + ToCamelCase(matcher.property.Name) + " = " + parameter.Name + ";";
-                            builder.AppendLine(line);
+                            builder.AppendLine("this." + ToCamelCase(matcher.property.Name) + " = " + parameter.Name + ";");
                         }
                     }
                 }

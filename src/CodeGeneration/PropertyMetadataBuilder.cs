@@ -369,8 +369,7 @@ namespace CodeGeneration
             List<string> result = new List<string>();
             foreach (Annotation annotation in entry.Annotations)
             {
-                string rendered = annotationRenderer.Render(annotation, false, false);
-                result.Add(rendered);
+                result.Add(annotationRenderer.Render(annotation, false, false));
             }
             return result;
         }

@@ -17,8 +17,7 @@ namespace CodeGeneration
         /// </summary>
         public string GetPropertyName(Type type, PropertyInfo property)
         {
-            string name = property.Name;
-            return nameConverter.ToPascalCase(name);
+            return nameConverter.ToPascalCase(property.Name);
         }
     }
 }

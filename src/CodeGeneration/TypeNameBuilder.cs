@@ -82,9 +82,7 @@ namespace CodeGeneration
                 builder.Append(name);
                 if (arguments.Any())
                 {
-                    var genericDelimiters = typeMapper.GetGenericDelimiters();
-                    string opening = genericDelimiters.Item1;
-                    builder.Append(opening);
+                    builder.Append(typeMapper.GetGenericDelimiters().Item1);
                 }
                 for (int index = 0; index < arguments.Count; index++)
                 {
@@ -97,8 +95,7 @@ namespace CodeGeneration
                 }
                 if (arguments.Any())
                 {
-                    string closing = typeMapper.GetGenericDelimiters().Item2;
-                    builder.Append(closing);
+                    builder.Append(typeMapper.GetGenericDelimiters().Item2);
                     return;
                 }
             }
@@ -108,8 +105,7 @@ namespace CodeGeneration
                 // latter then skip the mapper check.
                 if (typeMapper.CanMap(type) && !handled)
                 {
-                    string mappedName = typeMapper.MapTypeName(type);
-                    builder.Append(mappedName);
+                    builder.Append(typeMapper.MapTypeName(type));
                     return;
                 }
                 if (!handled)
