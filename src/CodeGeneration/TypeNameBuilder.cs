@@ -49,18 +49,18 @@ namespace CodeGeneration
             {
                 handled = true;
                 var delimiters = typeMapper.GetCollectionDelimiters();
-                builder.Append(delimiters.Item1);
+                builder.Append(delimiters.Prefix);
                 builder.Append(string.Join(", ", type.GetGenericArguments().Select(formatter.FormatGenericArgument)));
-                builder.Append(delimiters.Item2);
+                builder.Append(delimiters.Suffix);
             }
             else if (type.IsArray && type.GetElementType() != null && type.GetElementType() != typeof(byte))
             {
                 Type elementType = type.GetElementType();
                 handled = true;
                 var delimiters = typeMapper.GetCollectionDelimiters();
-                builder.Append(delimiters.Item1);
+                builder.Append(delimiters.Prefix);
                 builder.Append(BuildTypeNameWithOwner(elementType, formatter.ownerType));
-                builder.Append(delimiters.Item2);
+                builder.Append(delimiters.Suffix);
             }
             else if (IsDictionary(type))
             {
@@ -68,9 +68,9 @@ namespace CodeGeneration
                 List<Type> arguments = type.GenericTypeArguments.ToList();
                 var delimiters = typeMapper.GetMapDelimiters();
                 string separator = typeMapper.GetMapSeparator();
-                builder.Append(delimiters.Item1);
+                builder.Append(delimiters.Prefix);
                 builder.Append(string.Join(separator, arguments.Select(formatter.FormatDictionaryArgument)));
-                builder.Append(delimiters.Item2);
+                builder.Append(delimiters.Suffix);
             }
             // Generic types handled above skip this block; unhandled ones get the base name plus
             // the generic delimiters around their recursively built arguments.
@@ -82,7 +82,7 @@ namespace CodeGeneration
                 builder.Append(name);
                 if (arguments.Any())
                 {
-                    builder.Append(typeMapper.GetGenericDelimiters().Item1);
+                    builder.Append(typeMapper.GetGenericDelimiters().Prefix);
                 }
                 for (int index = 0; index < arguments.Count; index++)
                 {
@@ -95,7 +95,7 @@ namespace CodeGeneration
                 }
                 if (arguments.Any())
                 {
-                    builder.Append(typeMapper.GetGenericDelimiters().Item2);
+                    builder.Append(typeMapper.GetGenericDelimiters().Suffix);
                     return;
                 }
             }
