@@ -15,7 +15,7 @@ internal class NameConverter : INameConverter
 	/// Normalizes runs of consecutive uppercase letters in the specified name.
 	/// </summary>
 	public string ToPascalCase(string name)
-		=> ConvertToCamelCase(name);
+		=> CollapseCapitalRuns(name);
 
 	/// <summary>
 	/// Converts a property name from PascalCase or similar casing to camelCase.
@@ -71,14 +71,14 @@ internal class NameConverter : INameConverter
 	/// <summary>
 	/// Converts runs of two or more uppercase letters into a capitalized word, for example "URLValue" becomes "UrlValue".
 	/// </summary>
-	private static string ConvertToCamelCase(string pascalCase)
+	private static string CollapseCapitalRuns(string pascalCase)
 	{
 		if (string.IsNullOrEmpty(pascalCase))
 			return pascalCase;
 
 		// The first capital of each run is kept and the rest are lowercased, for example
 		// "HTTPServer" becomes "HttpServer" and "ID" becomes "Id".
-		return CamelCasePattern.Replace(pascalCase, m =>
+		return CapitalRunPattern.Replace(pascalCase, m =>
 		{
 			var value = m.Value;
 			return value[0] + value.Substring(1).ToLowerInvariant();
@@ -145,5 +145,5 @@ internal class NameConverter : INameConverter
 	/// Matches two or more capitals followed by a capitalized word, the end of the string or a
 	/// digit.
 	/// </summary>
-	private static readonly Regex CamelCasePattern = new Regex(@"([A-Z]{2,})(?=[A-Z][a-z]|$|\d)", RegexOptions.Compiled);
+	private static readonly Regex CapitalRunPattern = new Regex(@"([A-Z]{2,})(?=[A-Z][a-z]|$|\d)", RegexOptions.Compiled);
 }
