@@ -54,7 +54,7 @@ internal class Indenter : IFormatting, IIndentationProvider
 		int indentLevel = 1; // Base indent for class content
 
 		// Track whether the previous line opened a block
-		bool isContinuation = false;
+		bool previousLineOpenedBlock = false;
 
 		// Extra indent for chained calls
 		string extraIndent = "    ";
@@ -96,7 +96,7 @@ internal class Indenter : IFormatting, IIndentationProvider
 
 			// A chained ".call()" line gets 4 extra spaces unless the line before it opened a
 			// block.
-			if (trimmed.StartsWith(".") && isContinuation == false)
+			if (trimmed.StartsWith(".") && previousLineOpenedBlock == false)
 			{
 				indent += extraIndent;
 			}
@@ -109,11 +109,11 @@ internal class Indenter : IFormatting, IIndentationProvider
 			if (trimmed.TrimEnd().EndsWith("{") && trimmed.TrimEnd().EndsWith("\\{") == false)
 			{
 				indentLevel++;
-				isContinuation = true;
+				previousLineOpenedBlock = true;
 			}
 			else
 			{
-				isContinuation = false;
+				previousLineOpenedBlock = false;
 			}
 		}
 
