@@ -48,29 +48,29 @@ namespace CodeGeneration
             if (TypeHelper.IsCollection(type))
             {
                 handled = true;
-                var delimiters = ((IClassMapper)typeMapper).GetCollectionDelimiters();
-                builder.Append(delimiters.Item1);
+                var delimiters = typeMapper.GetCollectionDelimiters();
+                builder.Append(delimiters.Prefix);
                 builder.Append(string.Join(", ", type.GetGenericArguments().Select(formatter.FormatGenericArgument)));
-                builder.Append(delimiters.Item2);
+                builder.Append(delimiters.Suffix);
             }
             else if (type.IsArray && type.GetElementType() != null && type.GetElementType() != typeof(byte))
             {
                 Type elementType = type.GetElementType();
                 handled = true;
-                var delimiters = ((IClassMapper)typeMapper).GetCollectionDelimiters();
-                builder.Append(delimiters.Item1);
+                var delimiters = typeMapper.GetCollectionDelimiters();
+                builder.Append(delimiters.Prefix);
                 builder.Append(BuildTypeNameWithOwner(elementType, formatter.ownerType));
-                builder.Append(delimiters.Item2);
+                builder.Append(delimiters.Suffix);
             }
             else if (IsDictionary(type))
             {
                 handled = true;
                 List<Type> arguments = type.GenericTypeArguments.ToList();
-                var delimiters = ((IClassMapper)typeMapper).GetMapDelimiters();
-                string separator = ((IClassMapper)typeMapper).GetMapSeparator();
-                builder.Append(delimiters.Item1);
+                var delimiters = typeMapper.GetMapDelimiters();
+                string separator = typeMapper.GetMapSeparator();
+                builder.Append(delimiters.Prefix);
                 builder.Append(string.Join(separator, arguments.Select(formatter.FormatDictionaryArgument)));
-                builder.Append(delimiters.Item2);
+                builder.Append(delimiters.Suffix);
             }
             // Generic types handled above skip this block; unhandled ones get the base name plus
             // the generic delimiters around their recursively built arguments.
@@ -82,9 +82,7 @@ namespace CodeGeneration
                 builder.Append(name);
                 if (arguments.Any())
                 {
-                    var genericDelimiters = typeMapper.GetGenericDelimiters();
-                    string opening = genericDelimiters.Item1;
-                    builder.Append(opening);
+                    builder.Append(typeMapper.GetGenericDelimiters().Prefix);
                 }
                 for (int index = 0; index < arguments.Count; index++)
                 {
@@ -97,8 +95,7 @@ namespace CodeGeneration
                 }
                 if (arguments.Any())
                 {
-                    string closing = typeMapper.GetGenericDelimiters().Item2;
-                    builder.Append(closing);
+                    builder.Append(typeMapper.GetGenericDelimiters().Suffix);
                     return;
                 }
             }
@@ -106,10 +103,9 @@ namespace CodeGeneration
             {
                 // Reached for non-generic types and for generic types with no arguments; the
                 // latter then skip the mapper check.
-                if (((IClassMapper)typeMapper).CanMap(type) && !handled)
+                if (typeMapper.CanMap(type) && !handled)
                 {
-                    string mappedName = ((IClassMapper)typeMapper).MapTypeName(type);
-                    builder.Append(mappedName);
+                    builder.Append(typeMapper.MapTypeName(type));
                     return;
                 }
                 if (!handled)
