@@ -13,7 +13,7 @@ namespace Converters
     /// Writes the members of a model class from its schema, as the run's Java options ask: a record
     /// or a class (the validation flag), Lombok annotations on a class (trace), validation
     /// annotations (status handling) and Javadoc from the descriptions (body accept). A class
-    /// extends the allOf base SchemaExtractor2 picks and takes the properties of the bases it
+    /// extends the allOf base ParentModelCollector picks and takes the properties of the bases it
     /// leaves out; a record cannot extend a class, so it takes the properties of all its bases.
     /// </summary>
     internal class SchemaEnricher : ISchemaEnricher

@@ -131,7 +131,7 @@ internal class OpenApiGenerationContext
         services.Add<EnumSchemaExtractor>();
         services.Add<IEntryProcessor, OperationEnricher>();
         services.Add<ISchemaEnricher, SchemaEnricher>();
-        services.Add<IItemCollector, SchemaExtractor2>();
+        services.Add<IItemCollector, ParentModelCollector>();
         services.Add<IConflictChecker, ConflictDetector>();
         services.Add<IPropertyMerger, PropertyMerger>();
         services.Add<IPropertyGuard>(provider =>

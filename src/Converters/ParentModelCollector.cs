@@ -13,14 +13,14 @@ namespace Converters
     /// Finds the parent models a schema inherits from and includes them in the definition's
     /// references.
     /// </summary>
-    internal class SchemaExtractor2 : IItemCollector
+    internal class ParentModelCollector : IItemCollector
     {
         private readonly ConversionContext _context;
         private readonly IConflictChecker _conflictChecker;
         private readonly IPropertyGuard _propertyGuard;
         private readonly FeatureOptions _featureOptions;
 
-        public SchemaExtractor2(ConversionContext context, IConflictChecker conflictChecker, IPropertyGuard propertyGuard, FeatureOptions featureOptions)
+        public ParentModelCollector(ConversionContext context, IConflictChecker conflictChecker, IPropertyGuard propertyGuard, FeatureOptions featureOptions)
         {
             _context = context;
             _conflictChecker = conflictChecker;
