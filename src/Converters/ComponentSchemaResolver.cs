@@ -24,15 +24,15 @@ namespace Converters
         /// <summary>
         /// Initializes a new instance of the ComponentSchemaResolver class
         /// </summary>
-        /// <param name="schemaTypeManager">Schema type manager</param>
-        /// <param name="schemaGenerationContext">Schema generation context</param>
-        /// <param name="modelSchemaGenerator">Model schema generator</param>
+        /// <param name="conversionContext">Conversion context</param>
+        /// <param name="generatorOptions">Generator options</param>
+        /// <param name="clientOptions">Client options</param>
         /// <param name="namingConvention">Naming convention</param>
-        public ComponentSchemaResolver(ConversionContext schemaTypeManager, IGeneratorOptions schemaGenerationContext, ClientOptionsBase modelSchemaGenerator, IDiagnostics namingConvention)
+        public ComponentSchemaResolver(ConversionContext conversionContext, IGeneratorOptions generatorOptions, ClientOptionsBase clientOptions, IDiagnostics namingConvention)
         {
-            conversionContext = schemaTypeManager;
-            generatorOptions = schemaGenerationContext;
-            clientOptions = modelSchemaGenerator;
+            this.conversionContext = conversionContext;
+            this.generatorOptions = generatorOptions;
+            this.clientOptions = clientOptions;
             this.namingConvention = namingConvention;
         }
 
@@ -112,13 +112,13 @@ namespace Converters
         /// <param name="definition">Generation context</param>
         /// <param name="property">Schema of the property</param>
         /// <param name="refInfo">Reference information</param>
-        /// <param name="modelSchemaGenerator">Model schema generator</param>
+        /// <param name="options">Client options</param>
         private void ResolvePrimitiveReference(IGenerationContext definition, SchemaNode property, 
-            OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase modelSchemaGenerator)
+            OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase options)
         {
             var name = namingConvention.ToTypeName(property.Name);
             
-            generatorOptions.AddTypeByName(definition, name, modelSchemaGenerator, 
+            generatorOptions.AddTypeByName(definition, name, options, 
                 (EnumDefinition typeDefinition) => 
                 {
                     // The enum definition is stored only when the generator calls back; otherwise

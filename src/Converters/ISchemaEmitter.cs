@@ -9,7 +9,7 @@ namespace Converters
     /// </summary>
     internal interface ISchemaEmitter
     {
-        void Initialize(IGenerationContext processor);
+        void Initialize(IGenerationContext generationContext);
 
         bool TryEmit(IModuleOptions module, VisitState state);
 

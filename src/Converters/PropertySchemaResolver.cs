@@ -28,11 +28,11 @@ namespace Converters
         /// <summary>
         /// Initializes a new instance of the PropertySchemaResolver class
         /// </summary>
-        /// <param name="schemaTypeManager">Type manager</param>
+        /// <param name="conversionContext">Type manager</param>
         /// <param name="namingConvention">Naming convention</param>
-        public PropertySchemaResolver(ConversionContext schemaTypeManager, IDiagnostics namingConvention)
+        public PropertySchemaResolver(ConversionContext conversionContext, IDiagnostics namingConvention)
     {
-        conversionContext = schemaTypeManager;
+        this.conversionContext = conversionContext;
         this.namingConvention = namingConvention;
     }
 
@@ -42,8 +42,8 @@ namespace Converters
         /// <param name="definition">Generation context</param>
         /// <param name="property">Schema of the property</param>
         /// <param name="refInfo">Reference information</param>
-        /// <param name="apiDocumentGenerator">API document generator</param>
-    public void ResolveProperty(IGenerationContext definition, SchemaNode property, OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase apiDocumentGenerator)
+        /// <param name="options">Client options</param>
+    public void ResolveProperty(IGenerationContext definition, SchemaNode property, OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase options)
     {
         var name = namingConvention.ToTypeName(property.Name);
 

@@ -23,22 +23,22 @@ namespace Converters
         /// <summary>
         /// Initializes a new instance of the SchemaEmitter class
         /// </summary>
-        /// <param name="schemaGenerator">Schema generator instance</param>
-        /// <param name="namingConvention">Naming convention instance</param>
-        public SchemaEmitter(IGenerationSink schemaGenerator, EmitOptions namingConvention)
+        /// <param name="generationSink">Generation sink instance</param>
+        /// <param name="emitOptions">Emit options instance</param>
+        public SchemaEmitter(IGenerationSink generationSink, EmitOptions emitOptions)
         {
-            generationSink = schemaGenerator;
-            emitOptions = namingConvention;
+            this.generationSink = generationSink;
+            this.emitOptions = emitOptions;
         }
 
         /// <summary>
         /// Sets the generation context
         /// </summary>
-        /// <param name="processor">Generation context instance</param>
-        public void Initialize(IGenerationContext processor)
+        /// <param name="generationContext">Generation context instance</param>
+        public void Initialize(IGenerationContext generationContext)
         {
-            generationContext = processor;
-            generationSink.SetArrayTypeBuilder(processor);
+            this.generationContext = generationContext;
+            generationSink.SetArrayTypeBuilder(generationContext);
         }
 
         /// <summary>

@@ -29,31 +29,31 @@ namespace Converters
         /// Initializes a new instance of the SchemaExtractor class
         /// </summary>
         /// <param name="namingConvention">Naming convention information</param>
-        /// <param name="schemaTypeManager">Schema type manager</param>
-        /// <param name="schemaGenerator">Schema generator</param>
-        /// <param name="modelRenderer">Model renderer</param>
-        /// <param name="topLevelDefinitionFinder">Top level definition finder</param>
-        /// <param name="referenceClassifier">Reference classifier</param>
-        /// <param name="schemaGenerationContext">Schema generation context</param>
-        /// <param name="directlySerializedSchemaProcessor">Directly serialized schema processor</param>
+        /// <param name="conversionContext">Conversion context</param>
+        /// <param name="clientOptions">Client options</param>
+        /// <param name="settings">OpenAPI settings</param>
+        /// <param name="document">OpenAPI document</param>
+        /// <param name="generatorOptions">Generator options</param>
+        /// <param name="componentProcessor">Component processor</param>
+        /// <param name="propertyProcessor">Property processor</param>
         public SchemaExtractor(
             IDiagnostics namingConvention,
-            ConversionContext schemaTypeManager,
-            ClientOptionsBase schemaGenerator,
-            OpenApiSettings modelRenderer,
-            OpenApiDocument2 topLevelDefinitionFinder,
-            IGeneratorOptions referenceClassifier,
-            IComponentProcessor schemaGenerationContext,
-            IPropertyProcessor directlySerializedSchemaProcessor)
+            ConversionContext conversionContext,
+            ClientOptionsBase clientOptions,
+            OpenApiSettings settings,
+            OpenApiDocument2 document,
+            IGeneratorOptions generatorOptions,
+            IComponentProcessor componentProcessor,
+            IPropertyProcessor propertyProcessor)
         {
             this.namingConvention = namingConvention;
-            conversionContext = schemaTypeManager;
-            clientOptions = schemaGenerator;
-            settings = modelRenderer;
-            document = topLevelDefinitionFinder;
-            generatorOptions = referenceClassifier;
-            componentProcessor = schemaGenerationContext;
-            propertyProcessor = directlySerializedSchemaProcessor;
+            this.conversionContext = conversionContext;
+            this.clientOptions = clientOptions;
+            this.settings = settings;
+            this.document = document;
+            this.generatorOptions = generatorOptions;
+            this.componentProcessor = componentProcessor;
+            this.propertyProcessor = propertyProcessor;
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Converters
             componentProcessor.ResolveComponents(definition);
         }
 
-        private void ProcessSchema(IGenerationContext definition, SchemaNode item, ClientOptionsBase apiDocumentGenerator)
+        private void ProcessSchema(IGenerationContext definition, SchemaNode item, ClientOptionsBase options)
         {
             // A schema processed once already is skipped, so each model is built at most once.
             if (conversionContext.SchemaValues.ContainsKey(item.Key))
@@ -103,7 +103,7 @@ namespace Converters
             // model.
             if (reference is object && item.Name == reference.ComponentName)
             {
-                propertyProcessor.ResolveProperty(definition, item, reference, apiDocumentGenerator);
+                propertyProcessor.ResolveProperty(definition, item, reference, options);
             }
             else if (reference is object && reference.Schemas.Any(x => x.Name == item.Name))
             {
@@ -113,18 +113,18 @@ namespace Converters
             }
             else
             {
-                ExtractModel(definition, item, apiDocumentGenerator);
+                ExtractModel(definition, item, options);
             }
         }
 
-        private void ExtractModel(IGenerationContext definition, SchemaNode item, ClientOptionsBase apiDocumentGenerator)
+        private void ExtractModel(IGenerationContext definition, SchemaNode item, ClientOptionsBase options)
         {
             var name = namingConvention.ToTypeName(item.Name);
             
             // Stays null unless the generator calls back, and then the null is stored in the schema
             // info below.
             EnumDefinition typeDefinition = null;
-            generatorOptions.AddTypeByName(definition, name, apiDocumentGenerator, (EnumDefinition documentMetadata) =>
+            generatorOptions.AddTypeByName(definition, name, options, (EnumDefinition documentMetadata) =>
             {
                 typeDefinition = documentMetadata;
                 conversionContext.TypeDefinitions[item.Key] = documentMetadata;
