@@ -62,9 +62,9 @@ namespace Converters
                     // The build order matters: each call takes the previous result as its element
                     // type.
                     _objectGraph.GetArrayType(arrayInfo, out var innerArray);
-                    _objectGraph.GetDictType(typeof(string), (BindingInfo)innerArray, out var dictionary);
-                    _objectGraph.GetArrayType((BindingInfo)dictionary, out var items);
-                    _objectGraph.CreateTemplate(builder => builder.AddTemplate("$array", writer => writer.AddReference("$array", (BindingInfo)items)), out var value);
+                    _objectGraph.GetDictType(typeof(string), innerArray, out var dictionary);
+                    _objectGraph.GetArrayType(dictionary, out var items);
+                    _objectGraph.CreateTemplate(builder => builder.AddTemplate("$array", writer => writer.AddReference("$array", items)), out var value);
                     return CreateResult(value, response);
                 }
 
@@ -96,11 +96,11 @@ namespace Converters
                     if (arrayInfo != null)
                     {
                         _objectGraph.GetArrayType(arrayInfo, out var innerArray);
-                        _objectGraph.GetDictType(typeof(string), (BindingInfo)innerArray, out var innerDictionary);
-                        _objectGraph.GetArrayType((BindingInfo)innerDictionary, out var middleArray);
-                        _objectGraph.GetDictType(typeof(string), (BindingInfo)middleArray, out var outerDictionary);
-                        _objectGraph.GetArrayType((BindingInfo)outerDictionary, out var items);
-                        _objectGraph.CreateTemplate(builder => builder.AddTemplate("$array", writer => writer.AddReference("$array", (BindingInfo)items)), out var value);
+                        _objectGraph.GetDictType(typeof(string), innerArray, out var innerDictionary);
+                        _objectGraph.GetArrayType(innerDictionary, out var middleArray);
+                        _objectGraph.GetDictType(typeof(string), middleArray, out var outerDictionary);
+                        _objectGraph.GetArrayType(outerDictionary, out var items);
+                        _objectGraph.CreateTemplate(builder => builder.AddTemplate("$array", writer => writer.AddReference("$array", items)), out var value);
                         return CreateResult(value, response);
                     }
                 }
@@ -129,8 +129,8 @@ namespace Converters
 
                 var arrayInfo = _setting.SchemaValues[itemSchema.Key];
                 _objectGraph.GetArrayType(arrayInfo, out var array);
-                _objectGraph.GetDictType(typeof(string), (BindingInfo)array, out var dictionary);
-                _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", (BindingInfo)dictionary)), out var value);
+                _objectGraph.GetDictType(typeof(string), array, out var dictionary);
+                _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
                 return CreateResult(value, response);
             }
 
@@ -138,7 +138,7 @@ namespace Converters
             {
                 var valueType = _setting.SchemaValues[valueSchema.Key];
                 _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
-                _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", (BindingInfo)dictionary)), out var value);
+                _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
                 return CreateResult(value, response);
             }
 
@@ -151,7 +151,7 @@ namespace Converters
                     {
                         var valueType = _setting.SchemaValues[key];
                         _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
-                        _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", (BindingInfo)dictionary)), out var value);
+                        _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
                         return CreateResult(value, response);
                     }
                 }
@@ -162,7 +162,7 @@ namespace Converters
                 if (valueType != null)
                 {
                     _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
-                    _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", (BindingInfo)dictionary)), out var value);
+                    _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
                     return CreateResult(value, response);
                 }
             }

@@ -96,7 +96,7 @@ namespace Converters
                 IsConverted = true,
                 Description = response.Description ?? string.Empty,
                 DefaultType = null,
-                Binding = (BindingInfo)resolved,
+                Binding = resolved,
                 ClrType = null
             };
         }

@@ -83,7 +83,7 @@ namespace Converters
                             definition.Write(referencedSchema, new BindingInfo[] { schema }, out ResolvedReference resolved);
                             // The wrapped binding replaces any earlier value stored under the sub
                             // reference's key.
-                            conversionContext.SchemaValues[subRef.Key] = (BindingInfo)resolved;
+                            conversionContext.SchemaValues[subRef.Key] = resolved;
                         }
                     }
                 }
@@ -128,7 +128,7 @@ namespace Converters
                 out ModelDefinition nullableSchema);
             
             // Stored after generation, so later lookups find the model and do not create it again.
-            conversionContext.SchemaValues[property.Key] = (BindingInfo)nullableSchema;
+            conversionContext.SchemaValues[property.Key] = nullableSchema;
             conversionContext.SchemaDefinitions[property.Key] = property;
         }
 

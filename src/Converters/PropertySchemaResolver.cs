@@ -87,14 +87,14 @@ namespace Converters
                                 name1 = $"'{constant.Key}'";
                             }
                             
-                            sink.AddProperty(type, name1, constant.Value.IsNullable(), false, (Action<AnnotationOptions>)null, (Action<IAnnotationTarget>)null);
+                            sink.AddProperty(type, name1, constant.Value.IsNullable(), false, null, null);
                         }
                     }
                     
                     // Add the default value as an untyped member
                     if (!refInfo.TypesProperty && !string.IsNullOrEmpty(refInfo.PropertyName)) 
                     {
-                        sink.AddProperty(typeof(object), refInfo.PropertyName, default(bool?), false, (Action<AnnotationOptions>)null, (Action<IAnnotationTarget>)null);
+                        sink.AddProperty(typeof(object), refInfo.PropertyName, default(bool?), false, null, null);
                     }
                 });
             }
@@ -103,7 +103,7 @@ namespace Converters
         // All three maps take the same key, so the resolved, value and definition maps stay in
         // step for this schema.
         conversionContext.ResolvedReferences[property.Key] = reference;
-        conversionContext.SchemaValues[property.Key] = (BindingInfo)reference;
+        conversionContext.SchemaValues[property.Key] = reference;
         conversionContext.SchemaDefinitions[property.Key] = property;
     }
 

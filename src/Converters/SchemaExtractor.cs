@@ -130,13 +130,13 @@ namespace Converters
                 conversionContext.TypeDefinitions[item.Key] = documentMetadata;
             }, out ModelDefinition schema);
             
-            conversionContext.SchemaValues[item.Key] = (BindingInfo)schema;
+            conversionContext.SchemaValues[item.Key] = schema;
             conversionContext.SchemaDefinitions[item.Key] = item;
 
             // Both the binding and the definition are attached to the schema info once the model
             // exists.
             var element = conversionContext.GetSchemaInfo(item);
-            element.Binding = (BindingInfo)schema;
+            element.Binding = schema;
             element.Definition = typeDefinition;
         }
     }

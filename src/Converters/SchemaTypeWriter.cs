@@ -140,7 +140,7 @@ namespace Converters
 
             if (!isAllowReplacement)
             {
-                writer.AddProperty((BindingInfo)capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(capturedValue, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -150,13 +150,13 @@ namespace Converters
 
             if (discriminator == "$arrayType")
             {
-                writer.AddProperty((BindingInfo)capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(capturedValue, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
             writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddReference("$arrayType", (BindingInfo)capturedValue);
+                parameters.AddReference("$arrayType", capturedValue);
             }, default, appendNewLine, configureComment);
         }
 
@@ -169,7 +169,7 @@ namespace Converters
 
             if (!isAllowReplacement)
             {
-                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -177,13 +177,13 @@ namespace Converters
 
             if (discriminator == "$arrayType")
             {
-                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
             writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddReference("$arrayType", (BindingInfo)mapped);
+                parameters.AddReference("$arrayType", mapped);
             }, default, appendNewLine, configureComment);
         }
 
@@ -196,7 +196,7 @@ namespace Converters
 
             if (!isAllowReplacement)
             {
-                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -205,13 +205,13 @@ namespace Converters
 
             if (discriminator == "$dictionaryType")
             {
-                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
             writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddReference("$dictionaryType", (BindingInfo)mapped);
+                parameters.AddReference("$dictionaryType", mapped);
             }, default, appendNewLine, configureComment);
         }
 
@@ -224,7 +224,7 @@ namespace Converters
 
             if (!isAllowReplacement)
             {
-                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -232,13 +232,13 @@ namespace Converters
 
             if (discriminator == "$dictionaryType")
             {
-                writer.AddProperty((BindingInfo)mapped, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(mapped, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
             writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddReference("$dictionaryType", (BindingInfo)mapped);
+                parameters.AddReference("$dictionaryType", mapped);
             }, default, appendNewLine, configureComment);
         }
     }
