@@ -92,16 +92,13 @@ namespace Converters
             // Generate models for primitive references
             if (nullableReferences.Any())
             {
-                var writingContext = clientOptions;
                 foreach (var (subRef, refInfo) in nullableReferences)
                 {
-                    var property = subRef;
-                    var refInfoItem = refInfo;
                     // A primitive reference listed under several components gets one model.
-                    if (conversionContext.SchemaValues.ContainsKey(property.Key))
+                    if (conversionContext.SchemaValues.ContainsKey(subRef.Key))
                         continue;
                     
-                    ResolvePrimitiveReference(definition, property, refInfoItem, writingContext);
+                    ResolvePrimitiveReference(definition, subRef, refInfo, clientOptions);
                 }
             }
         }

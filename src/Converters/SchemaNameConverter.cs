@@ -191,7 +191,7 @@ namespace Converters
             var lower = typeName.ToLowerInvariant();
             // Matching is case-insensitive, so "Integer" maps to "number". Any name not listed
             // gets PascalCase and keeps its own casing after the first letter.
-            var mapped = lower switch
+            return lower switch
             {
                 "string" => "string",
                 "number" => "number",
@@ -205,7 +205,6 @@ namespace Converters
                 "never" => "never",
                 _ => ToPascalCase(typeName)
             };
-            return mapped;
         }
 
         /// <summary>

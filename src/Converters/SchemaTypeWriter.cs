@@ -63,14 +63,11 @@ namespace Converters
 
         public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, BindingInfo value, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
         {
-            // Copied into a local so the lambda below captures this exact value.
-            var capturedValue = value;
-
             // Without replacement the type is written directly and the renderer is never
             // consulted.
             if (!isAllowReplacement)
             {
-                writer.AddProperty(capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(value, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -82,7 +79,7 @@ namespace Converters
             // non-replacement path.
             if (discriminator == "$type")
             {
-                writer.AddProperty(capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(value, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -90,7 +87,7 @@ namespace Converters
             // "$type" parameter.
             writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddReference("$type", capturedValue);
+                parameters.AddReference("$type", value);
             }, default, appendNewLine, configureComment);
         }
 
@@ -99,11 +96,9 @@ namespace Converters
         /// </summary>
         public void AddImportsAndAnnotation(IAnnotationSink writer, string @namespace, Type value, bool isAllowReplacement, bool appendNewLine = false, Action<AnnotationOptions> configureComment = null)
         {
-            var capturedValue = value;
-
             if (!isAllowReplacement)
             {
-                writer.AddProperty(capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(value, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
@@ -111,13 +106,13 @@ namespace Converters
 
             if (discriminator == "$type")
             {
-                writer.AddProperty(capturedValue, @namespace, default, appendNewLine, configureComment);
+                writer.AddProperty(value, @namespace, default, appendNewLine, configureComment);
                 return;
             }
 
             writer.AddProperty(@namespace, discriminator, parameters =>
             {
-                parameters.AddType("$type", capturedValue);
+                parameters.AddType("$type", value);
             }, default, appendNewLine, configureComment);
         }
 
