@@ -14,15 +14,15 @@ namespace Converters
     /// </summary>
     internal class ArrayDictionaryConverter : IArrayDictionaryConverter
     {
-        private readonly ConversionContext _setting;
-        private readonly IGenerationContext _objectGraph;
-        private readonly IMemberResolver _typeConversion;
+        private readonly ConversionContext _context;
+        private readonly IGenerationContext _generationContext;
+        private readonly IMemberResolver _memberResolver;
 
-        public ArrayDictionaryConverter(ConversionContext setting, IGenerationContext objectGraph, IMemberResolver typeConversion)
+        public ArrayDictionaryConverter(ConversionContext context, IGenerationContext generationContext, IMemberResolver memberResolver)
         {
-            _setting = setting;
-            _objectGraph = objectGraph;
-            _typeConversion = typeConversion;
+            _context = context;
+            _generationContext = generationContext;
+            _memberResolver = memberResolver;
         }
 
         public ConversionResult? Convert(SchemaNode node, ResponseDescriptor response)
@@ -56,15 +56,15 @@ namespace Converters
             if (valueSchema != null && (valueSchema.Kind == SchemaKind.Array || (valueSchema.Kind == SchemaKind.Array && valueSchema.Array != null)))
             {
                 var itemSchema = valueSchema.Array?.ItemSchema;
-                if (itemSchema != null && !string.IsNullOrEmpty(itemSchema.Key) && _setting.SchemaValues.ContainsKey(itemSchema.Key))
+                if (itemSchema != null && !string.IsNullOrEmpty(itemSchema.Key) && _context.SchemaValues.ContainsKey(itemSchema.Key))
                 {
-                    var arrayInfo = _setting.SchemaValues[itemSchema.Key];
+                    var arrayInfo = _context.SchemaValues[itemSchema.Key];
                     // The build order matters: each call takes the previous result as its element
                     // type.
-                    _objectGraph.GetArrayType(arrayInfo, out var innerArray);
-                    _objectGraph.GetDictType(typeof(string), innerArray, out var dictionary);
-                    _objectGraph.GetArrayType(dictionary, out var items);
-                    _objectGraph.CreateTemplate(builder => builder.AddTemplate("$array", writer => writer.AddReference("$array", items)), out var value);
+                    _generationContext.GetArrayType(arrayInfo, out var innerArray);
+                    _generationContext.GetDictType(typeof(string), innerArray, out var dictionary);
+                    _generationContext.GetArrayType(dictionary, out var items);
+                    _generationContext.CreateTemplate(builder => builder.AddTemplate("$array", writer => writer.AddReference("$array", items)), out var value);
                     return CreateResult(value, response);
                 }
 
@@ -92,15 +92,15 @@ namespace Converters
                 var itemSchema = valueSchema.Array?.ItemSchema;
                 if (itemSchema != null && itemSchema.Kind == SchemaKind.Primitive)
                 {
-                    Type arrayInfo = _typeConversion.ResolveType(itemSchema);
+                    Type arrayInfo = _memberResolver.ResolveType(itemSchema);
                     if (arrayInfo != null)
                     {
-                        _objectGraph.GetArrayType(arrayInfo, out var innerArray);
-                        _objectGraph.GetDictType(typeof(string), innerArray, out var innerDictionary);
-                        _objectGraph.GetArrayType(innerDictionary, out var middleArray);
-                        _objectGraph.GetDictType(typeof(string), middleArray, out var outerDictionary);
-                        _objectGraph.GetArrayType(outerDictionary, out var items);
-                        _objectGraph.CreateTemplate(builder => builder.AddTemplate("$array", writer => writer.AddReference("$array", items)), out var value);
+                        _generationContext.GetArrayType(arrayInfo, out var innerArray);
+                        _generationContext.GetDictType(typeof(string), innerArray, out var innerDictionary);
+                        _generationContext.GetArrayType(innerDictionary, out var middleArray);
+                        _generationContext.GetDictType(typeof(string), middleArray, out var outerDictionary);
+                        _generationContext.GetArrayType(outerDictionary, out var items);
+                        _generationContext.CreateTemplate(builder => builder.AddTemplate("$array", writer => writer.AddReference("$array", items)), out var value);
                         return CreateResult(value, response);
                     }
                 }
@@ -122,23 +122,23 @@ namespace Converters
                 var itemSchema = valueSchema.Array?.ItemSchema;
                 // Array values whose items are not a known reference give null here; the later
                 // value checks are never reached for them.
-                if (itemSchema == null || string.IsNullOrEmpty(itemSchema.Key) || !_setting.SchemaValues.ContainsKey(itemSchema.Key))
+                if (itemSchema == null || string.IsNullOrEmpty(itemSchema.Key) || !_context.SchemaValues.ContainsKey(itemSchema.Key))
                 {
                     return null;
                 }
 
-                var arrayInfo = _setting.SchemaValues[itemSchema.Key];
-                _objectGraph.GetArrayType(arrayInfo, out var array);
-                _objectGraph.GetDictType(typeof(string), array, out var dictionary);
-                _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
+                var arrayInfo = _context.SchemaValues[itemSchema.Key];
+                _generationContext.GetArrayType(arrayInfo, out var array);
+                _generationContext.GetDictType(typeof(string), array, out var dictionary);
+                _generationContext.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
                 return CreateResult(value, response);
             }
 
-            if (valueSchema != null && !string.IsNullOrEmpty(valueSchema.Key) && _setting.SchemaValues.ContainsKey(valueSchema.Key))
+            if (valueSchema != null && !string.IsNullOrEmpty(valueSchema.Key) && _context.SchemaValues.ContainsKey(valueSchema.Key))
             {
-                var valueType = _setting.SchemaValues[valueSchema.Key];
-                _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
-                _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
+                var valueType = _context.SchemaValues[valueSchema.Key];
+                _generationContext.GetDictType(typeof(string), valueType, out var dictionary);
+                _generationContext.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
                 return CreateResult(value, response);
             }
 
@@ -147,22 +147,22 @@ namespace Converters
             {
                 foreach (string key in new[] { "#/components/schemas/" + valueSchema.Name, valueSchema.Name })
                 {
-                    if (_setting.SchemaValues.ContainsKey(key))
+                    if (_context.SchemaValues.ContainsKey(key))
                     {
-                        var valueType = _setting.SchemaValues[key];
-                        _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
-                        _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
+                        var valueType = _context.SchemaValues[key];
+                        _generationContext.GetDictType(typeof(string), valueType, out var dictionary);
+                        _generationContext.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
                         return CreateResult(value, response);
                     }
                 }
             }
             if (valueSchema != null && valueSchema.Kind == SchemaKind.Primitive)
             {
-                Type valueType = _typeConversion.ResolveType(valueSchema);
+                Type valueType = _memberResolver.ResolveType(valueSchema);
                 if (valueType != null)
                 {
-                    _objectGraph.GetDictType(typeof(string), valueType, out var dictionary);
-                    _objectGraph.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
+                    _generationContext.GetDictType(typeof(string), valueType, out var dictionary);
+                    _generationContext.CreateTemplate(builder => builder.AddTemplate("$dict", writer => writer.AddReference("$dict", dictionary)), out var value);
                     return CreateResult(value, response);
                 }
             }

@@ -14,15 +14,15 @@ namespace Converters
     /// </summary>
     internal class CollectionResponseConverter : IResponseConverter
     {
-        private readonly ConversionContext _setting;
-        private readonly IMemberResolver _typeConversion;
-        private readonly IGenerationContext _objectGraph;
+        private readonly ConversionContext _context;
+        private readonly IMemberResolver _memberResolver;
+        private readonly IGenerationContext _generationContext;
 
-        public CollectionResponseConverter(ConversionContext setting, IMemberResolver typeConversion, IGenerationContext objectGraph)
+        public CollectionResponseConverter(ConversionContext context, IMemberResolver memberResolver, IGenerationContext generationContext)
         {
-            _setting = setting;
-            _typeConversion = typeConversion;
-            _objectGraph = objectGraph;
+            _context = context;
+            _memberResolver = memberResolver;
+            _generationContext = generationContext;
         }
 
         public ConversionResult? Convert(ResponseDescriptor response)
@@ -35,7 +35,7 @@ namespace Converters
             }
 
             var schema = response.ExplicitSchema.TypeSchema;
-            var component = _setting.TypeGraph.FindComponent(schema, _setting.TypeNodes);
+            var component = _context.TypeGraph.FindComponent(schema, _context.TypeNodes);
             // Only components whose paged property is "value" are handled; any other shape falls
             // through with null.
             if (component == null || component.PropertyName != "value")
@@ -46,7 +46,7 @@ namespace Converters
             // ResolvedReferences is keyed by full component reference paths, so the bare component
             // name gets the schemas prefix.
             string reference = "#/components/schemas/" + component.ComponentName;
-            if (!_setting.ResolvedReferences.TryGetValue(reference, out var collectionType))
+            if (!_context.ResolvedReferences.TryGetValue(reference, out var collectionType))
             {
                 return null;
             }
@@ -66,7 +66,7 @@ namespace Converters
             else if (!string.IsNullOrEmpty(property.ArrayItemType()))
             {
                 string itemReference = "#/components/schemas/" + property.ArrayItemType();
-                foreach (var candidate in _setting.Schemas)
+                foreach (var candidate in _context.Schemas)
                 {
                     if (candidate.Key == itemReference || candidate.Name == property.ArrayItemType())
                     {
@@ -81,14 +81,14 @@ namespace Converters
                 return null;
             }
 
-            var resolution = _typeConversion.Resolve(itemSchema);
+            var resolution = _memberResolver.Resolve(itemSchema);
             if (resolution?.Binding == null)
             {
                 return null;
             }
 
             // Closes the collection type over the single resolved item binding.
-            _objectGraph.Write(collectionType, new BindingInfo[] { resolution.Binding }, out var resolved);
+            _generationContext.Write(collectionType, new BindingInfo[] { resolution.Binding }, out var resolved);
 
             return new ConversionResult
             {

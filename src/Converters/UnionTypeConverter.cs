@@ -15,16 +15,16 @@ namespace Converters
     /// </summary>
     internal class UnionTypeConverter : IUnionConverter
     {
-        private readonly ConversionContext _setting;
-        private readonly IUnionMemberConverter _typeConversion;
-        private readonly IGenerationContext _objectGraph;
+        private readonly ConversionContext _context;
+        private readonly IUnionMemberConverter _memberConverter;
+        private readonly IGenerationContext _generationContext;
         private readonly INameSanitizer _nameSanitizer;
 
-        public UnionTypeConverter(ConversionContext setting, IUnionMemberConverter typeConversion, IGenerationContext objectGraph, INameSanitizer nameSanitizer)
+        public UnionTypeConverter(ConversionContext context, IUnionMemberConverter memberConverter, IGenerationContext generationContext, INameSanitizer nameSanitizer)
         {
-            _setting = setting;
-            _typeConversion = typeConversion;
-            _objectGraph = objectGraph;
+            _context = context;
+            _memberConverter = memberConverter;
+            _generationContext = generationContext;
             _nameSanitizer = nameSanitizer;
         }
 
@@ -44,7 +44,7 @@ namespace Converters
                     {
                         try
                         {
-                            var arrayInfo = _typeConversion.ConvertToStringHierarchy(_objectGraph, unionMember);
+                            var arrayInfo = _memberConverter.ConvertToStringHierarchy(_generationContext, unionMember);
                             memberConvert.Add(new UnionMember { ConvertedType = arrayInfo });
                             continue;
                         }
@@ -60,23 +60,23 @@ namespace Converters
                 string? typeName = null;
 
                 //check for an existing type/component
-                if (!string.IsNullOrEmpty(unionMember.Key) && _setting.PrimitiveTypes.TryGetValue(unionMember.Key, out var vc))
+                if (!string.IsNullOrEmpty(unionMember.Key) && _context.PrimitiveTypes.TryGetValue(unionMember.Key, out var vc))
                 {
                     compositTypes!.Add(vc.Item2);
                     typeName = vc.Item1;
                     typeNames.Add(vc.Item1);
                 }
-                else if (!string.IsNullOrEmpty(unionMember.Key) && _setting.ExtensionTypes.TryGetValue(unionMember.Key, out var ivc))
+                else if (!string.IsNullOrEmpty(unionMember.Key) && _context.ExtensionTypes.TryGetValue(unionMember.Key, out var ivc))
                 {
                     compositTypes!.Add(ivc.Item2);
                     typeName = ivc.Item1;
                     genSourceCses!.Add(ivc.Item1);
                 }
 
-                else if (!string.IsNullOrEmpty(unionMember.Key) && _setting.SchemaValues.TryGetValue(unionMember.Key, out var value))
+                else if (!string.IsNullOrEmpty(unionMember.Key) && _context.SchemaValues.TryGetValue(unionMember.Key, out var value))
                 {
                     dotnetType = value;
-                    if (_setting.SchemaDefinitions.TryGetValue(unionMember.Key, out var value3))
+                    if (_context.SchemaDefinitions.TryGetValue(unionMember.Key, out var value3))
                     {
                         typeName = value3.Name;
                     }
