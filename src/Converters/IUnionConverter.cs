@@ -9,6 +9,6 @@ namespace Converters
     /// </summary>
     internal interface IUnionConverter
     {
-        ConversionResult? Convert(ResponseDescriptor node, HashSet<FileOutput> compositTypes, HashSet<string> typeNames, HashSet<string> genSourceCses);
+        ConversionResult? Convert(ResponseDescriptor node, HashSet<FileOutput> typeFiles, HashSet<string> typeNames, HashSet<string> extensionTypeNames);
     }
 }

@@ -28,7 +28,7 @@ namespace Converters
             _nameSanitizer = nameSanitizer;
         }
 
-        public ConversionResult? Convert(ResponseDescriptor node, HashSet<FileOutput> compositTypes, HashSet<string> typeNames, HashSet<string> genSourceCses)
+        public ConversionResult? Convert(ResponseDescriptor node, HashSet<FileOutput> typeFiles, HashSet<string> typeNames, HashSet<string> extensionTypeNames)
         {
             if (node == null) return null;
             if (node.ExplicitSchema.TypeSchema?.Kind != SchemaKind.Union || node.ExplicitSchema.TypeSchema.Union?.Members == null) return null;
@@ -44,8 +44,8 @@ namespace Converters
                     {
                         try
                         {
-                            var arrayInfo = _memberConverter.ConvertToStringHierarchy(_generationContext, unionMember);
-                            memberConvert.Add(new UnionMember { ConvertedType = arrayInfo });
+                            var convertedType = _memberConverter.ConvertToStringHierarchy(_generationContext, unionMember);
+                            memberConvert.Add(new UnionMember { ConvertedType = convertedType });
                             continue;
                         }
                         catch (Exception ex)
@@ -60,25 +60,25 @@ namespace Converters
                 string? typeName = null;
 
                 //check for an existing type/component
-                if (!string.IsNullOrEmpty(unionMember.Key) && _context.PrimitiveTypes.TryGetValue(unionMember.Key, out var vc))
+                if (!string.IsNullOrEmpty(unionMember.Key) && _context.PrimitiveTypes.TryGetValue(unionMember.Key, out var primitiveType))
                 {
-                    compositTypes!.Add(vc.Item2);
-                    typeName = vc.Item1;
-                    typeNames.Add(vc.Item1);
+                    typeFiles!.Add(primitiveType.Item2);
+                    typeName = primitiveType.Item1;
+                    typeNames.Add(primitiveType.Item1);
                 }
-                else if (!string.IsNullOrEmpty(unionMember.Key) && _context.ExtensionTypes.TryGetValue(unionMember.Key, out var ivc))
+                else if (!string.IsNullOrEmpty(unionMember.Key) && _context.ExtensionTypes.TryGetValue(unionMember.Key, out var extensionType))
                 {
-                    compositTypes!.Add(ivc.Item2);
-                    typeName = ivc.Item1;
-                    genSourceCses!.Add(ivc.Item1);
+                    typeFiles!.Add(extensionType.Item2);
+                    typeName = extensionType.Item1;
+                    extensionTypeNames!.Add(extensionType.Item1);
                 }
 
                 else if (!string.IsNullOrEmpty(unionMember.Key) && _context.SchemaValues.TryGetValue(unionMember.Key, out var value))
                 {
                     dotnetType = value;
-                    if (_context.SchemaDefinitions.TryGetValue(unionMember.Key, out var value3))
+                    if (_context.SchemaDefinitions.TryGetValue(unionMember.Key, out var definition))
                     {
-                        typeName = value3.Name;
+                        typeName = definition.Name;
                     }
 
                 }
