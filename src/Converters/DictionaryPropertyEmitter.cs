@@ -23,7 +23,7 @@ namespace Converters
         private readonly IReadOnlyDictionary<string, BindingInfo> unionTypeReferences;
         private readonly IReadOnlyDictionary<string, BindingInfo> aliasTypeReferences;
         private readonly IGenerationContext definition;
-        private readonly ITypeWriter nullablePropertyHelper;
+        private readonly ITypeWriter typeWriter;
         
         public DictionaryPropertyEmitter(
             Func<SchemaProperty, Dictionary<string, object>, string> getDictionaryValueTypeExpression,
@@ -32,7 +32,7 @@ namespace Converters
             IReadOnlyDictionary<string, BindingInfo> unionTypeReferences,
             IReadOnlyDictionary<string, BindingInfo> aliasTypeReferences,
             IGenerationContext definition,
-            ITypeWriter nullablePropertyHelper)
+            ITypeWriter typeWriter)
         {
             this.getDictionaryValueTypeExpression = getDictionaryValueTypeExpression ?? throw new ArgumentNullException(nameof(getDictionaryValueTypeExpression));
             this.getPrimitiveType = getPrimitiveType ?? throw new ArgumentNullException(nameof(getPrimitiveType));
@@ -40,7 +40,7 @@ namespace Converters
             this.unionTypeReferences = unionTypeReferences ?? throw new ArgumentNullException(nameof(unionTypeReferences));
             this.aliasTypeReferences = aliasTypeReferences ?? throw new ArgumentNullException(nameof(aliasTypeReferences));
             this.definition = definition ?? throw new ArgumentNullException(nameof(definition));
-            this.nullablePropertyHelper = nullablePropertyHelper ?? throw new ArgumentNullException(nameof(nullablePropertyHelper));
+            this.typeWriter = typeWriter ?? throw new ArgumentNullException(nameof(typeWriter));
         }
         
         public bool IsDictionary(PropertyDefinition property) => property.IsDictionary();
@@ -49,7 +49,7 @@ namespace Converters
         /// A property with a resolved value schema takes the typed path; one with only a value type
         /// name takes the simple path; one with neither throws.
         /// </summary>
-        public void AddDictionaryProperty(IAnnotationSink jsClass,
+        public void AddDictionaryProperty(IAnnotationSink sink,
                                              string propertyName,
                                              PropertyDefinition property,
                                              IDictionary<string, BindingInfo> typeReferences,
@@ -63,14 +63,14 @@ namespace Converters
             // Check if this property resolves to a dictionary type with type information
             if (property.ValueSchema is not null)
             {
-                this.HandleDictionaryPropertyWithTypeInfo(jsClass, propertyName, property, typeReferences, unionTypes, aliasTypes, dictionaryResolver, processedUnionSchemas, processedAliasSchemas, processedDictionarySchemas);
+                this.HandleDictionaryPropertyWithTypeInfo(sink, propertyName, property, typeReferences, unionTypes, aliasTypes, dictionaryResolver, processedUnionSchemas, processedAliasSchemas, processedDictionarySchemas);
                 return;
             }
             
             // Check if this is just a complex type reference 
             if (!string.IsNullOrEmpty(property.ValueType()))
             {
-                this.HandleSimpleDictionaryWithComplexValue(jsClass, propertyName, property);
+                this.HandleSimpleDictionaryWithComplexValue(sink, propertyName, property);
                 return;
             }
             
@@ -82,7 +82,7 @@ namespace Converters
         /// then cleaned names. A schema matching several keeps the first.
         /// </summary>
         private void HandleDictionaryPropertyWithTypeInfo(
-            IAnnotationSink jsClass,
+            IAnnotationSink sink,
             string propertyName,
             PropertyDefinition property,
             IDictionary<string, BindingInfo> typeReferences,
@@ -100,7 +100,7 @@ namespace Converters
             {
                 // A free-form value schema becomes a string-to-object record.
                 this.definition.GetDictType(typeof(string), typeof(object), out DictionaryItemReference anyRecordType);
-                jsClass.AddProperty(anyRecordType, propertyName, null, false, null, null);
+                sink.AddProperty(anyRecordType, propertyName, null, false, null, null);
                 return;
             }
 
@@ -111,7 +111,7 @@ namespace Converters
                 BindingInfo referencedType = typeReferences[valueTypeInfo.Key];
                 // Known object references are bound directly through the key/value overload rather
                 // than a generated record type.
-                jsClass.AddProperty(typeof(string), referencedType, propertyName, null, false, null, null);
+                sink.AddProperty(typeof(string), referencedType, propertyName, null, false, null, null);
                 return;
             }
 
@@ -127,12 +127,12 @@ namespace Converters
                 {
                     BindingInfo unionReference = this.unionTypeReferences[unionInfo.TypeName];
                     this.definition.GetDictType(typeof(string), unionReference, out DictionaryItemReference unionRecordType);
-                    jsClass.AddProperty(unionRecordType, propertyName, null, false, null, null);
+                    sink.AddProperty(unionRecordType, propertyName, null, false, null, null);
                 }
                 else
                 {
                     this.definition.GetDictType(typeof(string), unionInfo.TypeName, out DictionaryItemReference unionRecordType);
-                    jsClass.AddProperty(unionRecordType, propertyName, null, false, null, null);
+                    sink.AddProperty(unionRecordType, propertyName, null, false, null, null);
                 }
                 // Recording the key lets callers skip re-emitting this union separately.
                 processedUnionSchemas.Add(valueTypeInfo.Key);
@@ -149,12 +149,12 @@ namespace Converters
                 {
                     BindingInfo aliasReference = this.aliasTypeReferences[aliasInfo.TypeName];
                     this.definition.GetDictType(typeof(string), aliasReference, out DictionaryItemReference aliasRecordType);
-                    jsClass.AddProperty(aliasRecordType, propertyName, null, false, null, null);
+                    sink.AddProperty(aliasRecordType, propertyName, null, false, null, null);
                 }
                 else
                 {
                     this.definition.GetDictType(typeof(string), aliasInfo.TypeName, out DictionaryItemReference aliasRecordType);
-                    jsClass.AddProperty(aliasRecordType, propertyName, null, false, null, null);
+                    sink.AddProperty(aliasRecordType, propertyName, null, false, null, null);
                 }
                 processedAliasSchemas.Add(valueTypeInfo.Key);
                 return;
@@ -166,7 +166,7 @@ namespace Converters
                 Type primitiveType = this.getPrimitiveType(valueTypeInfo);
                 if (primitiveType != null)
                 {
-                    jsClass.AddProperty(typeof(string), primitiveType, propertyName, null, false, null, null);
+                    sink.AddProperty(typeof(string), primitiveType, propertyName, null, false, null, null);
                     return;
                 }
             }
@@ -175,7 +175,7 @@ namespace Converters
                 // Handle remaining value types - clean up the full OpenAPI type name
                 string cleanPrimitiveType = this.CleanPrimitiveTypeName(valueTypeInfo.Name);
                 this.definition.GetDictType(typeof(string), cleanPrimitiveType, out DictionaryItemReference recordType);
-                jsClass.AddProperty(recordType, propertyName, null, false, null, null);
+                sink.AddProperty(recordType, propertyName, null, false, null, null);
             }
         }
 
@@ -214,7 +214,7 @@ namespace Converters
         }
 
         private void HandleSimpleDictionaryWithComplexValue(
-            IAnnotationSink jsClass,
+            IAnnotationSink sink,
             string propertyName,
             PropertyDefinition property)
         {
@@ -225,12 +225,12 @@ namespace Converters
             {
                 this.definition.GetDictType(typeof(string), typeof(object), out DictionaryItemReference innerRecordType);
                 this.definition.GetDictType(typeof(string), innerRecordType, out DictionaryItemReference nestedRecordType);
-                jsClass.AddProperty(nestedRecordType, propertyName, null, false, null, null);
+                sink.AddProperty(nestedRecordType, propertyName, null, false, null, null);
                 return;
             }
 
             this.definition.GetDictType(typeof(string), cleanTypeName, out DictionaryItemReference recordType);
-            jsClass.AddProperty(recordType, propertyName, null, false, null, null);
+            sink.AddProperty(recordType, propertyName, null, false, null, null);
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Converters
         /// InvalidOperationException instead of emitting an untyped attribute.
         /// </summary>
         public void AddExpandableProperty(
-            IAnnotationSink jsClass,
+            IAnnotationSink sink,
             string propertyName,
             PropertyDefinition property,
             IDictionary<string, BindingInfo> typeReferences,
@@ -57,14 +57,14 @@ namespace Converters
             {
                 // Only the first matching branch emits an attribute, so each property gets exactly
                 // one attribute.
-                this.HandleComplexNestedExpandableType(jsClass, propertyName, property, typeReferences, unionTypes, recursiveTypeMapping, processedSchemas);
+                this.HandleComplexNestedExpandableType(sink, propertyName, property, typeReferences, unionTypes, recursiveTypeMapping, processedSchemas);
                 return;
             }
 
             // Handle primitive types with deletion handling (streamWithIdAndComments pattern)
             if (!string.IsNullOrEmpty(property.TypeName()))
             {
-                this.HandleSimpleExpandableType(jsClass, propertyName, property, recursiveTypeMapping, processedSchemas);
+                this.HandleSimpleExpandableType(sink, propertyName, property, recursiveTypeMapping, processedSchemas);
                 return;
             }
 
@@ -76,7 +76,7 @@ namespace Converters
         /// both before the inline fallback, because a union schema may also carry a reference key.
         /// </summary>
         private void HandleComplexNestedExpandableType(
-            IAnnotationSink jsClass,
+            IAnnotationSink sink,
             string propertyName,
             PropertyDefinition property,
             IDictionary<string, BindingInfo> typeReferences,
@@ -97,7 +97,7 @@ namespace Converters
                 if (recursiveTypeMapping.ContainsKey(unionInfo.TypeName))
                 {
                     BindingInfo unionReference = recursiveTypeMapping[unionInfo.TypeName];
-                    jsClass.AddProperty(propertyName, "$unionType",
+                    sink.AddProperty(propertyName, "$unionType",
                         writer => writer.AddReference("$unionType", unionReference),
                         null,
                         false,
@@ -106,7 +106,7 @@ namespace Converters
                 }
                 else
                 {
-                    jsClass.AddProperty(propertyName, "$unionType",
+                    sink.AddProperty(propertyName, "$unionType",
                         writer => writer.AddStringWithFiles("$unionType", unionInfo.TypeName, Array.Empty<FileOutput>()),
                         null,
                         false,
@@ -133,7 +133,7 @@ namespace Converters
                 // $deleted" instead of "string | $type".
                 if (this.hasDeletedType(deletedTypeName))
                 {
-                    jsClass.AddProperty(propertyName, "string | $type | $deleted",
+                    sink.AddProperty(propertyName, "string | $type | $deleted",
                         writer =>
                         {
                             writer.AddReference("$type", referencedType);
@@ -146,7 +146,7 @@ namespace Converters
                 }
                 else
                 {
-                    jsClass.AddProperty(propertyName, "string | $type",
+                    sink.AddProperty(propertyName, "string | $type",
                         writer => writer.AddReference("$type", referencedType),
                         null,
                         false,
@@ -162,13 +162,13 @@ namespace Converters
             
             if (this.hasDeletedType(inlineDeletedTypeName))
             {
-                jsClass.AddProperty($"string | {inlineTypeName} | {inlineDeletedTypeName}", propertyName,
+                sink.AddProperty($"string | {inlineTypeName} | {inlineDeletedTypeName}", propertyName,
                     null, false, null, null
                 );
             }
             else
             {
-                jsClass.AddProperty($"string | {inlineTypeName}", propertyName,
+                sink.AddProperty($"string | {inlineTypeName}", propertyName,
                     null, false, null, null
                 );
             }
@@ -179,7 +179,7 @@ namespace Converters
         /// without the "string |" prefix, and is marked processed under the sanitized name.
         /// </summary>
         private void HandleSimpleExpandableType(
-            IAnnotationSink jsClass,
+            IAnnotationSink sink,
             string propertyName,
             PropertyDefinition property,
             IDictionary<string, BindingInfo> recursiveTypeMapping,
@@ -189,9 +189,9 @@ namespace Converters
             string sanitizedTypeName = this.sanitizeTypeName(property.TypeName());
             if (recursiveTypeMapping.ContainsKey(sanitizedTypeName))
             {
-                BindingInfo handlebarsActualType = recursiveTypeMapping[sanitizedTypeName];
-                jsClass.AddProperty(propertyName, "$unionType",
-                    writer => writer.AddReference("$unionType", handlebarsActualType),
+                BindingInfo boundType = recursiveTypeMapping[sanitizedTypeName];
+                sink.AddProperty(propertyName, "$unionType",
+                    writer => writer.AddReference("$unionType", boundType),
                     null,
                     false,
                     null,
@@ -207,13 +207,13 @@ namespace Converters
             
             if (this.hasDeletedType(deletedTypeName))
             {
-                jsClass.AddProperty($"string | {primitiveTypeName} | {deletedTypeName}", propertyName,
+                sink.AddProperty($"string | {primitiveTypeName} | {deletedTypeName}", propertyName,
                     null, false, null, null
                 );
             }
             else
             {
-                jsClass.AddProperty($"string | {primitiveTypeName}", propertyName,
+                sink.AddProperty($"string | {primitiveTypeName}", propertyName,
                     null, false, null, null
                 );
             }
