@@ -39,17 +39,17 @@ namespace Converters
             "Map", "Collection", "Optional", "UUID", "URI", "URL"
         };
 
-        private static readonly HashSet<string> s_webNames = new(StringComparer.OrdinalIgnoreCase)
+        private static readonly HashSet<string> s_jacksonNames = new(StringComparer.OrdinalIgnoreCase)
         {
             "ObjectMapper", "JsonNode", "ObjectNode", "ArrayNode", "JsonParser", "JsonGenerator", "JsonFactory", "JsonProperty", "JsonIgnore", "JsonInclude", "TypeReference", "JavaType", "ObjectReader", "ObjectWriter"
         };
 
-        private static readonly HashSet<string> s_ioNames = new(StringComparer.OrdinalIgnoreCase)
+        private static readonly HashSet<string> s_springNames = new(StringComparer.OrdinalIgnoreCase)
         {
             "Bean", "Component", "Service", "Repository", "Controller", "Configuration", "Autowired", "Value", "Qualifier", "Model", "View", "ModelAndView", "RequestMapping", "RestController", "RequestBody", "ResponseBody", "PathVariable", "RequestParam", "RequestHeader", "Entity", "Id", "Column", "Table", "JoinColumn", "Principal", "Authentication", "Credentials"
         };
 
-        private static readonly HashSet<string> s_referenceNames = new(StringComparer.OrdinalIgnoreCase)
+        private static readonly HashSet<string> s_javaLangNames = new(StringComparer.OrdinalIgnoreCase)
         {
             "Object",
             "Class",
@@ -99,7 +99,7 @@ namespace Converters
             };
         }
 
-        public bool IsJavaLangType(string name) => s_referenceNames.Contains(name);
+        public bool IsJavaLangType(string name) => s_javaLangNames.Contains(name);
 
         /// <summary>
         /// Order matters for names in more than one set: java.lang names get "Model", Spring names
@@ -108,15 +108,15 @@ namespace Converters
         /// </summary>
         public string ToModelTypeName(string name)
         {
-            if (s_referenceNames.Contains(name)) return name + "Model";
-            if (s_ioNames.Contains(name)) return name + "Dto";
-            if (s_webNames.Contains(name)) return name + "Model";
+            if (s_javaLangNames.Contains(name)) return name + "Model";
+            if (s_springNames.Contains(name)) return name + "Dto";
+            if (s_jacksonNames.Contains(name)) return name + "Model";
             return null;
         }
 
-        public bool IsJacksonType(string name) => s_webNames.Contains(name);
+        public bool IsJacksonType(string name) => s_jacksonNames.Contains(name);
 
-        public bool IsSpringAnnotation(string name) => s_ioNames.Contains(name);
+        public bool IsSpringAnnotation(string name) => s_springNames.Contains(name);
 
         /// <summary>
         /// Yields java.lang, then Spring, then Jackson names; a name listed in several sets is
@@ -124,17 +124,17 @@ namespace Converters
         /// </summary>
         public IEnumerable<string> EnumerateReservedNames()
         {
-            foreach (var name in s_referenceNames)
+            foreach (var name in s_javaLangNames)
             {
                 yield return name;
             }
 
-            foreach (var name in s_ioNames)
+            foreach (var name in s_springNames)
             {
                 yield return name;
             }
 
-            foreach (var name in s_webNames)
+            foreach (var name in s_jacksonNames)
             {
                 yield return name;
             }
