@@ -44,7 +44,7 @@ namespace Converters
         {
             // Primitive references are gathered first and given models only after every reference
             // has been processed.
-            var nullableReferences = new List<(SchemaNode Property, OpenApiDocument2.ComponentDefinition RefInfo)>();
+            var primitiveReferences = new List<(SchemaNode Property, OpenApiDocument2.ComponentDefinition RefInfo)>();
 
             // Process reference types
             foreach (var refInfo in conversionContext.TypeNodes)
@@ -68,7 +68,7 @@ namespace Converters
                             else if (ReferenceNameHelper.IsPrimitiveReference(refInfo.ArgumentKey(subRef)))
                             {
                                 // Primitive references get a model of their own
-                                nullableReferences.Add((subRef, refInfo));
+                                primitiveReferences.Add((subRef, refInfo));
                                 // The reference goes on the deferred list and no wrapper binding
                                 // is built for it.
                                 continue;
@@ -90,9 +90,9 @@ namespace Converters
             }
 
             // Generate models for primitive references
-            if (nullableReferences.Any())
+            if (primitiveReferences.Any())
             {
-                foreach (var (subRef, refInfo) in nullableReferences)
+                foreach (var (subRef, refInfo) in primitiveReferences)
                 {
                     // A primitive reference listed under several components gets one model.
                     if (conversionContext.SchemaValues.ContainsKey(subRef.Key))
@@ -122,10 +122,10 @@ namespace Converters
                     // none is recorded for this key.
                     conversionContext.TypeDefinitions[property.Key] = typeDefinition;
                 },
-                out ModelDefinition nullableSchema);
+                out ModelDefinition model);
             
             // Stored after generation, so later lookups find the model and do not create it again.
-            conversionContext.SchemaValues[property.Key] = nullableSchema;
+            conversionContext.SchemaValues[property.Key] = model;
             conversionContext.SchemaDefinitions[property.Key] = property;
         }
 

@@ -21,7 +21,7 @@ namespace Converters
 
         public FileOutput GetRootType() => this.booleanDictionaryType;
 
-        public FileOutput Resolve(IGenerationContext definition, List<SchemaNode> properties, IDictionary<string, BindingInfo> enumTypes, IDictionary<string, (string TypeName, FileOutput TypeDefinition)> dictionaryTypes, ClientOptionsBase angularOptions = null)
+        public FileOutput Resolve(IGenerationContext definition, List<SchemaNode> properties, IDictionary<string, BindingInfo> enumTypes, IDictionary<string, (string TypeName, FileOutput TypeDefinition)> dictionaryTypes, ClientOptionsBase options = null)
         {
             return this.booleanDictionaryType;
         }

@@ -38,7 +38,7 @@ namespace Converters
 
             ((ITypeRegistry<IGenerationContext>)definition).AddType(
                 typeName,
-                (EnumDefinition interfaceModel) => configure?.Invoke(interfaceModel),
+                (EnumDefinition typeDefinition) => configure?.Invoke(typeDefinition),
                 out model
             );
         }

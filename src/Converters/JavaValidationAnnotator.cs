@@ -27,11 +27,11 @@ namespace Converters
 
             // A generated class is tried before a CLR type; if neither matches, Fallback runs and
             // the annotations are dropped.
-            var classBuilder = context.PropertyType as BindingInfo;
-            if (classBuilder != null)
+            var binding = context.PropertyType as BindingInfo;
+            if (binding != null)
             {
                 sink.AddProperty(
-                    classBuilder,
+                    binding,
                     context.GetName(),
                     false,
                     context.GetDescription(),

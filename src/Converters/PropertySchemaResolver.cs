@@ -69,25 +69,25 @@ namespace Converters
             {
                 ((IMemberSetter<IEnumBuilder>)builder).Configure((IAnnotationSink sink) =>
                 {
-                    foreach (var constant in property.Object.Properties)
+                    foreach (var member in property.Object.Properties)
                     {
                         // The member matching the default name is skipped here; if TypesProperty is false it
                         // is added again below as an untyped member.
-                        if (constant.Key != refInfo.PropertyName)
+                        if (member.Key != refInfo.PropertyName)
                         {
-                            var type = GetClrType(constant.Value);
-                            var name1 = constant.Key;
+                            var type = GetClrType(member.Value);
+                            var memberName = member.Key;
                             
                             // Handle names with special characters
-                            if (constant.Key.Contains("@") || constant.Key.Contains(".") ||
-                                constant.Key.Contains("-") || constant.Key.Contains(" ") ||
-                                constant.Key.Contains("/") || constant.Key.Contains("\\") ||
-                                constant.Key.Contains("*") || (constant.Key.Length > 0 && char.IsDigit(constant.Key[0])))
+                            if (member.Key.Contains("@") || member.Key.Contains(".") ||
+                                member.Key.Contains("-") || member.Key.Contains(" ") ||
+                                member.Key.Contains("/") || member.Key.Contains("\\") ||
+                                member.Key.Contains("*") || (member.Key.Length > 0 && char.IsDigit(member.Key[0])))
                             {
-                                name1 = $"'{constant.Key}'";
+                                memberName = $"'{member.Key}'";
                             }
                             
-                            sink.AddProperty(type, name1, constant.Value.IsNullable(), false, null, null);
+                            sink.AddProperty(type, memberName, member.Value.IsNullable(), false, null, null);
                         }
                     }
                     
@@ -110,12 +110,12 @@ namespace Converters
     /// <summary>
     /// Gets the type from OpenAPI type string
     /// </summary>
-    /// <param name="type">OpenAPI type string</param>
+    /// <param name="property">Property of an OpenAPI type</param>
     /// <returns>C# type</returns>
-    private Type GetClrType(PropertyDefinition type)
+    private Type GetClrType(PropertyDefinition property)
     {
         // Convert OpenAPI type to C# type
-        return type.TypeName()?.ToLower() switch
+        return property.TypeName()?.ToLower() switch
         {
             "string" => typeof(string),
             "integer" or "number" => typeof(int), // Default to int for both

@@ -124,10 +124,10 @@ namespace Converters
             // Stays null unless the generator calls back, and then the null is stored in the schema
             // info below.
             EnumDefinition typeDefinition = null;
-            generatorOptions.AddTypeByName(definition, name, options, (EnumDefinition documentMetadata) =>
+            generatorOptions.AddTypeByName(definition, name, options, (EnumDefinition created) =>
             {
-                typeDefinition = documentMetadata;
-                conversionContext.TypeDefinitions[item.Key] = documentMetadata;
+                typeDefinition = created;
+                conversionContext.TypeDefinitions[item.Key] = created;
             }, out ModelDefinition schema);
             
             conversionContext.SchemaValues[item.Key] = schema;
