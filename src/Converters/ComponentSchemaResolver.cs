@@ -24,15 +24,15 @@ namespace Converters
         /// <summary>
         /// Initializes a new instance of the ComponentSchemaResolver class
         /// </summary>
-        /// <param name="schemaTypeManager">Schema type manager</param>
-        /// <param name="schemaGenerationContext">Schema generation context</param>
-        /// <param name="modelSchemaGenerator">Model schema generator</param>
+        /// <param name="conversionContext">Conversion context</param>
+        /// <param name="generatorOptions">Generator options</param>
+        /// <param name="clientOptions">Client options</param>
         /// <param name="namingConvention">Naming convention</param>
-        public ComponentSchemaResolver(ConversionContext schemaTypeManager, IGeneratorOptions schemaGenerationContext, ClientOptionsBase modelSchemaGenerator, IDiagnostics namingConvention)
+        public ComponentSchemaResolver(ConversionContext conversionContext, IGeneratorOptions generatorOptions, ClientOptionsBase clientOptions, IDiagnostics namingConvention)
         {
-            conversionContext = schemaTypeManager;
-            generatorOptions = schemaGenerationContext;
-            clientOptions = modelSchemaGenerator;
+            this.conversionContext = conversionContext;
+            this.generatorOptions = generatorOptions;
+            this.clientOptions = clientOptions;
             this.namingConvention = namingConvention;
         }
 
@@ -44,7 +44,7 @@ namespace Converters
         {
             // Primitive references are gathered first and given models only after every reference
             // has been processed.
-            var nullableReferences = new List<(SchemaNode Property, OpenApiDocument2.ComponentDefinition RefInfo)>();
+            var primitiveReferences = new List<(SchemaNode Property, OpenApiDocument2.ComponentDefinition RefInfo)>();
 
             // Process reference types
             foreach (var refInfo in conversionContext.TypeNodes)
@@ -68,7 +68,7 @@ namespace Converters
                             else if (ReferenceNameHelper.IsPrimitiveReference(refInfo.ArgumentKey(subRef)))
                             {
                                 // Primitive references get a model of their own
-                                nullableReferences.Add((subRef, refInfo));
+                                primitiveReferences.Add((subRef, refInfo));
                                 // The reference goes on the deferred list and no wrapper binding
                                 // is built for it.
                                 continue;
@@ -83,25 +83,22 @@ namespace Converters
                             definition.Write(referencedSchema, new BindingInfo[] { schema }, out ResolvedReference resolved);
                             // The wrapped binding replaces any earlier value stored under the sub
                             // reference's key.
-                            conversionContext.SchemaValues[subRef.Key] = (BindingInfo)resolved;
+                            conversionContext.SchemaValues[subRef.Key] = resolved;
                         }
                     }
                 }
             }
 
             // Generate models for primitive references
-            if (nullableReferences.Any())
+            if (primitiveReferences.Any())
             {
-                var writingContext = clientOptions;
-                foreach (var (subRef, refInfo) in nullableReferences)
+                foreach (var (subRef, refInfo) in primitiveReferences)
                 {
-                    var property = subRef;
-                    var refInfoItem = refInfo;
                     // A primitive reference listed under several components gets one model.
-                    if (conversionContext.SchemaValues.ContainsKey(property.Key))
+                    if (conversionContext.SchemaValues.ContainsKey(subRef.Key))
                         continue;
                     
-                    ResolvePrimitiveReference(definition, property, refInfoItem, writingContext);
+                    ResolvePrimitiveReference(definition, subRef, refInfo, clientOptions);
                 }
             }
         }
@@ -112,23 +109,23 @@ namespace Converters
         /// <param name="definition">Generation context</param>
         /// <param name="property">Schema of the property</param>
         /// <param name="refInfo">Reference information</param>
-        /// <param name="modelSchemaGenerator">Model schema generator</param>
+        /// <param name="options">Client options</param>
         private void ResolvePrimitiveReference(IGenerationContext definition, SchemaNode property, 
-            OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase modelSchemaGenerator)
+            OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase options)
         {
             var name = namingConvention.ToTypeName(property.Name);
             
-            generatorOptions.AddTypeByName(definition, name, modelSchemaGenerator, 
+            generatorOptions.AddTypeByName(definition, name, options, 
                 (ModelTypeDefinition typeDefinition) => 
                 {
                     // The enum definition is stored only when the generator calls back; otherwise
                     // none is recorded for this key.
                     conversionContext.TypeDefinitions[property.Key] = typeDefinition;
                 },
-                out ModelDefinition nullableSchema);
+                out ModelDefinition model);
             
             // Stored after generation, so later lookups find the model and do not create it again.
-            conversionContext.SchemaValues[property.Key] = (BindingInfo)nullableSchema;
+            conversionContext.SchemaValues[property.Key] = model;
             conversionContext.SchemaDefinitions[property.Key] = property;
         }
 

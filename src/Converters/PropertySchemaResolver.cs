@@ -28,11 +28,11 @@ namespace Converters
         /// <summary>
         /// Initializes a new instance of the PropertySchemaResolver class
         /// </summary>
-        /// <param name="schemaTypeManager">Type manager</param>
+        /// <param name="conversionContext">Type manager</param>
         /// <param name="namingConvention">Naming convention</param>
-        public PropertySchemaResolver(ConversionContext schemaTypeManager, IDiagnostics namingConvention)
+        public PropertySchemaResolver(ConversionContext conversionContext, IDiagnostics namingConvention)
     {
-        conversionContext = schemaTypeManager;
+        this.conversionContext = conversionContext;
         this.namingConvention = namingConvention;
     }
 
@@ -42,8 +42,8 @@ namespace Converters
         /// <param name="definition">Generation context</param>
         /// <param name="property">Schema of the property</param>
         /// <param name="refInfo">Reference information</param>
-        /// <param name="apiDocumentGenerator">API document generator</param>
-    public void ResolveProperty(IGenerationContext definition, SchemaNode property, OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase apiDocumentGenerator)
+        /// <param name="options">Client options</param>
+    public void ResolveProperty(IGenerationContext definition, SchemaNode property, OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase options)
     {
         var name = namingConvention.ToTypeName(property.Name);
 
@@ -69,32 +69,32 @@ namespace Converters
             {
                 ((IMemberSetter<IEnumBuilder>)builder).Configure((IAnnotationSink sink) =>
                 {
-                    foreach (var constant in property.Object.Properties)
+                    foreach (var member in property.Object.Properties)
                     {
                         // The member matching the default name is skipped here; if TypesProperty is false it
                         // is added again below as an untyped member.
-                        if (constant.Key != refInfo.PropertyName)
+                        if (member.Key != refInfo.PropertyName)
                         {
-                            var type = GetClrType(constant.Value);
-                            var name1 = constant.Key;
+                            var type = GetClrType(member.Value);
+                            var memberName = member.Key;
                             
                             // Handle names with special characters
-                            if (constant.Key.Contains("@") || constant.Key.Contains(".") ||
-                                constant.Key.Contains("-") || constant.Key.Contains(" ") ||
-                                constant.Key.Contains("/") || constant.Key.Contains("\\") ||
-                                constant.Key.Contains("*") || (constant.Key.Length > 0 && char.IsDigit(constant.Key[0])))
+                            if (member.Key.Contains("@") || member.Key.Contains(".") ||
+                                member.Key.Contains("-") || member.Key.Contains(" ") ||
+                                member.Key.Contains("/") || member.Key.Contains("\\") ||
+                                member.Key.Contains("*") || (member.Key.Length > 0 && char.IsDigit(member.Key[0])))
                             {
-                                name1 = $"'{constant.Key}'";
+                                memberName = $"'{member.Key}'";
                             }
                             
-                            sink.AddProperty(type, name1, constant.Value.IsNullable(), false, (Action<AnnotationOptions>)null, (Action<IAnnotationTarget>)null);
+                            sink.AddProperty(type, memberName, member.Value.IsNullable(), false, null, null);
                         }
                     }
                     
                     // Add the default value as an untyped member
                     if (!refInfo.TypesProperty && !string.IsNullOrEmpty(refInfo.PropertyName)) 
                     {
-                        sink.AddProperty(typeof(object), refInfo.PropertyName, default(bool?), false, (Action<AnnotationOptions>)null, (Action<IAnnotationTarget>)null);
+                        sink.AddProperty(typeof(object), refInfo.PropertyName, default(bool?), false, null, null);
                     }
                 });
             }
@@ -103,19 +103,19 @@ namespace Converters
         // All three maps take the same key, so the resolved, value and definition maps stay in
         // step for this schema.
         conversionContext.ResolvedReferences[property.Key] = reference;
-        conversionContext.SchemaValues[property.Key] = (BindingInfo)reference;
+        conversionContext.SchemaValues[property.Key] = reference;
         conversionContext.SchemaDefinitions[property.Key] = property;
     }
 
     /// <summary>
     /// Gets the type from OpenAPI type string
     /// </summary>
-    /// <param name="type">OpenAPI type string</param>
+    /// <param name="property">Property of an OpenAPI type</param>
     /// <returns>C# type</returns>
-    private Type GetClrType(PropertyDefinition type)
+    private Type GetClrType(PropertyDefinition property)
     {
         // Convert OpenAPI type to C# type
-        return type.TypeName()?.ToLower() switch
+        return property.TypeName()?.ToLower() switch
         {
             "string" => typeof(string),
             "integer" or "number" => typeof(int), // Default to int for both

@@ -38,7 +38,7 @@ namespace Converters
 
             ((ITypeRegistry<IGenerationContext>)definition).AddType(
                 typeName,
-                (ModelTypeDefinition interfaceModel) => configure?.Invoke(interfaceModel),
+                (ModelTypeDefinition typeDefinition) => configure?.Invoke(typeDefinition),
                 out model
             );
         }
