@@ -79,10 +79,8 @@ namespace SchemaGeneration
 			string unionType = NameFormatter.ExtractTypeNameFromReference(schemaReference) + "ItemUnion";
 			_itemUnionRegistrar.Register(unionType, schema.Items);
 
-			string baseType = unionType;
-
 			ArrayDetails arrayDetails = new
-			ArrayDetails{ ItemTypeName = baseType, Nullable = schema.Nullable, MinItems = schema.MinItems, MaxItems = schema.MaxItems, UniqueItems = schema.UniqueItems, DefaultValue = AsObject(schema.Default) };
+			ArrayDetails{ ItemTypeName = unionType, Nullable = schema.Nullable, MinItems = schema.MinItems, MaxItems = schema.MaxItems, UniqueItems = schema.UniqueItems, DefaultValue = AsObject(schema.Default) };
 			SchemaNode valueObject = new
 			SchemaNode{ Name = NameFormatter.ExtractTypeNameFromReference(schemaReference), Key = schemaReference, Kind = SchemaKind.Array, Array = arrayDetails };
 			_typeRegistry.Register(schemaReference, valueObject, schema);

@@ -39,8 +39,7 @@ namespace SchemaGeneration
             // Operations are taken after preprocessing and are matched against the registry filled
             // above.
             List<OperationContext> operations = _operationContextExtractor.Extract(carrier);
-            ApiModel result = _reachableSchemaCollector.Collect(_typeRegistry, operations);
-            return result;
+            return _reachableSchemaCollector.Collect(_typeRegistry, operations);
         }
     }
 }
