@@ -206,15 +206,15 @@ namespace SchemaGeneration
         /// Arrays are kept as OpenApiArray; other defaults become their ToString() text; null stays
         /// null.
         /// </summary>
-        private Object AsObject(IOpenApiAny arg)
+        private Object AsObject(IOpenApiAny defaultValue)
         {
-			if (arg is null)
+			if (defaultValue is null)
 				return null;
 
-			if (arg is OpenApiArray oaType)
-				return oaType;
+			if (defaultValue is OpenApiArray array)
+				return array;
 
-			return arg.ToString();
+			return defaultValue.ToString();
 		}
       
         /// <summary>

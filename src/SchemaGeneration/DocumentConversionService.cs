@@ -30,15 +30,15 @@ namespace SchemaGeneration
             _reachableSchemaCollector = reachableSchemaCollector;
         }
 
-        public ApiModel Convert(OpenApiDocument carrier)
+        public ApiModel Convert(OpenApiDocument document)
         {
             // Registration runs before preprocessing, so the registry holds schemas from the
             // document as it was before Process.
-            _documentProcessingPipeline.Run(carrier);
-            _documentPreprocessor.Process(carrier);
+            _documentProcessingPipeline.Run(document);
+            _documentPreprocessor.Process(document);
             // Operations are taken after preprocessing and are matched against the registry filled
             // above.
-            List<OperationContext> operations = _operationContextExtractor.Extract(carrier);
+            List<OperationContext> operations = _operationContextExtractor.Extract(document);
             return _reachableSchemaCollector.Collect(_typeRegistry, operations);
         }
     }

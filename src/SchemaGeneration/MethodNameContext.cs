@@ -21,12 +21,12 @@ namespace SchemaGeneration
         public string DefaultMethodName => _defaultMethodName;
 
         public MethodNameContext(
-            ApiOperation pathItem,
+            ApiOperation operation,
             string defaultMethodName)
         {
-            _operationInfo = new OperationInfo(pathItem);
+            _operationInfo = new OperationInfo(operation);
             // Operations without a tag are grouped under "Default".
-            _serviceClass = new HttpClientClassInfo(pathItem.GetTag() ?? "Default");
+            _serviceClass = new HttpClientClassInfo(operation.GetTag() ?? "Default");
             _allServiceOperations = Array.Empty<IOperationInfo>();
             _defaultMethodName = defaultMethodName;
         }
@@ -55,14 +55,14 @@ namespace SchemaGeneration
             public string Summary => _summary;
             public string Description => _description;
 
-            public OperationInfo(ApiOperation pathItem)
+            public OperationInfo(ApiOperation operation)
             {
-                _operationId = pathItem.GetOperationId() ?? string.Empty;
+                _operationId = operation.GetOperationId() ?? string.Empty;
                 // The method is upper-cased, and a missing method is treated as "GET". This
                 // contrasts with the lowercase form used by the call generator.
-                _httpMethod = pathItem.GetHttpMethod()?.ToUpperInvariant() ?? "GET";
-                _summary = pathItem.Summary ?? string.Empty;
-                _description = pathItem.Description ?? string.Empty;
+                _httpMethod = operation.GetHttpMethod()?.ToUpperInvariant() ?? "GET";
+                _summary = operation.Summary ?? string.Empty;
+                _description = operation.Description ?? string.Empty;
             }
         }
 
