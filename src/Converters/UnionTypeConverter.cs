@@ -118,7 +118,7 @@ namespace Converters
 
             return new ConversionResult
             {
-                TargetType = memberConvert,
+                UnionMembers = memberConvert,
                 DefaultType = defaultType,
                 MediaType = node.MediaType,
                 IsConverted = true,

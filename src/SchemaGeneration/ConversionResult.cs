@@ -6,7 +6,7 @@ namespace SchemaGeneration
 {
     /// <summary>
     /// The return type of an operation as the response converters give it. The first of Value,
-    /// the union members, Binding and ClrType that is set is the type; a result with none of them
+    /// UnionMembers, Binding and ClrType that is set is the type; a result with none of them
     /// and no DefaultType stands for void.
     /// </summary>
     internal class ConversionResult
@@ -24,7 +24,7 @@ namespace SchemaGeneration
         public string? DefaultType { get; set; }
 
         /// <summary>The members of a union type.</summary>
-        public List<UnionMember>? TargetType { get; set; }
+        public List<UnionMember>? UnionMembers { get; set; }
 
         public string? MediaType { get; set; }
 

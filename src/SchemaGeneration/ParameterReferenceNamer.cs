@@ -113,10 +113,10 @@ internal class ParameterReferenceNamer : ITemplateReferenceService
 
         // Each union member is registered as "$returnUnion0", "$returnUnion1" and so on, in order;
         // the index still advances for a member with no type, so positions stay aligned.
-        if (returnType.TargetType != null && returnType.TargetType.Any())
+        if (returnType.UnionMembers != null && returnType.UnionMembers.Any())
         {
             int index = 0;
-            foreach (UnionMember member in returnType.TargetType)
+            foreach (UnionMember member in returnType.UnionMembers)
             {
                 string reference = $"$returnUnion{index}";
                 if (member.ConvertedType != null)
