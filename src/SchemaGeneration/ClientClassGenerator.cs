@@ -312,7 +312,7 @@ internal class ClientClassGenerator : IClientGenerator
     /// </summary>
     private static string GenerateMethodName(ApiOperation operation, ClientGeneratorOptions options)
     {
-        var generatedName = CreatePascalCaseMethodName(operation.GetOperationId());
+        var generatedName = CreateCamelCaseMethodName(operation.GetOperationId());
 
         // Check if user wants to override method names via callback
         if (options.MethodNamesRule != null)
@@ -331,7 +331,7 @@ internal class ClientClassGenerator : IClientGenerator
         return generatedName;
     }
 
-    internal static string CreatePascalCaseMethodName(string? operationId)
+    internal static string CreateCamelCaseMethodName(string? operationId)
     {
         if (string.IsNullOrEmpty(operationId))
         {

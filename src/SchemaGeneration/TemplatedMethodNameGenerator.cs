@@ -26,7 +26,7 @@ namespace SchemaGeneration
         {
             var name = operation.GetExtensions().TryGetValue("JavaMethodName", out var methodName) && !string.IsNullOrEmpty(methodName)
                 ? methodName
-                : ClientClassGenerator.CreatePascalCaseMethodName(operation.GetOperationId());
+                : ClientClassGenerator.CreateCamelCaseMethodName(operation.GetOperationId());
 
             var parameters = operation.GetParameters()
                 .Where(p => p.GetLocation() == ParameterLocation.Path || p.GetLocation() == ParameterLocation.Query || p.GetLocation() == ParameterLocation.Header)
