@@ -11,8 +11,8 @@ namespace Converters
 {
     /// <summary>
     /// Writes the members of a model class from its schema, as the run's Java options ask: a record
-    /// or a class (the validation flag), Lombok annotations on a class (trace), validation
-    /// annotations (status handling) and Javadoc from the descriptions (body accept). A class
+    /// or a class (the records flag), Lombok annotations on a class (the Lombok flag), validation
+    /// annotations (their own flag) and Javadoc from the descriptions (the documentation flag). A class
     /// extends the allOf base SchemaExtractor2 picks and takes the properties of the bases it
     /// leaves out; a record cannot extend a class, so it takes the properties of all its bases.
     /// </summary>
@@ -45,14 +45,14 @@ namespace Converters
 
         public void Enrich(EnumDefinition definition, SchemaNode schema)
         {
-            bool isRecord = _options.GetEnableValidation();
+            bool isRecord = _options.GetEnableRecords();
             ((IFileBuilder<EnumDefinition>)definition).Configure(body =>
             {
                 if (isRecord)
                 {
                     body.UseRecord();
                 }
-                else if (_options.GetEnableTrace())
+                else if (_options.GetEnableLombok())
                 {
                     foreach (var annotation in s_lombokAnnotations)
                     {
@@ -77,9 +77,9 @@ namespace Converters
                         jsonName,
                         () => _propertyEmitter.EmitProperty(sink, fieldName, jsonName, property, isRequired),
                         fieldName,
-                        _options.GetEnableBodyAccept() ? property.Description() : null,
+                        _options.GetEnableDocumentation() ? property.Description() : null,
                         isRequired,
-                        _options.GetEnableStatusHandling() ? property : null), sink);
+                        _options.GetEnableValidationAnnotations() ? property : null), sink);
                 }
             });
         }

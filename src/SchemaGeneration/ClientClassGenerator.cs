@@ -88,9 +88,9 @@ internal class ClientClassGenerator : IClientGenerator
                 fileScope.AddLine("import java.util.Optional;");
             }
 
-            // The @Component annotation depends on GetEnableRetry, not on any authentication or
-            // timeout setting.
-            if (options.GetEnableRetry())
+            // The @Component annotation depends on GetEnableComponentAnnotation, not on any
+            // authentication or timeout setting.
+            if (options.GetEnableComponentAnnotation())
             {
                 fileScope.Annotation("@Component");
             }

@@ -4,16 +4,16 @@ using App.Setup;
 namespace SchemaGeneration
 {
     /// <summary>
-    /// Generator switches and settings for the client. Validation, status handling, body accept and
-    /// retry default to on. Trace defaults to off.
+    /// Generator switches and settings for the client. Records, validation annotations, documentation
+    /// and the component annotation default to on. Lombok defaults to off.
     /// </summary>
     internal class ClientGeneratorOptions : ClientOptionsBase
     {
-        private bool _enableValidation = true;
-        private bool _enableStatusHandling = true;
-        private bool _enableBodyAccept = true;
-        private bool _enableTrace;
-        private bool _enableRetry = true;
+        private bool _enableRecords = true;
+        private bool _enableValidationAnnotations = true;
+        private bool _enableDocumentation = true;
+        private bool _enableLombok;
+        private bool _enableComponentAnnotation = true;
         private TimeoutOptions? _operationSettings;
         private ErrorHandlingOptions? _responseHandlers;
         private RetryOptions? _retryPolicy;
@@ -22,54 +22,54 @@ namespace SchemaGeneration
         private string? _clientCertificate;
         private string? _requestPrefix;
 
-        public bool GetEnableValidation()
+        public bool GetEnableRecords()
         {
-            return _enableValidation;
+            return _enableRecords;
         }
 
-        public void SetEnableValidation(bool value)
+        public void SetEnableRecords(bool value)
         {
-            _enableValidation = value;
+            _enableRecords = value;
         }
 
-        public bool GetEnableStatusHandling()
+        public bool GetEnableValidationAnnotations()
         {
-            return _enableStatusHandling;
+            return _enableValidationAnnotations;
         }
 
-        public void SetEnableStatusHandling(bool value)
+        public void SetEnableValidationAnnotations(bool value)
         {
-            _enableStatusHandling = value;
+            _enableValidationAnnotations = value;
         }
 
-        public bool GetEnableBodyAccept()
+        public bool GetEnableDocumentation()
         {
-            return _enableBodyAccept;
+            return _enableDocumentation;
         }
 
-        public void SetEnableBodyAccept(bool value)
+        public void SetEnableDocumentation(bool value)
         {
-            _enableBodyAccept = value;
+            _enableDocumentation = value;
         }
 
-        public bool GetEnableTrace()
+        public bool GetEnableLombok()
         {
-            return _enableTrace;
+            return _enableLombok;
         }
 
-        public void SetEnableTrace(bool value)
+        public void SetEnableLombok(bool value)
         {
-            _enableTrace = value;
+            _enableLombok = value;
         }
 
-        public bool GetEnableRetry()
+        public bool GetEnableComponentAnnotation()
         {
-            return _enableRetry;
+            return _enableComponentAnnotation;
         }
 
-        public void SetEnableRetry(bool value)
+        public void SetEnableComponentAnnotation(bool value)
         {
-            _enableRetry = value;
+            _enableComponentAnnotation = value;
         }
 
         /// <summary>

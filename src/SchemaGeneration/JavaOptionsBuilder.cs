@@ -24,9 +24,8 @@ internal class JavaOptionsBuilder : EvteNia.Java.Http.Shared.Options.Fluent.IJav
     /// <returns></returns>
     public EvteNia.Java.Http.Shared.Options.Fluent.IJavaOptionsBuilder WithRecordsForModels()
     {
-        // Each fluent method changes the option setter it calls, which may not match the feature
-        // named in its summary; the setters, not the summaries, show what changes.
-        m_options.SetEnableValidation(true);
+        // Each fluent method changes only the option setter it calls.
+        m_options.SetEnableRecords(true);
         return this;
     }
 
@@ -36,7 +35,7 @@ internal class JavaOptionsBuilder : EvteNia.Java.Http.Shared.Options.Fluent.IJav
     /// <returns></returns>
     public EvteNia.Java.Http.Shared.Options.Fluent.IJavaOptionsBuilder WithPojosForModels()
     {
-        m_options.SetEnableValidation(false);
+        m_options.SetEnableRecords(false);
         return this;
     }
 
@@ -46,7 +45,7 @@ internal class JavaOptionsBuilder : EvteNia.Java.Http.Shared.Options.Fluent.IJav
     /// <returns></returns>
     public EvteNia.Java.Http.Shared.Options.Fluent.IJavaOptionsBuilder WithValidationAnnotations()
     {
-        m_options.SetEnableStatusHandling(true);
+        m_options.SetEnableValidationAnnotations(true);
         return this;
     }
 
@@ -56,7 +55,7 @@ internal class JavaOptionsBuilder : EvteNia.Java.Http.Shared.Options.Fluent.IJav
     /// <returns></returns>
     public EvteNia.Java.Http.Shared.Options.Fluent.IJavaOptionsBuilder WithDocumentation()
     {
-        m_options.SetEnableBodyAccept(true);
+        m_options.SetEnableDocumentation(true);
         return this;
     }
 
@@ -66,10 +65,10 @@ internal class JavaOptionsBuilder : EvteNia.Java.Http.Shared.Options.Fluent.IJav
     /// <returns></returns>
     public EvteNia.Java.Http.Shared.Options.Fluent.IJavaOptionsBuilder WithLombok()
     {
-        // Lombok turns trace on and validation off, overriding an earlier WithRecordsForModels;
+        // WithLombok turns Lombok on and records off, overriding an earlier WithRecordsForModels;
         // the order of calls matters.
-        m_options.SetEnableTrace(true);
-        m_options.SetEnableValidation(false);
+        m_options.SetEnableLombok(true);
+        m_options.SetEnableRecords(false);
         return this;
     }
 

@@ -106,10 +106,10 @@ public class OptionsTests
     public void LombokAfterRecordsTurnsRecordsOffAndTheOrderMatters()
     {
         var (spring, _) = Apply(o => o.WithJavaOptions(j => j.WithRecordsForModels().WithLombok()));
-        Assert.False(spring.GetEnableValidation());
-        Assert.True(spring.GetEnableTrace());
+        Assert.False(spring.GetEnableRecords());
+        Assert.True(spring.GetEnableLombok());
 
         (spring, _) = Apply(o => o.WithJavaOptions(j => j.WithLombok().WithRecordsForModels()));
-        Assert.True(spring.GetEnableValidation());
+        Assert.True(spring.GetEnableRecords());
     }
 }

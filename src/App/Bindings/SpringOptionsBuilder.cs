@@ -56,8 +56,8 @@ namespace App.Bindings
 		/// </summary>
 		public IJavaSpringOptionsBuilder WithComponentAnnotation()
 		{
-			// Despite its name, this only sets the retry flag.
-			options.SetEnableRetry(true);
+			// This only sets the component-annotation flag.
+			options.SetEnableComponentAnnotation(true);
 			return this;
 		}
 
@@ -85,8 +85,8 @@ namespace App.Bindings
 		/// </summary>
 		public IJavaSpringOptionsBuilder WithDocumentation()
 		{
-			// Despite its name, this sets the body-accept flag.
-			options.SetEnableBodyAccept(true);
+			// This sets the documentation flag.
+			options.SetEnableDocumentation(true);
 			return this;
 		}
 
