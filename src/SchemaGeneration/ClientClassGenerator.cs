@@ -185,7 +185,7 @@ internal class ClientClassGenerator : IClientGenerator
         if (!string.IsNullOrEmpty(options.GetBasicAuth()))
         {
             constructor.AppendLine($"        this.username = System.getenv(\"{options.GetBasicAuth()}\");");
-            constructor.AppendLine($"        this.password = System.getenv(\"{options.GetClientCertificate()}\");");
+            constructor.AppendLine($"        this.password = System.getenv(\"{options.GetBasicAuthPassword()}\");");
         }
 
         if (options.ExtraHeaders != null)

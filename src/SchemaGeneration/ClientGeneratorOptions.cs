@@ -19,8 +19,8 @@ namespace SchemaGeneration
         private RetryOptions? _retryPolicy;
         private string? _bearerToken;
         private string? _basicAuth;
-        private string? _clientCertificate;
-        private string? _requestPrefix;
+        private string? _basicAuthPassword;
+        private string? _baseUrlEnvVar;
 
         public bool GetEnableRecords()
         {
@@ -133,14 +133,14 @@ namespace SchemaGeneration
             _basicAuth = value;
         }
 
-        public string? GetClientCertificate()
+        public string? GetBasicAuthPassword()
         {
-            return _clientCertificate;
+            return _basicAuthPassword;
         }
 
-        public void SetClientCertificate(string? value)
+        public void SetBasicAuthPassword(string? value)
         {
-            _clientCertificate = value;
+            _basicAuthPassword = value;
         }
 
         /// <summary>
@@ -149,14 +149,14 @@ namespace SchemaGeneration
         /// </summary>
         public Dictionary<string, string>? ExtraHeaders { get; set; }
 
-        public string? GetRequestPrefix()
+        public string? GetBaseUrlEnvVar()
         {
-            return _requestPrefix;
+            return _baseUrlEnvVar;
         }
 
-        public void SetRequestPrefix(string? value)
+        public void SetBaseUrlEnvVar(string? value)
         {
-            _requestPrefix = value;
+            _baseUrlEnvVar = value;
         }
     }
 }

@@ -144,7 +144,7 @@ namespace App.Bindings
 		/// </summary>
 		public IJavaSpringOptionsBuilder WithBaseUrlEnvVar(string envVarName = "API_BASE_URL")
 		{
-			options.SetRequestPrefix(envVarName);
+			options.SetBaseUrlEnvVar(envVarName);
 			return this;
 		}
 
@@ -174,9 +174,9 @@ namespace App.Bindings
 		public IJavaSpringOptionsBuilder WithBasicAuth(string usernameEnvVar = "API_USERNAME", string passwordEnvVar = "API_PASSWORD")
 		{
 			// The username variable goes to SetBasicAuth and the password variable to
-			// SetClientCertificate.
+			// SetBasicAuthPassword.
 			options.SetBasicAuth(usernameEnvVar);
-			options.SetClientCertificate(passwordEnvVar);
+			options.SetBasicAuthPassword(passwordEnvVar);
 			return this;
 		}
 
