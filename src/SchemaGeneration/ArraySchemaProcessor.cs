@@ -41,7 +41,7 @@ namespace SchemaGeneration
 			}
 
 
-			if (HasOneOf(schema))
+			if (HasUnionItems(schema))
 			{
 				RegisterUnionArray(schemaReference, schema);
 			}
@@ -89,7 +89,7 @@ namespace SchemaGeneration
 		/// <summary>
 		/// True when items carry either oneOf or anyOf; both are treated as a union.
 		/// </summary>
-		private bool HasOneOf(OpenApiSchema schema)
+		private bool HasUnionItems(OpenApiSchema schema)
 		{
 			if (schema.Items == null)
 				return false;

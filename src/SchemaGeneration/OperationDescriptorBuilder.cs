@@ -28,7 +28,7 @@ namespace SchemaGeneration
 
                     if (!string.IsNullOrEmpty(operationDetails.OperationId))
                     {
-                        var summary = new OperationDescriptor
+                        var descriptor = new OperationDescriptor
                         {
                             OperationId = operationDetails.OperationId,
                             HttpMethod = httpMethod,
@@ -39,7 +39,7 @@ namespace SchemaGeneration
                             IsDeprecated = operationDetails.Deprecated,
                             Value = operationDetails
                         };
-                        registry.Register(operationDetails.OperationId, summary);
+                        registry.Register(operationDetails.OperationId, descriptor);
                     }
                 }
             }

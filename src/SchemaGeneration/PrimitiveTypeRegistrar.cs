@@ -36,7 +36,7 @@ namespace SchemaGeneration
         {
             // Each registration is skipped if the key already exists, so RegisterAll can run more
             // than once.
-            if (TryGetPrimitiveType(primitiveName)) return;
+            if (IsRegistered(primitiveName)) return;
 
             SchemaNode primitiveType = new SchemaNode
             {
@@ -45,7 +45,7 @@ namespace SchemaGeneration
                 Kind = SchemaKind.Primitive,
                 Descriptor = new SchemaTypeDescriptor
                 {
-                    Default = GetDefaultValue(primitiveName),
+                    Default = GetDefaultFormat(primitiveName),
                     Nullable = primitiveName == "null"
                 }
             };
@@ -60,7 +60,7 @@ namespace SchemaGeneration
 
         private void RegisterObjectType()
         {
-            if (TryGetPrimitiveType("object"))
+            if (IsRegistered("object"))
                 return;
 
             SchemaNode objectType = new SchemaNode
@@ -85,7 +85,7 @@ namespace SchemaGeneration
 
         private void RegisterDictionaryType()
         {
-            if (TryGetPrimitiveType("dictionary"))
+            if (IsRegistered("dictionary"))
                 return;
             // "dictionary" is registered with an "object" schema but its own key, so map types
             // resolve apart from plain objects.
@@ -109,7 +109,7 @@ namespace SchemaGeneration
             _typeRegistry.Register("dictionary", dictType, dictSchema);
         }
 
-        private bool TryGetPrimitiveType(string primitiveName)
+        private bool IsRegistered(string primitiveName)
         {
             try
             {
@@ -125,7 +125,7 @@ namespace SchemaGeneration
         /// <summary>
         /// Gives the default format name for each primitive; "null" and unknown names give null.
         /// </summary>
-        private string GetDefaultValue(string primitiveName)
+        private string GetDefaultFormat(string primitiveName)
         {
             switch (primitiveName)
             {
