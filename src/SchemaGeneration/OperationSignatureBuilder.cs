@@ -96,8 +96,7 @@ internal class OperationSignatureBuilder : IResponseModelConverter
         // Any parameter whose type text holds " | " sets this flag, whether the parameters were
         // packed or inline.
         context.HasUnionType = operation.GetParameters().Any(p => p.GetSchemaType() != null && p.GetSchemaType()!.GetDescriptor().GetTypeName().Contains(" | "));
-        var argsStr = string.Join(", ", parameters);
-        context.Arguments = argsStr;
+        context.Arguments = string.Join(", ", parameters);
         context.TemplateTypes = templateTypes;
 
         // If parameters are complex types, add a body action to auto-import them
