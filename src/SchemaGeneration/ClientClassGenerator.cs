@@ -77,7 +77,7 @@ internal class ClientClassGenerator : IClientGenerator
             {
                 fileScope.AddLine("import org.springframework.web.client.HttpStatusCodeException;");
             }
-            if (options.GetOperationSettings()?.IsEnabled() ?? false)
+            if (options.GetTimeouts()?.IsEnabled() ?? false)
             {
                 fileScope.AddLine("import org.springframework.http.client.SimpleClientHttpRequestFactory;");
                 fileScope.AddLine("import java.time.Duration;");
@@ -158,14 +158,14 @@ internal class ClientClassGenerator : IClientGenerator
         constructor.AppendLine($"\n                       @org.springframework.beans.factory.annotation.Value(\"{baseUrlArg}\") String baseUrl) {{");
 
         // Set the rest client with base URL
-        if (options.GetOperationSettings()?.IsEnabled() ?? false)
+        if (options.GetTimeouts()?.IsEnabled() ?? false)
         {
             constructor.AppendLine($"        SimpleClientHttpRequestFactory requestFactory = new SimpleClientHttpRequestFactory();");
             // A specific timeout wins over the shared timeout, which wins over 30 seconds; for
             // example connect unset, timeout 10 gives Duration.ofSeconds(10), timeout 0.5 gives
             // Duration.ofMillis(500).
-            var timeoutConnection = (options.GetOperationSettings()!.Connect ?? options.GetOperationSettings()!.Seconds ?? 30);
-            var timeoutRead = options.GetOperationSettings()!.Read ?? options.GetOperationSettings()!.Seconds ?? 30;
+            var timeoutConnection = (options.GetTimeouts()!.Connect ?? options.GetTimeouts()!.Seconds ?? 30);
+            var timeoutRead = options.GetTimeouts()!.Read ?? options.GetTimeouts()!.Seconds ?? 30;
             constructor.AppendLine($"        requestFactory.setConnectTimeout({ToDuration(timeoutConnection)});");
             constructor.AppendLine($"        requestFactory.setReadTimeout({ToDuration(timeoutRead)});");
             constructor.AppendLine("        this.restClient = restClientBuilder.baseUrl(baseUrl).requestFactory(requestFactory).build();");

@@ -14,7 +14,7 @@ namespace SchemaGeneration
         private bool _enableDocumentation = true;
         private bool _enableLombok;
         private bool _enableComponentAnnotation = true;
-        private TimeoutOptions? _operationSettings;
+        private TimeoutOptions? _timeouts;
         private ErrorHandlingOptions? _responseHandlers;
         private RetryOptions? _retryPolicy;
         private string? _bearerToken;
@@ -77,14 +77,14 @@ namespace SchemaGeneration
         /// </summary>
         public string BaseUrl { get; set; } = "api.base-url";
 
-        public TimeoutOptions? GetOperationSettings()
+        public TimeoutOptions? GetTimeouts()
         {
-            return _operationSettings;
+            return _timeouts;
         }
 
-        public void SetOperationSettings(TimeoutOptions? value)
+        public void SetTimeouts(TimeoutOptions? value)
         {
-            _operationSettings = value;
+            _timeouts = value;
         }
 
         public ErrorHandlingOptions? GetResponseHandlers()

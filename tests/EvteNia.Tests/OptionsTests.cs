@@ -35,7 +35,7 @@ public class OptionsTests
     public void ASingleTimeoutReplacesASplitOne()
     {
         var (spring, _) = Apply(o => o.WithSpringOptions(s => s.WithTimeout(5, 10, 15).WithTimeout(20)));
-        var timeout = spring.GetOperationSettings()!;
+        var timeout = spring.GetTimeouts()!;
         Assert.Equal(20, timeout.Seconds);
         Assert.Null(timeout.Connect);
         Assert.Null(timeout.Read);

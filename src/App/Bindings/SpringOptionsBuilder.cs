@@ -96,7 +96,7 @@ namespace App.Bindings
 		public IJavaSpringOptionsBuilder WithTimeout(double seconds)
 		{
 			// Replaces any earlier timeout settings, including split timeouts.
-			options.SetOperationSettings(new TimeoutOptions { Seconds = seconds });
+			options.SetTimeouts(new TimeoutOptions { Seconds = seconds });
 			return this;
 		}
 
@@ -107,7 +107,7 @@ namespace App.Bindings
 		{
 			// Phases left null are unset; a later single-value WithTimeout replaces this whole
 			// object.
-			options.SetOperationSettings(new TimeoutOptions { Connect = connect, Read = read, Write = write, Pool = pool });
+			options.SetTimeouts(new TimeoutOptions { Connect = connect, Read = read, Write = write, Pool = pool });
 			return this;
 		}
 
