@@ -16,17 +16,17 @@ namespace SchemaGeneration
         {
         }
 
-        public override int GetRegisteredTypeCount()
+        public override int GetPriority()
         {
             return 200;
         }
 
-        public override bool HasRegisteredType(string name, OpenApiSchema schema)
+        public override bool CanRegister(string name, OpenApiSchema schema)
         {
             return schema.AllOf?.Count > 0;
         }
 
-        public override void AddRegisteredType(string name, OpenApiSchema schema)
+        public override void Register(string name, OpenApiSchema schema)
         {
             string className = ResolveSchemaReference(name, schema);
             var expandableFields = GetExpandableFields(schema);

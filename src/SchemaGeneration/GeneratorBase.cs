@@ -8,10 +8,10 @@ namespace SchemaGeneration
     /// </summary>
     internal interface GeneratorBase
     {
-        int GetRegisteredTypeCount();
+        int GetPriority();
 
-        bool HasRegisteredType(string typeName, OpenApiSchema schema);
+        bool CanRegister(string typeName, OpenApiSchema schema);
 
-        void AddRegisteredType(string typeName, OpenApiSchema schema);
+        void Register(string typeName, OpenApiSchema schema);
     }
 }

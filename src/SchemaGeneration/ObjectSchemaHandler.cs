@@ -21,7 +21,7 @@ namespace SchemaGeneration
 
         public void ProcessType(SchemaContext context)
         {
-            _converter.AddRegisteredType(context.GetSchemaPath(), context.GetSchema());
+            _converter.Register(context.GetSchemaPath(), context.GetSchema());
             context.SetSchemaWasEmited(true);
         }
     }

@@ -17,7 +17,7 @@ namespace SchemaGeneration
         public SchemaConverterDispatcher(ISchemaKindResolver schemaKindResolver, List<GeneratorBase> converters)
         {
             _schemaKindResolver = schemaKindResolver;
-            _converters = converters.OrderByDescending(c => c.GetRegisteredTypeCount()).ToList();
+            _converters = converters.OrderByDescending(c => c.GetPriority()).ToList();
         }
 
         public void Visit(string schemaPath, OpenApiSchema schema)
@@ -27,8 +27,8 @@ namespace SchemaGeneration
             if (_schemaKindResolver.DetermineSchemaKind(schema) != SchemaKind.Object)
                 return;
 
-            var converter = _converters.FirstOrDefault(c => c.HasRegisteredType(schemaPath, schema));
-            converter?.AddRegisteredType(schemaPath, schema);
+            var converter = _converters.FirstOrDefault(c => c.CanRegister(schemaPath, schema));
+            converter?.Register(schemaPath, schema);
         }
     }
 }

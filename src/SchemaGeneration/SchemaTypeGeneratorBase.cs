@@ -21,11 +21,11 @@ namespace SchemaGeneration
         /// These are implemented by subclasses. The helpers in this class use typeRegistry
         /// directly.
         /// </summary>
-        public abstract int GetRegisteredTypeCount();
+        public abstract int GetPriority();
 
-        public abstract bool HasRegisteredType(string typeName, OpenApiSchema schema);
+        public abstract bool CanRegister(string typeName, OpenApiSchema schema);
 
-        public abstract void AddRegisteredType(string typeName, OpenApiSchema schema);
+        public abstract void Register(string typeName, OpenApiSchema schema);
 
         protected SchemaTypeGeneratorBase(TypeRegistry typeRegistry, ISchemaKindResolver typeKindDetermination, ITypeNameResolver schemaUtility)
         {

@@ -8,7 +8,7 @@ namespace App.Schemas
 {
     internal class SchemaConverter : SchemaTypeGeneratorBase
     {
-        public override int GetRegisteredTypeCount()
+        public override int GetPriority()
         {
             return 100;
         }
@@ -22,7 +22,7 @@ namespace App.Schemas
         /// Schemas that use allOf return false here. Every other schema returns true, including
         /// ones with no properties at all.
         /// </summary>
-        public override bool HasRegisteredType(string name, OpenApiSchema schema)
+        public override bool CanRegister(string name, OpenApiSchema schema)
         {
             if (schema.AllOf?.Count > 0)
             {
@@ -35,7 +35,7 @@ namespace App.Schemas
         /// Builds an object definition from the schema and registers it under the schema name
         /// together with the raw schema.
         /// </summary>
-        public override void AddRegisteredType(string name, OpenApiSchema schema)
+        public override void Register(string name, OpenApiSchema schema)
         {
             // The class name is resolved before the properties are built, because BuildEnhancedProperties
             // receives it.
