@@ -41,7 +41,7 @@ namespace SchemaGeneration
 			}
 
 
-			if (HasOneOf(schema))
+			if (HasUnionItems(schema))
 			{
 				RegisterUnionArray(schemaReference, schema);
 			}
@@ -79,10 +79,8 @@ namespace SchemaGeneration
 			string unionType = NameFormatter.ExtractTypeNameFromReference(schemaReference) + "ItemUnion";
 			_itemUnionRegistrar.Register(unionType, schema.Items);
 
-			string baseType = unionType;
-
 			ArrayDetails arrayDetails = new
-			ArrayDetails{ ItemTypeName = baseType, Nullable = schema.Nullable, MinItems = schema.MinItems, MaxItems = schema.MaxItems, UniqueItems = schema.UniqueItems, DefaultValue = AsObject(schema.Default) };
+			ArrayDetails{ ItemTypeName = unionType, Nullable = schema.Nullable, MinItems = schema.MinItems, MaxItems = schema.MaxItems, UniqueItems = schema.UniqueItems, DefaultValue = AsObject(schema.Default) };
 			SchemaNode valueObject = new
 			SchemaNode{ Name = NameFormatter.ExtractTypeNameFromReference(schemaReference), Key = schemaReference, Kind = SchemaKind.Array, Array = arrayDetails };
 			_typeRegistry.Register(schemaReference, valueObject, schema);
@@ -91,7 +89,7 @@ namespace SchemaGeneration
 		/// <summary>
 		/// True when items carry either oneOf or anyOf; both are treated as a union.
 		/// </summary>
-		private bool HasOneOf(OpenApiSchema schema)
+		private bool HasUnionItems(OpenApiSchema schema)
 		{
 			if (schema.Items == null)
 				return false;
@@ -208,15 +206,15 @@ namespace SchemaGeneration
         /// Arrays are kept as OpenApiArray; other defaults become their ToString() text; null stays
         /// null.
         /// </summary>
-        private Object AsObject(IOpenApiAny arg)
+        private Object AsObject(IOpenApiAny defaultValue)
         {
-			if (arg is null)
+			if (defaultValue is null)
 				return null;
 
-			if (arg is OpenApiArray oaType)
-				return oaType;
+			if (defaultValue is OpenApiArray array)
+				return array;
 
-			return arg.ToString();
+			return defaultValue.ToString();
 		}
       
         /// <summary>

@@ -35,7 +35,7 @@ public class OptionsTests
     public void ASingleTimeoutReplacesASplitOne()
     {
         var (spring, _) = Apply(o => o.WithSpringOptions(s => s.WithTimeout(5, 10, 15).WithTimeout(20)));
-        var timeout = spring.GetOperationSettings()!;
+        var timeout = spring.GetTimeouts()!;
         Assert.Equal(20, timeout.Seconds);
         Assert.Null(timeout.Connect);
         Assert.Null(timeout.Read);
@@ -106,10 +106,10 @@ public class OptionsTests
     public void LombokAfterRecordsTurnsRecordsOffAndTheOrderMatters()
     {
         var (spring, _) = Apply(o => o.WithJavaOptions(j => j.WithRecordsForModels().WithLombok()));
-        Assert.False(spring.GetEnableValidation());
-        Assert.True(spring.GetEnableTrace());
+        Assert.False(spring.GetEnableRecords());
+        Assert.True(spring.GetEnableLombok());
 
         (spring, _) = Apply(o => o.WithJavaOptions(j => j.WithLombok().WithRecordsForModels()));
-        Assert.True(spring.GetEnableValidation());
+        Assert.True(spring.GetEnableRecords());
     }
 }

@@ -56,8 +56,8 @@ namespace App.Bindings
 		/// </summary>
 		public IJavaSpringOptionsBuilder WithComponentAnnotation()
 		{
-			// Despite its name, this only sets the retry flag.
-			options.SetEnableRetry(true);
+			// This only sets the component-annotation flag.
+			options.SetEnableComponentAnnotation(true);
 			return this;
 		}
 
@@ -85,8 +85,8 @@ namespace App.Bindings
 		/// </summary>
 		public IJavaSpringOptionsBuilder WithDocumentation()
 		{
-			// Despite its name, this sets the body-accept flag.
-			options.SetEnableBodyAccept(true);
+			// This sets the documentation flag.
+			options.SetEnableDocumentation(true);
 			return this;
 		}
 
@@ -96,7 +96,7 @@ namespace App.Bindings
 		public IJavaSpringOptionsBuilder WithTimeout(double seconds)
 		{
 			// Replaces any earlier timeout settings, including split timeouts.
-			options.SetOperationSettings(new TimeoutOptions { Seconds = seconds });
+			options.SetTimeouts(new TimeoutOptions { Seconds = seconds });
 			return this;
 		}
 
@@ -107,7 +107,7 @@ namespace App.Bindings
 		{
 			// Phases left null are unset; a later single-value WithTimeout replaces this whole
 			// object.
-			options.SetOperationSettings(new TimeoutOptions { Connect = connect, Read = read, Write = write, Pool = pool });
+			options.SetTimeouts(new TimeoutOptions { Connect = connect, Read = read, Write = write, Pool = pool });
 			return this;
 		}
 
@@ -144,7 +144,7 @@ namespace App.Bindings
 		/// </summary>
 		public IJavaSpringOptionsBuilder WithBaseUrlEnvVar(string envVarName = "API_BASE_URL")
 		{
-			options.SetRequestPrefix(envVarName);
+			options.SetBaseUrlEnvVar(envVarName);
 			return this;
 		}
 
@@ -174,9 +174,9 @@ namespace App.Bindings
 		public IJavaSpringOptionsBuilder WithBasicAuth(string usernameEnvVar = "API_USERNAME", string passwordEnvVar = "API_PASSWORD")
 		{
 			// The username variable goes to SetBasicAuth and the password variable to
-			// SetClientCertificate.
+			// SetBasicAuthPassword.
 			options.SetBasicAuth(usernameEnvVar);
-			options.SetClientCertificate(passwordEnvVar);
+			options.SetBasicAuthPassword(passwordEnvVar);
 			return this;
 		}
 
