@@ -44,7 +44,7 @@ namespace Converters
         {
             // Primitive references are gathered first and given models only after every reference
             // has been processed.
-            var nullableReferences = new List<(SchemaNode Property, OpenApiDocument2.ComponentDefinition RefInfo)>();
+            var nullableReferences = new List<(SchemaNode Property, GenericComponentFinder.ComponentDefinition RefInfo)>();
 
             // Process reference types
             foreach (var refInfo in conversionContext.TypeNodes)
@@ -114,7 +114,7 @@ namespace Converters
         /// <param name="refInfo">Reference information</param>
         /// <param name="modelSchemaGenerator">Model schema generator</param>
         private void ResolvePrimitiveReference(IGenerationContext definition, SchemaNode property, 
-            OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase modelSchemaGenerator)
+            GenericComponentFinder.ComponentDefinition refInfo, ClientOptionsBase modelSchemaGenerator)
         {
             var name = namingConvention.ToTypeName(property.Name);
             

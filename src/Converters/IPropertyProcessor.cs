@@ -10,6 +10,6 @@ namespace Converters
     /// </summary>
     internal interface IPropertyProcessor
     {
-        void ResolveProperty(IGenerationContext definition, SchemaNode property, OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase apiDocumentGenerator);
+        void ResolveProperty(IGenerationContext definition, SchemaNode property, GenericComponentFinder.ComponentDefinition refInfo, ClientOptionsBase apiDocumentGenerator);
     }
 }

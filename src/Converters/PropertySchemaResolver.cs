@@ -43,7 +43,7 @@ namespace Converters
         /// <param name="property">Schema of the property</param>
         /// <param name="refInfo">Reference information</param>
         /// <param name="apiDocumentGenerator">API document generator</param>
-    public void ResolveProperty(IGenerationContext definition, SchemaNode property, OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase apiDocumentGenerator)
+    public void ResolveProperty(IGenerationContext definition, SchemaNode property, GenericComponentFinder.ComponentDefinition refInfo, ClientOptionsBase apiDocumentGenerator)
     {
         var name = namingConvention.ToTypeName(property.Name);
 

@@ -20,7 +20,7 @@ namespace Converters
         private readonly ConversionContext conversionContext;
         private readonly ClientOptionsBase clientOptions;
         private readonly OpenApiSettings settings;
-        private readonly OpenApiDocument2 document;
+        private readonly GenericComponentFinder document;
         private readonly IGeneratorOptions generatorOptions;
         private readonly IComponentProcessor componentProcessor;
         private readonly IPropertyProcessor propertyProcessor;
@@ -41,7 +41,7 @@ namespace Converters
             ConversionContext schemaTypeManager,
             ClientOptionsBase schemaGenerator,
             OpenApiSettings modelRenderer,
-            OpenApiDocument2 topLevelDefinitionFinder,
+            GenericComponentFinder topLevelDefinitionFinder,
             IGeneratorOptions referenceClassifier,
             IComponentProcessor schemaGenerationContext,
             IPropertyProcessor directlySerializedSchemaProcessor)

@@ -8,7 +8,7 @@ namespace App.Descriptors
     /// The generic component families of the document, such as paged collections that differ only
     /// in their item type.
     /// </summary>
-    internal class OpenApiDocument2
+    internal class GenericComponentFinder
     {
         /// <summary>
         /// Detecting the families among the models is off (OpenApiSettings.GetGenericComponents),
