@@ -35,7 +35,7 @@ namespace Converters
             }
 
             var schema = response.ExplicitSchema.TypeSchema;
-            var component = _setting.TypeGraph.FindComponent(schema, _setting.TypeNodes);
+            var component = _setting.ComponentFinder.FindComponent(schema, _setting.GenericComponents);
             // Only components whose paged property is "value" are handled; any other shape falls
             // through with null.
             if (component == null || component.PropertyName != "value")

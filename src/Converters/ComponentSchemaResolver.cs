@@ -47,7 +47,7 @@ namespace Converters
             var nullableReferences = new List<(SchemaNode Property, GenericComponentFinder.ComponentDefinition RefInfo)>();
 
             // Process reference types
-            foreach (var refInfo in conversionContext.TypeNodes)
+            foreach (var refInfo in conversionContext.GenericComponents)
             {
                 // The component name is looked up under the "#/components/schemas/" prefix, so
                 // only component schemas are matched.

@@ -78,7 +78,7 @@ namespace Converters
             // gets an empty list.
             if (settings.GetGenericComponents())
             {
-                conversionContext.TypeNodes.AddRange(document.FindComponents(modelTypes));
+                conversionContext.GenericComponents.AddRange(document.FindComponents(modelTypes));
             }
 
             // The same filter runs again here so every model is processed before component
@@ -98,7 +98,7 @@ namespace Converters
             if (conversionContext.SchemaValues.ContainsKey(item.Key))
                 return;
 
-            var reference = document.FindComponent(item, conversionContext.TypeNodes);
+            var reference = document.FindComponent(item, conversionContext.GenericComponents);
             // A schema named as the component itself gets a generic wrapper rather than a plain
             // model.
             if (reference is object && item.Name == reference.ComponentName)

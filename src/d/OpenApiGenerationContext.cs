@@ -120,7 +120,7 @@ internal class OpenApiGenerationContext
         ServiceRegistrar.RegisterServices(services);
         services.Add(settings);
         services.Add<ClientOptionsBase>(_options!);
-        services.Add(services.Get<ConversionContext>().TypeGraph);
+        services.Add(services.Get<ConversionContext>().ComponentFinder);
         services.Add<FeatureOptions, FeatureFlags>();
         services.Add<SchemaNameConverter>();
         services.Add<IDiagnostics>(provider => provider.Get<SchemaNameConverter>());

@@ -80,8 +80,8 @@ namespace App.Descriptors
 
         private readonly Dictionary<(BindingInfo, BindingInfo), DictionaryItemReference> namedDictTypes = new Dictionary<(BindingInfo, BindingInfo), DictionaryItemReference>();
 
-        public readonly GenericComponentFinder TypeGraph = new GenericComponentFinder();
-        public readonly List<GenericComponentFinder.ComponentDefinition> TypeNodes = new List<GenericComponentFinder.ComponentDefinition>();
+        public readonly GenericComponentFinder ComponentFinder = new GenericComponentFinder();
+        public readonly List<GenericComponentFinder.ComponentDefinition> GenericComponents = new List<GenericComponentFinder.ComponentDefinition>();
         public readonly Dictionary<string, ComponentReference> ResolvedReferences = new Dictionary<string, ComponentReference>();
         public readonly List<SchemaNode> Schemas = new List<SchemaNode>();
         public readonly HashSet<string> VisitedNames = new HashSet<string>();
