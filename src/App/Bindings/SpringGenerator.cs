@@ -11,9 +11,9 @@ namespace App.Bindings
 	{
 		private readonly GenerationTask generator;
 
-		public SpringGenerator(GenerationTask dep)
+		public SpringGenerator(GenerationTask task)
 		{
-			generator = dep;
+			generator = task;
 		}
 
 		public void Execute()
@@ -29,9 +29,9 @@ namespace App.Bindings
 	{
 		private readonly GeneratorBuilder inner;
 
-		public GeneratorWrapper(GeneratorBuilder dep)
+		public GeneratorWrapper(GeneratorBuilder builder)
 		{
-			inner = dep;
+			inner = builder;
 		}
 
 		public void Generate(out GenerationOutput output)
