@@ -22,10 +22,10 @@ namespace App.Bindings
         {
             // Keys are the original names as given, so a repeated original name keeps only the
             // last clean name assigned to it.
-            var dictionary = new Dictionary<string, string>();
+            var uniqueNames = new Dictionary<string, string>();
             // Case is ignored because names differing only in case would still clash as
             // identifiers, so "id" and "Id" become Id and Id2.
-            var hashSet = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            var usedNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
             foreach (var item in names)
             {
@@ -35,17 +35,17 @@ namespace App.Bindings
 
                 // The loop also steps past suffixed names already taken, so if Foo and Foo2 exist,
                 // a third Foo becomes Foo3 rather than clashing.
-                while (hashSet.Contains(finalName))
+                while (usedNames.Contains(finalName))
                 {
                     finalName = $"{cleanName}{suffix}";
                     suffix++;
                 }
 
-                hashSet.Add(finalName);
-                dictionary[item] = finalName;
+                usedNames.Add(finalName);
+                uniqueNames[item] = finalName;
             }
 
-            return dictionary;
+            return uniqueNames;
         }
 
         /// <summary>
@@ -55,13 +55,13 @@ namespace App.Bindings
         {
             // Uses the same case-insensitive rule as BuildUniqueNames, so this is true exactly
             // when that method would add a suffix.
-            var hashSet = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            var usedNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
             foreach (var item in names)
             {
                 var cleanName = this.sanitizer.ToVariableName(item);
                 // Stops at the first clash; an empty input returns false.
-                if (!hashSet.Add(cleanName))
+                if (!usedNames.Add(cleanName))
                 {
                     return true;
                 }
