@@ -32,7 +32,7 @@ namespace App.Bindings
             this.valueTypeResolver = valueTypeResolver;
         }
 
-        public FileOutput ExtractTypes(IGenerationContext definition, List<SchemaNode> extractedTypes, ClientOptionsBase angularOptions = null)
+        public FileOutput ExtractTypes(IGenerationContext definition, List<SchemaNode> extractedTypes, ClientOptionsBase clientOptions = null)
         {
             if (definition == null)
                 throw new ArgumentNullException(nameof(definition));
@@ -61,7 +61,7 @@ namespace App.Bindings
                     definition,
                     this.emitOptions.DictionaryTypesName(),
                     null,
-                    angularOptions,
+                    clientOptions,
                     file => file.Configure(options =>
                     {
                         foreach (SchemaNode selectedType in selectedTypes)
