@@ -9,7 +9,7 @@ namespace App.Bindings
     /// </summary>
     internal class OperationNameResolver : SchemaGeneration.IOperationNameResolver
     {
-        private static readonly Regex s_apiSuffixRegex = new("^v\\d+$", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+        private static readonly Regex s_versionSegmentRegex = new("^v\\d+$", RegexOptions.Compiled | RegexOptions.IgnoreCase);
         private static readonly Regex s_upperCaseRegex = new("([A-Z]{2,})(?=[A-Z][a-z]|$|\\d)", RegexOptions.Compiled);
 
         public string ResolveOperationName(string operationName, string tag)
@@ -36,7 +36,7 @@ namespace App.Bindings
             // Removes version segments such as "v1", tag-derived tokens and "api", comparing
             // case-insensitively.
             var cleanedSegments = segments
-                .Where(s => !s_apiSuffixRegex.IsMatch(s))
+                .Where(s => !s_versionSegmentRegex.IsMatch(s))
                 .Where(s => reservedTokens.All(t => !string.Equals(s, t, StringComparison.OrdinalIgnoreCase)))
                 .Where(s => !string.Equals(s, "api", StringComparison.OrdinalIgnoreCase))
                 .ToArray();
@@ -44,7 +44,7 @@ namespace App.Bindings
             if (!cleanedSegments.Any())
             {
                 // If all segments are version suffixes or tag-derived names, fall back to the whole name
-                return GenerateOperationNameFromPath(operationName);
+                return GenerateOperationNameFromId(operationName);
             }
 
             // The first segment is lowered entirely and later ones go through ToPascalCase, so
@@ -76,7 +76,7 @@ namespace App.Bindings
         /// Used when no segments survive cleaning; the whole id, separators included, is kept as
         /// the name.
         /// </summary>
-        private static string GenerateOperationNameFromPath(string operationName)
+        private static string GenerateOperationNameFromId(string operationName)
         {
             if (string.IsNullOrEmpty(operationName)) return operationName;
 
