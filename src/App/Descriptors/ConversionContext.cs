@@ -46,10 +46,9 @@ namespace App.Descriptors
         /// </summary>
         public ArrayItemReference GetArrayType(IGenerationContext conv, BindingInfo itemDotNetType)
         {
-            BindingInfo id = itemDotNetType;
-            if (namedArrayTypes.TryGetValue(id, out var value)) return value;
+            if (namedArrayTypes.TryGetValue(itemDotNetType, out var value)) return value;
             conv.GetArrayType(itemDotNetType, out var newType);
-            namedArrayTypes[id] = newType;
+            namedArrayTypes[itemDotNetType] = newType;
             return newType;
         }
         /// <summary>
