@@ -35,31 +35,31 @@ namespace App.Descriptors
         /// </summary>
         public MemberResolution GetSchemaInfo(SchemaNode schema)
         {
-            if (SchemaInfos.TryGetValue(schema, out var tc)) return tc;
-            tc = new MemberResolution { Schema = schema };
-            SchemaInfos[schema] = tc;
-            return tc;
+            if (SchemaInfos.TryGetValue(schema, out var resolution)) return resolution;
+            resolution = new MemberResolution { Schema = schema };
+            SchemaInfos[schema] = resolution;
+            return resolution;
         }
         /// <summary>
         /// Caches array types by the item binding itself, so each binding has one cached array
         /// type.
         /// </summary>
-        public ArrayItemReference GetArrayType(IGenerationContext conv, BindingInfo itemDotNetType)
+        public ArrayItemReference GetArrayType(IGenerationContext generationContext, BindingInfo itemBinding)
         {
-            if (namedArrayTypes.TryGetValue(itemDotNetType, out var value)) return value;
-            conv.GetArrayType(itemDotNetType, out var newType);
-            namedArrayTypes[itemDotNetType] = newType;
+            if (namedArrayTypes.TryGetValue(itemBinding, out var value)) return value;
+            generationContext.GetArrayType(itemBinding, out var newType);
+            namedArrayTypes[itemBinding] = newType;
             return newType;
         }
         /// <summary>
         /// Same caching as GetArrayType, keyed on both the key and the item binding, so swapping
         /// key and item gives a different id.
         /// </summary>
-        public DictionaryItemReference GetDictionaryType(IGenerationContext conv, BindingInfo keyDotNetType, BindingInfo itemDotNetType)
+        public DictionaryItemReference GetDictionaryType(IGenerationContext generationContext, BindingInfo keyBinding, BindingInfo itemBinding)
         {
-            var id = (keyDotNetType, itemDotNetType);
+            var id = (keyBinding, itemBinding);
             if (namedDictTypes.TryGetValue(id, out var value)) return value;
-            conv.GetDictType(keyDotNetType, itemDotNetType, out var newType);
+            generationContext.GetDictType(keyBinding, itemBinding, out var newType);
             namedDictTypes[id] = newType;
             return newType;
         }
