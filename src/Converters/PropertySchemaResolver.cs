@@ -47,7 +47,7 @@ namespace Converters
     {
         var name = namingConvention.ToTypeName(property.Name);
 
-        ((IArrayWriter<IGenerationContext>)definition).AddGenericType(name, (IEnumBuilder builder) =>
+        ((IGenericTypeWriter<IGenerationContext>)definition).AddGenericType(name, (IEnumBuilder builder) =>
         {
             // A default is written into the type parameter only when TypesProperty holds and a default name
             // is given.

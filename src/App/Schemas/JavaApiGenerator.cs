@@ -9,7 +9,7 @@ namespace App.Schemas;
 /// instances are created.
 /// </summary>
 internal class JavaApiGenerator : GeneratorBase<ApiDocument>, ApiDocument, IServiceSource, ITypeRegistry<ApiDocument>,
-    IClassRegistry<ApiDocument>, IEnumRegistry<ApiDocument>, IArrayWriter<ApiDocument>, IFileRegistry<ApiDocument>,
+    IClassRegistry<ApiDocument>, IEnumRegistry<ApiDocument>, IGenericTypeWriter<ApiDocument>, IFileRegistry<ApiDocument>,
     IDelegateFactory<ApiDocument>, IInterfaceRegistry<ApiDocument>, IArrayFactory<ApiDocument>, IDictionaryFactory<ApiDocument>
 {
     public JavaApiGenerator(List<BuilderContext> contexts, List<OutputSettings> settings, string name)

@@ -6,7 +6,7 @@ namespace App.Schemas;
 /// <summary>
 /// Writes generic component types into the document.
 /// </summary>
-internal interface IArrayWriter<out T>
+internal interface IGenericTypeWriter<out T>
 {
     /// <summary>
     /// Adds the generic class of a component family; reference is the handle its closings use.
