@@ -123,19 +123,19 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
     /// <summary>
     /// A List or Map member starts empty; a member of any other type gets no initializer.
     /// </summary>
-    public INamedType GetInitializer(string typeName)
+    public InitializerKind GetInitializer(string typeName)
     {
         if (typeName.StartsWith("List<", StringComparison.Ordinal))
         {
-            return INamedType.EmptyList;
+            return InitializerKind.EmptyList;
         }
 
         if (typeName.StartsWith("Map<", StringComparison.Ordinal))
         {
-            return INamedType.EmptyMap;
+            return InitializerKind.EmptyMap;
         }
 
-        return INamedType.None;
+        return InitializerKind.None;
     }
 
     /// <summary>

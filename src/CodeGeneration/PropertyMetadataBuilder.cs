@@ -88,7 +88,7 @@ namespace CodeGeneration
             bool isRequired = requirementChecker.IsRequired(type, closure.targetProperty);
             var mapped = ResolveMappedType(type, propertyType, isRequired, isNullable, isInterface);
             string typeName = mapped.Item1;
-            INamedType initializerKind = mapped.Item2;
+            InitializerKind initializerKind = mapped.Item2;
             // Nullable value types that the mapper already gives a default do not count as
             // optional.
             bool isNullableValue = TypeHelper.IsNullable(propertyType) && !IsMappedValueType(propertyType);
@@ -109,7 +109,7 @@ namespace CodeGeneration
             model.IsInterface = isInterface;
             // An initializer is wanted only for a required, non-nullable member of a non-interface
             // owner whose mapped kind has a default.
-            model.RequiresInitializer = isRequired && !isNullable && !isInterface && initializerKind != INamedType.None;
+            model.RequiresInitializer = isRequired && !isNullable && !isInterface && initializerKind != InitializerKind.None;
             model.InitializerKind = initializerKind;
             model.IsNullableValue = isNullableValue;
             model.TypeNameFormatter = FormatTypeName;
@@ -124,7 +124,7 @@ namespace CodeGeneration
         /// Checks run in a fixed order: direct mapping, collection, array, dictionary, known type,
         /// then fallback. Earlier matches win, so a mappable collection takes the first branch.
         /// </summary>
-        private (string, INamedType) ResolveMappedType(Type owner, Type propertyType, bool isRequired, bool isNullable, bool isInterface)
+        private (string, InitializerKind) ResolveMappedType(Type owner, Type propertyType, bool isRequired, bool isNullable, bool isInterface)
         {
             bool canMap = ((IClassMapper)typeMapper).CanMap(propertyType);
             bool needsDefault = isRequired && !isNullable && !isInterface;
@@ -134,24 +134,24 @@ namespace CodeGeneration
                 bool hasValueDefault = ((IClassMapper)typeMapper).IsValueType(propertyType) && requirementChecker.HasDefaultValue(propertyType);
                 // A mapped type gets a Default initializer only when it is a value type with a
                 // default value.
-                return (mappedName, needsDefault & hasValueDefault ? INamedType.Default : INamedType.None);
+                return (mappedName, needsDefault & hasValueDefault ? InitializerKind.Default : InitializerKind.None);
             }
             if (TypeHelper.IsCollection(propertyType))
             {
                 string collectionName = ((IClassMapper)typeMapper).MapTypeName(propertyType);
-                return (collectionName, needsDefault ? INamedType.EmptyList : INamedType.None);
+                return (collectionName, needsDefault ? InitializerKind.EmptyList : InitializerKind.None);
             }
             if (propertyType.IsArray && propertyType.GetElementType() != null)
             {
                 string arrayName = ((IClassMapper)typeMapper).MapTypeName(propertyType);
-                return (arrayName, needsDefault ? INamedType.EmptyList : INamedType.None);
+                return (arrayName, needsDefault ? InitializerKind.EmptyList : InitializerKind.None);
             }
             if (propertyType.IsGenericType)
             {
                 if (propertyType.GetGenericTypeDefinition() == typeof(Dictionary<,>) || propertyType.GetGenericTypeDefinition() == typeof(IDictionary<,>))
                 {
                     string mapName = ((IClassMapper)typeMapper).MapTypeName(propertyType);
-                    return (mapName, needsDefault ? INamedType.EmptyMap : INamedType.None);
+                    return (mapName, needsDefault ? InitializerKind.EmptyMap : InitializerKind.None);
                 }
             }
             // Generic types are looked up by their open definition, so List<int> matches a
@@ -162,18 +162,18 @@ namespace CodeGeneration
                 {
                     // A known Nullable<T> is named by T and never gets an initializer.
                     Type underlyingType = propertyType.GenericTypeArguments.First();
-                    return (typeNameBuilder.BuildTypeName(underlyingType), INamedType.None);
+                    return (typeNameBuilder.BuildTypeName(underlyingType), InitializerKind.None);
                 }
                 string knownName = typeNameBuilder.BuildTypeName(propertyType);
                 // Enums never get a default initializer.
                 if (propertyType.IsEnum)
                 {
-                    return (knownName, INamedType.None);
+                    return (knownName, InitializerKind.None);
                 }
-                return (knownName, needsDefault ? INamedType.Default : INamedType.None);
+                return (knownName, needsDefault ? InitializerKind.Default : InitializerKind.None);
             }
             string typeName = typeNameBuilder.BuildTypeName(propertyType);
-            return (typeName, needsDefault ? INamedType.Default : INamedType.None);
+            return (typeName, needsDefault ? InitializerKind.Default : InitializerKind.None);
         }
         private bool IsMappedValueType(Type type)
         {
@@ -207,7 +207,7 @@ namespace CodeGeneration
                 annotations = GetMemberAnnotations(modelType.Context, closure.entity.Name);
             }
             bool isRequired = closure.entity.IsRequired.GetValueOrDefault();
-            INamedType initializerKind = INamedType.None;
+            InitializerKind initializerKind = InitializerKind.None;
             string initializerValue = null;
             if (isRequired && !isInterface)
             {
@@ -215,7 +215,7 @@ namespace CodeGeneration
                 // initializer.
                 if (options.UseCustomDefaults)
                 {
-                    initializerKind = INamedType.Literal;
+                    initializerKind = InitializerKind.Literal;
                     initializerValue = closure.entity.TypeName;
                 }
                 else
@@ -261,7 +261,7 @@ namespace CodeGeneration
             // Placeholders in the relation template are replaced before the type name is used.
             string typeName = ResolveImports(closure.relation.Template, closure.relation.Imports);
             bool isRequired = closure.relation.IsRequired.GetValueOrDefault();
-            INamedType initializerKind = INamedType.None;
+            InitializerKind initializerKind = InitializerKind.None;
             if (isRequired && !isInterface)
             {
                 initializerKind = codeRenderer.GetInitializer(typeName);

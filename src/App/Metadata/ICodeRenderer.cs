@@ -28,7 +28,7 @@ internal interface ICodeRenderer
     /// <summary>
     /// The initializer a required member of the named Java type gets.
     /// </summary>
-    INamedType GetInitializer(string typeName);
+    InitializerKind GetInitializer(string typeName);
 
     string OpenBlock();
 

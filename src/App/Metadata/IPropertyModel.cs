@@ -29,7 +29,7 @@ internal class IPropertyModel
 
     public bool RequiresInitializer { get; set; }
 
-    public INamedType InitializerKind { get; set; }
+    public InitializerKind InitializerKind { get; set; }
 
     public string? InitializerValue { get; set; }
 
