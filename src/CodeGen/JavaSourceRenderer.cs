@@ -81,7 +81,7 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
         return parts.Any() ? " " + string.Join(" ", parts) : string.Empty;
     }
 
-    public string RenderProperty(IPropertyModel prop)
+    public string RenderProperty(PropertyModel prop)
     {
         var sb = new StringBuilder();
 

@@ -48,13 +48,13 @@ namespace CodeGeneration
             // carry their own type name or template instead of a usable PropertyType.
             if (property is EntityPropertyInfo entity) return BuildEntityDeclaration(type, entity);
             if (property is RelationPropertyInfo relation) return BuildRelationDeclaration(type, relation);
-            IPropertyModel model = CreatePropertyModel(type, property);
+            PropertyModel model = CreatePropertyModel(type, property);
             string indentation = indentationProvider.GetIndentation(type);
             string rendered = codeRenderer.RenderProperty(model);
             // Every line of the rendered text gets the owner type's indentation.
             return PrefixLines(rendered, indentation);
         }
-        private IPropertyModel CreatePropertyModel(Type type, PropertyInfo property)
+        private PropertyModel CreatePropertyModel(Type type, PropertyInfo property)
         {
             PropertyClosure closure = new()
             {
@@ -100,7 +100,7 @@ namespace CodeGeneration
                 hasDescriptor = descriptor != null;
                 isDescriptorOptional = descriptor != null && descriptor.IsOptional;
             }
-            IPropertyModel model = new IPropertyModel();
+            PropertyModel model = new PropertyModel();
             model.Id = name;
             model.Type = typeName;
             // Any one of the four sources makes the property optional.
@@ -223,7 +223,7 @@ namespace CodeGeneration
                     initializerKind = codeRenderer.GetInitializer(closure.entity.TypeName);
                 }
             }
-            IPropertyModel model = new IPropertyModel();
+            PropertyModel model = new PropertyModel();
             model.Id = name;
             model.Type = closure.entity.TypeName;
             model.IsOptional = isOptional;
@@ -266,7 +266,7 @@ namespace CodeGeneration
             {
                 initializerKind = codeRenderer.GetInitializer(typeName);
             }
-            IPropertyModel model = new IPropertyModel();
+            PropertyModel model = new PropertyModel();
             model.Id = name;
             model.Type = typeName;
             model.IsOptional = isOptional;

@@ -212,7 +212,7 @@ internal class GenerationTask : GeneratorBuilder
 
         var fields = model.Fields.Select(field => (
             Comment: string.IsNullOrWhiteSpace(field.Description) ? string.Empty : comments.FormatBlockComment(field.Description, string.Empty),
-            Property: new IPropertyModel
+            Property: new PropertyModel
             {
                 CustomAttributes = field.Annotations,
                 Type = RenderBinding(services, field.Type, name, names, imports) ?? "Object",

@@ -18,7 +18,7 @@ internal interface ICodeRenderer
     /// <summary>
     /// A field: its annotations, each on its own line, then its declaration.
     /// </summary>
-    string RenderProperty(IPropertyModel prop);
+    string RenderProperty(PropertyModel prop);
 
     /// <summary>
     /// An enum body from the brace after the header to the closing brace.

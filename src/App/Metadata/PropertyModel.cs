@@ -8,7 +8,7 @@ namespace App.Metadata;
 /// A property to render as a Java field, or as a constructor call when IsConstructor is set.
 /// The members after Id describe a property made from a CLR property (PropertyMetadataBuilder).
 /// </summary>
-internal class IPropertyModel
+internal class PropertyModel
 {
     public List<string>? CustomAttributes { get; set; }
 
