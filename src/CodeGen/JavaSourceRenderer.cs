@@ -103,7 +103,7 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
 
         sb.Append(" ");
 
-        var propertyName = _namingConvention.InferParamName(prop.Id);
+        var propertyName = _namingConvention.ToCamelCase(prop.Id);
 
         sb.Append(propertyName);
 
@@ -181,7 +181,7 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
 
     public string RenderIdentifier(IParameterModel propertyType)
     {
-        return _namingConvention.InferParamType(propertyType.DotNetType);
+        return _namingConvention.ToConstantName(propertyType.DotNetType);
     }
 
     public string RenderEnum(IEnumModel enumDeclaration)
@@ -204,7 +204,7 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
         {
             var value = enumDeclaration.Values[i];
             // A value that is not an identifier is made one first, e.g. "in-stock" gives IN_STOCK.
-            var processedName = _namingConvention.InferParamType(StringHelper.Sanitize(value.Name, "_"));
+            var processedName = _namingConvention.ToConstantName(StringHelper.Sanitize(value.Name, "_"));
             var originalName = processedName;
             var suffix = 2;
 

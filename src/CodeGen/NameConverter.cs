@@ -32,7 +32,7 @@ internal class NameConverter : INameConverter
 	/// <summary>
 	/// Converts the specified name to upper snake case and prefixes it with an underscore when it starts with a digit.
 	/// </summary>
-	public string InferParamType(string propertyName)
+	public string ToConstantName(string propertyName)
 	{
 		var result = ConvertToScreamingSnakeCase(propertyName);
 
@@ -60,7 +60,7 @@ internal class NameConverter : INameConverter
 	/// <summary>
 	/// Converts a name from PascalCase to camelCase by lowering its first character.
 	/// </summary>
-	public string InferParamName(string name)
+	public string ToCamelCase(string name)
 	{
 		if (string.IsNullOrEmpty(name))
 			return name;

@@ -8,12 +8,12 @@ internal interface INameConverter
     /// <summary>
     /// A member or parameter name in camelCase.
     /// </summary>
-    string InferParamName(string name);
+    string ToCamelCase(string name);
 
     /// <summary>
     /// A constant name in SCREAMING_SNAKE_CASE that is a valid Java identifier.
     /// </summary>
-    string InferParamType(string name);
+    string ToConstantName(string name);
 
     /// <summary>
     /// A type or property name with each run of capitals made one word, e.g. "URLValue" gives
