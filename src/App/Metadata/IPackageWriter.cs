@@ -7,14 +7,14 @@ namespace App.Metadata;
 /// </summary>
 internal interface IPackageWriter
 {
-    string FormatName(ImportSource source);
+    string FormatImport(ImportSource source);
 
     /// <summary>
     /// Always takes three name parts as separate strings.
     /// </summary>
-    string FormatQualifiedName(string first, string second, string third);
+    string FormatQualifiedName(string fileName, string typeFileName, string typeImportName);
 
-    string FormatTypeName(Type type);
+    string GetFileExtension(Type type);
 
-    string FormatIdentifier(string value);
+    string FormatPackageStatement(string relativePath);
 }
