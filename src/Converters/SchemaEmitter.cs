@@ -79,12 +79,12 @@ namespace Converters
                 string typeText;
                 // When the custom path returns null, emission falls through to the default text
                 // below.
-                if (emitOptions.SupportsNullableUnions())
+                if (emitOptions.SupportsCustomUnions())
                 {
                     // Reference infos are rebuilt from the descriptors rather than from the keys,
                     // so they carry real names where addedValues holds placeholder keys.
                     IReadOnlyList<IReferenceInfo> referenceInfos = BuildReferenceInfos(state.Properties, references);
-                    var customText = emitOptions.FindDefaultValue(state.Name, referenceInfos);
+                    var customText = emitOptions.RenderCustomUnion(state.Name, referenceInfos);
                     if (customText != null)
                     {
                         module.AddLine(customText);

@@ -94,10 +94,10 @@ namespace Converters
         }
         public bool HasDiscriminator(string typeName, IReadOnlyCollection<string> propertyNames) => false;
 
-        public bool SupportsNullableUnions() => false;
+        public bool SupportsCustomUnions() => false;
 
         public bool SupportsEnumTypes() => false;
 
-        public string? FindDefaultValue(string typeName, IReadOnlyList<IReferenceInfo> references) => null;
+        public string? RenderCustomUnion(string typeName, IReadOnlyList<IReferenceInfo> references) => null;
     }
 }

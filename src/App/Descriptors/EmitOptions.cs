@@ -33,14 +33,14 @@ namespace App.Descriptors
         string RenderInterface(string name, List<string> properties);
 
         /// <summary>
-        /// Whether a union may be written from its references by FindDefaultValue.
+        /// Whether a union may be written from its references by RenderCustomUnion.
         /// </summary>
-        bool SupportsNullableUnions();
+        bool SupportsCustomUnions();
 
         /// <summary>
         /// A union's own declaration made from its references, or null to write the default one.
         /// </summary>
-        string? FindDefaultValue(string typeName, IReadOnlyList<IReferenceInfo> references);
+        string? RenderCustomUnion(string typeName, IReadOnlyList<IReferenceInfo> references);
 
         /// <summary>
         /// The import lines the union file needs for a kind of union it holds.
