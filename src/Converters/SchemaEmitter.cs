@@ -285,14 +285,14 @@ namespace Converters
         {
             // Nothing is registered when the result has no keys, so no empty handler reaches the
             // file.
-            if (!result.GetKeys().Any())
+            if (!result.GetFlags().Any())
                 return;
 
             ((IHandlerRegistry<FileDefinition>)file).Configure((IModuleOptions module) =>
             {
                 // Keys are read again when the handler runs, so keys added after registration are
                 // still written.
-                foreach (var key in result.GetKeys())
+                foreach (var key in result.GetFlags())
                 {
                     foreach (var line in emitOptions.GetImports(key))
                     {

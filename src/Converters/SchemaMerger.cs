@@ -97,7 +97,7 @@ namespace Converters
 			{
 				CollectDescriptors(state);
 				result.GetItems().Add(state);
-				AddFlags(result.GetKeys(), state);
+				AddFlags(result.GetFlags(), state);
 
 			}
 

@@ -32,11 +32,11 @@ namespace App.Descriptors
 		/// <summary>
 		/// Flags found over all states; each appears at most once.
 		/// </summary>
-		private readonly HashSet<ClassificationFlag> keys = new HashSet<ClassificationFlag>();
+		private readonly HashSet<ClassificationFlag> flags = new HashSet<ClassificationFlag>();
 
-		public HashSet<ClassificationFlag> GetKeys()
+		public HashSet<ClassificationFlag> GetFlags()
 		{
-			return keys;
+			return flags;
 		}
 	}
 }
