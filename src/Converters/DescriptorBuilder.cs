@@ -115,7 +115,7 @@ namespace Converters
 				if (schema.Array.ItemSchema != null)
 				{
 					descriptor.SetIsOptional(true);
-					descriptor.SetParent(Build(schema.Array.ItemSchema, visited));
+					descriptor.SetItem(Build(schema.Array.ItemSchema, visited));
 					descriptor.SetKind(DescriptorKind.Array);
 					return descriptor;
 				}
@@ -125,7 +125,7 @@ namespace Converters
 					var itemDescriptor = new TypeDescriptor();
 					itemDescriptor.SetTargetType(typeof(object));
 					itemDescriptor.SetKind(DescriptorKind.Type);
-					descriptor.SetParent(itemDescriptor);
+					descriptor.SetItem(itemDescriptor);
 					descriptor.SetKind(DescriptorKind.Array);
 					return descriptor;
 				}

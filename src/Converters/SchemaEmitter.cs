@@ -337,9 +337,9 @@ namespace Converters
                     {
                         // The element is registered first and takes its own key, so an array adds
                         // two entries: after "$ref0" for the element comes "$array1".
-                        if (descriptor.GetParent() != null && generationContext != null)
+                        if (descriptor.GetItem() != null && generationContext != null)
                         {
-                            var itemKey = RegisterDescriptor(descriptor.GetParent(), references);
+                            var itemKey = RegisterDescriptor(descriptor.GetItem(), references);
                             // A named element returns its label, which is not a map key, so the
                             // lookup fails and the array falls back to an object array.
                             if (references.TryGetValue(itemKey, out var item))

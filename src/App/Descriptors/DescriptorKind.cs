@@ -17,7 +17,7 @@ namespace App.Descriptors
         /// <summary>The scope, a type template.</summary>
         Converted,
 
-        /// <summary>An array; the parent describes its items.</summary>
+        /// <summary>An array; the item descriptor describes its items.</summary>
         Array,
 
         /// <summary>A map with string keys; the element describes its values.</summary>

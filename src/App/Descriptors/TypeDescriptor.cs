@@ -54,9 +54,9 @@ namespace App.Descriptors
         /// </summary>
         private bool isMarked;
         /// <summary>
-        /// For arrays, this holds the item descriptor, not an enclosing type.
+        /// For arrays, this holds the item descriptor.
         /// </summary>
-        private TypeDescriptor parent;
+        private TypeDescriptor item;
         /// <summary>
         /// For maps, this holds the value descriptor.
         /// </summary>
@@ -157,14 +157,14 @@ namespace App.Descriptors
             isMarked = value;
         }
 
-        public TypeDescriptor GetParent()
+        public TypeDescriptor GetItem()
         {
-            return parent;
+            return item;
         }
 
-        public void SetParent(TypeDescriptor value)
+        public void SetItem(TypeDescriptor value)
         {
-            parent = value;
+            item = value;
         }
 
         public TypeDescriptor GetElement()
