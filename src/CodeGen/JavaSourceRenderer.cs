@@ -81,7 +81,7 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
         return parts.Any() ? " " + string.Join(" ", parts) : string.Empty;
     }
 
-    public string RenderProperty(IPropertyModel prop)
+    public string RenderProperty(PropertyModel prop)
     {
         var sb = new StringBuilder();
 
@@ -103,7 +103,7 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
 
         sb.Append(" ");
 
-        var propertyName = _namingConvention.InferParamName(prop.Id);
+        var propertyName = _namingConvention.ToCamelCase(prop.Id);
 
         sb.Append(propertyName);
 
@@ -123,19 +123,19 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
     /// <summary>
     /// A List or Map member starts empty; a member of any other type gets no initializer.
     /// </summary>
-    public INamedType GetInitializer(string typeName)
+    public InitializerKind GetInitializer(string typeName)
     {
         if (typeName.StartsWith("List<", StringComparison.Ordinal))
         {
-            return INamedType.EmptyList;
+            return InitializerKind.EmptyList;
         }
 
         if (typeName.StartsWith("Map<", StringComparison.Ordinal))
         {
-            return INamedType.EmptyMap;
+            return InitializerKind.EmptyMap;
         }
 
-        return INamedType.None;
+        return InitializerKind.None;
     }
 
     /// <summary>
@@ -181,7 +181,7 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
 
     public string RenderIdentifier(IParameterModel propertyType)
     {
-        return _namingConvention.InferParamType(propertyType.DotNetType);
+        return _namingConvention.ToConstantName(propertyType.DotNetType);
     }
 
     public string RenderEnum(IEnumModel enumDeclaration)
@@ -204,7 +204,7 @@ internal class JavaSourceRenderer : ICodeRenderer, IAnnotationRenderer {
         {
             var value = enumDeclaration.Values[i];
             // A value that is not an identifier is made one first, e.g. "in-stock" gives IN_STOCK.
-            var processedName = _namingConvention.InferParamType(StringHelper.Sanitize(value.Name, "_"));
+            var processedName = _namingConvention.ToConstantName(StringHelper.Sanitize(value.Name, "_"));
             var originalName = processedName;
             var suffix = 2;
 

@@ -48,13 +48,13 @@ namespace CodeGeneration
             // carry their own type name or template instead of a usable PropertyType.
             if (property is EntityPropertyInfo entity) return BuildEntityDeclaration(type, entity);
             if (property is RelationPropertyInfo relation) return BuildRelationDeclaration(type, relation);
-            IPropertyModel model = CreatePropertyModel(type, property);
+            PropertyModel model = CreatePropertyModel(type, property);
             string indentation = indentationProvider.GetIndentation(type);
             string rendered = codeRenderer.RenderProperty(model);
             // Every line of the rendered text gets the owner type's indentation.
             return PrefixLines(rendered, indentation);
         }
-        private IPropertyModel CreatePropertyModel(Type type, PropertyInfo property)
+        private PropertyModel CreatePropertyModel(Type type, PropertyInfo property)
         {
             PropertyClosure closure = new()
             {
@@ -88,7 +88,7 @@ namespace CodeGeneration
             bool isRequired = requirementChecker.IsRequired(type, closure.targetProperty);
             var mapped = ResolveMappedType(type, propertyType, isRequired, isNullable, isInterface);
             string typeName = mapped.Item1;
-            INamedType initializerKind = mapped.Item2;
+            InitializerKind initializerKind = mapped.Item2;
             // Nullable value types that the mapper already gives a default do not count as
             // optional.
             bool isNullableValue = TypeHelper.IsNullable(propertyType) && !IsMappedValueType(propertyType);
@@ -100,7 +100,7 @@ namespace CodeGeneration
                 hasDescriptor = descriptor != null;
                 isDescriptorOptional = descriptor != null && descriptor.IsOptional;
             }
-            IPropertyModel model = new IPropertyModel();
+            PropertyModel model = new PropertyModel();
             model.Id = name;
             model.Type = typeName;
             // Any one of the four sources makes the property optional.
@@ -109,7 +109,7 @@ namespace CodeGeneration
             model.IsInterface = isInterface;
             // An initializer is wanted only for a required, non-nullable member of a non-interface
             // owner whose mapped kind has a default.
-            model.RequiresInitializer = isRequired && !isNullable && !isInterface && initializerKind != INamedType.None;
+            model.RequiresInitializer = isRequired && !isNullable && !isInterface && initializerKind != InitializerKind.None;
             model.InitializerKind = initializerKind;
             model.IsNullableValue = isNullableValue;
             model.TypeNameFormatter = FormatTypeName;
@@ -124,7 +124,7 @@ namespace CodeGeneration
         /// Checks run in a fixed order: direct mapping, collection, array, dictionary, known type,
         /// then fallback. Earlier matches win, so a mappable collection takes the first branch.
         /// </summary>
-        private (string, INamedType) ResolveMappedType(Type owner, Type propertyType, bool isRequired, bool isNullable, bool isInterface)
+        private (string, InitializerKind) ResolveMappedType(Type owner, Type propertyType, bool isRequired, bool isNullable, bool isInterface)
         {
             bool canMap = typeMapper.CanMap(propertyType);
             bool needsDefault = isRequired && !isNullable && !isInterface;
@@ -134,24 +134,24 @@ namespace CodeGeneration
                 bool hasValueDefault = typeMapper.IsValueType(propertyType) && requirementChecker.HasDefaultValue(propertyType);
                 // A mapped type gets a Default initializer only when it is a value type with a
                 // default value.
-                return (mappedName, needsDefault & hasValueDefault ? INamedType.Default : INamedType.None);
+                return (mappedName, needsDefault & hasValueDefault ? InitializerKind.Default : InitializerKind.None);
             }
             if (TypeHelper.IsCollection(propertyType))
             {
                 string collectionName = typeMapper.MapTypeName(propertyType);
-                return (collectionName, needsDefault ? INamedType.EmptyList : INamedType.None);
+                return (collectionName, needsDefault ? InitializerKind.EmptyList : InitializerKind.None);
             }
             if (propertyType.IsArray && propertyType.GetElementType() != null)
             {
                 string arrayName = typeMapper.MapTypeName(propertyType);
-                return (arrayName, needsDefault ? INamedType.EmptyList : INamedType.None);
+                return (arrayName, needsDefault ? InitializerKind.EmptyList : InitializerKind.None);
             }
             if (propertyType.IsGenericType)
             {
                 if (propertyType.GetGenericTypeDefinition() == typeof(Dictionary<,>) || propertyType.GetGenericTypeDefinition() == typeof(IDictionary<,>))
                 {
                     string mapName = typeMapper.MapTypeName(propertyType);
-                    return (mapName, needsDefault ? INamedType.EmptyMap : INamedType.None);
+                    return (mapName, needsDefault ? InitializerKind.EmptyMap : InitializerKind.None);
                 }
             }
             // Generic types are looked up by their open definition, so List<int> matches a
@@ -162,18 +162,18 @@ namespace CodeGeneration
                 {
                     // A known Nullable<T> is named by T and never gets an initializer.
                     Type underlyingType = propertyType.GenericTypeArguments.First();
-                    return (typeNameBuilder.BuildTypeName(underlyingType), INamedType.None);
+                    return (typeNameBuilder.BuildTypeName(underlyingType), InitializerKind.None);
                 }
                 string knownName = typeNameBuilder.BuildTypeName(propertyType);
                 // Enums never get a default initializer.
                 if (propertyType.IsEnum)
                 {
-                    return (knownName, INamedType.None);
+                    return (knownName, InitializerKind.None);
                 }
-                return (knownName, needsDefault ? INamedType.Default : INamedType.None);
+                return (knownName, needsDefault ? InitializerKind.Default : InitializerKind.None);
             }
             string typeName = typeNameBuilder.BuildTypeName(propertyType);
-            return (typeName, needsDefault ? INamedType.Default : INamedType.None);
+            return (typeName, needsDefault ? InitializerKind.Default : InitializerKind.None);
         }
         private bool IsMappedValueType(Type type)
         {
@@ -207,7 +207,7 @@ namespace CodeGeneration
                 annotations = GetMemberAnnotations(modelType.Context, closure.entity.Name);
             }
             bool isRequired = closure.entity.IsRequired.GetValueOrDefault();
-            INamedType initializerKind = INamedType.None;
+            InitializerKind initializerKind = InitializerKind.None;
             string initializerValue = null;
             if (isRequired && !isInterface)
             {
@@ -215,7 +215,7 @@ namespace CodeGeneration
                 // initializer.
                 if (options.UseCustomDefaults)
                 {
-                    initializerKind = INamedType.Literal;
+                    initializerKind = InitializerKind.Literal;
                     initializerValue = closure.entity.TypeName;
                 }
                 else
@@ -223,7 +223,7 @@ namespace CodeGeneration
                     initializerKind = codeRenderer.GetInitializer(closure.entity.TypeName);
                 }
             }
-            IPropertyModel model = new IPropertyModel();
+            PropertyModel model = new PropertyModel();
             model.Id = name;
             model.Type = closure.entity.TypeName;
             model.IsOptional = isOptional;
@@ -261,12 +261,12 @@ namespace CodeGeneration
             // Placeholders in the relation template are replaced before the type name is used.
             string typeName = ResolveImports(closure.relation.Template, closure.relation.Imports);
             bool isRequired = closure.relation.IsRequired.GetValueOrDefault();
-            INamedType initializerKind = INamedType.None;
+            InitializerKind initializerKind = InitializerKind.None;
             if (isRequired && !isInterface)
             {
                 initializerKind = codeRenderer.GetInitializer(typeName);
             }
-            IPropertyModel model = new IPropertyModel();
+            PropertyModel model = new PropertyModel();
             model.Id = name;
             model.Type = typeName;
             model.IsOptional = isOptional;

@@ -35,7 +35,7 @@ namespace Converters
             }
 
             var schema = response.ExplicitSchema.TypeSchema;
-            var component = _context.TypeGraph.FindComponent(schema, _context.TypeNodes);
+            var component = _context.ComponentFinder.FindComponent(schema, _context.GenericComponents);
             // Only components whose paged property is "value" are handled; any other shape falls
             // through with null.
             if (component == null || component.PropertyName != "value")

@@ -44,10 +44,10 @@ namespace Converters
         {
             // Primitive references are gathered first and given models only after every reference
             // has been processed.
-            var primitiveReferences = new List<(SchemaNode Property, OpenApiDocument2.ComponentDefinition RefInfo)>();
+            var primitiveReferences = new List<(SchemaNode Property, GenericComponentFinder.ComponentDefinition RefInfo)>();
 
             // Process reference types
-            foreach (var refInfo in conversionContext.TypeNodes)
+            foreach (var refInfo in conversionContext.GenericComponents)
             {
                 // The component name is looked up under the "#/components/schemas/" prefix, so
                 // only component schemas are matched.
@@ -111,7 +111,7 @@ namespace Converters
         /// <param name="refInfo">Reference information</param>
         /// <param name="options">Client options</param>
         private void ResolvePrimitiveReference(IGenerationContext definition, SchemaNode property, 
-            OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase options)
+            GenericComponentFinder.ComponentDefinition refInfo, ClientOptionsBase options)
         {
             var name = namingConvention.ToTypeName(property.Name);
             

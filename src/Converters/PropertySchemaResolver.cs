@@ -43,11 +43,11 @@ namespace Converters
         /// <param name="property">Schema of the property</param>
         /// <param name="refInfo">Reference information</param>
         /// <param name="options">Client options</param>
-    public void ResolveProperty(IGenerationContext definition, SchemaNode property, OpenApiDocument2.ComponentDefinition refInfo, ClientOptionsBase options)
+    public void ResolveProperty(IGenerationContext definition, SchemaNode property, GenericComponentFinder.ComponentDefinition refInfo, ClientOptionsBase options)
     {
         var name = namingConvention.ToTypeName(property.Name);
 
-        ((IArrayWriter<IGenerationContext>)definition).AddGenericType(name, (IEnumBuilder builder) =>
+        ((IGenericTypeWriter<IGenerationContext>)definition).AddGenericType(name, (IEnumBuilder builder) =>
         {
             // A default is written into the type parameter only when TypesProperty holds and a default name
             // is given.

@@ -79,12 +79,12 @@ namespace Converters
                 string typeText;
                 // When the custom path returns null, emission falls through to the default text
                 // below.
-                if (emitOptions.SupportsNullableUnions())
+                if (emitOptions.SupportsCustomUnions())
                 {
                     // Reference infos are rebuilt from the descriptors rather than from the keys,
                     // so they carry real names where addedValues holds placeholder keys.
                     IReadOnlyList<IReferenceInfo> referenceInfos = BuildReferenceInfos(state.Properties, references);
-                    var customText = emitOptions.FindDefaultValue(state.Name, referenceInfos);
+                    var customText = emitOptions.RenderCustomUnion(state.Name, referenceInfos);
                     if (customText != null)
                     {
                         module.AddLine(customText);
@@ -285,14 +285,14 @@ namespace Converters
         {
             // Nothing is registered when the result has no keys, so no empty handler reaches the
             // file.
-            if (!result.GetKeys().Any())
+            if (!result.GetFlags().Any())
                 return;
 
             ((IHandlerRegistry<FileDefinition>)file).Configure((IModuleOptions module) =>
             {
                 // Keys are read again when the handler runs, so keys added after registration are
                 // still written.
-                foreach (var key in result.GetKeys())
+                foreach (var key in result.GetFlags())
                 {
                     foreach (var line in emitOptions.GetImports(key))
                     {
@@ -337,9 +337,9 @@ namespace Converters
                     {
                         // The element is registered first and takes its own key, so an array adds
                         // two entries: after "$ref0" for the element comes "$array1".
-                        if (descriptor.GetParent() != null && generationContext != null)
+                        if (descriptor.GetItem() != null && generationContext != null)
                         {
-                            var itemKey = RegisterDescriptor(descriptor.GetParent(), references);
+                            var itemKey = RegisterDescriptor(descriptor.GetItem(), references);
                             // A named element returns its label, which is not a map key, so the
                             // lookup fails and the array falls back to an object array.
                             if (references.TryGetValue(itemKey, out var item))

@@ -35,32 +35,31 @@ namespace App.Descriptors
         /// </summary>
         public MemberResolution GetSchemaInfo(SchemaNode schema)
         {
-            if (SchemaInfos.TryGetValue(schema, out var tc)) return tc;
-            tc = new MemberResolution { Schema = schema };
-            SchemaInfos[schema] = tc;
-            return tc;
+            if (SchemaInfos.TryGetValue(schema, out var resolution)) return resolution;
+            resolution = new MemberResolution { Schema = schema };
+            SchemaInfos[schema] = resolution;
+            return resolution;
         }
         /// <summary>
         /// Caches array types by the item binding itself, so each binding has one cached array
         /// type.
         /// </summary>
-        public ArrayItemReference GetArrayType(IGenerationContext conv, BindingInfo itemDotNetType)
+        public ArrayItemReference GetArrayType(IGenerationContext generationContext, BindingInfo itemBinding)
         {
-            BindingInfo id = itemDotNetType;
-            if (namedArrayTypes.TryGetValue(id, out var value)) return value;
-            conv.GetArrayType(itemDotNetType, out var newType);
-            namedArrayTypes[id] = newType;
+            if (namedArrayTypes.TryGetValue(itemBinding, out var value)) return value;
+            generationContext.GetArrayType(itemBinding, out var newType);
+            namedArrayTypes[itemBinding] = newType;
             return newType;
         }
         /// <summary>
         /// Same caching as GetArrayType, keyed on both the key and the item binding, so swapping
         /// key and item gives a different id.
         /// </summary>
-        public DictionaryItemReference GetDictionaryType(IGenerationContext conv, BindingInfo keyDotNetType, BindingInfo itemDotNetType)
+        public DictionaryItemReference GetDictionaryType(IGenerationContext generationContext, BindingInfo keyBinding, BindingInfo itemBinding)
         {
-            var id = (keyDotNetType, itemDotNetType);
+            var id = (keyBinding, itemBinding);
             if (namedDictTypes.TryGetValue(id, out var value)) return value;
-            conv.GetDictType(keyDotNetType, itemDotNetType, out var newType);
+            generationContext.GetDictType(keyBinding, itemBinding, out var newType);
             namedDictTypes[id] = newType;
             return newType;
         }
@@ -80,8 +79,8 @@ namespace App.Descriptors
 
         private readonly Dictionary<(BindingInfo, BindingInfo), DictionaryItemReference> namedDictTypes = new Dictionary<(BindingInfo, BindingInfo), DictionaryItemReference>();
 
-        public readonly OpenApiDocument2 TypeGraph = new OpenApiDocument2();
-        public readonly List<OpenApiDocument2.ComponentDefinition> TypeNodes = new List<OpenApiDocument2.ComponentDefinition>();
+        public readonly GenericComponentFinder ComponentFinder = new GenericComponentFinder();
+        public readonly List<GenericComponentFinder.ComponentDefinition> GenericComponents = new List<GenericComponentFinder.ComponentDefinition>();
         public readonly Dictionary<string, ComponentReference> ResolvedReferences = new Dictionary<string, ComponentReference>();
         public readonly List<SchemaNode> Schemas = new List<SchemaNode>();
         public readonly HashSet<string> VisitedNames = new HashSet<string>();

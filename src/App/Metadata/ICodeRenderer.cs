@@ -18,7 +18,7 @@ internal interface ICodeRenderer
     /// <summary>
     /// A field: its annotations, each on its own line, then its declaration.
     /// </summary>
-    string RenderProperty(IPropertyModel prop);
+    string RenderProperty(PropertyModel prop);
 
     /// <summary>
     /// An enum body from the brace after the header to the closing brace.
@@ -28,7 +28,7 @@ internal interface ICodeRenderer
     /// <summary>
     /// The initializer a required member of the named Java type gets.
     /// </summary>
-    INamedType GetInitializer(string typeName);
+    InitializerKind GetInitializer(string typeName);
 
     string OpenBlock();
 
