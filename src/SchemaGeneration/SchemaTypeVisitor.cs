@@ -582,7 +582,7 @@ namespace SchemaGeneration
 
 			// The path depends on the property context or member names; unions that produce the
 			// same path share one registered type.
-			var kindSpecificPath = SchemaKind_BuildPath(schema, propertyContext, parentTypeName);
+			var kindSpecificPath = BuildUnionTypeName(schema, propertyContext, parentTypeName);
 
 			try
 			{
@@ -632,7 +632,7 @@ namespace SchemaGeneration
 		/// otherwise "AOrB" for two members, the kind plus the first member for more, or the kind
 		/// plus "Type".
 		/// </summary>
-		private string SchemaKind_BuildPath(OpenApiSchema schema,
+		private string BuildUnionTypeName(OpenApiSchema schema,
 											[Optional] string propertyContext,
 											[Optional] string parentTypeName)
 		{
