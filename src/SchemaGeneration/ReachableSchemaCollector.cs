@@ -26,7 +26,7 @@ namespace SchemaGeneration
             // With no operation filter the action list is used as it is, so the header step below
             // changes the caller's actions in place.
             List<OperationContext> filteredActions = _operationFilters.GetOperationFilter() != null
-                ? actions.Where(action => FilterOperations(action)).ToList()
+                ? actions.Where(action => IsOperationIncluded(action)).ToList()
                 : actions;
 
             if (_operationFilters.GetHeaderFilter() != null)
@@ -47,7 +47,7 @@ namespace SchemaGeneration
                 // returned; without one all component schemas are included too.
                 referencedClasses = _operationFilters.GetOperationFilter() != null
                     ? ExpandReferences(filteredActions, classRegistry)
-                    : ExpandOnlyUsedClasses(filteredActions, classRegistry);
+                    : ExpandWithAllComponents(filteredActions, classRegistry);
             }
             else
             {
@@ -205,7 +205,7 @@ namespace SchemaGeneration
         /// Same walk as ExpandReferences, but first seeded with every schema whose key starts
         /// with "#/components/schemas/", so all component schemas are kept even if unused.
         /// </summary>
-        private List<SchemaNode> ExpandOnlyUsedClasses(List<OperationContext> actions, Dictionary<string, SchemaNode> classRegistry)
+        private List<SchemaNode> ExpandWithAllComponents(List<OperationContext> actions, Dictionary<string, SchemaNode> classRegistry)
         {
             var visited = new HashSet<SchemaNode>();
             var queue = new Queue<SchemaNode>();
@@ -348,7 +348,7 @@ namespace SchemaGeneration
             return visited.ToList();
         }
 
-        private bool FilterOperations(OperationContext action)
+        private bool IsOperationIncluded(OperationContext action)
         {
             return _operationFilters.GetOperationFilter()(action);
         }
