@@ -67,11 +67,11 @@ namespace SchemaGeneration
             }
 
             var returnStart = isVoidReturn ? "" : "return ";
-            var httpMethodsWithBody = new[] { "get", "delete", "head", "options" };
+            var bodilessHttpMethods = new[] { "get", "delete", "head", "options" };
 
             // For these methods with a request body, the code uses restClient.method(HttpMethod.X)
             // instead of the shorthand call.
-            if (pathItem.RequestBody != null && httpMethodsWithBody.Contains(httpMethod))
+            if (pathItem.RequestBody != null && bodilessHttpMethods.Contains(httpMethod))
             {
                 sb.AppendLine($"{currentIndent}{returnStart}restClient.method(org.springframework.http.HttpMethod.{httpMethod.ToUpperInvariant()})");
             }
