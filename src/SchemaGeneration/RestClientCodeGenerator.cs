@@ -42,7 +42,7 @@ namespace SchemaGeneration
         /// <summary>
         /// For any input that is not an ApiOperation, only a placeholder comment line is returned.
         /// </summary>
-        public string GenerateOperationWithOptions(object obj, ClientGeneratorOptions? springvOptions)
+        public string GenerateOperationWithOptions(object obj, ClientGeneratorOptions? options)
         {
             if (!(obj is ApiOperation pathItem))
             {
@@ -59,10 +59,10 @@ namespace SchemaGeneration
 
             // The retry wrapper is emitted only when a policy exists and is enabled. The body is
             // then indented four more spaces to sit inside try.
-            bool hasRetryPolicy = springvOptions?.GetRetryPolicy()?.IsEnabled() == true;
+            bool hasRetryPolicy = options?.GetRetryPolicy()?.IsEnabled() == true;
             if (hasRetryPolicy)
             {
-                AppendRetryLoopStart(sb, currentIndent, springvOptions!.GetRetryPolicy()!);
+                AppendRetryLoopStart(sb, currentIndent, options!.GetRetryPolicy()!);
                 currentIndent = "            "; // 12 spaces inside retry loop
             }
 
@@ -102,28 +102,28 @@ namespace SchemaGeneration
 
             // The bearer value is emitted as the Java variable authToken, not as the configured
             // token string.
-            if (!string.IsNullOrEmpty(springvOptions?.GetBearerToken()))
+            if (!string.IsNullOrEmpty(options?.GetBearerToken()))
             {
-                if (springvOptions!.AuthHeaderName == "Authorization")
+                if (options!.AuthHeaderName == "Authorization")
                 {
                     sb.AppendLine($"{currentIndent}    .header(\"Authorization\", \"Bearer \" + authToken)");
                 }
                 else
                 {
-                    sb.AppendLine($"{currentIndent}    .header(\"{springvOptions.AuthHeaderName}\", authToken)");
+                    sb.AppendLine($"{currentIndent}    .header(\"{options.AuthHeaderName}\", authToken)");
                 }
             }
 
             // Basic auth encodes username:password in Base64 at runtime. It is emitted after any
             // bearer header.
-            if (!string.IsNullOrEmpty(springvOptions?.GetBasicAuth()))
+            if (!string.IsNullOrEmpty(options?.GetBasicAuth()))
             {
                 sb.AppendLine($"{currentIndent}    .header(\"Authorization\", \"Basic \" + java.util.Base64.getEncoder().encodeToString((username + \":\" + password).getBytes()))");
             }
 
-            if (springvOptions?.ExtraHeaders != null)
+            if (options?.ExtraHeaders != null)
             {
-                foreach (var header in springvOptions.ExtraHeaders)
+                foreach (var header in options.ExtraHeaders)
                 {
                     var headerExpr = ToHeaderName(header.Key);
                     sb.AppendLine($"{currentIndent}    .header(\"{header.Key}\", {headerExpr})");
@@ -154,9 +154,9 @@ namespace SchemaGeneration
             sb.AppendLine($"{currentIndent}    .retrieve()");
 
             // Generate status handlers (onStatus)
-            if (springvOptions?.GetResponseHandlers() != null)
+            if (options?.GetResponseHandlers() != null)
             {
-                AppendOnStatusHandlers(sb, currentIndent + "    ", springvOptions.GetResponseHandlers()!);
+                AppendOnStatusHandlers(sb, currentIndent + "    ", options.GetResponseHandlers()!);
             }
 
             sb.Append(BuildResponseSection(pathItem, returnValue, currentIndent + "    "));
@@ -164,7 +164,7 @@ namespace SchemaGeneration
             if (hasRetryPolicy)
             {
                 currentIndent = "        ";
-                AppendRetryLoopEnd(sb, currentIndent, springvOptions!.GetRetryPolicy()!, isVoidReturn);
+                AppendRetryLoopEnd(sb, currentIndent, options!.GetRetryPolicy()!, isVoidReturn);
             }
 
             return sb.ToString();
