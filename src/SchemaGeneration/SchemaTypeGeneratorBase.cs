@@ -104,7 +104,7 @@ namespace SchemaGeneration
                 enhancedProperty.IsRequired(isRequired);
                 enhancedProperty.IsNullable(propertySchema.Nullable);
                 enhancedProperty.IsExpandable(isExpandable);
-                enhancedProperty.DefaultValue(ConvertExampleValue(propertySchema.Default));
+                enhancedProperty.DefaultValue(ConvertDefaultValue(propertySchema.Default));
 
                 // Description and documentation
                 enhancedProperty.Description(propertySchema.Description);
@@ -126,7 +126,7 @@ namespace SchemaGeneration
                 enhancedProperty.MaxItems(propertySchema.MaxItems);
 
                 // Additional metadata
-                enhancedProperty.ExampleValue(ConvertDefaultValue(propertySchema.Example));
+                enhancedProperty.ExampleValue(ConvertExampleValue(propertySchema.Example));
                 enhancedProperty.IsDeprecated(propertySchema.Deprecated);
 
                 // Handle array types before general type name extraction
@@ -787,7 +787,7 @@ namespace SchemaGeneration
                 MinItems = arraySchema.MinItems,
                 MaxItems = arraySchema.MaxItems,
                 UniqueItems = arraySchema.UniqueItems,
-                DefaultValue = ConvertExampleValue(arraySchema.Default)
+                DefaultValue = ConvertDefaultValue(arraySchema.Default)
             };
             
             var arrayProperty = new SchemaNode
@@ -895,7 +895,7 @@ namespace SchemaGeneration
                 AdditionalPropertiesType = GetAdditionalPropertiesTypeName(schema),
                 MinProperties = schema.MinProperties,
                 MaxProperties = schema.MaxProperties,
-                DefaultValue = ConvertExampleValue(schema.Default),
+                DefaultValue = ConvertDefaultValue(schema.Default),
                 Nullable = schema.Nullable,
                 Discriminator = BuildDiscriminator(schema)
             };
@@ -1008,7 +1008,7 @@ namespace SchemaGeneration
         /// <summary>
         /// Converts an OpenAPI value to an object: objects as is, other values as text
         /// </summary>
-        protected object? ConvertExampleValue(Microsoft.OpenApi.Any.IOpenApiAny? value)
+        protected object? ConvertDefaultValue(Microsoft.OpenApi.Any.IOpenApiAny? value)
         {
             // Objects are kept as structures, and every other value becomes text.
             if (value == null) return null;
@@ -1024,7 +1024,7 @@ namespace SchemaGeneration
         /// <summary>
         /// Converts an OpenAPI value to an object: objects as is, other values as text
         /// </summary>
-        protected object? ConvertDefaultValue(Microsoft.OpenApi.Any.IOpenApiAny? value)
+        protected object? ConvertExampleValue(Microsoft.OpenApi.Any.IOpenApiAny? value)
         {
             if (value == null) return null;
             
