@@ -135,7 +135,7 @@ namespace SchemaGeneration
                     // Handle inline arrays - extract item type
                     enhancedProperty.IsArray(true);
                     // Inline arrays carry their type in ArrayItemType, so TypeName is cleared.
-                    enhancedProperty.TypeName((string?)null);
+                    enhancedProperty.TypeName(null);
                     
                     if (propertySchema.Items != null)
                     {
@@ -269,7 +269,7 @@ namespace SchemaGeneration
                 if (propertySchema.Type == "object" && propertySchema.AdditionalProperties != null && propertySchema.Properties == null && propertySchema.Reference == null)
                 {
                     enhancedProperty.IsDictionary(true);
-                    enhancedProperty.TypeName((string?)null); // Clear TypeName for dictionaries
+                    enhancedProperty.TypeName(null); // Clear TypeName for dictionaries
                     enhancedProperty.ValueType(GetPropertyTypeName(propertySchema.AdditionalProperties, propertyName + "Value", parentTypeName));
                 }
                 // Handle 'dictionary' type names that represent Dictionary types
@@ -313,7 +313,7 @@ namespace SchemaGeneration
                     // keep the value type set above.
                     enhancedProperty.IsDictionary(false);
                     if (enhancedProperty.ArrayItemType() != "dictionary")
-                        enhancedProperty.ValueType((string?)null); // Clear ValueType when not dictionary
+                        enhancedProperty.ValueType(null); // Clear ValueType when not dictionary
                 }
 
                 // Store in result dictionary

@@ -271,7 +271,7 @@ namespace SchemaGeneration
 				if (propertySchema.Type == "array" && propertySchema.Reference == null)
 				{
 					definition.IsArray(true);
-					definition.TypeName((string?)null);
+					definition.TypeName(null);
 
 					if (propertySchema.Items != null)
 					{
@@ -337,7 +337,7 @@ namespace SchemaGeneration
 						throw new InvalidOperationException($"Property '{propertyName}' in '{parentTypeName}' has null/empty TypeName. Could not determine property type from schema.");
 					
 					definition.IsArray(false);
-					definition.ArrayItemType((string?)null);
+					definition.ArrayItemType(null);
 
 					if (propertySchema.Reference != null && propertySchema.Type == "array")
 						definition.IsArray(true);
@@ -351,7 +351,7 @@ namespace SchemaGeneration
 					propertySchema.Reference == null)
 				{
 					definition.IsDictionary(true);
-					definition.TypeName((string?)null);
+					definition.TypeName(null);
 					definition.ValueType(ExtractPropertyTypeName(propertySchema.AdditionalProperties, propertyName + "Value", parentTypeName));
 				}
 				else if (definition.TypeName() == "dictionary")
@@ -386,7 +386,7 @@ namespace SchemaGeneration
 					// Arrays of dictionaries keep the value type set above.
 					definition.IsDictionary(false);
 					if (definition.ArrayItemType() != "dictionary")
-						definition.ValueType((string?)null);
+						definition.ValueType(null);
 				}
 
 				propertyDefinitions[propertyName] = definition;
