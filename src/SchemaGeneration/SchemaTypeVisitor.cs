@@ -44,7 +44,7 @@ namespace SchemaGeneration
 			// A schema with allOf is still an object here, but its referenced allOf members become
 			// base types and its inline allOf members add properties.
 			if (IsCompositionType(schema))
-				this.ProcessAsAlias(schemaPath, schema);
+				this.ProcessAsComposition(schemaPath, schema);
 			else
 				this.ProcessAsComplexType(schemaPath, schema);
 		}
@@ -98,7 +98,7 @@ namespace SchemaGeneration
 			this.typeRegistry.Register(schemaPath, typeDefinition, schema);
 		}
 
-		private void ProcessAsAlias(string schemaPath, OpenApiSchema schema)
+		private void ProcessAsComposition(string schemaPath, OpenApiSchema schema)
 		{
 			// The returned reference list is not used here.
 			this.ExtractReferencesFromComposition(schema);
