@@ -44,17 +44,17 @@ namespace SchemaGeneration
         /// </summary>
         public string GenerateOperationWithOptions(object obj, ClientGeneratorOptions? options)
         {
-            if (!(obj is ApiOperation pathItem))
+            if (!(obj is ApiOperation operation))
             {
                 return "        // Unknown operation\n";
             }
 
             // A missing HTTP method is treated as "get".
-            var httpMethod = pathItem.GetHttpMethod()?.ToLowerInvariant() ?? "get";
+            var httpMethod = operation.GetHttpMethod()?.ToLowerInvariant() ?? "get";
             var sb = new StringBuilder();
             var currentIndent = "        ";
 
-            var returnValue = _returnTypeGenerator.GetReturnType(pathItem);
+            var returnValue = _returnTypeGenerator.GetReturnType(operation);
             bool isVoidReturn = returnValue == "void";
 
             // The retry wrapper is emitted only when a policy exists and is enabled. The body is
@@ -71,7 +71,7 @@ namespace SchemaGeneration
 
             // For these methods with a request body, the code uses restClient.method(HttpMethod.X)
             // instead of the shorthand call.
-            if (pathItem.RequestBody != null && bodilessHttpMethods.Contains(httpMethod))
+            if (operation.RequestBody != null && bodilessHttpMethods.Contains(httpMethod))
             {
                 sb.AppendLine($"{currentIndent}{returnStart}restClient.method(org.springframework.http.HttpMethod.{httpMethod.ToUpperInvariant()})");
             }
@@ -82,9 +82,9 @@ namespace SchemaGeneration
 
             // The chain order is uri, contentType, accept, body, headers, retrieve, onStatus, then
             // the response. The header calls must come before retrieve().
-            sb.Append(BuildUriSection(pathItem, currentIndent + "    "));
+            sb.Append(BuildUriSection(operation, currentIndent + "    "));
 
-            if (pathItem.RequestBody != null)
+            if (operation.RequestBody != null)
             {
                 sb.AppendLine($"{currentIndent}    .contentType(MediaType.APPLICATION_JSON)");
             }
@@ -95,7 +95,7 @@ namespace SchemaGeneration
                 sb.AppendLine($"{currentIndent}    .accept(MediaType.APPLICATION_JSON)");
             }
 
-            if (pathItem.RequestBody != null)
+            if (operation.RequestBody != null)
             {
                 sb.AppendLine($"{currentIndent}    .body(requestBody)");
             }
@@ -130,7 +130,7 @@ namespace SchemaGeneration
                 }
             }
 
-            var headerParams = pathItem.GetParameters()
+            var headerParams = operation.GetParameters()
                 .Where(p => p.GetLocation() == ParameterLocation.Header)
                 .ToList();
 
@@ -159,7 +159,7 @@ namespace SchemaGeneration
                 AppendOnStatusHandlers(sb, currentIndent + "    ", options.GetResponseHandlers()!);
             }
 
-            sb.Append(BuildResponseSection(pathItem, returnValue, currentIndent + "    "));
+            sb.Append(BuildResponseSection(operation, returnValue, currentIndent + "    "));
 
             if (hasRetryPolicy)
             {
@@ -273,12 +273,12 @@ namespace SchemaGeneration
         /// positional uri arguments. With query parameters, a uriBuilder is used and the path
         /// values go to build().
         /// </summary>
-        private string BuildUriSection(ApiOperation pathItem, string indent)
+        private string BuildUriSection(ApiOperation operation, string indent)
         {
             var sb = new StringBuilder();
-            var pathParams = pathItem.GetParameters().Where(p => p.GetLocation() == ParameterLocation.Path).ToList();
-            var queryParams = pathItem.GetParameters().Where(p => p.GetLocation() == ParameterLocation.Query).ToList();
-            var finalPath = pathItem.GetPath() ?? "/";
+            var pathParams = operation.GetParameters().Where(p => p.GetLocation() == ParameterLocation.Path).ToList();
+            var queryParams = operation.GetParameters().Where(p => p.GetLocation() == ParameterLocation.Query).ToList();
+            var finalPath = operation.GetPath() ?? "/";
 
             if (queryParams.Count == 0 && pathParams.Count == 0)
             {
@@ -324,7 +324,7 @@ namespace SchemaGeneration
             return sb.ToString();
         }
 
-        private string BuildResponseSection(ApiOperation pathItem, string returnValue, string indent)
+        private string BuildResponseSection(ApiOperation operation, string returnValue, string indent)
         {
             if (returnValue == "void")
             {
