@@ -941,17 +941,17 @@ namespace SchemaGeneration
         /// <summary>
         /// Builds an array type definition, recursively creating inner array types for multi-dimensional arrays
         /// </summary>
-        protected SchemaNode BuildArrayTypeDefinition(string typeName, OpenApiSchema arrayItemSchema)
+        protected SchemaNode BuildArrayTypeDefinition(string typeName, OpenApiSchema arraySchema)
         {
             string innerTypeName;
             string? dictionaryValueType = null;
             
             // Handle arrays of arrays recursively
-            if (arrayItemSchema.Items?.Type == "array")
+            if (arraySchema.Items?.Type == "array")
             {
                 // Create the inner array type first
                 var innerCanonicalName = typeName + "_Inner";
-                var innerArrayType = BuildArrayTypeDefinition(innerCanonicalName, arrayItemSchema.Items);
+                var innerArrayType = BuildArrayTypeDefinition(innerCanonicalName, arraySchema.Items);
                 
                 try 
                 {
@@ -959,7 +959,7 @@ namespace SchemaGeneration
                 }
                 catch (KeyNotFoundException)
                 {
-                    typeRegistry.Register(innerCanonicalName, innerArrayType, arrayItemSchema.Items);
+                    typeRegistry.Register(innerCanonicalName, innerArrayType, arraySchema.Items);
                 }
                 
                 innerTypeName = innerCanonicalName;
@@ -967,14 +967,14 @@ namespace SchemaGeneration
             else
             {
                 // Pass the typeName as context and parent for anonymous type naming
-                innerTypeName = arrayItemSchema.Items == null ? "object" : GetPropertyTypeName(arrayItemSchema.Items, typeName + "Item", typeName);
+                innerTypeName = arraySchema.Items == null ? "object" : GetPropertyTypeName(arraySchema.Items, typeName + "Item", typeName);
                 
                 // Arrays of dictionaries keep "dictionary" and record the value type
-                if (innerTypeName == "dictionary" && arrayItemSchema.Items?.AdditionalProperties != null)
+                if (innerTypeName == "dictionary" && arraySchema.Items?.AdditionalProperties != null)
                 {
                     // The "Value" suffix is part of the context used to name any inline types
                     // inside the dictionary value.
-                    dictionaryValueType = GetPropertyTypeName(arrayItemSchema.Items.AdditionalProperties, typeName + "Value", typeName);
+                    dictionaryValueType = GetPropertyTypeName(arraySchema.Items.AdditionalProperties, typeName + "Value", typeName);
                 }
                 else if (string.IsNullOrEmpty(innerTypeName))
                 {
@@ -995,10 +995,10 @@ namespace SchemaGeneration
             {
                 ItemTypeName = innerTypeName,
                 DictionaryValueTypeName = dictionaryValueType,
-                Nullable = arrayItemSchema.Nullable,
-                MinItems = arrayItemSchema.MinItems,
-                MaxItems = arrayItemSchema.MaxItems,
-                UniqueItems = arrayItemSchema.UniqueItems
+                Nullable = arraySchema.Nullable,
+                MinItems = arraySchema.MinItems,
+                MaxItems = arraySchema.MaxItems,
+                UniqueItems = arraySchema.UniqueItems
             };
             arrayType.Array = arrayDetails;
             
