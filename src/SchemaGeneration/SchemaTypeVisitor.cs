@@ -705,9 +705,9 @@ namespace SchemaGeneration
 				// The item type joins the fixed context, so an inline array of strings is named
 				// "InlineMemberStringArray" and one of Cat "InlineMemberCatArray".
 				var itemTypeName = NameFormatter.ExtractTypeNameFromReference(ExtractPropertyTypeName(schema.Items));
-				var arrayTypeName = PrepareTypeName(schema, "InlineMember" + this.schemaUtility.CapitalizeFirstLetter(itemTypeName));
+				var arrayTypeName = PrepareArrayTypeName(schema, "InlineMember" + this.schemaUtility.CapitalizeFirstLetter(itemTypeName));
 
-				ProcessArraySchemaFromTypeRef(arrayTypeName, schema);
+				ProcessInlineArrayType(arrayTypeName, schema);
 				return arrayTypeName;
 			}
 
@@ -863,7 +863,7 @@ namespace SchemaGeneration
 		/// The schema argument is not used; the name comes only from the context, such as
 		/// "InlineMemberArray".
 		/// </summary>
-		private string PrepareTypeName(OpenApiSchema schema, [Optional] string propertyContext)
+		private string PrepareArrayTypeName(OpenApiSchema schema, [Optional] string propertyContext)
 		{
 			if (string.IsNullOrEmpty(propertyContext))
 				return "InlineArray";
@@ -875,7 +875,7 @@ namespace SchemaGeneration
 		/// Registers an array member once; if the name is already present, the existing definition
 		/// is kept.
 		/// </summary>
-		private void ProcessArraySchemaFromTypeRef(string arrayTypeName, OpenApiSchema schema)
+		private void ProcessInlineArrayType(string arrayTypeName, OpenApiSchema schema)
 		{
 			if (this.typeRegistry.GetAll().ContainsKey(arrayTypeName))
 				return;
