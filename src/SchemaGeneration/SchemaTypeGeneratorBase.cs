@@ -702,7 +702,7 @@ namespace SchemaGeneration
                 // The item type joins the fixed context, so an inline array of strings is named
                 // "InlineMemberStringArray" and one of Cat "InlineMemberCatArray".
                 var itemTypeName = NameFormatter.ExtractTypeNameFromReference(GetPropertyTypeName(schema.Items, null, null));
-                var arrayTypeName = ExtractArrayOverlayTypeName(schema, "InlineMember" + schemaUtility.CapitalizeFirstLetter(itemTypeName));
+                var arrayTypeName = ExtractArrayTypeName(schema, "InlineMember" + schemaUtility.CapitalizeFirstLetter(itemTypeName));
                 CreateArrayType(arrayTypeName, schema);
                 return arrayTypeName;
             }
@@ -748,7 +748,7 @@ namespace SchemaGeneration
             return type == "string" || type == "number" || type == "integer" || type == "boolean";
         }
         
-        private string ExtractArrayOverlayTypeName(OpenApiSchema arraySchema, string? propertyContext = null)
+        private string ExtractArrayTypeName(OpenApiSchema arraySchema, string? propertyContext = null)
         {
             if (string.IsNullOrEmpty(propertyContext))
             {
