@@ -14,13 +14,13 @@ namespace SchemaGeneration
 	internal class UnionSchemaVisitor : ISchemaVisitor
 	{
 		private readonly ISchemaKindResolver typeKindDetermination;
-		private readonly ISchemaVisitor operationProcessor;
+		private readonly ISchemaVisitor innerVisitor;
 
 		public UnionSchemaVisitor(ISchemaKindResolver typeKindDetermination,
-									    ISchemaVisitor operationProcessor)
+									    ISchemaVisitor innerVisitor)
 		{
 			this.typeKindDetermination = typeKindDetermination;
-			this.operationProcessor = operationProcessor;
+			this.innerVisitor = innerVisitor;
 		}
 
 		public void Visit(string schemaPath, Microsoft.OpenApi.Models.OpenApiSchema schema)
@@ -41,7 +41,7 @@ namespace SchemaGeneration
 
 					try
 					{
-						this.operationProcessor.Visit(schemaPath, schema);
+						this.innerVisitor.Visit(schemaPath, schema);
 					}
 					finally
 					{
@@ -53,7 +53,7 @@ namespace SchemaGeneration
 				}
 			}
 
-			this.operationProcessor.Visit(schemaPath, schema);
+			this.innerVisitor.Visit(schemaPath, schema);
 		}
 	}
 
