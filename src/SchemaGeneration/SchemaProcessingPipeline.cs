@@ -83,22 +83,22 @@ namespace SchemaGeneration
 
 		public void Process(string schemaPath, Microsoft.OpenApi.Models.OpenApiSchema originalSchema)
 		{
-			var document = new SchemaContext(schemaPath, originalSchema);
+			var context = new SchemaContext(schemaPath, originalSchema);
 
 			foreach (var typeProcessor in this.typeProcessors)
 			{
-				if (typeProcessor.IsApplicableForSchema(document))
+				if (typeProcessor.IsApplicableForSchema(context))
 				{
-					typeProcessor.ProcessType(document);
+					typeProcessor.ProcessType(context);
 				}
 			}
 
 			// If no handler emitted the schema, the resolved type is registered once here as a
 			// fallback.
-			if (!document.HasEmittedSchema())
+			if (!context.HasEmittedSchema())
 			{
-				this.typeRegistry.Register(document.GetSchemaPath(), document.GetSchemaType());
-				document.SetSchemaWasEmited(true);
+				this.typeRegistry.Register(context.GetSchemaPath(), context.GetSchemaType());
+				context.SetSchemaWasEmited(true);
 			}
 		}
 
