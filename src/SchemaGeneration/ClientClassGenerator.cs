@@ -115,9 +115,9 @@ internal class ClientClassGenerator : IClientGenerator
             {
                 foreach (KeyValuePair<string, string> header in options.ExtraHeaders)
                 {
-                    // The same ToHeaderName mapping is used in GenerateConstructor, so each
+                    // The same ToHeaderVariableName mapping is used in GenerateConstructor, so each
                     // declared header field matches its assignment.
-                    string fieldName = RestClientCodeGenerator.ToHeaderName(header.Key);
+                    string fieldName = RestClientCodeGenerator.ToHeaderVariableName(header.Key);
                     fileScope.AddDataMember($"private final String {fieldName};");
                 }
             }
@@ -192,7 +192,7 @@ internal class ClientClassGenerator : IClientGenerator
         {
             foreach (KeyValuePair<string, string> header in options.ExtraHeaders)
             {
-                string fieldName = RestClientCodeGenerator.ToHeaderName(header.Key);
+                string fieldName = RestClientCodeGenerator.ToHeaderVariableName(header.Key);
                 constructor.AppendLine($"        this.{fieldName} = System.getenv(\"{header.Value}\");");
             }
         }

@@ -145,7 +145,7 @@ namespace SchemaGeneration
 
         /// <summary>
         /// Each key becomes a literal header name. Its value expression comes from
-        /// ToHeaderName(key), not from the dictionary value.
+        /// ToHeaderVariableName(key), not from the dictionary value.
         /// </summary>
         public Dictionary<string, string>? ExtraHeaders { get; set; }
 

@@ -125,7 +125,7 @@ namespace SchemaGeneration
             {
                 foreach (var header in options.ExtraHeaders)
                 {
-                    var headerExpr = ToHeaderName(header.Key);
+                    var headerExpr = ToHeaderVariableName(header.Key);
                     sb.AppendLine($"{currentIndent}    .header(\"{header.Key}\", {headerExpr})");
                 }
             }
@@ -338,7 +338,7 @@ namespace SchemaGeneration
         /// Turns a header name into a camelCase variable name. Example: "X-Request-Id" gives
         /// "requestId". An empty segment, such as the one from "a--b", throws IndexOutOfRange.
         /// </summary>
-        internal static string ToHeaderName(string headerName)
+        internal static string ToHeaderVariableName(string headerName)
         {
             var variableName = headerName;
 
