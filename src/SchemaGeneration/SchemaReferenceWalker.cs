@@ -28,7 +28,7 @@ namespace SchemaGeneration
 		{
 			ProcessCallbacks(document);
 
-			ProcessOperations(document);
+			ProcessOperationCallbacks(document);
 		}
 
 		/// <summary>
@@ -58,7 +58,7 @@ namespace SchemaGeneration
 			}
 		}
 
-		private void ProcessOperations(OpenApiDocument document)
+		private void ProcessOperationCallbacks(OpenApiDocument document)
 		{
 
 			if (document.Paths != null)
