@@ -54,8 +54,8 @@ namespace SchemaGeneration
             var sb = new StringBuilder();
             var currentIndent = "        ";
 
-            var returnValue = _returnTypeGenerator.GetReturnType(operation);
-            bool isVoidReturn = returnValue == "void";
+            var returnType = _returnTypeGenerator.GetReturnType(operation);
+            bool isVoidReturn = returnType == "void";
 
             // The retry wrapper is emitted only when a policy exists and is enabled. The body is
             // then indented four more spaces to sit inside try.
@@ -159,7 +159,7 @@ namespace SchemaGeneration
                 AppendOnStatusHandlers(sb, currentIndent + "    ", options.GetResponseHandlers()!);
             }
 
-            sb.Append(BuildResponseSection(operation, returnValue, currentIndent + "    "));
+            sb.Append(BuildResponseSection(operation, returnType, currentIndent + "    "));
 
             if (hasRetryPolicy)
             {
@@ -324,9 +324,9 @@ namespace SchemaGeneration
             return sb.ToString();
         }
 
-        private string BuildResponseSection(ApiOperation operation, string returnValue, string indent)
+        private string BuildResponseSection(ApiOperation operation, string returnType, string indent)
         {
-            if (returnValue == "void")
+            if (returnType == "void")
             {
                 return $"{indent}.toBodilessEntity();\n";
             }
