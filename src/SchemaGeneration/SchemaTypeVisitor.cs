@@ -73,7 +73,7 @@ namespace SchemaGeneration
 			var expandableFields = ExtractExpandableFields(schema);
 			var properties = ExtractProperties(schema, typeName, expandableFields);
 
-			var objectSchema = new ObjectDefinition
+			var objectDefinition = new ObjectDefinition
 			{
 				Properties = properties,
 				Required = schema.Required?.ToList() ?? new List<string>(),
@@ -93,7 +93,7 @@ namespace SchemaGeneration
 			};
 			
 			typeDefinition.Kind = SchemaKind.Object;
-			typeDefinition.Object = objectSchema;
+			typeDefinition.Object = objectDefinition;
 
 			this.typeRegistry.Register(schemaPath, typeDefinition, schema);
 		}
@@ -134,7 +134,7 @@ namespace SchemaGeneration
 				}
 			}
 
-			var objectSchema = new ObjectDefinition
+			var objectDefinition = new ObjectDefinition
 			{
 				Properties = properties,
 				Required = schema.Required?.ToList() ?? new List<string>(),
@@ -154,7 +154,7 @@ namespace SchemaGeneration
 			};
 			
 			typeDefinition.Kind = SchemaKind.Object;
-			typeDefinition.Object = objectSchema;
+			typeDefinition.Object = objectDefinition;
 			typeDefinition.Composition = new ElementBody { Kind = UnionKind.AllOf, MemberTypes = allOfBaseTypes };
 
 			this.typeRegistry.Register(schemaPath, typeDefinition, schema);
@@ -181,7 +181,7 @@ namespace SchemaGeneration
 			if (schema.Items?.Type == "array")
 			{
 				var innerArrayName = name + "_Inner";
-				var innerArraySchema = this.ProcessArrayType(innerArrayName, schema.Items);
+				var innerArrayNode = this.ProcessArrayType(innerArrayName, schema.Items);
 				
 				// The registry signals an unknown path only by throwing KeyNotFoundException, so
 				// lookup and register are done as try and catch; the first registration of a path
@@ -192,7 +192,7 @@ namespace SchemaGeneration
 				}
 				catch (KeyNotFoundException)
 				{
-					this.typeRegistry.Register(innerArrayName, innerArraySchema, schema.Items);
+					this.typeRegistry.Register(innerArrayName, innerArrayNode, schema.Items);
 				}
 				
 				itemType = innerArrayName;
@@ -284,7 +284,7 @@ namespace SchemaGeneration
 							// Nested array types are named parent_property_NestedArray, for
 							// example "Order_lines_NestedArray".
 							var arrayName = parentTypeName + "_" + propertyName + "_NestedArray";
-							var innerArraySchema = this.ProcessArrayType(arrayName, propertySchema.Items);
+							var innerArrayNode = this.ProcessArrayType(arrayName, propertySchema.Items);
 							
 							try
 							{
@@ -292,7 +292,7 @@ namespace SchemaGeneration
 							}
 							catch (KeyNotFoundException)
 							{
-								this.typeRegistry.Register(arrayName, innerArraySchema, propertySchema.Items);
+								this.typeRegistry.Register(arrayName, innerArrayNode, propertySchema.Items);
 							}
 							
 							definition.ArrayItemType(arrayName);
@@ -603,7 +603,7 @@ namespace SchemaGeneration
 					componentTypeNames.Add(componentTypeName);
 			}
 
-			var unionSchema = new ElementBody
+			var unionBody = new ElementBody
 			{
 				MemberTypes = componentTypeNames,
 				Kind = kind,
@@ -619,7 +619,7 @@ namespace SchemaGeneration
 			};
 
 			unionType.Kind = SchemaKind.Union;
-			unionType.Union = unionSchema;
+			unionType.Union = unionBody;
 			unionType.ParentTypeName(parentTypeName);
 
 			this.typeRegistry.Register(kindSpecificPath, unionType, schema);
@@ -887,7 +887,7 @@ namespace SchemaGeneration
 			else
 				throw new InvalidOperationException($"Array type '{arrayTypeName}' has no items schema. Cannot determine array element type.");
 
-			var arraySchema = new ArrayDetails
+			var arrayDetails = new ArrayDetails
 			{
 				ItemTypeName = itemType,
 				Nullable = schema.Nullable,
@@ -904,7 +904,7 @@ namespace SchemaGeneration
 			};
 				
 			arrayType.Kind = SchemaKind.Array;
-			arrayType.Array = arraySchema;
+			arrayType.Array = arrayDetails;
 
 			this.typeRegistry.Register(arrayTypeName, arrayType, schema);
 		}
@@ -1006,7 +1006,7 @@ namespace SchemaGeneration
 			{
 			}
 
-			var objectSchema = new ObjectDefinition
+			var objectDefinition = new ObjectDefinition
 			{
 				Properties = ExtractProperties(schema, typeName),
 				Required = schema.Required?.ToList() ?? new List<string>(),
@@ -1026,7 +1026,7 @@ namespace SchemaGeneration
 			};
 
 			typeDefinition.Kind = SchemaKind.Object;
-			typeDefinition.Object = objectSchema;
+			typeDefinition.Object = objectDefinition;
 
 			this.typeRegistry.Register(typeName, typeDefinition, schema);
 		}
