@@ -581,7 +581,7 @@ namespace SchemaGeneration
                 }
             }
             
-            var unionProperty = new ElementBody
+            var unionBody = new ElementBody
             {
                 MemberTypes = memberTypes,
                 Kind = unionType,
@@ -596,7 +596,7 @@ namespace SchemaGeneration
                 Name = NameFormatter.ExtractTypeNameFromReference(unionTypeName),
                 Key = unionTypeName,
                 Kind = SchemaKind.Union,
-                Union = unionProperty
+                Union = unionBody
             };
             // The parent name may be null when the union comes from a nested member.
             unionTypeElement.ParentTypeName(parentTypeName);
@@ -790,7 +790,7 @@ namespace SchemaGeneration
                 DefaultValue = ConvertDefaultValue(arraySchema.Default)
             };
             
-            var arrayProperty = new SchemaNode
+            var arrayNode = new SchemaNode
             {
                 Name = NameFormatter.ExtractTypeNameFromReference(typeName),
                 Key = typeName,
@@ -798,7 +798,7 @@ namespace SchemaGeneration
                 Array = arrayDetails
             };
             
-            typeRegistry.Register(typeName, arrayProperty, arraySchema);
+            typeRegistry.Register(typeName, arrayNode, arraySchema);
         }
 
         /// <summary>
