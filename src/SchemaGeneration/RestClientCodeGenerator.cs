@@ -42,36 +42,36 @@ namespace SchemaGeneration
         /// <summary>
         /// For any input that is not an ApiOperation, only a placeholder comment line is returned.
         /// </summary>
-        public string GenerateOperationWithOptions(object obj, ClientGeneratorOptions? springvOptions)
+        public string GenerateOperationWithOptions(object obj, ClientGeneratorOptions? options)
         {
-            if (!(obj is ApiOperation pathItem))
+            if (!(obj is ApiOperation operation))
             {
                 return "        // Unknown operation\n";
             }
 
             // A missing HTTP method is treated as "get".
-            var httpMethod = pathItem.GetHttpMethod()?.ToLowerInvariant() ?? "get";
+            var httpMethod = operation.GetHttpMethod()?.ToLowerInvariant() ?? "get";
             var sb = new StringBuilder();
             var currentIndent = "        ";
 
-            var returnValue = _returnTypeGenerator.GetReturnType(pathItem);
-            bool isVoidReturn = returnValue == "void";
+            var returnType = _returnTypeGenerator.GetReturnType(operation);
+            bool isVoidReturn = returnType == "void";
 
             // The retry wrapper is emitted only when a policy exists and is enabled. The body is
             // then indented four more spaces to sit inside try.
-            bool hasRetryPolicy = springvOptions?.GetRetryPolicy()?.IsEnabled() == true;
+            bool hasRetryPolicy = options?.GetRetryPolicy()?.IsEnabled() == true;
             if (hasRetryPolicy)
             {
-                AppendRetryLoopStart(sb, currentIndent, springvOptions!.GetRetryPolicy()!);
+                AppendRetryLoopStart(sb, currentIndent, options!.GetRetryPolicy()!);
                 currentIndent = "            "; // 12 spaces inside retry loop
             }
 
             var returnStart = isVoidReturn ? "" : "return ";
-            var httpMethodsWithBody = new[] { "get", "delete", "head", "options" };
+            var bodilessHttpMethods = new[] { "get", "delete", "head", "options" };
 
             // For these methods with a request body, the code uses restClient.method(HttpMethod.X)
             // instead of the shorthand call.
-            if (pathItem.RequestBody != null && httpMethodsWithBody.Contains(httpMethod))
+            if (operation.RequestBody != null && bodilessHttpMethods.Contains(httpMethod))
             {
                 sb.AppendLine($"{currentIndent}{returnStart}restClient.method(org.springframework.http.HttpMethod.{httpMethod.ToUpperInvariant()})");
             }
@@ -82,9 +82,9 @@ namespace SchemaGeneration
 
             // The chain order is uri, contentType, accept, body, headers, retrieve, onStatus, then
             // the response. The header calls must come before retrieve().
-            sb.Append(BuildUriSection(pathItem, currentIndent + "    "));
+            sb.Append(BuildUriSection(operation, currentIndent + "    "));
 
-            if (pathItem.RequestBody != null)
+            if (operation.RequestBody != null)
             {
                 sb.AppendLine($"{currentIndent}    .contentType(MediaType.APPLICATION_JSON)");
             }
@@ -95,42 +95,42 @@ namespace SchemaGeneration
                 sb.AppendLine($"{currentIndent}    .accept(MediaType.APPLICATION_JSON)");
             }
 
-            if (pathItem.RequestBody != null)
+            if (operation.RequestBody != null)
             {
                 sb.AppendLine($"{currentIndent}    .body(requestBody)");
             }
 
             // The bearer value is emitted as the Java variable authToken, not as the configured
             // token string.
-            if (!string.IsNullOrEmpty(springvOptions?.GetBearerToken()))
+            if (!string.IsNullOrEmpty(options?.GetBearerToken()))
             {
-                if (springvOptions!.AuthHeaderName == "Authorization")
+                if (options!.AuthHeaderName == "Authorization")
                 {
                     sb.AppendLine($"{currentIndent}    .header(\"Authorization\", \"Bearer \" + authToken)");
                 }
                 else
                 {
-                    sb.AppendLine($"{currentIndent}    .header(\"{springvOptions.AuthHeaderName}\", authToken)");
+                    sb.AppendLine($"{currentIndent}    .header(\"{options.AuthHeaderName}\", authToken)");
                 }
             }
 
             // Basic auth encodes username:password in Base64 at runtime. It is emitted after any
             // bearer header.
-            if (!string.IsNullOrEmpty(springvOptions?.GetBasicAuth()))
+            if (!string.IsNullOrEmpty(options?.GetBasicAuth()))
             {
                 sb.AppendLine($"{currentIndent}    .header(\"Authorization\", \"Basic \" + java.util.Base64.getEncoder().encodeToString((username + \":\" + password).getBytes()))");
             }
 
-            if (springvOptions?.ExtraHeaders != null)
+            if (options?.ExtraHeaders != null)
             {
-                foreach (var header in springvOptions.ExtraHeaders)
+                foreach (var header in options.ExtraHeaders)
                 {
-                    var headerExpr = ToHeaderName(header.Key);
+                    var headerExpr = ToHeaderVariableName(header.Key);
                     sb.AppendLine($"{currentIndent}    .header(\"{header.Key}\", {headerExpr})");
                 }
             }
 
-            var headerParams = pathItem.GetParameters()
+            var headerParams = operation.GetParameters()
                 .Where(p => p.GetLocation() == ParameterLocation.Header)
                 .ToList();
 
@@ -154,17 +154,17 @@ namespace SchemaGeneration
             sb.AppendLine($"{currentIndent}    .retrieve()");
 
             // Generate status handlers (onStatus)
-            if (springvOptions?.GetResponseHandlers() != null)
+            if (options?.GetResponseHandlers() != null)
             {
-                AppendOnStatusHandlers(sb, currentIndent + "    ", springvOptions.GetResponseHandlers()!);
+                AppendOnStatusHandlers(sb, currentIndent + "    ", options.GetResponseHandlers()!);
             }
 
-            sb.Append(BuildResponseSection(pathItem, returnValue, currentIndent + "    "));
+            sb.Append(BuildResponseSection(operation, returnType, currentIndent + "    "));
 
             if (hasRetryPolicy)
             {
                 currentIndent = "        ";
-                AppendRetryLoopEnd(sb, currentIndent, springvOptions!.GetRetryPolicy()!, isVoidReturn);
+                AppendRetryLoopEnd(sb, currentIndent, options!.GetRetryPolicy()!, isVoidReturn);
             }
 
             return sb.ToString();
@@ -273,12 +273,12 @@ namespace SchemaGeneration
         /// positional uri arguments. With query parameters, a uriBuilder is used and the path
         /// values go to build().
         /// </summary>
-        private string BuildUriSection(ApiOperation pathItem, string indent)
+        private string BuildUriSection(ApiOperation operation, string indent)
         {
             var sb = new StringBuilder();
-            var pathParams = pathItem.GetParameters().Where(p => p.GetLocation() == ParameterLocation.Path).ToList();
-            var queryParams = pathItem.GetParameters().Where(p => p.GetLocation() == ParameterLocation.Query).ToList();
-            var finalPath = pathItem.GetPath() ?? "/";
+            var pathParams = operation.GetParameters().Where(p => p.GetLocation() == ParameterLocation.Path).ToList();
+            var queryParams = operation.GetParameters().Where(p => p.GetLocation() == ParameterLocation.Query).ToList();
+            var finalPath = operation.GetPath() ?? "/";
 
             if (queryParams.Count == 0 && pathParams.Count == 0)
             {
@@ -324,9 +324,9 @@ namespace SchemaGeneration
             return sb.ToString();
         }
 
-        private string BuildResponseSection(ApiOperation pathItem, string returnValue, string indent)
+        private string BuildResponseSection(ApiOperation operation, string returnType, string indent)
         {
-            if (returnValue == "void")
+            if (returnType == "void")
             {
                 return $"{indent}.toBodilessEntity();\n";
             }
@@ -338,7 +338,7 @@ namespace SchemaGeneration
         /// Turns a header name into a camelCase variable name. Example: "X-Request-Id" gives
         /// "requestId". An empty segment, such as the one from "a--b", throws IndexOutOfRange.
         /// </summary>
-        internal static string ToHeaderName(string headerName)
+        internal static string ToHeaderVariableName(string headerName)
         {
             var variableName = headerName;
 

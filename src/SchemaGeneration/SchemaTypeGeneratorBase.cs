@@ -104,7 +104,7 @@ namespace SchemaGeneration
                 enhancedProperty.IsRequired(isRequired);
                 enhancedProperty.IsNullable(propertySchema.Nullable);
                 enhancedProperty.IsExpandable(isExpandable);
-                enhancedProperty.DefaultValue(ConvertExampleValue(propertySchema.Default));
+                enhancedProperty.DefaultValue(ConvertDefaultValue(propertySchema.Default));
 
                 // Description and documentation
                 enhancedProperty.Description(propertySchema.Description);
@@ -126,7 +126,7 @@ namespace SchemaGeneration
                 enhancedProperty.MaxItems(propertySchema.MaxItems);
 
                 // Additional metadata
-                enhancedProperty.ExampleValue(ConvertDefaultValue(propertySchema.Example));
+                enhancedProperty.ExampleValue(ConvertExampleValue(propertySchema.Example));
                 enhancedProperty.IsDeprecated(propertySchema.Deprecated);
 
                 // Handle array types before general type name extraction
@@ -135,7 +135,7 @@ namespace SchemaGeneration
                     // Handle inline arrays - extract item type
                     enhancedProperty.IsArray(true);
                     // Inline arrays carry their type in ArrayItemType, so TypeName is cleared.
-                    enhancedProperty.TypeName((string?)null);
+                    enhancedProperty.TypeName(null);
                     
                     if (propertySchema.Items != null)
                     {
@@ -269,7 +269,7 @@ namespace SchemaGeneration
                 if (propertySchema.Type == "object" && propertySchema.AdditionalProperties != null && propertySchema.Properties == null && propertySchema.Reference == null)
                 {
                     enhancedProperty.IsDictionary(true);
-                    enhancedProperty.TypeName((string?)null); // Clear TypeName for dictionaries
+                    enhancedProperty.TypeName(null); // Clear TypeName for dictionaries
                     enhancedProperty.ValueType(GetPropertyTypeName(propertySchema.AdditionalProperties, propertyName + "Value", parentTypeName));
                 }
                 // Handle 'dictionary' type names that represent Dictionary types
@@ -313,7 +313,7 @@ namespace SchemaGeneration
                     // keep the value type set above.
                     enhancedProperty.IsDictionary(false);
                     if (enhancedProperty.ArrayItemType() != "dictionary")
-                        enhancedProperty.ValueType((string?)null); // Clear ValueType when not dictionary
+                        enhancedProperty.ValueType(null); // Clear ValueType when not dictionary
                 }
 
                 // Store in result dictionary
@@ -581,7 +581,7 @@ namespace SchemaGeneration
                 }
             }
             
-            var unionProperty = new UnionDetails
+            var unionBody = new UnionDetails
             {
                 MemberTypes = memberTypes,
                 Kind = unionType,
@@ -596,7 +596,7 @@ namespace SchemaGeneration
                 Name = NameFormatter.ExtractTypeNameFromReference(unionTypeName),
                 Key = unionTypeName,
                 Kind = SchemaKind.Union,
-                Union = unionProperty
+                Union = unionBody
             };
             // The parent name may be null when the union comes from a nested member.
             unionTypeElement.ParentTypeName(parentTypeName);
@@ -702,7 +702,7 @@ namespace SchemaGeneration
                 // The item type joins the fixed context, so an inline array of strings is named
                 // "InlineMemberStringArray" and one of Cat "InlineMemberCatArray".
                 var itemTypeName = NameFormatter.ExtractTypeNameFromReference(GetPropertyTypeName(schema.Items, null, null));
-                var arrayTypeName = ExtractArrayOverlayTypeName(schema, "InlineMember" + schemaUtility.CapitalizeFirstLetter(itemTypeName));
+                var arrayTypeName = ExtractArrayTypeName(schema, "InlineMember" + schemaUtility.CapitalizeFirstLetter(itemTypeName));
                 CreateArrayType(arrayTypeName, schema);
                 return arrayTypeName;
             }
@@ -748,7 +748,7 @@ namespace SchemaGeneration
             return type == "string" || type == "number" || type == "integer" || type == "boolean";
         }
         
-        private string ExtractArrayOverlayTypeName(OpenApiSchema arraySchema, string? propertyContext = null)
+        private string ExtractArrayTypeName(OpenApiSchema arraySchema, string? propertyContext = null)
         {
             if (string.IsNullOrEmpty(propertyContext))
             {
@@ -787,10 +787,10 @@ namespace SchemaGeneration
                 MinItems = arraySchema.MinItems,
                 MaxItems = arraySchema.MaxItems,
                 UniqueItems = arraySchema.UniqueItems,
-                DefaultValue = ConvertExampleValue(arraySchema.Default)
+                DefaultValue = ConvertDefaultValue(arraySchema.Default)
             };
             
-            var arrayProperty = new SchemaNode
+            var arrayNode = new SchemaNode
             {
                 Name = NameFormatter.ExtractTypeNameFromReference(typeName),
                 Key = typeName,
@@ -798,7 +798,7 @@ namespace SchemaGeneration
                 Array = arrayDetails
             };
             
-            typeRegistry.Register(typeName, arrayProperty, arraySchema);
+            typeRegistry.Register(typeName, arrayNode, arraySchema);
         }
 
         /// <summary>
@@ -895,7 +895,7 @@ namespace SchemaGeneration
                 AdditionalPropertiesType = GetAdditionalPropertiesTypeName(schema),
                 MinProperties = schema.MinProperties,
                 MaxProperties = schema.MaxProperties,
-                DefaultValue = ConvertExampleValue(schema.Default),
+                DefaultValue = ConvertDefaultValue(schema.Default),
                 Nullable = schema.Nullable,
                 Discriminator = BuildDiscriminator(schema)
             };
@@ -941,17 +941,17 @@ namespace SchemaGeneration
         /// <summary>
         /// Builds an array type definition, recursively creating inner array types for multi-dimensional arrays
         /// </summary>
-        protected SchemaNode BuildArrayTypeDefinition(string typeName, OpenApiSchema arrayItemSchema)
+        protected SchemaNode BuildArrayTypeDefinition(string typeName, OpenApiSchema arraySchema)
         {
             string innerTypeName;
             string? dictionaryValueType = null;
             
             // Handle arrays of arrays recursively
-            if (arrayItemSchema.Items?.Type == "array")
+            if (arraySchema.Items?.Type == "array")
             {
                 // Create the inner array type first
                 var innerCanonicalName = typeName + "_Inner";
-                var innerArrayType = BuildArrayTypeDefinition(innerCanonicalName, arrayItemSchema.Items);
+                var innerArrayType = BuildArrayTypeDefinition(innerCanonicalName, arraySchema.Items);
                 
                 try 
                 {
@@ -959,7 +959,7 @@ namespace SchemaGeneration
                 }
                 catch (KeyNotFoundException)
                 {
-                    typeRegistry.Register(innerCanonicalName, innerArrayType, arrayItemSchema.Items);
+                    typeRegistry.Register(innerCanonicalName, innerArrayType, arraySchema.Items);
                 }
                 
                 innerTypeName = innerCanonicalName;
@@ -967,14 +967,14 @@ namespace SchemaGeneration
             else
             {
                 // Pass the typeName as context and parent for anonymous type naming
-                innerTypeName = arrayItemSchema.Items == null ? "object" : GetPropertyTypeName(arrayItemSchema.Items, typeName + "Item", typeName);
+                innerTypeName = arraySchema.Items == null ? "object" : GetPropertyTypeName(arraySchema.Items, typeName + "Item", typeName);
                 
                 // Arrays of dictionaries keep "dictionary" and record the value type
-                if (innerTypeName == "dictionary" && arrayItemSchema.Items?.AdditionalProperties != null)
+                if (innerTypeName == "dictionary" && arraySchema.Items?.AdditionalProperties != null)
                 {
                     // The "Value" suffix is part of the context used to name any inline types
                     // inside the dictionary value.
-                    dictionaryValueType = GetPropertyTypeName(arrayItemSchema.Items.AdditionalProperties, typeName + "Value", typeName);
+                    dictionaryValueType = GetPropertyTypeName(arraySchema.Items.AdditionalProperties, typeName + "Value", typeName);
                 }
                 else if (string.IsNullOrEmpty(innerTypeName))
                 {
@@ -995,10 +995,10 @@ namespace SchemaGeneration
             {
                 ItemTypeName = innerTypeName,
                 DictionaryValueTypeName = dictionaryValueType,
-                Nullable = arrayItemSchema.Nullable,
-                MinItems = arrayItemSchema.MinItems,
-                MaxItems = arrayItemSchema.MaxItems,
-                UniqueItems = arrayItemSchema.UniqueItems
+                Nullable = arraySchema.Nullable,
+                MinItems = arraySchema.MinItems,
+                MaxItems = arraySchema.MaxItems,
+                UniqueItems = arraySchema.UniqueItems
             };
             arrayType.Array = arrayDetails;
             
@@ -1008,7 +1008,7 @@ namespace SchemaGeneration
         /// <summary>
         /// Converts an OpenAPI value to an object: objects as is, other values as text
         /// </summary>
-        protected object? ConvertExampleValue(Microsoft.OpenApi.Any.IOpenApiAny? value)
+        protected object? ConvertDefaultValue(Microsoft.OpenApi.Any.IOpenApiAny? value)
         {
             // Objects are kept as structures, and every other value becomes text.
             if (value == null) return null;
@@ -1024,7 +1024,7 @@ namespace SchemaGeneration
         /// <summary>
         /// Converts an OpenAPI value to an object: objects as is, other values as text
         /// </summary>
-        protected object? ConvertDefaultValue(Microsoft.OpenApi.Any.IOpenApiAny? value)
+        protected object? ConvertExampleValue(Microsoft.OpenApi.Any.IOpenApiAny? value)
         {
             if (value == null) return null;
             

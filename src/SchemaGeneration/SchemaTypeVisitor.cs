@@ -44,7 +44,7 @@ namespace SchemaGeneration
 			// A schema with allOf is still an object here, but its referenced allOf members become
 			// base types and its inline allOf members add properties.
 			if (IsCompositionType(schema))
-				this.ProcessAsAlias(schemaPath, schema);
+				this.ProcessAsComposition(schemaPath, schema);
 			else
 				this.ProcessAsComplexType(schemaPath, schema);
 		}
@@ -73,7 +73,7 @@ namespace SchemaGeneration
 			var expandableFields = ExtractExpandableFields(schema);
 			var properties = ExtractProperties(schema, typeName, expandableFields);
 
-			var objectSchema = new ObjectDefinition
+			var objectDefinition = new ObjectDefinition
 			{
 				Properties = properties,
 				Required = schema.Required?.ToList() ?? new List<string>(),
@@ -93,12 +93,12 @@ namespace SchemaGeneration
 			};
 			
 			typeDefinition.Kind = SchemaKind.Object;
-			typeDefinition.Object = objectSchema;
+			typeDefinition.Object = objectDefinition;
 
 			this.typeRegistry.Register(schemaPath, typeDefinition, schema);
 		}
 
-		private void ProcessAsAlias(string schemaPath, OpenApiSchema schema)
+		private void ProcessAsComposition(string schemaPath, OpenApiSchema schema)
 		{
 			// The returned reference list is not used here.
 			this.ExtractReferencesFromComposition(schema);
@@ -134,7 +134,7 @@ namespace SchemaGeneration
 				}
 			}
 
-			var objectSchema = new ObjectDefinition
+			var objectDefinition = new ObjectDefinition
 			{
 				Properties = properties,
 				Required = schema.Required?.ToList() ?? new List<string>(),
@@ -154,7 +154,7 @@ namespace SchemaGeneration
 			};
 			
 			typeDefinition.Kind = SchemaKind.Object;
-			typeDefinition.Object = objectSchema;
+			typeDefinition.Object = objectDefinition;
 			typeDefinition.Composition = new UnionDetails { Kind = UnionKind.AllOf, MemberTypes = allOfBaseTypes };
 
 			this.typeRegistry.Register(schemaPath, typeDefinition, schema);
@@ -181,7 +181,7 @@ namespace SchemaGeneration
 			if (schema.Items?.Type == "array")
 			{
 				var innerArrayName = name + "_Inner";
-				var innerArraySchema = this.ProcessArrayType(innerArrayName, schema.Items);
+				var innerArrayNode = this.ProcessArrayType(innerArrayName, schema.Items);
 				
 				// The registry signals an unknown path only by throwing KeyNotFoundException, so
 				// lookup and register are done as try and catch; the first registration of a path
@@ -192,7 +192,7 @@ namespace SchemaGeneration
 				}
 				catch (KeyNotFoundException)
 				{
-					this.typeRegistry.Register(innerArrayName, innerArraySchema, schema.Items);
+					this.typeRegistry.Register(innerArrayName, innerArrayNode, schema.Items);
 				}
 				
 				itemType = innerArrayName;
@@ -271,7 +271,7 @@ namespace SchemaGeneration
 				if (propertySchema.Type == "array" && propertySchema.Reference == null)
 				{
 					definition.IsArray(true);
-					definition.TypeName((string?)null);
+					definition.TypeName(null);
 
 					if (propertySchema.Items != null)
 					{
@@ -284,7 +284,7 @@ namespace SchemaGeneration
 							// Nested array types are named parent_property_NestedArray, for
 							// example "Order_lines_NestedArray".
 							var arrayName = parentTypeName + "_" + propertyName + "_NestedArray";
-							var innerArraySchema = this.ProcessArrayType(arrayName, propertySchema.Items);
+							var innerArrayNode = this.ProcessArrayType(arrayName, propertySchema.Items);
 							
 							try
 							{
@@ -292,7 +292,7 @@ namespace SchemaGeneration
 							}
 							catch (KeyNotFoundException)
 							{
-								this.typeRegistry.Register(arrayName, innerArraySchema, propertySchema.Items);
+								this.typeRegistry.Register(arrayName, innerArrayNode, propertySchema.Items);
 							}
 							
 							definition.ArrayItemType(arrayName);
@@ -337,7 +337,7 @@ namespace SchemaGeneration
 						throw new InvalidOperationException($"Property '{propertyName}' in '{parentTypeName}' has null/empty TypeName. Could not determine property type from schema.");
 					
 					definition.IsArray(false);
-					definition.ArrayItemType((string?)null);
+					definition.ArrayItemType(null);
 
 					if (propertySchema.Reference != null && propertySchema.Type == "array")
 						definition.IsArray(true);
@@ -351,7 +351,7 @@ namespace SchemaGeneration
 					propertySchema.Reference == null)
 				{
 					definition.IsDictionary(true);
-					definition.TypeName((string?)null);
+					definition.TypeName(null);
 					definition.ValueType(ExtractPropertyTypeName(propertySchema.AdditionalProperties, propertyName + "Value", parentTypeName));
 				}
 				else if (definition.TypeName() == "dictionary")
@@ -386,7 +386,7 @@ namespace SchemaGeneration
 					// Arrays of dictionaries keep the value type set above.
 					definition.IsDictionary(false);
 					if (definition.ArrayItemType() != "dictionary")
-						definition.ValueType((string?)null);
+						definition.ValueType(null);
 				}
 
 				propertyDefinitions[propertyName] = definition;
@@ -582,7 +582,7 @@ namespace SchemaGeneration
 
 			// The path depends on the property context or member names; unions that produce the
 			// same path share one registered type.
-			var kindSpecificPath = SchemaKind_BuildPath(schema, propertyContext, parentTypeName);
+			var kindSpecificPath = BuildUnionTypeName(schema, propertyContext, parentTypeName);
 
 			try
 			{
@@ -603,7 +603,7 @@ namespace SchemaGeneration
 					componentTypeNames.Add(componentTypeName);
 			}
 
-			var unionSchema = new UnionDetails
+			var unionBody = new UnionDetails
 			{
 				MemberTypes = componentTypeNames,
 				Kind = kind,
@@ -619,7 +619,7 @@ namespace SchemaGeneration
 			};
 
 			unionType.Kind = SchemaKind.Union;
-			unionType.Union = unionSchema;
+			unionType.Union = unionBody;
 			unionType.ParentTypeName(parentTypeName);
 
 			this.typeRegistry.Register(kindSpecificPath, unionType, schema);
@@ -632,7 +632,7 @@ namespace SchemaGeneration
 		/// otherwise "AOrB" for two members, the kind plus the first member for more, or the kind
 		/// plus "Type".
 		/// </summary>
-		private string SchemaKind_BuildPath(OpenApiSchema schema,
+		private string BuildUnionTypeName(OpenApiSchema schema,
 											[Optional] string propertyContext,
 											[Optional] string parentTypeName)
 		{
@@ -705,9 +705,9 @@ namespace SchemaGeneration
 				// The item type joins the fixed context, so an inline array of strings is named
 				// "InlineMemberStringArray" and one of Cat "InlineMemberCatArray".
 				var itemTypeName = NameFormatter.ExtractTypeNameFromReference(ExtractPropertyTypeName(schema.Items));
-				var arrayTypeName = PrepareTypeName(schema, "InlineMember" + this.schemaUtility.CapitalizeFirstLetter(itemTypeName));
+				var arrayTypeName = PrepareArrayTypeName(schema, "InlineMember" + this.schemaUtility.CapitalizeFirstLetter(itemTypeName));
 
-				ProcessArraySchemaFromTypeRef(arrayTypeName, schema);
+				ProcessInlineArrayType(arrayTypeName, schema);
 				return arrayTypeName;
 			}
 
@@ -863,7 +863,7 @@ namespace SchemaGeneration
 		/// The schema argument is not used; the name comes only from the context, such as
 		/// "InlineMemberArray".
 		/// </summary>
-		private string PrepareTypeName(OpenApiSchema schema, [Optional] string propertyContext)
+		private string PrepareArrayTypeName(OpenApiSchema schema, [Optional] string propertyContext)
 		{
 			if (string.IsNullOrEmpty(propertyContext))
 				return "InlineArray";
@@ -875,7 +875,7 @@ namespace SchemaGeneration
 		/// Registers an array member once; if the name is already present, the existing definition
 		/// is kept.
 		/// </summary>
-		private void ProcessArraySchemaFromTypeRef(string arrayTypeName, OpenApiSchema schema)
+		private void ProcessInlineArrayType(string arrayTypeName, OpenApiSchema schema)
 		{
 			if (this.typeRegistry.GetAll().ContainsKey(arrayTypeName))
 				return;
@@ -887,7 +887,7 @@ namespace SchemaGeneration
 			else
 				throw new InvalidOperationException($"Array type '{arrayTypeName}' has no items schema. Cannot determine array element type.");
 
-			var arraySchema = new ArrayDetails
+			var arrayDetails = new ArrayDetails
 			{
 				ItemTypeName = itemType,
 				Nullable = schema.Nullable,
@@ -904,7 +904,7 @@ namespace SchemaGeneration
 			};
 				
 			arrayType.Kind = SchemaKind.Array;
-			arrayType.Array = arraySchema;
+			arrayType.Array = arrayDetails;
 
 			this.typeRegistry.Register(arrayTypeName, arrayType, schema);
 		}
@@ -1006,7 +1006,7 @@ namespace SchemaGeneration
 			{
 			}
 
-			var objectSchema = new ObjectDefinition
+			var objectDefinition = new ObjectDefinition
 			{
 				Properties = ExtractProperties(schema, typeName),
 				Required = schema.Required?.ToList() ?? new List<string>(),
@@ -1026,7 +1026,7 @@ namespace SchemaGeneration
 			};
 
 			typeDefinition.Kind = SchemaKind.Object;
-			typeDefinition.Object = objectSchema;
+			typeDefinition.Object = objectDefinition;
 
 			this.typeRegistry.Register(typeName, typeDefinition, schema);
 		}
