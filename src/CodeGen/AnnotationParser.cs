@@ -12,7 +12,7 @@ internal class AnnotationParser : IAnnotationParser
 	/// <summary>
 	/// A format template whose {0} is the name to match as a whole identifier.
 	/// </summary>
-	public string GetRootName()
+	public string PatternTemplate()
 		=> "(?<![a-zA-Z0-9_]){0}(?![a-zA-Z0-9_])";
 
 	/// <summary>
@@ -23,7 +23,7 @@ internal class AnnotationParser : IAnnotationParser
 	/// <param name="content">The source code content to analyze. Must not be null.</param>
 	/// <returns>A list of <see cref="ParsedDeclaration"/> objects representing the types found in the content. The list is empty if no
 	/// matching type definitions are found.</returns>
-	public List<ParsedDeclaration> FindOperations(string content)
+	public List<ParsedDeclaration> FindDeclarations(string content)
 	{
 		var blocks = new List<ParsedDeclaration>();
 

@@ -8,14 +8,14 @@ namespace App.Metadata;
 internal interface IAnnotationParser
 {
     /// <summary>
-    ///     Gets the root name.
+    ///     Gets the format template whose {0} is the name to match as a whole identifier.
     /// </summary>
-    string GetRootName();
+    string PatternTemplate();
 
     /// <summary>
-    ///     Finds the operations declared in the given text.
+    ///     Finds the type declarations in the given text.
     /// </summary>
-    List<ParsedDeclaration> FindOperations(string source);
+    List<ParsedDeclaration> FindDeclarations(string source);
 
     /// <summary>
     ///     Normalizes the given value.
