@@ -122,7 +122,7 @@ internal class GenerationTask : GeneratorBuilder
         {
             var name = names[file];
             var relativePath = string.Join("/", new[] { packageFolder, name.Path.Replace('\\', '/').Trim('/'), name.FileName }
-                .Where(part => part.Length > 0)) + packageWriter.GetFileExtension(file.GetType());
+                .Where(part => part.Length > 0)) + packageWriter.FileExtension(file.GetType());
             files[relativePath] = RenderClass(services, file, name, names);
         }
 
@@ -294,7 +294,7 @@ internal class GenerationTask : GeneratorBuilder
     private static string FileHeader(ServiceProvider services, NamingContext name, IEnumerable<string> imports)
     {
         var header = new StringBuilder();
-        header.Append(services.Get<IPackageWriter>().FormatPackageStatement(name.Path)).Append('\n');
+        header.Append(services.Get<IPackageWriter>().FormatPackage(name.Path)).Append('\n');
         var distinctImports = imports.Distinct().ToList();
         if (distinctImports.Count > 0)
             header.Append('\n').Append(string.Join("\n", distinctImports)).Append('\n');
@@ -342,7 +342,7 @@ internal class GenerationTask : GeneratorBuilder
         {
             case ClassFile target:
                 var qualified = services.Get<IPackageWriter>()
-                    .FormatQualifiedName(name.Path, names[target].Path, names[target].TypeName);
+                    .FormatFullName(name.Path, names[target].Path, names[target].TypeName);
                 if (qualified.Length > 0)
                     imports.Add($"import {qualified};");
                 return names[target].TypeName;

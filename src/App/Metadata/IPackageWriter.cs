@@ -7,14 +7,14 @@ namespace App.Metadata;
 /// </summary>
 internal interface IPackageWriter
 {
-    string FormatImport(ImportSource source);
+    string FormatImports(ImportSource source);
 
     /// <summary>
     /// Always takes three name parts as separate strings.
     /// </summary>
-    string FormatQualifiedName(string fileName, string typeFileName, string typeImportName);
+    string FormatFullName(string fileName, string typeFileName, string typeImportName);
 
-    string GetFileExtension(Type type);
+    string FileExtension(Type type);
 
-    string FormatPackageStatement(string relativePath);
+    string FormatPackage(string relativePath);
 }

@@ -29,7 +29,7 @@ internal class PackageWriter : PackageWriterBase, IPackageWriter
 	/// slashes ('/') or backslashes ('\').</param>
 	/// <returns>A package statement derived from the path segments, with each segment separated by a period
 	/// ('.'). Uses the base package alone if the path is empty.</returns>
-	public string FormatPackageStatement(string relativePath)
+	public string FormatPackage(string relativePath)
 	{
 		// The default has to match the fallback in GeneratorFacade.RegisterServices so that
 		// package lines and imports agree.
@@ -53,7 +53,7 @@ internal class PackageWriter : PackageWriterBase, IPackageWriter
 	/// <param name="fileReference">The reference to the file containing the class to be imported. Must not be null.</param>
 	/// <returns>A string containing the import statement for the referenced class, or an empty string if an import is not
 	/// required.</returns>
-	public string FormatImport(ImportSource fileReference)
+	public string FormatImports(ImportSource fileReference)
 	{
 		if (string.IsNullOrEmpty(fileReference.ClassName))
 			return string.Empty;
@@ -103,7 +103,7 @@ internal class PackageWriter : PackageWriterBase, IPackageWriter
 	/// Computes the fully qualified import name of the specified type, or an empty string when it lies in the
 	/// same directory as the current file.
 	/// </summary>
-	public string FormatQualifiedName(string fileName, string typeFileName, string typeImportName)
+	public string FormatFullName(string fileName, string typeFileName, string typeImportName)
 	{
 		var currentDir = GetNormalizedDirectory(fileName);
 		var typeDir = GetNormalizedDirectory(typeFileName);
@@ -126,7 +126,7 @@ internal class PackageWriter : PackageWriterBase, IPackageWriter
 	/// <summary>
 	/// Returns the file extension for classes.
 	/// </summary>
-	public string GetFileExtension(Type type)
+	public string FileExtension(Type type)
 		=> ".java";
 
 	/// <summary>
