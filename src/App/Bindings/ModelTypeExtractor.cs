@@ -56,7 +56,7 @@ namespace App.Bindings
             if (selectedTypes.Any())
             {
                 // Every union-referenced type goes into the single file named by
-                // emitOptions.FileName, and all of them share the returned output.
+                // emitOptions.DictionaryTypesName(), and all of them share the returned output.
                 this.generatorOptions.AddFile(
                     definition,
                     this.emitOptions.DictionaryTypesName(),
