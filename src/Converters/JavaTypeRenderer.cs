@@ -98,6 +98,6 @@ namespace Converters
 
         public bool SupportsEnumTypes() => false;
 
-        public string? RenderCustomUnion(string typeName, IReadOnlyList<IReferenceInfo> references) => null;
+        public string? RenderCustomUnion(string typeName, IReadOnlyList<ReferenceInfo> references) => null;
     }
 }

@@ -83,7 +83,7 @@ namespace Converters
                 {
                     // Reference infos are rebuilt from the descriptors rather than from the keys,
                     // so they carry real names where addedValues holds placeholder keys.
-                    IReadOnlyList<IReferenceInfo> referenceInfos = BuildReferenceInfos(state.Properties, references);
+                    IReadOnlyList<ReferenceInfo> referenceInfos = BuildReferenceInfos(state.Properties, references);
                     var customText = emitOptions.RenderCustomUnion(state.Name, referenceInfos);
                     if (customText != null)
                     {
@@ -118,18 +118,18 @@ namespace Converters
         /// <param name="descriptors">Type descriptors</param>
         /// <param name="references">Registered references</param>
         /// <returns>Reference information list</returns>
-        private List<IReferenceInfo> BuildReferenceInfos(List<TypeDescriptor> descriptors, Dictionary<string, object> references)
+        private List<ReferenceInfo> BuildReferenceInfos(List<TypeDescriptor> descriptors, Dictionary<string, object> references)
         {
             // Array, dictionary and scope descriptors have no name, so they are left out of this
             // list.
-            var result = new List<IReferenceInfo>();
+            var result = new List<ReferenceInfo>();
 
             foreach (var descriptor in descriptors)
             {
                 var valueName = GetDescriptorName(descriptor);
                 if (!string.IsNullOrEmpty(valueName))
                 {
-                    var info = new IReferenceInfo();
+                    var info = new ReferenceInfo();
                     info.Name = valueName;
                     info.IsOptional = descriptor.GetIsOptional();
                     info.IsCollection = descriptor.GetIsCollection();

@@ -40,7 +40,7 @@ namespace App.Descriptors
         /// <summary>
         /// A union's own declaration made from its references, or null to write the default one.
         /// </summary>
-        string? RenderCustomUnion(string typeName, IReadOnlyList<IReferenceInfo> references);
+        string? RenderCustomUnion(string typeName, IReadOnlyList<ReferenceInfo> references);
 
         /// <summary>
         /// The import lines the union file needs for a kind of union it holds.

@@ -3,7 +3,7 @@ namespace Converters
     /// <summary>
     /// What is known of one reference from a union to its members.
     /// </summary>
-    internal class IReferenceInfo
+    internal class ReferenceInfo
     {
         public string? Name { get; set; }
 
