@@ -13,58 +13,58 @@ namespace Converters
         /// Returns null or empty input unchanged; otherwise the first character is always
         /// upper-cased.
         /// </summary>
-        public string Capitalize(string innerStandard)
+        public string Capitalize(string name)
         {
             // 基本转换：首字母大写
-            if (string.IsNullOrEmpty(innerStandard)) return innerStandard;
+            if (string.IsNullOrEmpty(name)) return name;
             // Already Pascal-style words such as "User" are returned untouched.
-            if (innerStandard.Length > 1 && char.IsUpper(innerStandard[0]) && char.IsLower(innerStandard[1]))
-                return innerStandard;
+            if (name.Length > 1 && char.IsUpper(name[0]) && char.IsLower(name[1]))
+                return name;
             
             // 如果是全大写，转换为驼峰
-            if (innerStandard.All(char.IsUpper))
+            if (name.All(char.IsUpper))
             {
                 // All-upper input keeps only the first capital, e.g. "HTTP" becomes "Http".
-                return char.ToUpper(innerStandard[0]) + innerStandard.Substring(1).ToLower();
+                return char.ToUpper(name[0]) + name.Substring(1).ToLower();
             }
             
             // 如果是全小写，转换为驼峰
-            if (innerStandard.All(char.IsLower))
+            if (name.All(char.IsLower))
             {
-                return char.ToUpper(innerStandard[0]) + innerStandard.Substring(1);
+                return char.ToUpper(name[0]) + name.Substring(1);
             }
             
-            return char.ToUpper(innerStandard[0]) + innerStandard.Substring(1);
+            return char.ToUpper(name[0]) + name.Substring(1);
         }
 
         /// <summary>
         /// Dots take precedence over underscores, so "a_b.c" is handled by the dot splitter.
         /// </summary>
-        public string NodeModelName(string innerStandard)
+        public string NodeModelName(string name)
         {
-            if (string.IsNullOrEmpty(innerStandard)) return innerStandard;
+            if (string.IsNullOrEmpty(name)) return name;
 
             // 首先处理包含点号、下划线或连字符的情况（必须在首字母大写之前处理）
-            if (innerStandard.Contains('.'))
+            if (name.Contains('.'))
             {
-                return HandleDotSeparated(innerStandard);
+                return HandleDotSeparated(name);
             }
 
-            if (innerStandard.Contains('_'))
+            if (name.Contains('_'))
             {
-                return HandleUnderscoreSeparated(innerStandard);
+                return HandleUnderscoreSeparated(name);
             }
 
             // 然后处理首字母小写的情况（必须在首字母大写之前处理）
-            if (char.IsLower(innerStandard[0]))
+            if (char.IsLower(name[0]))
             {
                 // Only a lowercase first letter is changed; any other first character passes
                 // through as is.
-                return HandleLowerCaseFirst(innerStandard);
+                return HandleLowerCaseFirst(name);
             }
 
             // 最后处理其他情况（已经大写的保持不变）
-            return innerStandard;
+            return name;
         }
 
         /// <summary>
