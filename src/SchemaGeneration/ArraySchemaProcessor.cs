@@ -110,7 +110,7 @@ namespace SchemaGeneration
 			{
 				// A reference is named by its "#/components/..." string; when that is null the
 				// primitive mapping is used instead.
-				return items.Reference.ReferenceV3 ?? _typeNameResolver.ExtractTypeNameFromReference(items.Reference.Type, items.Reference.Id);
+				return items.Reference.ReferenceV3 ?? _typeNameResolver.PrepareReferenceTypeName(items.Reference.Type, items.Reference.Id);
 			}
 			else if (items.Type == "array")
 			{

@@ -38,7 +38,7 @@ namespace SchemaGeneration
             {
                 if (member.Reference != null)
                 {
-                    bases.Add(member.Reference.ReferenceV3 ?? schemaUtility.ExtractTypeNameFromReference(member.Reference.Type, member.Reference.Id));
+                    bases.Add(member.Reference.ReferenceV3 ?? schemaUtility.PrepareReferenceTypeName(member.Reference.Type, member.Reference.Id));
                     continue;
                 }
                 foreach (var property in BuildEnhancedProperties(member, className, expandableFields))

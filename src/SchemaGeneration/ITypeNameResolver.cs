@@ -8,7 +8,7 @@ namespace SchemaGeneration
 
         string ToPascalCase(string text);
 
-        string ExtractTypeNameFromReference(ReferenceType? referenceType, string id);
+        string PrepareReferenceTypeName(ReferenceType? referenceType, string id);
 
         string MapPrimitiveType(string type, string format);
     }

@@ -46,7 +46,7 @@ namespace SchemaGeneration
         private string MemberTypeName(OpenApiSchema member)
         {
             if (member.Reference != null)
-                return member.Reference.ReferenceV3 ?? _typeNameResolver.ExtractTypeNameFromReference(member.Reference.Type, member.Reference.Id);
+                return member.Reference.ReferenceV3 ?? _typeNameResolver.PrepareReferenceTypeName(member.Reference.Type, member.Reference.Id);
             return _typeNameResolver.MapPrimitiveType(member.Type, member.Format);
         }
     }

@@ -78,7 +78,7 @@ namespace SchemaGeneration
         private string ValueTypeName(string path, OpenApiSchema value)
         {
             if (value.Reference != null)
-                return value.Reference.ReferenceV3 ?? _typeNameResolver.ExtractTypeNameFromReference(value.Reference.Type, value.Reference.Id);
+                return value.Reference.ReferenceV3 ?? _typeNameResolver.PrepareReferenceTypeName(value.Reference.Type, value.Reference.Id);
             if (_schemaKindResolver.DetermineSchemaKind(value) == SchemaKind.Primitive)
                 return _typeNameResolver.MapPrimitiveType(value.Type, value.Format);
             var valuePath = path + "/additionalProperties";

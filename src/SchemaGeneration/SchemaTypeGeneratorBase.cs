@@ -343,7 +343,7 @@ namespace SchemaGeneration
                 // "#/components/schemas/User", is preferred. The resolver is used only when
                 // ReferenceV3 is null.
                 return propertySchema.Reference.ReferenceV3 
-                    ?? schemaUtility.ExtractTypeNameFromReference(propertySchema.Reference.Type, propertySchema.Reference.Id);
+                    ?? schemaUtility.PrepareReferenceTypeName(propertySchema.Reference.Type, propertySchema.Reference.Id);
             }
 
             // Handle union schemas (OneOf, AnyOf)
@@ -359,7 +359,7 @@ namespace SchemaGeneration
                 {
                     var reference = propertySchema.AllOf[0].Reference;
                     return reference.ReferenceV3 
-                        ?? schemaUtility.ExtractTypeNameFromReference(reference.Type, reference.Id);
+                        ?? schemaUtility.PrepareReferenceTypeName(reference.Type, reference.Id);
                 }
                 // Only treat compositions classified as unions as unions
                 if (typeKindDetermination.DetermineSchemaKind(propertySchema) == SchemaKind.Union)
@@ -545,7 +545,7 @@ namespace SchemaGeneration
                     {
                         // Nullable reference pattern - return the reference itself
                         return referenceSchema.Reference!.ReferenceV3 
-                            ?? schemaUtility.ExtractTypeNameFromReference(referenceSchema.Reference.Type, referenceSchema.Reference.Id);
+                            ?? schemaUtility.PrepareReferenceTypeName(referenceSchema.Reference.Type, referenceSchema.Reference.Id);
                     }
                 }
             }

@@ -116,7 +116,7 @@ namespace SchemaGeneration
 					{
 						// A reference component is recorded as a base type, not merged, so its
 						// properties stay on the base type and are not copied into this one.
-						var refTypeName = component.Reference.ReferenceV3 ?? this.schemaUtility.ExtractTypeNameFromReference(component.Reference.Type, component.Reference.Id);
+						var refTypeName = component.Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(component.Reference.Type, component.Reference.Id);
 						allOfBaseTypes.Add(refTypeName);
 					}
 					else if (component.Properties != null)
@@ -407,7 +407,7 @@ namespace SchemaGeneration
 
 			if (propertySchema.Reference != null)
 			{
-				return propertySchema.Reference.ReferenceV3 ?? this.schemaUtility.ExtractTypeNameFromReference(propertySchema.Reference.Type, propertySchema.Reference.Id);
+				return propertySchema.Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(propertySchema.Reference.Type, propertySchema.Reference.Id);
 			}
 
 			if (propertySchema.OneOf?.Count > 0 || propertySchema.AnyOf?.Count > 0)
@@ -421,7 +421,7 @@ namespace SchemaGeneration
 				// a reference, so it resolves to the referenced type.
 				if (propertySchema.AllOf.Count == 1 && propertySchema.AllOf[0].Reference != null)
 				{
-					return propertySchema.AllOf[0].Reference.ReferenceV3 ?? this.schemaUtility.ExtractTypeNameFromReference(propertySchema.AllOf[0].Reference.Type, propertySchema.AllOf[0].Reference.Id);
+					return propertySchema.AllOf[0].Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(propertySchema.AllOf[0].Reference.Type, propertySchema.AllOf[0].Reference.Id);
 				}
 
 				var compositionKind = this.typeKindDetermination.DetermineSchemaKind(propertySchema);
@@ -576,7 +576,7 @@ namespace SchemaGeneration
 
 				if (referenceComponent != null && hasEmptyObject)
 				{
-					return referenceComponent.Reference.ReferenceV3 ?? this.schemaUtility.ExtractTypeNameFromReference(referenceComponent.Reference.Type, referenceComponent.Reference.Id);
+					return referenceComponent.Reference.ReferenceV3 ?? this.schemaUtility.PrepareReferenceTypeName(referenceComponent.Reference.Type, referenceComponent.Reference.Id);
 				}
 			}
 

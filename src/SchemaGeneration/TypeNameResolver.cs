@@ -32,7 +32,7 @@ namespace SchemaGeneration
         /// <summary>
         /// The reference path of a reference without ReferenceV3, e.g. "#/components/schemas/Pet".
         /// </summary>
-        public string ExtractTypeNameFromReference(ReferenceType? referenceType, string id)
+        public string PrepareReferenceTypeName(ReferenceType? referenceType, string id)
         {
             return "#/components/" + (referenceType ?? ReferenceType.Schema).GetDisplayName() + "/" + id;
         }
