@@ -5,7 +5,6 @@ using Microsoft.OpenApi.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.InteropServices;
 
 namespace SchemaGeneration
 {
@@ -244,7 +243,7 @@ namespace SchemaGeneration
 		/// Maps each property to a definition; the result is keyed by property name, in the
 		/// schema's property order, and is empty when the schema has no properties.
 		/// </summary>
-		private Dictionary<string, PropertyDefinition> ExtractProperties(OpenApiSchema schema, [Optional] string parentTypeName, [Optional] HashSet<string> expandableFields)
+		private Dictionary<string, PropertyDefinition> ExtractProperties(OpenApiSchema schema, string? parentTypeName = null, HashSet<string>? expandableFields = null)
 		{
 			var propertyDefinitions = new Dictionary<string, PropertyDefinition>();
 
@@ -400,7 +399,7 @@ namespace SchemaGeneration
 		/// needs on the way. Order matters: reference, then union, then allOf, then array, object
 		/// and primitive.
 		/// </summary>
-		private string ExtractPropertyTypeName(OpenApiSchema propertySchema, [Optional] string propertyName, [Optional] string parentTypeName)
+		private string ExtractPropertyTypeName(OpenApiSchema propertySchema, string? propertyName = null, string? parentTypeName = null)
 		{
 			if (propertySchema == null)
 				throw new ArgumentException("Property schema cannot be null when extracting property type name");
@@ -519,8 +518,8 @@ namespace SchemaGeneration
 		/// also its name.
 		/// </summary>
 		private string PrepareTypeNameFromUnionSchema(OpenApiSchema schema,
-													[Optional] string propertyContext,
-													[Optional] string parentTypeName)
+													string? propertyContext = null,
+													string? parentTypeName = null)
 		{
 			UnionKind kind;
 			IList<OpenApiSchema> components;
@@ -633,8 +632,8 @@ namespace SchemaGeneration
 		/// plus "Type".
 		/// </summary>
 		private string BuildUnionTypeName(OpenApiSchema schema,
-											[Optional] string propertyContext,
-											[Optional] string parentTypeName)
+											string? propertyContext = null,
+											string? parentTypeName = null)
 		{
 			var componentTypeNames = new List<string>();
 			IList<OpenApiSchema> components = null;
@@ -863,7 +862,7 @@ namespace SchemaGeneration
 		/// The schema argument is not used; the name comes only from the context, such as
 		/// "InlineMemberArray".
 		/// </summary>
-		private string PrepareArrayTypeName(OpenApiSchema schema, [Optional] string propertyContext)
+		private string PrepareArrayTypeName(OpenApiSchema schema, string? propertyContext = null)
 		{
 			if (string.IsNullOrEmpty(propertyContext))
 				return "InlineArray";
@@ -959,7 +958,7 @@ namespace SchemaGeneration
 		/// property; two distinct inline objects can share a name, and the first registered shape
 		/// is kept.
 		/// </summary>
-		private string PrepareInlineObjectName(OpenApiSchema schema, [Optional] string context)
+		private string PrepareInlineObjectName(OpenApiSchema schema, string? context = null)
 		{
 			if (!string.IsNullOrEmpty(schema.Title))
 				return NameFormatter.ExtractTypeNameFromReference("#/components/schemas/" + schema.Title);
