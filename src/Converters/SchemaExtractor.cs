@@ -20,7 +20,7 @@ namespace Converters
         private readonly ConversionContext conversionContext;
         private readonly ClientOptionsBase clientOptions;
         private readonly OpenApiSettings settings;
-        private readonly GenericComponentFinder document;
+        private readonly GenericComponentFinder componentFinder;
         private readonly IGeneratorOptions generatorOptions;
         private readonly IComponentProcessor componentProcessor;
         private readonly IPropertyProcessor propertyProcessor;
@@ -32,7 +32,7 @@ namespace Converters
         /// <param name="conversionContext">Conversion context</param>
         /// <param name="clientOptions">Client options</param>
         /// <param name="settings">OpenAPI settings</param>
-        /// <param name="document">OpenAPI document</param>
+        /// <param name="componentFinder">Finder of the generic component families</param>
         /// <param name="generatorOptions">Generator options</param>
         /// <param name="componentProcessor">Component processor</param>
         /// <param name="propertyProcessor">Property processor</param>
@@ -41,7 +41,7 @@ namespace Converters
             ConversionContext conversionContext,
             ClientOptionsBase clientOptions,
             OpenApiSettings settings,
-            GenericComponentFinder document,
+            GenericComponentFinder componentFinder,
             IGeneratorOptions generatorOptions,
             IComponentProcessor componentProcessor,
             IPropertyProcessor propertyProcessor)
@@ -50,7 +50,7 @@ namespace Converters
             this.conversionContext = conversionContext;
             this.clientOptions = clientOptions;
             this.settings = settings;
-            this.document = document;
+            this.componentFinder = componentFinder;
             this.generatorOptions = generatorOptions;
             this.componentProcessor = componentProcessor;
             this.propertyProcessor = propertyProcessor;
@@ -78,7 +78,7 @@ namespace Converters
             // gets an empty list.
             if (settings.GetGenericComponents())
             {
-                conversionContext.GenericComponents.AddRange(document.FindComponents(modelTypes));
+                conversionContext.GenericComponents.AddRange(componentFinder.FindComponents(modelTypes));
             }
 
             // The same filter runs again here so every model is processed before component
@@ -98,7 +98,7 @@ namespace Converters
             if (conversionContext.SchemaValues.ContainsKey(item.Key))
                 return;
 
-            var reference = document.FindComponent(item, conversionContext.GenericComponents);
+            var reference = componentFinder.FindComponent(item, conversionContext.GenericComponents);
             // A schema named as the component itself gets a generic wrapper rather than a plain
             // model.
             if (reference is object && item.Name == reference.ComponentName)
