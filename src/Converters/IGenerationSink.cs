@@ -10,7 +10,7 @@ namespace Converters
     /// </summary>
     internal interface IGenerationSink
     {
-        void SetArrayTypeBuilder(IGenerationContext definitionResolver);
+        void SetArrayTypeBuilder(IGenerationContext generationContext);
 
         void AppendUnionMembers(SchemaNode schema, List<string> typeArguments, Dictionary<string, object> templateArguments);
     }

@@ -11,12 +11,12 @@ namespace Converters
     /// </summary>
     internal class SchemaNameConverter : IDiagnostics, INameProvider
     {
-        private readonly ConversionContext inputModelResolver;
+        private readonly ConversionContext conversionContext;
         private readonly IOperationNamer operationNamer;
 
-        public SchemaNameConverter(ConversionContext inputModelResolver, IOperationNamer operationNamer)
+        public SchemaNameConverter(ConversionContext conversionContext, IOperationNamer operationNamer)
         {
-            this.inputModelResolver = inputModelResolver;
+            this.conversionContext = conversionContext;
             this.operationNamer = operationNamer;
         }
 
@@ -217,9 +217,9 @@ namespace Converters
             var refKey = $"#/components/schemas/{char.ToLowerInvariant(name[0])}{name.Substring(1)}";
             // A name counts as known if it has a schema entry, or if a primitive or extension type
             // is registered under exactly this display name (case-sensitive).
-            return inputModelResolver.SchemaValues.ContainsKey(refKey) ||
-                   inputModelResolver.PrimitiveTypes.Any(u => u.Value.Item1 == name) ||
-                   inputModelResolver.ExtensionTypes.Any(u => u.Value.Item1 == name);
+            return conversionContext.SchemaValues.ContainsKey(refKey) ||
+                   conversionContext.PrimitiveTypes.Any(u => u.Value.Item1 == name) ||
+                   conversionContext.ExtensionTypes.Any(u => u.Value.Item1 == name);
         }
 
         /// <summary>

@@ -16,23 +16,23 @@ namespace Converters
     /// </summary>
     internal class UnionTypeWriter : IGenerationSink
     {
-        private ConversionContext modelResolver;
-        private IDiagnostics conventionsEngine;
-        private IGenerationContext definitionResolver;
+        private ConversionContext conversionContext;
+        private IDiagnostics namingConvention;
+        private IGenerationContext generationContext;
 
-        public UnionTypeWriter(ConversionContext modelResolver, IDiagnostics conventionsEngine)
+        public UnionTypeWriter(ConversionContext conversionContext, IDiagnostics namingConvention)
         {
-            this.modelResolver = modelResolver;
-            this.conventionsEngine = conventionsEngine;
+            this.conversionContext = conversionContext;
+            this.namingConvention = namingConvention;
         }
 
         /// <summary>
         /// Set the builder to use for array generation (for arrays in circular-safe unions)
         /// </summary>
-        public void SetArrayTypeBuilder(IGenerationContext definitionResolver)
+        public void SetArrayTypeBuilder(IGenerationContext generationContext)
         {
             // This must be called before any array member is resolved, or GetArrayFactory throws.
-            this.definitionResolver = definitionResolver;
+            this.generationContext = generationContext;
         }
 
         /// <summary>
@@ -81,12 +81,12 @@ namespace Converters
                 // Handle array type inline
                 AddArrayMember(member, typeArguments, templateArguments);
             }
-            else if (!string.IsNullOrEmpty(member.Key) && modelResolver.SchemaValues.ContainsKey(member.Key))
+            else if (!string.IsNullOrEmpty(member.Key) && conversionContext.SchemaValues.ContainsKey(member.Key))
             {
                 // This is a referenced type
-                AddReference(typeArguments, templateArguments, modelResolver.SchemaValues[member.Key]);
+                AddReference(typeArguments, templateArguments, conversionContext.SchemaValues[member.Key]);
             }
-            else if (modelResolver.SchemaInfos.TryGetValue(member, out var resolution) && resolution.Binding != null)
+            else if (conversionContext.SchemaInfos.TryGetValue(member, out var resolution) && resolution.Binding != null)
             {
                 AddReference(typeArguments, templateArguments, resolution.Binding);
             }
@@ -114,9 +114,9 @@ namespace Converters
             }
 
             BindingInfo itemBinding = null;
-            if (!string.IsNullOrEmpty(itemSchema.Key) && modelResolver.SchemaValues.ContainsKey(itemSchema.Key))
+            if (!string.IsNullOrEmpty(itemSchema.Key) && conversionContext.SchemaValues.ContainsKey(itemSchema.Key))
             {
-                itemBinding = modelResolver.SchemaValues[itemSchema.Key];
+                itemBinding = conversionContext.SchemaValues[itemSchema.Key];
             }
             else
             {
@@ -134,9 +134,9 @@ namespace Converters
                     // Name is tried, with no case variants.
                     foreach (var candidate in new[] { "#/components/schemas/" + itemSchema.Name, itemSchema.Name })
                     {
-                        if (modelResolver.SchemaValues.ContainsKey(candidate))
+                        if (conversionContext.SchemaValues.ContainsKey(candidate))
                         {
-                            itemBinding = modelResolver.SchemaValues[candidate];
+                            itemBinding = conversionContext.SchemaValues[candidate];
                             break;
                         }
                     }
@@ -172,9 +172,9 @@ namespace Converters
             string registeredName = null;
             // A reference registered as a primitive type is written by its registered name
             // directly, with no template argument and no import entry.
-            if (!string.IsNullOrEmpty(member.Key) && modelResolver.PrimitiveTypes.ContainsKey(member.Key))
+            if (!string.IsNullOrEmpty(member.Key) && conversionContext.PrimitiveTypes.ContainsKey(member.Key))
             {
-                registeredName = modelResolver.PrimitiveTypes[member.Key].Item1;
+                registeredName = conversionContext.PrimitiveTypes[member.Key].Item1;
             }
 
             if (registeredName != null)
@@ -183,12 +183,12 @@ namespace Converters
                 return;
             }
 
-            var typeName = !string.IsNullOrEmpty(member.Name) ? conventionsEngine.ToTypeName(member.Name) : null;
+            var typeName = !string.IsNullOrEmpty(member.Name) ? namingConvention.ToTypeName(member.Name) : null;
 
             BindingInfo definition = null;
-            if (!string.IsNullOrEmpty(member.Key) && modelResolver.SchemaValues.ContainsKey(member.Key))
+            if (!string.IsNullOrEmpty(member.Key) && conversionContext.SchemaValues.ContainsKey(member.Key))
             {
-                definition = modelResolver.SchemaValues[member.Key];
+                definition = conversionContext.SchemaValues[member.Key];
             }
 
             // Try to find the type by reference path or name
@@ -200,9 +200,9 @@ namespace Converters
                     .Where(c => !string.IsNullOrEmpty(c));
                 foreach (var candidate in candidates)
                 {
-                    if (modelResolver.SchemaValues.ContainsKey(candidate))
+                    if (conversionContext.SchemaValues.ContainsKey(candidate))
                     {
-                        definition = modelResolver.SchemaValues[candidate];
+                        definition = conversionContext.SchemaValues[candidate];
                         break;
                     }
                 }
@@ -215,21 +215,21 @@ namespace Converters
                 {
                     member.Name,
                     member.Name.ToLowerInvariant(),
-                    conventionsEngine.ToKebabCase(member.Name),
-                    conventionsEngine.ToSnakeCase(member.Name)
+                    namingConvention.ToKebabCase(member.Name),
+                    namingConvention.ToSnakeCase(member.Name)
                 };
                 foreach (var variant in variants)
                 {
                     // FirstOrDefault follows dictionary key order, so if several paths end in the
                     // same variant, which one wins is not fixed. The first clause already covers
                     // the other two.
-                    var key = modelResolver.SchemaValues.Keys.FirstOrDefault(k =>
+                    var key = conversionContext.SchemaValues.Keys.FirstOrDefault(k =>
                         k.EndsWith("/" + variant) ||
                         k.EndsWith("/schemas/" + variant) ||
                         k == "#/components/schemas/" + variant);
                     if (key != null)
                     {
-                        definition = modelResolver.SchemaValues[key];
+                        definition = conversionContext.SchemaValues[key];
                         break;
                     }
                 }
@@ -265,7 +265,7 @@ namespace Converters
                 {
                     // For example "pet_or_dog" gives "PetOrDogUnion". A name already ending in
                     // "Union" is kept as it is. A null name is added as null.
-                    unionName = conventionsEngine.ToPascalCase(unionName) + "Union";
+                    unionName = namingConvention.ToPascalCase(unionName) + "Union";
                 }
                 typeArguments.Add(unionName);
             }
@@ -284,13 +284,13 @@ namespace Converters
         {
             BindingInfo definition = null;
             if (!string.IsNullOrEmpty(reference.GetKey()) &&
-                modelResolver.SchemaValues.ContainsKey(reference.GetKey()))
+                conversionContext.SchemaValues.ContainsKey(reference.GetKey()))
             {
-                definition = modelResolver.SchemaValues[reference.GetKey()];
+                definition = conversionContext.SchemaValues[reference.GetKey()];
             }
-            else if (modelResolver.SchemaValues.ContainsKey("#/components/schemas/" + reference.GetName()))
+            else if (conversionContext.SchemaValues.ContainsKey("#/components/schemas/" + reference.GetName()))
             {
-                definition = modelResolver.SchemaValues["#/components/schemas/" + reference.GetName()];
+                definition = conversionContext.SchemaValues["#/components/schemas/" + reference.GetName()];
             }
 
             if (definition != null)
@@ -319,10 +319,10 @@ namespace Converters
 
         private IGenerationContext GetArrayFactory()
         {
-            if (definitionResolver == null)
+            if (generationContext == null)
                 throw new InvalidOperationException("Definition must be set to generate arrays in circular-safe union types");
 
-            return definitionResolver;
+            return generationContext;
         }
 
         private static void AddReference(
