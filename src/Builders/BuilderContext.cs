@@ -65,7 +65,7 @@ internal class BuilderContext : IAnnotationSink, IClassBody, IDeferredWriter<ICl
 	public void AddProperty(string type, string name, bool? isNullable, bool isRequired, Action<AnnotationOptions>? configureComment, Action<IAnnotationTarget>? configure = null)
 		=> AddField(type, name, null, configure);
 
-	public void AddProperty(string name, string template, Action<IJsonObjectWriter> bind, bool? isNullable, bool isRequired, Action<AnnotationOptions>? configureComment, Action<IAnnotationTarget>? configure = null)
+	public void AddProperty(string name, string template, Action<ITemplateParameters> bind, bool? isNullable, bool isRequired, Action<AnnotationOptions>? configureComment, Action<IAnnotationTarget>? configure = null)
 	{
 		var type = new ConvertedValue();
 		type.AddTemplate(template, bind);

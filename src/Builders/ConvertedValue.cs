@@ -23,7 +23,7 @@ internal class ConvertedValue
 	/// <summary>
 	/// Sets the template text, e.g. "$type", and binds its placeholders.
 	/// </summary>
-	public void AddTemplate(string template, Action<IJsonObjectWriter> bind)
+	public void AddTemplate(string template, Action<ITemplateParameters> bind)
 	{
 		_descriptor.SetKind(DescriptorKind.Named);
 		_descriptor.SetLabel(template);

@@ -26,7 +26,7 @@ internal class FileScope
     /// <summary>
     /// Adds a line whose placeholders the writer binds; they are replaced when the file is rendered.
     /// </summary>
-    public void AddLine(string text, Action<IJsonObjectWriter> bind)
+    public void AddLine(string text, Action<ITemplateParameters> bind)
     {
         var bindings = new FluentTypeOptions();
         bind(bindings);

@@ -12,5 +12,5 @@ internal interface IModuleOptions
 	/// <summary>
 	/// Adds a line whose placeholders the writer binds.
 	/// </summary>
-	void AddTemplate(string template, Action<IJsonObjectWriter> bind);
+	void AddTemplate(string template, Action<ITemplateParameters> bind);
 }

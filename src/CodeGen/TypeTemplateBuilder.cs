@@ -19,7 +19,7 @@ internal class TypeTemplateBuilder : ITypeTemplateBuilder
 	/// <summary>
 	/// Sets the type template and, when given, the imports it needs.
 	/// </summary>
-	public void SetTypeTemplate(string typeTemplate, Action<IJsonObjectWriter>? configure)
+	public void SetTypeTemplate(string typeTemplate, Action<ITemplateParameters>? configure)
 	{
 		// Whitespace-only templates are rejected too, even though the exception type names null.
 		if (string.IsNullOrWhiteSpace(typeTemplate))

@@ -18,7 +18,7 @@ namespace Converters
 
         void AddProperty(string type, string name, bool? isNullable, bool isRequired, Action<AnnotationOptions>? configureComment, Action<IAnnotationTarget>? configure = null);
 
-        void AddProperty(string name, string template, Action<IJsonObjectWriter> bind, bool? isNullable, bool isRequired, Action<AnnotationOptions>? configureComment, Action<IAnnotationTarget>? configure = null);
+        void AddProperty(string name, string template, Action<ITemplateParameters> bind, bool? isNullable, bool isRequired, Action<AnnotationOptions>? configureComment, Action<IAnnotationTarget>? configure = null);
 
         void AddProperty(Type keyType, BindingInfo valueType, string name, bool? isNullable, bool isRequired, Action<AnnotationOptions>? configureComment, Action<IAnnotationTarget>? configure);
 

@@ -98,7 +98,7 @@ namespace Converters
                 if (references.Any())
                 {
                     module.AddTemplate(typeText,
-                        (IJsonObjectWriter destination) => WriteReferences(destination, references));
+                        (ITemplateParameters destination) => WriteReferences(destination, references));
                 }
                 else
                 {
@@ -447,7 +447,7 @@ namespace Converters
                 if (references.Any())
                 {
                     module.AddTemplate(typeText,
-                        (IJsonObjectWriter destination) => WriteReferences(destination, references));
+                        (ITemplateParameters destination) => WriteReferences(destination, references));
                 }
                 else
                 {
@@ -465,7 +465,7 @@ namespace Converters
         /// </summary>
         /// <param name="destination">Destination writer</param>
         /// <param name="references">Registered references</param>
-        private static void WriteReferences(IJsonObjectWriter destination, Dictionary<string, object> references)
+        private static void WriteReferences(ITemplateParameters destination, Dictionary<string, object> references)
         {
             // Array and dictionary item references are bindings and are written by the first
             // case; values of other kinds match no case here and are not written.

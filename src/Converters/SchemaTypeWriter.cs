@@ -120,7 +120,7 @@ namespace Converters
         /// Caller-supplied parameters go to the sink alongside the rendered expression; no "$type"
         /// parameter is added here.
         /// </summary>
-        public void AddImportsAndAnnotation(IAnnotationSink sink, string fieldName, string value, bool isAllowReplacement, Action<IJsonObjectWriter> parameters, bool isRequired = false, Action<AnnotationOptions> configureComment = null)
+        public void AddImportsAndAnnotation(IAnnotationSink sink, string fieldName, string value, bool isAllowReplacement, Action<ITemplateParameters> parameters, bool isRequired = false, Action<AnnotationOptions> configureComment = null)
         {
             var rendered = RenderTypeExpression(value, isAllowReplacement);
             sink.AddProperty(fieldName, rendered, parameters, default, isRequired, configureComment);

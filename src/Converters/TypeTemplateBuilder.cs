@@ -32,7 +32,7 @@ namespace Converters
         /// binds, or null with templateConfig null when nothing matches. Checks run in order:
         /// array, dictionary, primitive, reference.
         /// </summary>
-        public string ResolveTypeFor(IGenerationContext context, SchemaNode schema, out Action<IJsonObjectWriter> templateConfig)
+        public string ResolveTypeFor(IGenerationContext context, SchemaNode schema, out Action<ITemplateParameters> templateConfig)
         {
             templateConfig = null;
             if (schema == null) return null;
@@ -76,7 +76,7 @@ namespace Converters
         /// Array items are resolved recursively; returns null when the item schema is missing or
         /// none of the branches match.
         /// </summary>
-        private string ResolveSchemaForArray(IGenerationContext context, ArrayDetails arrayDetails, out Action<IJsonObjectWriter> templateConfig)
+        private string ResolveSchemaForArray(IGenerationContext context, ArrayDetails arrayDetails, out Action<ITemplateParameters> templateConfig)
         {
             templateConfig = null;
 
@@ -148,7 +148,7 @@ namespace Converters
         /// Keys are always string. Unlike arrays, this never returns null: unmatched value schemas
         /// end in a string-to-object dictionary.
         /// </summary>
-        private string ResolveDictionary(IGenerationContext context, DictionaryDetails dictionaryDetails, out Action<IJsonObjectWriter> templateConfig)
+        private string ResolveDictionary(IGenerationContext context, DictionaryDetails dictionaryDetails, out Action<ITemplateParameters> templateConfig)
         {
             templateConfig = null;
 
@@ -247,55 +247,55 @@ namespace Converters
         /// Records what a template config would write, keyed by placeholder. Later writes to the
         /// same key overwrite earlier ones, and callbacks and extra files are ignored.
         /// </summary>
-        private class TemplateParameters : IJsonObjectWriter
+        private class TemplateParameters : ITemplateParameters
         {
             private readonly Dictionary<string, object> entries = new Dictionary<string, object>();
 
             public Dictionary<string, object> Entries => entries;
 
-            public IJsonObjectWriter AddType(string key, Type type)
+            public ITemplateParameters AddType(string key, Type type)
             {
                 Entries[key] = type;
                 return this;
             }
 
-            public IJsonObjectWriter AddTypeWithCallback(string key, Type type, Action<string> callback)
+            public ITemplateParameters AddTypeWithCallback(string key, Type type, Action<string> callback)
             {
                 Entries[key] = type;
                 return this;
             }
 
-            public IJsonObjectWriter AddReference(string key, BindingInfo reference)
+            public ITemplateParameters AddReference(string key, BindingInfo reference)
             {
                 Entries[key] = reference;
                 return this;
             }
 
-            public IJsonObjectWriter AddReferenceWithCallback(string key, BindingInfo reference, Action<string> callback)
+            public ITemplateParameters AddReferenceWithCallback(string key, BindingInfo reference, Action<string> callback)
             {
                 Entries[key] = reference;
                 return this;
             }
 
-            public IJsonObjectWriter AddValue(string key, ConvertedValue value)
+            public ITemplateParameters AddValue(string key, ConvertedValue value)
             {
                 Entries[key] = value;
                 return this;
             }
 
-            public IJsonObjectWriter AddValueWithCallback(string key, ConvertedValue value, Action<string> callback)
+            public ITemplateParameters AddValueWithCallback(string key, ConvertedValue value, Action<string> callback)
             {
                 Entries[key] = value;
                 return this;
             }
 
-            public IJsonObjectWriter AddStringWithFiles(string key, string content, params FileOutput[] customFiles)
+            public ITemplateParameters AddStringWithFiles(string key, string content, params FileOutput[] customFiles)
             {
                 Entries[key] = content;
                 return this;
             }
 
-            public IJsonObjectWriter AddLazyString(string key, Func<string> factory)
+            public ITemplateParameters AddLazyString(string key, Func<string> factory)
             {
                 Entries[key] = factory;
                 return this;

@@ -20,7 +20,7 @@ internal class FluentModuleConfig : IModuleOptions
 		_settings.Content.AddLine(line);
 	}
 
-	public void AddTemplate(string template, Action<IJsonObjectWriter> bind)
+	public void AddTemplate(string template, Action<ITemplateParameters> bind)
 	{
 		_settings.Content.AddLine(template, bind);
 	}

@@ -217,7 +217,7 @@ internal class ClientClassGenerator : IClientGenerator
         return method.ToString();
     }
 
-    private void WriteOperationTemplate(ApiOperation operation, IJsonObjectWriter writer)
+    private void WriteOperationTemplate(ApiOperation operation, ITemplateParameters writer)
     {
         foreach (OperationParameter parameter in operation.GetParameters())
         {

@@ -10,6 +10,6 @@ namespace SchemaGeneration
     {
         void ApplyParameterNames(ApiOperation operation);
 
-        void RegisterOperationReferences(ApiOperation operation, IJsonObjectWriter writer);
+        void RegisterOperationReferences(ApiOperation operation, ITemplateParameters writer);
     }
 }

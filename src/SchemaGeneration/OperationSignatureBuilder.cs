@@ -21,7 +21,7 @@ internal class OperationSignatureBuilder : IResponseModelConverter
         _namingService = namingService ?? throw new ArgumentNullException(nameof(namingService));
     }
 
-    public (string args, Action<IJsonObjectWriter>? body, SignatureContext context) BuildOperation(ApiOperation operation, ClientOptionsBase options)
+    public (string args, Action<ITemplateParameters>? body, SignatureContext context) BuildOperation(ApiOperation operation, ClientOptionsBase options)
     {
         if (operation == null) throw new ArgumentNullException(nameof(operation));
         if (options == null) throw new ArgumentNullException(nameof(options));
@@ -100,7 +100,7 @@ internal class OperationSignatureBuilder : IResponseModelConverter
         context.TemplateTypes = templateTypes;
 
         // If parameters are complex types, add a body action to auto-import them
-        var autoImportAction = default(Action<IJsonObjectWriter>?);
+        var autoImportAction = default(Action<ITemplateParameters>?);
         // The body action is built only when some parameter type needed a separate definition, so
         // simple signatures get a null action.
         if (templateTypes.Any())

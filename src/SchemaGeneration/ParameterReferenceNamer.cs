@@ -24,7 +24,7 @@ internal class ParameterReferenceNamer : ITemplateReferenceService
         m_namingService = namingService ?? throw new ArgumentNullException(nameof(namingService));
     }
 
-    public void RegisterOperationReferences(ApiOperation operation, IJsonObjectWriter writer)
+    public void RegisterOperationReferences(ApiOperation operation, ITemplateParameters writer)
     {
         // Register parameter types
         foreach (OperationParameter parameter in operation.GetParameters())
@@ -91,7 +91,7 @@ internal class ParameterReferenceNamer : ITemplateReferenceService
         return null;
     }
 
-    private void RegisterParameterType(OperationParameter parameter, IJsonObjectWriter writer)
+    private void RegisterParameterType(OperationParameter parameter, ITemplateParameters writer)
     {
         if (string.IsNullOrEmpty(parameter.GetTemplateReference()) || parameter.GetSchemaType() == null)
         {
@@ -101,7 +101,7 @@ internal class ParameterReferenceNamer : ITemplateReferenceService
         writer.AddMissingTemplateType(parameter.GetTemplateReference(), parameter.GetSchemaType());
     }
 
-    private void RegisterReturnType(ConversionResult returnType, IJsonObjectWriter writer)
+    private void RegisterReturnType(ConversionResult returnType, ITemplateParameters writer)
     {
         // The precedence is schema type, then union members, then model type, then actual type,
         // and only the first that is present is registered.
@@ -148,7 +148,7 @@ internal class ParameterReferenceNamer : ITemplateReferenceService
         }
     }
 
-    private void RegisterRequestBody([CanBeNull] RequestBody? requestBody, IJsonObjectWriter writer)
+    private void RegisterRequestBody([CanBeNull] RequestBody? requestBody, ITemplateParameters writer)
     {
         if (requestBody?.GetSchemaType() == null)
         {

@@ -27,7 +27,7 @@ namespace SchemaGeneration
             _tertiaryOutput = tertiaryOutput;
         }
 
-        public void ProcessOperation(ApiOperation operation, IJsonObjectWriter writer)
+        public void ProcessOperation(ApiOperation operation, ITemplateParameters writer)
         {
             _templateReferenceService.RegisterOperationReferences(operation, writer);
         }

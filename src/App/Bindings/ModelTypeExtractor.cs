@@ -107,7 +107,7 @@ namespace App.Bindings
         private void WriteDictionaryType(IGenerationContext definition, IModuleOptions options, SchemaNode schema)
         {
             string typeName = this.ToTypeName(schema.Name);
-            string valueType = this.valueTypeResolver.ResolveTypeFor(definition, schema, out Action<IJsonObjectWriter> writeValue);
+            string valueType = this.valueTypeResolver.ResolveTypeFor(definition, schema, out Action<ITemplateParameters> writeValue);
             if (valueType != null && writeValue != null)
             {
                 string template = this.emitOptions.RenderAlias(typeName, valueType);
@@ -123,7 +123,7 @@ namespace App.Bindings
 
         private void ExtractStandaloneType(IGenerationContext definition, SchemaNode schema)
         {
-            string typeName = this.valueTypeResolver.ResolveTypeFor(definition, schema, out Action<IJsonObjectWriter> writer);
+            string typeName = this.valueTypeResolver.ResolveTypeFor(definition, schema, out Action<ITemplateParameters> writer);
             // A standalone type whose value type cannot be resolved is left unregistered.
             if (typeName != null && writer != null)
             {
